@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BtLogOut : MonoBehaviour {
+	private void OnClick(){
+		SdkControl.AppExit ();
+	}
+}

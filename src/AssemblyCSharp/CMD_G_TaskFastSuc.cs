@@ -1,0 +1,9 @@
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 4)]
+public struct CMD_G_TaskFastSuc
+{
+    public uint dwUserID;		/// 玩家id
+    public int iTaskID;     /// 任务ID
+    public int iDiamod;     /// 消耗的钻石
+}

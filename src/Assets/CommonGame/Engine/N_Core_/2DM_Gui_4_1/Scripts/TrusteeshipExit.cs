@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class TrusteeshipExit : MonoBehaviour
+{
+
+
+    // Use this for initialization
+    void Start()
+    {
+     
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    void OnClick()
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class BtGameSetting : MonoBehaviour 
+{
+    void OnClick()
+    {
+        MasterWnd.Create("WndSetting", null, null);
+    }
+
+}

@@ -1,0 +1,14 @@
+using System;
+
+public class BattleProgressStageEnd : BattleProgressBase
+{
+	public BattleProgressStageEnd(){}
+	
+	public void Init()
+	{
+	}
+	
+	public void Progress()
+	{
+	}
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Text;
+using System.Security.Cryptography;
+using System.IO;
+/// <summary>
+/// Tools encode.
+/// </summary>
+
+internal class ToolEncode
+{
+
+
+	static byte[] Keys = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
+	public static string EncryptDES(string encryptString, string encryptKey)
+	{
+		byte[] rgbKey = Encoding.UTF8.GetBytes(encryptKey.Substring(0, 8));
+		byte[] rgbIV = Keys;
+		byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptString);
+		DESCryptoServiceProvider dCSP = new DESCryptoServiceProvider();
+		MemoryStream mStream = new MemoryStream();
+		CryptoStream cStream = new CryptoStream(mStream, dCSP.CreateEncryptor(rgbKey, rgbIV), CryptoStreamMode.Write);
+		cStream.Write(inputByteArray, 0, inputByteArray.Length);
+		cStream.FlushFinalBlock();
+		return Convert.ToBase64String(mStream.ToArray());
+	}
+	public static string DecryptDES(string decryptString, string decryptKey)
+	{
+		try
+		{
+			byte[] rgbKey = Encoding.UTF8.GetBytes(decryptKey.Substring(0, 8));
+			byte[] rgbIV = Keys;
+			byte[] inputByteArray = Convert.FromBase64String(decryptString);
+			DESCryptoServiceProvider DCSP = new DESCryptoServiceProvider();
+			MemoryStream mStream = new MemoryStream();
+			CryptoStream cStream = new CryptoStream(mStream, DCSP.CreateDecryptor(rgbKey, rgbIV), CryptoStreamMode.Write);
+			cStream.Write(inputByteArray, 0, inputByteArray.Length);
+			cStream.FlushFinalBlock();
+			return Encoding.UTF8.GetString(mStream.ToArray());
+		}
+		catch
+		{
+			return decryptString;
+		}
+	}
+
+	public static string GetMd5(string password)
+	{
+		byte[] keys = System.Text.Encoding.Default.GetBytes(password);
+		keys = new MD5CryptoServiceProvider().ComputeHash(keys);
+		string result = "";
+		//转换为小c的16进制  
+		foreach (byte each in keys)
+		{
+			result += each.ToString("x").PadLeft(2, '0');
+		}
+		return result;
+	}
+}

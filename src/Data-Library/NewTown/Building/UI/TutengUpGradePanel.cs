@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TutengUpGradePanel : BuildingUpgradePanel
+{
+    void Start()
+    {
+        Init();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UpGradePanel : BuildingUpgradePanel
+{
+    void Start()
+    {
+        Init();
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BtCharge : MonoBehaviour 
+{
+	void OnClick()
+	{
+		gameObject.SetActive(false);
+	}
+
+
+}

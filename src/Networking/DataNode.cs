@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DataNode
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}
