@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CS_WORLD_ELEMENT_INFO;
 using System;
-using CS_SESA_SEAT_INFO;
 
 
 public class StructTool : MonoBehaviour

@@ -642,6 +642,16 @@ public enum ENUM_UseItemFail
 
     EUI_DIFF_ID = 101,//服务器和数据库的物品ID不一致
     EUI_DIFF_EXIST = 102, //服务器存在，数据库不存在
+	UseItemFail_Sucess,			// 使用道具成功
+	UseItemFail_NotExist,		// 道具不存在
+	UseItemFail_NotUse,			// 该道具不允许使用
+	UseItemFail_CountNotEnough,	// 数量不够
+	UseItemFail_LevelNotEnough,	// 级别不够
+	UseItemFail_BagFull,		// 背包空间不够
+	UseItemFail_UniqueNum,		// 物品超过唯一上限
+	UseItemFail_PlayerQuestInfo,// 玩家副本数据有误
+	UseItemFail_Info,			// 物品信息读取错误
+	UseItemFail_VipLevelNotEnough,	// VIP等级不足
 };
 
 //任务请求错误
@@ -652,16 +662,6 @@ public enum ENUM_TaskRequestFail
     ERU_UNCOMPLETED_TASK, //任务未完成
 };
 
-//装备物品错误
- public enum ENUM_EquipFail
-{
-     EEF_DATA_ERROR = -1,
-	 EEF_SUCCESS, //使用成功
-	 EEF_REPEAT, //修改等级不能跟数据库一样
-	 EEF_LEVEL_LOW, //玩家等级过低无法使用
-	 EEF_STATE, //FB_MODIFY_FAIL
-	 EEF_NO_EQUIP //此类物品无法使用
-};
 
 
 public struct G_ActiveEventData

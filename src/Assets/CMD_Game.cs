@@ -10,13 +10,6 @@ public struct CMD_Net_Mes
 	public NetState			nsNet;					//网络状态
 	public byte[]			byteData;			//堆栈数组
 }
-//网络状态
-public enum NetState
-{
-	Break,		//断开
-	Success,    //成功
-    Socket_Close,//网络已断开,需要重连
-};
 //-一个独立线程输入队列--非线程安全(发送)
 
 //公用命令----------------------------------------------------
@@ -25,15 +18,6 @@ public struct CMD_MemberName
 {
 	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
 	public string 		cName;				//成员名字
-};
-//主机列表子项
-[StructLayout(LayoutKind.Sequential, Pack = 4)]
-public struct Game_Server
-{
-	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
-	public string 		cIP;					//列表地址
-	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
-	public string 		cProt;					//端口
 };
 //网关服务器主机列表子项
 [StructLayout(LayoutKind.Sequential, Pack = 4)]
@@ -534,6 +518,12 @@ public enum ENUM_EquipFail
 	EquipFail_LevelLimit,		//等级不足
 	EquipFail_RankLimit,		//品阶不足
 	EquipFail_ZhouMaiNotStart,	//灌体周脉未开启
+     EEF_DATA_ERROR = -1,
+	 EEF_SUCCESS, //使用成功
+	 EEF_REPEAT, //修改等级不能跟数据库一样
+	 EEF_LEVEL_LOW, //玩家等级过低无法使用
+	 EEF_STATE, //FB_MODIFY_FAIL
+	 EEF_NO_EQUIP //此类物品无法使用
 };
 
 [StructLayout(LayoutKind.Sequential, Pack = 4)]
@@ -599,19 +589,6 @@ public struct CMD_G_UpdataArmyInfo
 
 //-物品
 #region 道具宏定义
-public enum ENUM_UseItemFail
-{
-	UseItemFail_Sucess,			// 使用道具成功
-	UseItemFail_NotExist,		// 道具不存在
-	UseItemFail_NotUse,			// 该道具不允许使用
-	UseItemFail_CountNotEnough,	// 数量不够
-	UseItemFail_LevelNotEnough,	// 级别不够
-	UseItemFail_BagFull,		// 背包空间不够
-	UseItemFail_UniqueNum,		// 物品超过唯一上限
-	UseItemFail_PlayerQuestInfo,// 玩家副本数据有误
-	UseItemFail_Info,			// 物品信息读取错误
-	UseItemFail_VipLevelNotEnough,	// VIP等级不足
-};
 
 // 道具ID列表
 public enum ENUM_ItemServerID

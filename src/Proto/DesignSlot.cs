@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameStruct;
 
 public class DesignSlot : ItemSlot {
     public const float Width = 190f, Height = 75f;

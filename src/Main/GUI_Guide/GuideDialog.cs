@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Protocol;
 
 public class GuideDialog : PopupWnd {
 	public UISprite Guider;

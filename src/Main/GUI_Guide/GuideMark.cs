@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Protocol;
 
 public class GuideMark : MonoBehaviour {
 	static readonly Dictionary<string, object> dictIntro = new Dictionary<string, object> {

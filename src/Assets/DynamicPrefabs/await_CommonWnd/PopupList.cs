@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ProtoBuf;
-using GProtocol;
 
 public class PopupList : MonoBehaviour
 {

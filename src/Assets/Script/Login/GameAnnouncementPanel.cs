@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zaldara;
 
 
 public class GameAnnouncementPanel : PopupWnd

@@ -15,7 +15,3 @@ public delegate void OnTimeEnd();
 public delegate void PopupListInit(MyPopupList popuplist);
 
 public delegate void TargetFun();
-
-public delegate void TaskGuideFun(object info, bool bOpenWnd = false);
-
-public delegate void TaskMsgReciveFun(E_TaskMsgType eTaskType, object param);

@@ -1,14 +1,3 @@
-public enum GuideStatus
-{
-    Success = 0,
-    Toast = 1,
-    Final = 2,
-    Auto = 3,
-    Pass = 4,
-    Wait = 5,
-    Fail = 6,
-}
-
 public enum LordsProfession
 {
     eNon = 0,
@@ -48,6 +37,9 @@ public enum NetState
     NSNetError = 2,
     NSNetClose = 3,
     NSNetInvalid = 4,
+	Break,		//断开
+	Success,    //成功
+    Socket_Close,//网络已断开,需要重连
 }
 
 public enum PET_EVENT_TYPE
@@ -88,14 +80,6 @@ public enum RecordPos
 {
     Left = 1,
     right = 2,
-}
-
-public enum RefreshRoomState
-{
-    NULL = 0,
-    CountTime = 1,
-    SendRefresh = 2,
-    WaitMessage = 3,
 }
 
 public enum SacrificeInterfaceType

@@ -1,4 +1,3 @@
-using Common;
 using UnityEngine;
 
 public class BtEntryDuplicate : MonoBehaviour

@@ -15,6 +15,10 @@ public struct Game_Server
     [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
     public string cAddr;
     public int iSid;
+	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
+	public string 		cIP;					//列表地址
+	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
+	public string 		cProt;					//端口
 }
 
 [StructLayout(LayoutKind.Sequential, Pack = 4)]

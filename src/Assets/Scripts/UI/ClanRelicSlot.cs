@@ -1,7 +1,4 @@
 using UnityEngine;
-using GameStruct;
-using GameUtils;
-using NGUI_Test;
 
 public class ClanRelicSlot : Slot<ClanMember, CLI_ClanMember> {
 	// 目前点击拖拽Unit

@@ -1,7 +1,4 @@
 using UnityEngine;
-using GameStruct;
-using GameUtils;
-using NGUI_Test;
 
 public class CrusadeSlot : Slot<ClanMember, CLI_ClanMember> {
 	public UILabel lbName;

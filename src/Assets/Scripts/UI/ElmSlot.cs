@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameUtils;
-using GameStruct;
 
 public class ElmSlot : ItemSlot {
 	

@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameStruct;
-using GameUtils;
 
 public class EnchantSlot : Unit {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Level;
 
 public class ArmySlot : Slot<Army, CMD_G_ArmyInfo> {
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Level;
 
 public class CastSlot : BaseSlot {
     public const float Width = 75f;

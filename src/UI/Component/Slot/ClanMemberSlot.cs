@@ -1,5 +1,4 @@
 using UnityEngine;
-using Level;
 
 /// <summary>
 /// 军团副本成员节点

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Data;
-using Multiplayer;
 using System;
 
 public class CiviliPanel : MasterWnd

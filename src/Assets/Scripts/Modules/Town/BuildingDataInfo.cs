@@ -1,5 +1,4 @@
 using UnityEngine;
-using Talritec.UI;
 
 /// <summary>
 /// 建筑数据基类.

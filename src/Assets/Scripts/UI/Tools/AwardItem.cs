@@ -1,13 +1,5 @@
 using UnityEngine;
 
-enum MoveState
-{
-    Creating1,
-    Creating2,
-    FallOn,
-    Moving,
-}
-
 public class AwardItem : MonoBehaviour
 {
     public UISprite m_typeSprite;

@@ -1,7 +1,5 @@
-using CMD_Game;
 using System;
 using System.Collections.Generic;
-using Util;
 
 public class TowerNetMsg : GameMsgHandler
 {

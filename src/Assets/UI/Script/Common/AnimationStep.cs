@@ -4,11 +4,6 @@ using UnityEngine;
 
 
 public delegate void AnimationEnd();
-enum SpritControl
-{
-    eNon,
-    eTime,
-}
 
 public class AnimationStep : MonoBehaviour
 {

@@ -116,7 +116,6 @@ public struct G_Player
 }
 
 public delegate void BuildingFun(int id);
-public delegate void AnimationEnd();
 public delegate void DelegateCD_DATATYPE(Loader.EnmLoadMsg msg);
 public delegate void ButtonMessageFun();
 public delegate void ButtonMessageFunObj(object obj);

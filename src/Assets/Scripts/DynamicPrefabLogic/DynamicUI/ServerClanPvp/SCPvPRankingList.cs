@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Protocol;
 
 public class SCPvPRankingList : MonoBehaviour
 {

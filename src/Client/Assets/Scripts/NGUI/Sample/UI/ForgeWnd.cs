@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using AssetPipeline;
 
 public class ForgeWnd : MasterWnd
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using AssetPipeline;
 using System.Collections.Generic;
 
 public class MasterActive : MasterWnd

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Runtime.InteropServices;
-using game.main;
 
 /// <summary>资源点消息</summary>
 public class ResourceGrabNetMsg : GameMsgHandler

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 
 public class ResourceSpotPanel : BaseResourceGrabPopup {
     public UILabel m_lbSpotName;

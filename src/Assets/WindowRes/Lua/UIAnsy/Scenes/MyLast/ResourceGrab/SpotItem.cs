@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 
 public class SpotItem : MonoBehaviour {
     public const string PATH = "DynamicPrefabs/ResourceGrab/SpotItem";
