@@ -97,6 +97,7 @@ public enum E_LoginType
     FastLogin,
     RegisterLogin,
     BindAccountLogin,
+    None,//未登录
 };
 
 //财产类型enum
@@ -400,6 +401,10 @@ public enum E_AccountPasswordError
     ePasswordToLong, //密码长度超过15
     ePasswordFail, //密码验证失败
     ePasswordDiffrent, //两次密码不一样, 只有注册时会出现这个错误
+    eNormal = eNoError,
+    eReInputAccountPasswordDifferent = eAccountFail,
+    eReInputPasswordNoChinese = ePasswordFail,
+    eReInputPasswordDifferent = ePasswordDiffrent,
 };
 
 //每日签到奖励不满足条件返回

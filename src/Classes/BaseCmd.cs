@@ -22,7 +22,7 @@ public struct CMD_PS_QHReturn
 }
 public enum ChatChannelType
 {
-    WHOLE,
+    TOTAL,
     WORLD,
     SYSTEM,
     PRIVATE,

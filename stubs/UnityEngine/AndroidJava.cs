@@ -1,12 +1,23 @@
-// Stand-in for the Unity engine: AndroidJavaObject/AndroidJavaClass with no Java behind them: calls do nothing and give plain values (null, 0, false), so no SDK signs in and no payment is made.
+// Stand-in for the Unity engine: AndroidJavaObject/AndroidJavaClass with no Java behind them: calls do nothing and give plain values (null, 0, false), so no SDK signs in and no payment is made; the host may answer a static method of the app's own Java part (its package info, manifest meta-data).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
+        private static readonly Dictionary<string, Func<object[], object>> s_Answers = new Dictionary<string, Func<object[], object>>();
+        private readonly string m_ClassName;
+
         public AndroidJavaObject(string className, params object[] args)
         {
+            m_ClassName = className;
+        }
+
+        // 启动程序 (或测试) 为 className 的静态方法登记回答
+        public static void Answer(string className, string methodName, Func<object[], object> answer)
+        {
+            s_Answers[className + "." + methodName] = answer;
         }
 
         public void Call(string methodName, params object[] args)
@@ -24,6 +35,9 @@ namespace UnityEngine
 
         public T CallStatic<T>(string methodName, params object[] args)
         {
+            Func<object[], object> answer;
+            if (s_Answers.TryGetValue(m_ClassName + "." + methodName, out answer))
+                return (T)answer(args);
             return Plain<T>();
         }
 

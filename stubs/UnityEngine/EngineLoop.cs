@@ -99,8 +99,47 @@ namespace UnityEngine
                     DestroyNow(root);
             }
             s_LoadedLevel = scene;
+            // 场景本身不写出: 根物体脚本空的序列化字段给空白子物体, 填好后再 Awake
             foreach (SceneRoot r in s_Scenes[scene])
-                new GameObject(r.name, r.scripts);
+            {
+                // "a/b/c": 路径上的物体按名字创建或沿用, 脚本在最后一个上
+                GameObject root = null;
+                foreach (string part in r.name.Split('/'))
+                {
+                    Transform found = null;
+                    if (root == null)
+                    {
+                        foreach (GameObject go in SceneRoots())
+                        {
+                            if (go.name == part && !go.m_KeepOnLoad)
+                                found = go.transform;
+                        }
+                    }
+                    else
+                    {
+                        found = root.transform.m_Children.Find(c => c.name == part);
+                    }
+                    if (found == null)
+                    {
+                        GameObject created = new GameObject(part);
+                        if (root != null)
+                            created.transform.SetParentKeep(root.transform);
+                        found = created.transform;
+                    }
+                    root = found.gameObject;
+                }
+                s_Suspend++;
+                try
+                {
+                    foreach (Type t in r.scripts)
+                        FillFields(root.AddComponent(t), 0);
+                }
+                finally
+                {
+                    s_Suspend--;
+                }
+                ActivateTree(root);
+            }
             int index = SceneIndex(scene);
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
             {
@@ -197,6 +236,12 @@ namespace UnityEngine
                 if (!go.m_Destroyed && !go.m_IsAsset)
                     yield return go;
             }
+        }
+
+        // 场景的根物体 (启动程序按路径找物体用)
+        public static GameObject[] Roots()
+        {
+            return new List<GameObject>(SceneRoots()).ToArray();
         }
 
         internal static IEnumerable<GameObject> SceneRoots()

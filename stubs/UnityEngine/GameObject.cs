@@ -238,28 +238,26 @@ namespace UnityEngine
             }
         }
 
-        // 按名字或路径 ("a/b/c") 找激活的物体
+        // 按名字或路径 ("a/b/c", 以 "/" 开头则从根开始) 找激活的物体
         public static GameObject Find(string name)
         {
-            if (name.Contains("/"))
-            {
-                string path = name.TrimStart('/');
-                int slash = path.IndexOf('/');
-                string rootName = slash < 0 ? path : path.Substring(0, slash);
-                foreach (GameObject root in EngineLoop.SceneRoots())
-                {
-                    if (root.name != rootName || !root.activeInHierarchy)
-                        continue;
-                    Transform t = slash < 0 ? root.transform : root.transform.Find(path.Substring(slash + 1));
-                    if (t != null && t.gameObject.activeInHierarchy)
-                        return t.gameObject;
-                }
-                return null;
-            }
+            bool fromRoot = name.StartsWith("/");
+            string path = name.TrimStart('/');
+            int slash = path.IndexOf('/');
+            string first = slash < 0 ? path : path.Substring(0, slash);
             foreach (GameObject go in EngineLoop.SceneObjects())
             {
-                if (go.name == name && go.activeInHierarchy)
+                if (go.name != first || !go.activeInHierarchy || (fromRoot && go.transform.m_Parent != null))
+                    continue;
+                if (slash < 0)
                     return go;
+                Transform t = go.transform;
+                foreach (string part in path.Substring(slash + 1).Split('/'))
+                {
+                    t = t == null ? null : t.m_Children.Find(c => c.name == part && c.m_GameObject.activeInHierarchy);
+                }
+                if (t != null)
+                    return t.gameObject;
             }
             return null;
         }

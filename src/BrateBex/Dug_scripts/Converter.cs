@@ -2,12 +2,8 @@ using UnityEngine;
 using System.Text;
 using System;
 using System.Runtime.InteropServices;
-public class Converter
+public static class Converter
 {
-    public Converter()
-    {
-
-    }
     public static string RealTrim(ref Byte[] cStr)
     {
         if (cStr == null)
@@ -64,7 +60,7 @@ public class Converter
 
 
     }
-    public static string RealTrim(string szString)
+    public static string RealTrim(this string szString)
     {
         if (szString == null)
         {

@@ -40,6 +40,7 @@ public enum NetState
 	Break,		//断开
 	Success,    //成功
     Socket_Close,//网络已断开,需要重连
+    NSNull,         //尚未连接
 }
 
 public enum PET_EVENT_TYPE

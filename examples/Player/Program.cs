@@ -1,0 +1,205 @@
+// The start: plays the Unity player's part (the scene table, the first scene, the frames, taps and typing) for the game's scripts, reading commands from standard input.
+using System;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+    public const string DEFAULT_PLATFORM = "127.0.0.1:9001";
+
+    // 场景表: 各场景的根物体与其脚本 (场景本身不写出)
+    public static void FillScenes()
+    {
+        EngineLoop.AddScene("UpdateScene", "GameLauncher", typeof(GameLauncher));
+        EngineLoop.AddScene("Login", "InitLoginScenes", typeof(InitLoginScenes));
+        AddUI("Login");
+        EngineLoop.AddScene("Town", "CityMain", typeof(CityMain));
+        AddUI("Town");
+        EngineLoop.AddScene("Battle", "BattleMain", typeof(BattleMain));
+        AddUI("Battle");
+    }
+
+    private static void AddUI(string scene)
+    {
+        const string anchor = "UI Root (2D)/Camera/AnchorCenter/";
+        EngineLoop.AddScene(scene, "UI Root (2D)", typeof(UIRoot));
+        EngineLoop.AddScene(scene, "UI Root (2D)/Camera", typeof(Camera), typeof(UICamera));
+        EngineLoop.AddScene(scene, anchor + "PanelUI", typeof(UIPanel));
+        EngineLoop.AddScene(scene, anchor + MasterWnd.strRoot, typeof(UIPanel));
+        EngineLoop.AddScene(scene, anchor + "PanelUI 2 MessageBox", typeof(UIPanel));
+        EngineLoop.AddScene(scene, anchor + "PanelUI 3 Toast", typeof(UIPanel));
+    }
+
+    // 应用的 Java 部分: 包信息与 manifest 的 meta-data (平台地址来自 --platform)
+    public static void SetPlatform(string platform)
+    {
+        string[] hostPort = platform.Split(':');
+        string host = hostPort[0];
+        int port = int.Parse(hostPort[1]);
+        AndroidJavaObject.Answer("com.calriren.game.util.SetupApk", "getAppInfo", args => "{\"versionCode\":" + VersionDefine.APK_VER + "}");
+        AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getString", args => (string)args[1] == "HostPlatform" ? host : args[2]);
+        AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getInt", args => (string)args[1] == "PlatPort" ? port : args[2]);
+        VersionDefine.m_strTestPlatformIP = host;
+    }
+
+    public static int Main(string[] args)
+    {
+        string platform = DEFAULT_PLATFORM;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--platform")
+                platform = args[++i];
+        }
+        Console.OutputEncoding = Encoding.UTF8;
+        SetPlatform(platform);
+        FillScenes();
+        Application.LoadLevel("UpdateScene");
+        string line;
+        while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+                continue;
+            string[] words = line.Split(new char[] { ' ' }, 2);
+            string rest = words.Length > 1 ? words[1] : string.Empty;
+            switch (words[0])
+            {
+                case "frames":
+                    Frames(int.Parse(rest));
+                    break;
+                case "tap":
+                    Tap(rest);
+                    break;
+                case "type":
+                    int space = rest.IndexOf(' ');
+                    Type(space < 0 ? rest : rest.Substring(0, space), space < 0 ? string.Empty : rest.Substring(space + 1));
+                    break;
+                case "show":
+                    Show(rest);
+                    break;
+                case "quit":
+                    return 0;
+                default:
+                    Console.WriteLine("commands: frames N, tap PATH, type PATH TEXT, show [PATH], quit");
+                    break;
+            }
+        }
+        return 0;
+    }
+
+    // 帧按游戏时间走; 每帧稍等, 让本机的服务器有时间回复
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count && !EngineLoop.QuitRequested; i++)
+        {
+            EngineLoop.RunFrame();
+            Thread.Sleep(10);
+        }
+    }
+
+    // 路径: 从根开始以 "/" 连接的名字 (不创建物体, 同名时先取激活的)
+    public static GameObject Find(string path)
+    {
+        Transform found = null;
+        foreach (string part in path.Trim('/').Split('/'))
+        {
+            Transform next = null;
+            if (found == null)
+            {
+                foreach (GameObject root in EngineLoop.Roots())
+                {
+                    if (root.name == part && (next == null || root.activeInHierarchy))
+                        next = root.transform;
+                }
+            }
+            else
+            {
+                for (int i = 0; i < found.childCount; i++)
+                {
+                    Transform child = found.GetChild(i);
+                    if (child.name == part && (next == null || child.gameObject.activeInHierarchy))
+                        next = child;
+                }
+            }
+            if (next == null)
+                return null;
+            found = next;
+        }
+        return found == null ? null : found.gameObject;
+    }
+
+    // 如 NGUI 的相机: 选中, 按下, 抬起, 点击
+    public static bool Tap(string path)
+    {
+        GameObject go = Find(path);
+        if (go == null || !go.activeInHierarchy)
+        {
+            Console.WriteLine("no active object at " + path);
+            return false;
+        }
+        EngineLoop.Post(delegate
+        {
+            go.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        });
+        Frames(1);
+        return true;
+    }
+
+    // 输入文字: 设 UIInput.text, 再发 OnSubmit
+    public static bool Type(string path, string text)
+    {
+        GameObject go = Find(path);
+        UIInput[] inputs = go == null ? new UIInput[0] : go.GetComponents<UIInput>();
+        UIInput input = inputs.Length > 0 ? inputs[0] : null;
+        if (input == null)
+        {
+            Console.WriteLine("no input at " + path);
+            return false;
+        }
+        EngineLoop.Post(delegate
+        {
+            input.text = input.maxChars > 0 && text.Length > input.maxChars ? text.Substring(0, input.maxChars) : text;
+            go.SendMessage("OnSubmit", input.text, SendMessageOptions.DontRequireReceiver);
+        });
+        Frames(1);
+        return true;
+    }
+
+    public static void Show(string path)
+    {
+        if (path.Length == 0)
+        {
+            foreach (GameObject root in EngineLoop.Roots())
+                Show(root.transform, 0);
+            return;
+        }
+        GameObject go = Find(path);
+        if (go == null)
+            Console.WriteLine("nothing at " + path);
+        else
+            Show(go.transform, 0);
+    }
+
+    // 激活的物体, 各带其文字或图名
+    private static void Show(Transform t, int depth)
+    {
+        if (!t.gameObject.activeInHierarchy)
+            return;
+        StringBuilder sb = new StringBuilder();
+        sb.Append(' ', depth * 2).Append(t.name);
+        // GetComponents 不会在占位物体上添加组件
+        UILabel[] labels = t.GetComponents<UILabel>();
+        UISprite[] sprites = t.GetComponents<UISprite>();
+        if (labels.Length > 0)
+            sb.Append(" \"").Append(labels[0].text).Append('"');
+        else if (sprites.Length > 0 && !string.IsNullOrEmpty(sprites[0].spriteName))
+            sb.Append(" [").Append(sprites[0].spriteName).Append(']');
+        Console.WriteLine(sb.ToString());
+        for (int i = 0; i < t.childCount; i++)
+            Show(t.GetChild(i), depth + 1);
+    }
+}

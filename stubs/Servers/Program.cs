@@ -1,0 +1,40 @@
+// Stand-in for the platform server and the game server: `dotnet run --project stubs/Servers -- <script> [--platform-port N] [--game-port N]`; runs until "quit" or the end of its input.
+using System;
+using System.IO;
+
+public static class Program
+{
+    public const int PLATFORM_PORT = 9001;
+    public const int GAME_PORT = 9002;
+
+    public static int Main(string[] args)
+    {
+        string script = null;
+        int platformPort = PLATFORM_PORT;
+        int gamePort = GAME_PORT;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--platform-port")
+                platformPort = int.Parse(args[++i]);
+            else if (args[i] == "--game-port")
+                gamePort = int.Parse(args[++i]);
+            else
+                script = args[i];
+        }
+        if (script == null)
+        {
+            Console.Error.WriteLine("usage: Servers <script> [--platform-port N] [--game-port N]");
+            return 2;
+        }
+        using (StandInServer server = new StandInServer(platformPort, gamePort))
+        {
+            server.LoadScript(File.ReadAllText(script));
+            Console.WriteLine("platform server on 127.0.0.1:" + server.PlatformPort + ", game server on 127.0.0.1:" + server.GamePort);
+            string line;
+            while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+            {
+            }
+        }
+        return 0;
+    }
+}

@@ -1,0 +1,429 @@
+// Stand-in for the game's platform (account) server and game server: listens on 127.0.0.1, prints what it receives and answers only from its script or a test's own calls, with payloads built from the game's own structs and Converter.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+
+public class StandInServer : IDisposable
+{
+    public const string PLATFORM = "platform";
+    public const string GAME = "game";
+
+    public class Message
+    {
+        public string side;
+        public uint mainID;
+        public uint subID;
+        public byte[] data;
+    }
+
+    private class Reply
+    {
+        public uint mainID;
+        public uint subID;
+        public string payload;
+    }
+
+    private readonly Dictionary<string, TcpListener> m_listeners = new Dictionary<string, TcpListener>();
+    private readonly Dictionary<string, List<Socket>> m_clients = new Dictionary<string, List<Socket>>();
+    private readonly Dictionary<string, List<Reply>> m_rules = new Dictionary<string, List<Reply>>();
+    private readonly List<Message> m_received = new List<Message>();
+    private bool m_bStopped;
+
+    public bool Quiet;
+
+    public StandInServer(int platformPort, int gamePort)
+    {
+        Listen(PLATFORM, platformPort);
+        Listen(GAME, gamePort);
+    }
+
+    public int PlatformPort
+    {
+        get { return ((IPEndPoint)m_listeners[PLATFORM].LocalEndpoint).Port; }
+    }
+
+    public int GamePort
+    {
+        get { return ((IPEndPoint)m_listeners[GAME].LocalEndpoint).Port; }
+    }
+
+    private void Listen(string side, int port)
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+        listener.Start();
+        m_listeners[side] = listener;
+        m_clients[side] = new List<Socket>();
+        Thread t = new Thread(delegate () { AcceptLoop(side, listener); });
+        t.IsBackground = true;
+        t.Start();
+    }
+
+    private void AcceptLoop(string side, TcpListener listener)
+    {
+        while (!m_bStopped)
+        {
+            Socket client;
+            try
+            {
+                client = listener.AcceptSocket();
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            lock (m_clients)
+                m_clients[side].Add(client);
+            Thread t = new Thread(delegate () { ReadLoop(side, client); });
+            t.IsBackground = true;
+            t.Start();
+        }
+    }
+
+    private static bool ReadFull(Socket s, byte[] buffer)
+    {
+        int read = 0;
+        while (read < buffer.Length)
+        {
+            int n = s.Receive(buffer, read, buffer.Length - read, SocketFlags.None);
+            if (n <= 0)
+                return false;
+            read += n;
+        }
+        return true;
+    }
+
+    private void ReadLoop(string side, Socket client)
+    {
+        byte[] head = new byte[12];
+        try
+        {
+            while (ReadFull(client, head))
+            {
+                Message m = new Message();
+                m.side = side;
+                m.mainID = BitConverter.ToUInt32(head, 0);
+                m.subID = BitConverter.ToUInt32(head, 4);
+                m.data = new byte[BitConverter.ToUInt32(head, 8)];
+                if (!ReadFull(client, m.data))
+                    break;
+                if (!Quiet)
+                    Console.WriteLine("<<< " + m.mainID + " " + m.subID + " " + m.data.Length + " (" + side + ")");
+                List<Reply> replies;
+                lock (m_rules)
+                    m_rules.TryGetValue(Key(side, m.mainID, m.subID), out replies);
+                if (replies != null)
+                {
+                    foreach (Reply r in replies)
+                        SendTo(client, r.mainID, r.subID, Build(r.payload));
+                }
+                lock (m_received)
+                {
+                    m_received.Add(m);
+                    Monitor.PulseAll(m_received);
+                }
+            }
+        }
+        catch (SocketException)
+        {
+        }
+        catch (ObjectDisposedException)
+        {
+        }
+        lock (m_clients)
+            m_clients[side].Remove(client);
+    }
+
+    private static string Key(string side, uint mainID, uint subID)
+    {
+        return side + " " + mainID + " " + subID;
+    }
+
+    // 收到 side 的 mainID/subID 后回复 (payload 见 Build)
+    public void On(string side, uint mainID, uint subID, uint replyMain, uint replySub, string payload)
+    {
+        lock (m_rules)
+        {
+            List<Reply> list;
+            if (!m_rules.TryGetValue(Key(side, mainID, subID), out list))
+                m_rules[Key(side, mainID, subID)] = list = new List<Reply>();
+            list.Add(new Reply { mainID = replyMain, subID = replySub, payload = payload });
+        }
+    }
+
+    // 去掉某条消息的全部回复
+    public void Forget(string side, uint mainID, uint subID)
+    {
+        lock (m_rules)
+            m_rules.Remove(Key(side, mainID, subID));
+    }
+
+    // 脚本: "on <side> <main> <sub>" 一行, 之后缩进的每行是一条回复 "<main> <sub> [payload]"; # 开头为注释
+    public void LoadScript(string text)
+    {
+        text = text.Replace("$platform", PlatformPort.ToString()).Replace("$game", GamePort.ToString());
+        string[] on = null;
+        int lineNo = 0;
+        foreach (string raw in text.Split('\n'))
+        {
+            lineNo++;
+            string line = raw.TrimEnd('\r');
+            string trimmed = line.Trim();
+            if (trimmed.Length == 0 || trimmed.StartsWith("#"))
+                continue;
+            string[] words = trimmed.Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (!char.IsWhiteSpace(line[0]))
+            {
+                if (words.Length < 3 || words[0] != "on")
+                    throw new FormatException("line " + lineNo + ": expected 'on <side> <main> <sub>'");
+                on = trimmed.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                continue;
+            }
+            if (on == null || words.Length < 2)
+                throw new FormatException("line " + lineNo + ": a reply needs an 'on' line above it and '<main> <sub>'");
+            On(on[1], uint.Parse(on[2]), uint.Parse(on[3]), uint.Parse(words[0]), uint.Parse(words[1]), words.Length > 2 ? words[2] : string.Empty);
+        }
+    }
+
+    public List<Message> Received
+    {
+        get
+        {
+            lock (m_received)
+                return new List<Message>(m_received);
+        }
+    }
+
+    // 等待收到 side 的 mainID/subID, 返回最后一条
+    public Message WaitFor(string side, uint mainID, uint subID, int timeoutMs)
+    {
+        DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+        lock (m_received)
+        {
+            while (true)
+            {
+                Message m = m_received.FindLast(x => x.side == side && x.mainID == mainID && x.subID == subID);
+                if (m != null)
+                    return m;
+                int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
+                if (left <= 0)
+                    return null;
+                Monitor.Wait(m_received, left);
+            }
+        }
+    }
+
+    // 主动发给 side 的所有连接
+    public void Send(string side, uint mainID, uint subID, byte[] data)
+    {
+        Socket[] clients;
+        lock (m_clients)
+            clients = m_clients[side].ToArray();
+        foreach (Socket c in clients)
+            SendTo(c, mainID, subID, data);
+    }
+
+    // 断开 side 的所有连接
+    public void Disconnect(string side)
+    {
+        Socket[] clients;
+        lock (m_clients)
+            clients = m_clients[side].ToArray();
+        foreach (Socket c in clients)
+        {
+            c.Shutdown(SocketShutdown.Both);
+            c.Close();
+        }
+    }
+
+    private void SendTo(Socket client, uint mainID, uint subID, byte[] data)
+    {
+        byte[] packet = new byte[12 + data.Length];
+        BitConverter.GetBytes(mainID).CopyTo(packet, 0);
+        BitConverter.GetBytes(subID).CopyTo(packet, 4);
+        BitConverter.GetBytes((uint)data.Length).CopyTo(packet, 8);
+        data.CopyTo(packet, 12);
+        if (!Quiet)
+            Console.WriteLine(">>> " + mainID + " " + subID + " " + data.Length);
+        try
+        {
+            lock (client)
+                client.Send(packet);
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine("send failed: " + e.Message);
+        }
+    }
+
+    public void Dispose()
+    {
+        m_bStopped = true;
+        foreach (TcpListener l in m_listeners.Values)
+            l.Stop();
+        Disconnect(PLATFORM);
+        Disconnect(GAME);
+    }
+
+    // ---- payloads: "StructName {field: value, ...} + StructName {...}", "hex 0a0b..." or nothing ----
+
+    private static readonly Assembly s_Game = typeof(Converter).Assembly;
+
+    public static byte[] Build(string payload)
+    {
+        payload = payload.Trim();
+        if (payload.Length == 0)
+            return new byte[0];
+        if (payload.StartsWith("hex "))
+            return Convert.FromHexString(payload.Substring(4).Replace(" ", string.Empty));
+        List<byte> bytes = new List<byte>();
+        int pos = 0;
+        while (true)
+        {
+            string name = Word(payload, ref pos);
+            Type type = s_Game.GetType(name);
+            if (type == null || !type.IsValueType)
+                throw new FormatException("no struct named '" + name + "' in the game");
+            Skip(payload, ref pos);
+            object value = pos < payload.Length && payload[pos] == '{' ? Value(payload, ref pos, type) : Activator.CreateInstance(type);
+            bytes.AddRange(Pack(value));
+            Skip(payload, ref pos);
+            if (pos >= payload.Length)
+                break;
+            if (payload[pos] != '+')
+                throw new FormatException("expected '+' at " + pos + " in: " + payload);
+            pos++;
+        }
+        return bytes.ToArray();
+    }
+
+    // 用游戏自己的 Converter 转成字节
+    public static byte[] Pack(object value)
+    {
+        Fill(value.GetType(), ref value);
+        MethodInfo m = typeof(Converter).GetMethod("Struct2Bytes").MakeGenericMethod(value.GetType());
+        return (byte[])m.Invoke(null, new object[] { value });
+    }
+
+    // 定长数组字段补足长度, 以便封送
+    private static void Fill(Type type, ref object value)
+    {
+        foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            MarshalAsAttribute ma = f.GetCustomAttribute<MarshalAsAttribute>();
+            if (f.FieldType.IsArray && ma != null && ma.Value == UnmanagedType.ByValArray)
+            {
+                Array a = (Array)f.GetValue(value);
+                if (a == null || a.Length < ma.SizeConst)
+                {
+                    Array full = Array.CreateInstance(f.FieldType.GetElementType(), ma.SizeConst);
+                    if (a != null)
+                        Array.Copy(a, full, a.Length);
+                    for (int i = a == null ? 0 : a.Length; i < full.Length && f.FieldType.GetElementType().IsValueType; i++)
+                        full.SetValue(Activator.CreateInstance(f.FieldType.GetElementType()), i);
+                    f.SetValue(value, full);
+                }
+            }
+            else if (f.FieldType.IsValueType && !f.FieldType.IsPrimitive && !f.FieldType.IsEnum)
+            {
+                object inner = f.GetValue(value);
+                Fill(f.FieldType, ref inner);
+                f.SetValue(value, inner);
+            }
+        }
+    }
+
+    private static void Skip(string s, ref int pos)
+    {
+        while (pos < s.Length && char.IsWhiteSpace(s[pos]))
+            pos++;
+    }
+
+    private static string Word(string s, ref int pos)
+    {
+        Skip(s, ref pos);
+        if (pos < s.Length && s[pos] == '"')
+        {
+            StringBuilder sb = new StringBuilder();
+            pos++;
+            while (pos < s.Length && s[pos] != '"')
+            {
+                if (s[pos] == '\\' && pos + 1 < s.Length)
+                    pos++;
+                sb.Append(s[pos++]);
+            }
+            pos++;
+            return sb.ToString();
+        }
+        int start = pos;
+        while (pos < s.Length && !char.IsWhiteSpace(s[pos]) && ",:{}[]+".IndexOf(s[pos]) < 0)
+            pos++;
+        return s.Substring(start, pos - start);
+    }
+
+    private static void Expect(string s, ref int pos, char c)
+    {
+        Skip(s, ref pos);
+        if (pos >= s.Length || s[pos] != c)
+            throw new FormatException("expected '" + c + "' at " + pos + " in: " + s);
+        pos++;
+    }
+
+    private static object Value(string s, ref int pos, Type type)
+    {
+        Skip(s, ref pos);
+        if (type.IsArray)
+        {
+            Expect(s, ref pos, '[');
+            List<object> items = new List<object>();
+            Skip(s, ref pos);
+            while (s[pos] != ']')
+            {
+                items.Add(Value(s, ref pos, type.GetElementType()));
+                Skip(s, ref pos);
+                if (s[pos] == ',')
+                    pos++;
+                Skip(s, ref pos);
+            }
+            pos++;
+            Array a = Array.CreateInstance(type.GetElementType(), items.Count);
+            for (int i = 0; i < items.Count; i++)
+                a.SetValue(items[i], i);
+            return a;
+        }
+        if (type.IsValueType && !type.IsPrimitive && !type.IsEnum)
+        {
+            object value = Activator.CreateInstance(type);
+            Expect(s, ref pos, '{');
+            Skip(s, ref pos);
+            while (s[pos] != '}')
+            {
+                string name = Word(s, ref pos);
+                FieldInfo f = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f == null)
+                    throw new FormatException(type.Name + " has no field '" + name + "'");
+                Expect(s, ref pos, ':');
+                f.SetValue(value, Value(s, ref pos, f.FieldType));
+                Skip(s, ref pos);
+                if (s[pos] == ',')
+                    pos++;
+                Skip(s, ref pos);
+            }
+            pos++;
+            return value;
+        }
+        string word = Word(s, ref pos);
+        if (type == typeof(string))
+            return word;
+        if (type.IsEnum)
+            return Enum.Parse(type, word);
+        if (type == typeof(bool))
+            return word == "1" || word.ToLowerInvariant() == "true";
+        return Convert.ChangeType(decimal.Parse(word, NumberStyles.Float, CultureInfo.InvariantCulture), type, CultureInfo.InvariantCulture);
+    }
+}
