@@ -42,7 +42,7 @@ public class AndroidDialog : MonoBehaviour {
 		Destroy(gameObject);
 	}
 	
-	public static void Alert(string strMb, MessageBox.DelegateDlg posivite, MessageBox.DelegateDlg nagetive)
+	public static void Alert(string strMb, MessageBox.DelegateDlg posivite, MessageBox.DelegateDlg nagetive = null)
 	{
 		if (!mInst)	{
 			mInst = NGUITools.AddChild<AndroidDialog>(null);
