@@ -447,7 +447,7 @@ public class ActivitiesNetMsg : GameMsgHandler
         TownMain.SetMasterInfo(masterData, false);
         LotteryActivitiesPanel.TurntalbeRun();
 
-        if (TurntableData.FindTurnTableByType((int)ENUM_TURNTABLE.TURNTABLE_WORD).GetLeftTime() <= 0)
+        if (TurntableData.FindTurnTableByType((int)TurntableData.E_TurntableID.eNomal).GetLeftTime() <= 0)
         {
             ActivityButtonList.UpdateDisplay();
         }
@@ -476,7 +476,7 @@ public class ActivitiesNetMsg : GameMsgHandler
         Toast.Show("奖励领取成功!", null, "DynamicPrefabs/UIToast/Toast");
         ActivitiesData.DeleteOne(index);
         MasterWnd.UpdateDisplay<CompensationPanel>(null);
-        MasterWnd.Wnd.UpdateDisplay();
+        MasterWnd.Wnd.UpdateDisplay(null);
         MainUI.UpdateLayout();                    
         
     }
@@ -504,7 +504,7 @@ public class ActivitiesNetMsg : GameMsgHandler
             cDesc = pre.cDesc,
         });
         MasterWnd.UpdateDisplay<CompensationPanel>(null);
-        MasterWnd.Wnd.UpdateDisplay();
+        MasterWnd.Wnd.UpdateDisplay(null);
         MainUI.UpdateLayout();                    
 
     }
@@ -516,7 +516,7 @@ public class ActivitiesNetMsg : GameMsgHandler
         //Resource and other
         foreach(G_NomalValue info in rewardData.normalValue)
         {
-            if (info.iType ==  (int)ENUM_NomarlType.NORMAL_RESOURCE)
+            if (info.iType ==  (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES)
             {
                 Debug.LogError("=========="+info.iID+"..."+info.iCount);
                 CMD_G_MasterData masMsg = TownMain.GetMasterInfo();
@@ -526,7 +526,7 @@ public class ActivitiesNetMsg : GameMsgHandler
         }
 
         //UI
-        MasterWnd.UpdateDisplay<WndDragonBall>();
+        MasterWnd.UpdateDisplay<WndDragonBall>(null);
         MultipleAnimation.Create(WndDragonBallFind.mIntance.gameObject, DragonBallData.myData.GetBallNum(), delegate()
            {
                WndDBFindResult.Create(WndDragonBallFind.mIntance.gameObject, rewardData.iDragonBallID);
@@ -547,7 +547,7 @@ public class ActivitiesNetMsg : GameMsgHandler
         //Resource and other
         foreach(G_NomalValue info in rewardData.normalValue)
         {
-            if (info.iType ==  (int)ENUM_NomarlType.NORMAL_RESOURCE)
+            if (info.iType ==  (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES)
             {
                 CMD_G_MasterData masMsg = TownMain.GetMasterInfo();
                 TownMain.SetDataByType(info.iID, info.iCount, ref masMsg);
@@ -582,7 +582,7 @@ public class ActivitiesNetMsg : GameMsgHandler
             Toast.Show("此活动未开启或已关闭！",null, "DynamicPrefabs/UIToast/Toast");
             return false;
         }
-        if(data.GetCompeleteState() != (int)CMD_GAME.SUB_G_ACTIVE_COMPLETE)
+        if(data.GetCompeleteState() != (int)ENUM_ActiveStatus.ACTIVE_COMPLETED)
         {
             Toast.Show("点你妹啊，我的红包早被你抢走了！",null, "DynamicPrefabs/UIToast/Toast");
             return false;
@@ -653,7 +653,7 @@ public class ActivitiesNetMsg : GameMsgHandler
                 {
                     if (iStatus == STATUS_UPDATE)
                     {
-                        WorkerMain.DeleteRedBag();
+                        WorkerMain.DeleteRedBag(1);
                     }
                     else if (iStatus == (int)ActivityStatusControl.E_Status.eOpen)
                     {

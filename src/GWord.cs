@@ -29,12 +29,12 @@ public static class GWord {
 
 	// 附魔属性
 	public static readonly XMap<int, string> dictEnchantType		= new XMap<int, string> {
-		{(int)Param.EEnchantItemType.ENCHANT_CLOAK, "宙斯"},
-		{(int)Param.EEnchantItemType.ENCHANT_ARMOR, "波塞冬"},
-		{(int)Param.EEnchantItemType.ENCHANT_GLOVES, "阿瑞斯"},
-		{(int)Param.EEnchantItemType.ENCHANT_PANTS, "哈迪斯"},
-		{(int)Param.EEnchantItemType.ENCHANT_FEET, "赫拉"},
-		{(int)Param.EEnchantItemType.ENCHANT_ADORNMENT, "雅典娜"},
+		{ScriptInfo.ENCHANT_ZEUS, "宙斯"},
+		{ScriptInfo.ENCHANT_POSEIDON, "波塞冬"},
+		{ScriptInfo.ENCHANT_ARES, "阿瑞斯"},
+		{ScriptInfo.ENCHANT_HARDESS, "哈迪斯"},
+		{ScriptInfo.ENCHANT_HERA, "赫拉"},
+		{ScriptInfo.ENCHANT_ATHENA, "雅典娜"},
 	};
     public static List<string> liEnchantIdx = new List<string>() {
         "愤怒",

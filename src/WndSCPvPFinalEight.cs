@@ -83,7 +83,7 @@ public class WndSCPvPFinalEight : MasterWnd
         //先清理，赛程中被淘汰队伍不显示，赛程信息不对则出错
         for (int i = 0; i < 8; ++i)
         {
-            finalEightSlots[i].UpdateDisplay(SCPvPData.finalEightInfo[i + 1], SCPvPData.bLastActivity ? ServerClanPvPState.Final_Champion : SCPvPData.GetState());
+            finalEightSlots[i].UpdateDisplay(SCPvPData.finalEightInfo[i + 1], SCPvPData.bLastActivity ? ServerClanPvPState.Last : SCPvPData.GetState());
         }
 
 		int count = SCPvPData.GetFinalEightRecordNum();

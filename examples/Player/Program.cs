@@ -38,7 +38,8 @@ public static class Program
         string host = hostPort[0];
         int port = int.Parse(hostPort[1]);
         AndroidJavaObject.Answer("com.calriren.game.util.SetupApk", "getAppInfo", args => "{\"versionCode\":" + VersionDefine.APK_VER + "}");
-        AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getString", args => (string)args[1] == "HostPlatform" ? host : args[2]);
+        // 没有渠道 SDK 的包 (PC): 用游戏自己的账号登录
+        AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getString", args => (string)args[1] == "HostPlatform" ? host : (string)args[1] == "SDKAPP" ? "PC" : args[2]);
         AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getInt", args => (string)args[1] == "PlatPort" ? port : args[2]);
         VersionDefine.m_strTestPlatformIP = host;
     }

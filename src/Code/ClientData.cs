@@ -185,6 +185,11 @@ public class ClientData
 		return ( ( iStatus & (1 << flag) ) != 0 );
 	}
 	
+	// 上下线 (CMD_G_FightTeam_Line.iLine): 代码里没有定出在线的值, 取 1 (同 ClanData.FLAG_ONLINE 的 1)
+	public enum em_Line{
+		CLIENT_LINE_ONLINE = 1,
+	}
+	
 	protected ClientData(bool timing, float validTime){
 		mTiming = timing;
 		mValidTime = validTime;

@@ -39,6 +39,9 @@ public class PlayerData : ClientData
 	public const int G_ANNOUN = 103;
 	
 	public const int FLAG_INVITE = 2;
+
+	// 出阵阵容(ARRAY)的中军位: 1、2 号位为前军, 3 号位为中军, 4、5 号位为后军 (见 ArraySlot.ArrayIndexMap)
+	public const int TEAM_ID_HUNTER = 3;
 	
 	public static PlayerData GlobalData;
 	public static PlayerData MyData;

@@ -567,7 +567,7 @@ public class WorkerMain : MonoBehaviour
 
             foreach (Worker worker in m_createdWorker)
             {
-                if (worker.mainState == E_WorkerMainState.eFreeWandering)
+                if (worker.mainState == E_WorkerMainState.eNoJob)
                 {
                     iCount++;
                 }

@@ -179,7 +179,7 @@ public static class GlobalMethod
     /// <summary>
     /// 控制 sprite 的宽高，定长时 另一边等比缩放， 全定长时 变形
     /// </summary>
-    public static void ScaleSprite(UISprite sp, float width, float height)
+    public static void ScaleSprite(UISprite sp, float width, float height = 0)
     {
         if (width == 0 || height == 0) 
         {

@@ -43,10 +43,10 @@ public class ElmPowerEventParser : EventParser
                 iLevel = st.iFlagLevel,
             };
 
-            PlayerData.MyData[(long)MYDATA_INDEX.CD_BATTLE_FLAG, flag.iType] = flag;
+            PlayerData.MyData[PlayerData.FLAG, flag.iType] = flag;
             MasterWnd.UpdateDisplay<ElmWndPower>(flag);
 
-            XMap<long, System.ValueType> dict = PlayerData.MyData.GetDict((long)MYDATA_INDEX.OCCUPATION);
+            XMap<long, System.ValueType> dict = PlayerData.MyData.GetDict(PlayerData.ARMY);
 
             foreach (CMD_G_ArmyInfo ai in dict.Values)
             {
@@ -86,12 +86,12 @@ public class ElmPowerEventParser : EventParser
         CMD_G_EatElmSuc st = Converter.Bytes2Struct<CMD_G_EatElmSuc>(nm.byteData);
         if (st.dwUserID == PlayerData.MyData.UserID)
         {
-            CMD_G_ElmAttr elm = PlayerData.MyData.GetData<CMD_G_ElmAttr>((long)MYDATA_INDEX.ELEMENT_ATTR, (long)st.key);
+            CMD_G_ElmAttr elm = PlayerData.MyData.GetData<CMD_G_ElmAttr>(PlayerData.ELMATTR, (long)st.key);
             int beforeLevel = elm.iLevel;
             int beforeExp = elm.iExp;
             elm.iLevel = st.iLevel;
             elm.iExp = st.iExp;
-            PlayerData.MyData[(long)MYDATA_INDEX.ELEMENT_ATTR, (long)elm.key] = elm;
+            PlayerData.MyData[PlayerData.ELMATTR, (long)elm.key] = elm;
             MasterWnd.UpdateDisplay<ElmWndPower>(elm);
 
             DlgElmEatResult.Create(Unit.goTemp, st.key, beforeLevel, beforeExp, st.nCrit, st.enRet);
@@ -104,7 +104,7 @@ public class ElmPowerEventParser : EventParser
 
         Toast.Show(GSTR.dictErrorInfo[(int)st.enFail]);
 
-        MasterWnd.UpdateDisplay<ElmWndPower>((XMap<long, System.ValueType>)PlayerData.MyData.GetDict((long)MYDATA_INDEX.ELEMENT));
+        MasterWnd.UpdateDisplay<ElmWndPower>((XMap<long, System.ValueType>)PlayerData.MyData.GetDict(PlayerData.ELM));
     }
 
     private void SUB_G_EQUIP_ELM_SUC(CMD_Net_Mes nm)
@@ -118,7 +118,7 @@ public class ElmPowerEventParser : EventParser
 
         Toast.Show(GSTR.dictErrorInfo[(int)st.enFail]);
 
-        MasterWnd.UpdateDisplay<ElmWndPower>((XMap<long, System.ValueType>)PlayerData.MyData.GetDict((long)MYDATA_INDEX.ELEMENT));
+        MasterWnd.UpdateDisplay<ElmWndPower>((XMap<long, System.ValueType>)PlayerData.MyData.GetDict(PlayerData.ELM));
     }
 
     private void SUB_G_ELM_ATTR(CMD_Net_Mes nm)
@@ -134,7 +134,7 @@ public class ElmPowerEventParser : EventParser
                 attrs = st.attrs,
             };
 
-            PlayerData.MyData[(long)MYDATA_INDEX.ELEMENT_ATTR, (long)elm.key] = elm;
+            PlayerData.MyData[PlayerData.ELMATTR, (long)elm.key] = elm;
             MasterWnd.UpdateDisplay<ElmWndPower>(elm);
         }
     }
@@ -142,7 +142,7 @@ public class ElmPowerEventParser : EventParser
     private void SUB_G_ELMPOWER_INFO(CMD_Net_Mes nm)
     {
         MasterMessage.Parse(CMD_GAME.MAIN_G_ENTER_ENV, CMD_GAME.SUB_G_ELMPOWER_INFO, nm);
-        MasterWnd.UpdateDisplay<ElmWndPower>((XMap<long, System.ValueType>)PlayerData.MyData.GetDict((long)MYDATA_INDEX.ELEMENT));
+        MasterWnd.UpdateDisplay<ElmWndPower>((XMap<long, System.ValueType>)PlayerData.MyData.GetDict(PlayerData.ELM));
     }
 
     private void SUB_G_ELM_CHANGE(CMD_Net_Mes nm)
@@ -153,11 +153,11 @@ public class ElmPowerEventParser : EventParser
         {
             if (item.iID == 0 || item.iCount == 0)
             {
-                PlayerData.MyData[(long)MYDATA_INDEX.ELEMENT, item.iIndex] = null;
+                PlayerData.MyData[PlayerData.ELM, item.iIndex] = null;
             }
             else
             {
-                PlayerData.MyData[(long)MYDATA_INDEX.ELEMENT, item.iIndex] = item;
+                PlayerData.MyData[PlayerData.ELM, item.iIndex] = item;
             }
         }
 
@@ -178,7 +178,7 @@ public class ElmPowerEventParser : EventParser
 
         int beforeCount = ElmWndPower.GetElmCount(item.iID);
 
-        PlayerData.MyData[(long)MYDATA_INDEX.ELEMENT, item.iIndex] = item;
+        PlayerData.MyData[PlayerData.ELM, item.iIndex] = item;
 
         int afterCount = ElmWndPower.GetElmCount(item.iID);
 
@@ -190,7 +190,7 @@ public class ElmPowerEventParser : EventParser
     {
         CMD_G_IncBagSlotSuc st = Converter.Bytes2Struct<CMD_G_IncBagSlotSuc>(nm.byteData);
 
-        CMD_G_MasterData mas = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MYDATA_INDEX.MASTER);
+        CMD_G_MasterData mas = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
         mas.iElmSlot = st.nSlot;
         mas.iDiamond = st.iDiamond;
         TownMain.SetMasterInfo(mas, false);

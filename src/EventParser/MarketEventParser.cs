@@ -5,8 +5,8 @@ public class MarketEventParser : EventParser
 {
     private readonly XMap<int, string> ErrTxtMarket = new XMap<int, string>
     {
-        { (int)ERROR_MARKET.MARKET_REQUST_FAIL_NOT_GOLD, "钻石不足" },
-        { (int)ERROR_MARKET.MARKET_REQUST_FAIL_NOT_BACKPACK, "背包已满！" },
+        { (int)MARKET_FAIL.MAEKET_DIAMOD_LACK, "钻石不足" },
+        { (int)MARKET_FAIL.MARKET_BAG_FULL, "背包已满！" },
     };
 
     public override CMD_GAME MainMessage
@@ -51,24 +51,24 @@ public class MarketEventParser : EventParser
     {
         CMD_G_MarketGoodsInfo st = Converter.Bytes2Struct<CMD_G_MarketGoodsInfo>(nm.byteData);
         CMD_G_ItemData item = new CMD_G_ItemData { iIndex = st.iMarketType, iID = st.iGoodsID, iCount = st.iNum };
-        switch ((MARKET_TYPE)st.iMarketType)
+        switch (st.iMarketType)
         {
-            case MARKET_TYPE.MARKET_TYPE_NORMAL:
-                PlayerData.GlobalData[(long)MYDATA_INDEX.MARKET_NORMAL, item.iID] = item;
+            case ScriptInfo.MARKET_NORMAL_TYPE:
+                PlayerData.GlobalData[PlayerData.G_SHOP, item.iID] = item;
                 break;
-            case MARKET_TYPE.MARKET_TYPE_MALL:
-                PlayerData.GlobalData[(long)MYDATA_INDEX.MARKET_MALL, item.iID] = item;
+            case ScriptInfo.MARKET_MALL_TYPE:
+                PlayerData.GlobalData[PlayerData.G_MALL, item.iID] = item;
                 break;
-            case MARKET_TYPE.MARKET_TYPE_BLACK1:
-            case MARKET_TYPE.MARKET_TYPE_BLACK2:
-                CMD_G_ItemData itemShop = PlayerData.MyData.GetData<CMD_G_ItemData>((long)MYDATA_INDEX.MARKET_BLACK, item.iID);
+            case ScriptInfo.MARKET_BLACK_TYPE:
+            case ScriptInfo.MARKET_BLACK_PAY_TYPE:
+                CMD_G_ItemData itemShop = PlayerData.MyData.GetData<CMD_G_ItemData>(PlayerData.BlackShop, item.iID);
                 itemShop.iCount = item.iCount;
-                PlayerData.MyData[(long)MYDATA_INDEX.MARKET_BLACK, item.iID] = itemShop;
+                PlayerData.MyData[PlayerData.BlackShop, item.iID] = itemShop;
                 break;
-            case MARKET_TYPE.MARKET_TYPE_PERSONAL:
-                CMD_G_MarketPersonalInfo itemPersonal = PlayerData.MyData.GetData<CMD_G_MarketPersonalInfo>((long)MYDATA_INDEX.MARKET_PERSONAL, item.iID);
+            case ScriptInfo.MARKET_PARSONAL_TYPE:
+                CMD_G_MarketPersonalInfo itemPersonal = PlayerData.MyData.GetData<CMD_G_MarketPersonalInfo>(PlayerData.PersonalShop, item.iID);
                 itemPersonal.iGoodsCount = item.iCount;
-                PlayerData.MyData[(long)MYDATA_INDEX.MARKET_PERSONAL, itemPersonal.iGoodsID] = itemPersonal;
+                PlayerData.MyData[PlayerData.PersonalShop, itemPersonal.iGoodsID] = itemPersonal;
                 break;
             default:
                 return;
@@ -80,13 +80,13 @@ public class MarketEventParser : EventParser
 
     void SUB_G_MARKET_REFRESH(CMD_Net_Mes nm)
     {
-        PlayerData.GlobalData[(long)MYDATA_INDEX.MARKET_NORMAL] = new XMap<long, System.ValueType>();
-        PlayerData.GlobalData[(long)MYDATA_INDEX.MARKET_MALL] = new XMap<long, System.ValueType>();
+        PlayerData.GlobalData[PlayerData.G_SHOP] = new XMap<long, System.ValueType>();
+        PlayerData.GlobalData[PlayerData.G_MALL] = new XMap<long, System.ValueType>();
         MasterData.InitMarketNormalData();
         MasterData.InitMarketMallData();
 
-        MasterWnd.UpdateDisplay<MasterShop>((XMap<long, System.ValueType>)PlayerData.GlobalData.GetDict((long)MYDATA_INDEX.MARKET_NORMAL));
-        MasterWnd.UpdateDisplay<MasterMall>((XMap<long, System.ValueType>)PlayerData.GlobalData.GetDict((long)MYDATA_INDEX.MARKET_MALL));
+        MasterWnd.UpdateDisplay<MasterShop>((XMap<long, System.ValueType>)PlayerData.GlobalData.GetDict(PlayerData.G_SHOP));
+        MasterWnd.UpdateDisplay<MasterMall>((XMap<long, System.ValueType>)PlayerData.GlobalData.GetDict(PlayerData.G_MALL));
     }
 
     void SUB_G_MARKET_REFRESH_BLACK(CMD_Net_Mes nm)
@@ -96,19 +96,19 @@ public class MarketEventParser : EventParser
         G_MarketBlackGoods goods = new G_MarketBlackGoods();
 
         if (MasterData.BlackGoodDataToItemData(ref goods, ref item, st.iGoodsID1))
-            PlayerData.MyData[(long)MYDATA_INDEX.MARKET_BLACK, 1] = item;
+            PlayerData.MyData[PlayerData.BlackShop, 1] = item;
         if (MasterData.BlackGoodDataToItemData(ref goods, ref item, st.iGoodsID2))
-            PlayerData.MyData[(long)MYDATA_INDEX.MARKET_BLACK, 2] = item;
+            PlayerData.MyData[PlayerData.BlackShop, 2] = item;
         if (MasterData.BlackGoodDataToItemData(ref goods, ref item, st.iGoodsID3))
-            PlayerData.MyData[(long)MYDATA_INDEX.MARKET_BLACK, 3] = item;
+            PlayerData.MyData[PlayerData.BlackShop, 3] = item;
         if (MasterData.BlackGoodDataToItemData(ref goods, ref item, st.iGoodsID4))
-            PlayerData.MyData[(long)MYDATA_INDEX.MARKET_BLACK, 4] = item;
+            PlayerData.MyData[PlayerData.BlackShop, 4] = item;
         if (MasterData.BlackGoodDataToItemData(ref goods, ref item, st.iGoodsID5))
-            PlayerData.MyData[(long)MYDATA_INDEX.MARKET_BLACK, 5] = item;
+            PlayerData.MyData[PlayerData.BlackShop, 5] = item;
         if (MasterData.BlackGoodDataToItemData(ref goods, ref item, st.iGoodsID6))
-            PlayerData.MyData[(long)MYDATA_INDEX.MARKET_BLACK, 6] = item;
+            PlayerData.MyData[PlayerData.BlackShop, 6] = item;
 
-        MasterWnd.UpdateDisplay<BlackShop>((XMap<long, System.ValueType>)PlayerData.MyData.GetDict((long)MYDATA_INDEX.MARKET_BLACK));
+        MasterWnd.UpdateDisplay<BlackShop>((XMap<long, System.ValueType>)PlayerData.MyData.GetDict(PlayerData.BlackShop));
     }
 
     void SUB_G_MARKET_REQUEST_FAIL(CMD_Net_Mes nm)
@@ -120,7 +120,7 @@ public class MarketEventParser : EventParser
     void SUB_G_MARKET_UPDATE_MASTER(CMD_Net_Mes nm)
     {
         CMD_G_MarketMaster st = Converter.Bytes2Struct<CMD_G_MarketMaster>(nm.byteData);
-        CMD_G_MasterData mas = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MYDATA_INDEX.MASTER);
+        CMD_G_MasterData mas = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
         mas.iGold = st.iGold;
         mas.iDiamond = st.iDiamond;
 
@@ -132,22 +132,22 @@ public class MarketEventParser : EventParser
     void SUB_G_SHOPPING_INFO(CMD_Net_Mes nm)
     {
         MasterMessage.Parse(CMD_GAME.MAIN_G_ENTER_ENV, CMD_GAME.SUB_G_SHOPPING_INFO, nm);
-        MasterWnd.UpdateDisplay<MasterMall>((XMap<long, System.ValueType>)PlayerData.GlobalData.GetDict((long)MYDATA_INDEX.MARKET_NORMAL));
+        MasterWnd.UpdateDisplay<MasterMall>((XMap<long, System.ValueType>)PlayerData.GlobalData.GetDict(PlayerData.G_SHOP));
     }
     void SUB_G_SHOPPING_MALL_INFO(CMD_Net_Mes nm)
     {
         MasterMessage.Parse(CMD_GAME.MAIN_G_ENTER_ENV, CMD_GAME.SUB_G_SHOPPING_MALL_INFO, nm);
-        MasterWnd.UpdateDisplay<MasterMall>((XMap<long, System.ValueType>)PlayerData.GlobalData.GetDict((long)MYDATA_INDEX.MARKET_MALL));
+        MasterWnd.UpdateDisplay<MasterMall>((XMap<long, System.ValueType>)PlayerData.GlobalData.GetDict(PlayerData.G_MALL));
     }
     void SUB_G_SHOPPING_BLACKMARKET_INFO(CMD_Net_Mes nm)
     {
         MasterMessage.Parse(CMD_GAME.MAIN_G_ENTER_ENV, CMD_GAME.SUB_G_SHOPPING_BLACKMARKET_INFO, nm);
-        MasterWnd.UpdateDisplay<BlackShop>((XMap<long, System.ValueType>)PlayerData.MyData.GetDict((long)MYDATA_INDEX.MARKET_BLACK));
+        MasterWnd.UpdateDisplay<BlackShop>((XMap<long, System.ValueType>)PlayerData.MyData.GetDict(PlayerData.BlackShop));
     }
     void SUB_G_MARKET_PARSONAL(CMD_Net_Mes nm)
     {
         MasterMessage.Parse(CMD_GAME.MAIN_G_ENTER_ENV, CMD_GAME.SUB_G_MARKET_PARSONAL, nm);
-        MasterWnd.UpdateDisplay<MasterMall>((XMap<long, System.ValueType>)PlayerData.MyData.GetDict((long)MYDATA_INDEX.MARKET_PERSONAL));
+        MasterWnd.UpdateDisplay<MasterMall>((XMap<long, System.ValueType>)PlayerData.MyData.GetDict(PlayerData.PersonalShop));
     }
 
     void SUB_G_MARKET_DATA_ERROR(CMD_Net_Mes nm)

@@ -145,13 +145,13 @@ public class WndPet : MasterWnd
 
         G_NomalValue value = new G_NomalValue();
         value.iType = 1;
-        value.iID = (int)ResourceType.Food;
+        value.iID = ScriptInfo.VALUE_TYPE_FOOD;
         value.iCount = -m_selectPet.iFeedCostFood;
         m_propFood0.SetInfoNew(value, 0, 0, string.Empty, true);
         m_propFood1.SetInfoNew(value, 0, 0, string.Empty, true);
 
         value.iType = 1;
-        value.iID = (int)ResourceType.Diamond;
+        value.iID = ScriptInfo.VALUE_TYPE_DIAMOND;
         value.iCount = -m_selectPet.iFeedCostDiamod;
         m_propDiamond1.SetInfoNew(value, 0, 0, string.Empty, true);
     }
@@ -221,7 +221,7 @@ public class WndPet : MasterWnd
 		if ( button.petData == m_selectPet )
 			return;
 
-		if ( button.petData.iBaseState == (int)ePetState.eTrain )
+		if ( button.petData.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_INCUBATION )
 		{
 			Toast.Show( "宠物孵化中！！", null, "DynamicPrefabs/UIToast/Toast" );
 		}
@@ -232,7 +232,7 @@ public class WndPet : MasterWnd
 
 	void ClickWash()
 	{
-		if ( m_selectPet.iBaseState == (int)ePetState.eTrain )
+		if ( m_selectPet.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_INCUBATION )
 		{
 			Toast.Show( "宠物孵化中", null, "DynamicPrefabs/UIToast/Toast" );
 			return;
@@ -255,7 +255,7 @@ public class WndPet : MasterWnd
 
 	void ClickFight()
 	{
-		if ( m_selectPet.iBaseState == (int)ePetState.eTrain )
+		if ( m_selectPet.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_INCUBATION )
 		{
 			Toast.Show( "宠物孵化中", null, "DynamicPrefabs/UIToast/Toast" );
 			return;
@@ -284,7 +284,7 @@ public class WndPet : MasterWnd
 
 	void ClickAdvanceFeed()
 	{
-		if ( m_selectPet.iBaseState == (int)ePetState.eTrain )
+		if ( m_selectPet.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_INCUBATION )
 		{
 			Toast.Show( "宠物孵化中", null, "DynamicPrefabs/UIToast/Toast" );
 			return;
@@ -297,15 +297,15 @@ public class WndPet : MasterWnd
 		}
 
 		LackRes []values = new LackRes[3];
-		values[0].iType = (int)PropType.Resource;
-		values[0].iID = (int)ResourceType.Food;
+		values[0].iType = (int)GuideLack.ELackType.ELT_RES;
+		values[0].iID = ScriptInfo.VALUE_TYPE_FOOD;
 		values[0].iCount = -m_selectPet.iFeedCostFood;
 
-		values[1].iType = (int)PropType.Resource;
-		values[1].iID = (int)ResourceType.Diamond;
+		values[1].iType = (int)GuideLack.ELackType.ELT_RES;
+		values[1].iID = ScriptInfo.VALUE_TYPE_DIAMOND;
 		values[1].iCount = -m_selectPet.iFeedCostDiamod;
 
-		values[2].iType = (int)PropType.Element;
+		values[2].iType = (int)GuideLack.ELackType.ELT_GRADE;
 		values[2].iID = 1;
 		values[2].iCount = m_selectPet.iGrade+1;
 
@@ -313,13 +313,13 @@ public class WndPet : MasterWnd
 
         if ( bMore )
         {
-            PetMain.SendPetFeed(m_selectPet.iIndex, (int)ePetMethod.eAdvance);
+            PetMain.SendPetFeed(m_selectPet.iIndex, (int)PET_EVENT_TYPE.PET_FEED_ADVANCE);
         }
 	}
 
 	void ClickNomalFeed()
 	{
-		if ( m_selectPet.iBaseState == (int)ePetState.eTrain )
+		if ( m_selectPet.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_INCUBATION )
 		{
 			Toast.Show( "宠物孵化中", null, "DynamicPrefabs/UIToast/Toast" );
 			return;
@@ -332,11 +332,11 @@ public class WndPet : MasterWnd
 		}
 
         LackRes[] values = new LackRes[2];
-        values[0].iType = (int)PropType.Resource;
-        values[0].iID = (int)ResourceType.Food;
+        values[0].iType = (int)GuideLack.ELackType.ELT_RES;
+        values[0].iID = ScriptInfo.VALUE_TYPE_FOOD;
         values[0].iCount = -m_selectPet.iFeedCostFood;
 
-        values[1].iType = (int)PropType.Element;
+        values[1].iType = (int)GuideLack.ELackType.ELT_GRADE;
         values[1].iID = 1;
         values[1].iCount = m_selectPet.iGrade + 1;
 
@@ -345,13 +345,13 @@ public class WndPet : MasterWnd
         if ( bMore )
         {
             
-            PetMain.SendPetFeed(m_selectPet.iIndex, (int)ePetMethod.eNomal);
+            PetMain.SendPetFeed(m_selectPet.iIndex, (int)PET_EVENT_TYPE.PET_FEED_NORMAL);
         }
 	}
 
 	void ClickWWash()
 	{
-		if ( m_selectPet.iBaseState == (int)ePetState.eTrain )
+		if ( m_selectPet.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_INCUBATION )
 		{
 			Toast.Show( "宠物孵化中", null, "DynamicPrefabs/UIToast/Toast" );
 			return;
@@ -366,7 +366,7 @@ public class WndPet : MasterWnd
 		G_PetWash infoWash = m_selectPet.infoPetWash;
 
         LackRes[] values = new LackRes[1];
-        values[0].iType = (int)PropType.Prop;
+        values[0].iType = (int)GuideLack.ELackType.ELT_ITEM;
         values[0].iID = infoWash.iPropID;
         values[0].iCount = -infoWash.iPropCount;
 
@@ -381,15 +381,15 @@ public class WndPet : MasterWnd
 
 	void ClickFree()
 	{
-		if ( m_selectPet.iFightState == (int)ePetState.eFight )
+		if ( m_selectPet.iFightState == (int)PET_EVENT_TYPE.PET_FIGHT_ON )
 		{
 			Toast.Show( "宠物出战中,不能放生", null, "DynamicPrefabs/UIToast/Toast");
 		}
-        else if ( m_selectPet.iBaseState == (int)ePetState.eFood )
+        else if ( m_selectPet.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_TRAIN )
         {
             Toast.Show( "宠物训练中,不能放生", null, "DynamicPrefabs/UIToast/Toast");
         }
-        else if ( m_selectPet.iBaseState == (int)ePetState.eTrain )
+        else if ( m_selectPet.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_INCUBATION )
         {
             Toast.Show( "宠物孵化中,不能放生", null, "DynamicPrefabs/UIToast/Toast");
         }

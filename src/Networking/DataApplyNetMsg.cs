@@ -8,8 +8,8 @@ public class DataApplyNetMsg : GameMsgHandler
     // Use this for initialization
     void Start()
     {
-        RegisterNetEvent((ushort)CMD_GAME.MAIN_G_MASTER_EVENT_CITY, (byte)CMD_GAME.SUB_G_MASTER_ANOTHER_INFO); // 服务器主动下发其它玩家的个人信息数据
-        RegisterNetEvent((ushort)CMD_GAME.MAIN_G_FIGHTTEAM_EVENT, (byte)CMD_GAME.SUB_G_FIGHTTEAM_SEARCH); // 战队查询
+        RegisterNetEvent(CMD_GAME.MAIN_G_MASTER_EVENT_CITY, CMD_GAME.SUB_G_MASTER_ANOTHER_INFO); // 服务器主动下发其它玩家的个人信息数据
+        RegisterNetEvent(CMD_GAME.MAIN_G_FIGHTTEAM_EVENT, CMD_GAME.SUB_G_FIGHTTEAM_SEARCH); // 战队查询
     }
 
     // Update is called once per frame
@@ -22,7 +22,7 @@ public class DataApplyNetMsg : GameMsgHandler
     {
         PVPUserInfo escortEnemyInfo = Converter.Bytes2Struct<PVPUserInfo>(bData);
         PlayerData plData = PlayerData.GetInstance(escortEnemyInfo.dwUserID);
-        plData[PlayerDataType.AnotherInfo] = escortEnemyInfo;
+        plData[PlayerData.PVP_INFO] = escortEnemyInfo;
     }
     private void RecvFightTeamSearch(byte[] bData)
     {
@@ -70,8 +70,8 @@ public class DataApplyNetMsg : GameMsgHandler
         {
             fightTeamData = ClanData.GetInstance(dwTeamID);
         }
-        CMD_G_FightTeamBase infoData = fightTeamData.GetData<CMD_G_FightTeamBase>(ClanDataType.FightTeamBase);
-        if (!fightTeamData.IsDataValid(ClanDataType.FightTeamBase))
+        CMD_G_FightTeamBase infoData = fightTeamData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
+        if (!fightTeamData.IsDataValid(ClanData.BASE))
         {
             m_funApplyFightTeam(dwTeamID, strName);
         }
@@ -89,8 +89,8 @@ public class DataApplyNetMsg : GameMsgHandler
         {
             fightTeamData = ClanData.GetInstance(dwTeamID);
         }
-        CMD_G_FightTeamMember infoData = fightTeamData.GetData<CMD_G_FightTeamMember>(ClanDataType.FightTeamMember);
-        if (!fightTeamData.IsDataValid(ClanDataType.FightTeamMember))
+        CMD_G_FightTeamMember infoData = fightTeamData.GetData<CMD_G_FightTeamMember>(ClanData.MEMBER);
+        if (!fightTeamData.IsDataValid(ClanData.MEMBER))
         {
             m_funApplyFightMember(dwTeamID, strName);
         }

@@ -47,17 +47,17 @@ public class GuideStory
     {
         {"引导任务", (int)GuideDialog.AfterDlg.GuideTask},
         {"提示任务", (int)GuideDialog.AfterDlg.PromptTask},
-        {"引导执行任务", (int)GuideDialog.AfterDlg.GuideAccept},
-        {"提示执行任务", (int)GuideDialog.AfterDlg.PromptAccept},
-        {"引导完成任务", (int)GuideDialog.AfterDlg.GuideAccomplish},
-        {"提示完成任务", (int)GuideDialog.AfterDlg.PromptAccomplish},
-        {"引导领取任务", (int)GuideDialog.AfterDlg.GuideReward},
-        {"提示领取任务", (int)GuideDialog.AfterDlg.PromptReward},
+        {"引导执行任务", (int)GuideDialog.AfterDlg.GuidePerformTask},
+        {"提示执行任务", (int)GuideDialog.AfterDlg.PromptPerformTask},
+        {"引导完成任务", (int)GuideDialog.AfterDlg.GuideFinishTask},
+        {"提示完成任务", (int)GuideDialog.AfterDlg.PromptFinishTask},
+        {"引导领取任务", (int)GuideDialog.AfterDlg.GuideTaskReward},
+        {"提示领取任务", (int)GuideDialog.AfterDlg.PromptTaskReward},
         {"启动战斗", (int)GuideDialog.AfterDlg.StartBattle},
-        {"开启功能", (int)GuideDialog.AfterDlg.OpenFunction},
-        {"开场战斗动画", (int)GuideDialog.AfterDlg.OpeningBattle},
-        {"创建角色", (int)GuideDialog.AfterDlg.CreateLord},
-        {"进入副本", (int)GuideDialog.AfterDlg.OpenDungeon},
+        {"开启功能", (int)GuideDialog.AfterDlg.UnlockFunction},
+        {"开场战斗动画", (int)GuideDialog.AfterDlg.OpeningBattleAnimation},
+        {"创建角色", (int)GuideDialog.AfterDlg.CreateRole},
+        {"进入副本", (int)GuideDialog.AfterDlg.EnterDuplicate},
     };
 
     #endregion

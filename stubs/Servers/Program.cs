@@ -28,7 +28,7 @@ public static class Program
         }
         using (StandInServer server = new StandInServer(platformPort, gamePort))
         {
-            server.LoadScript(File.ReadAllText(script));
+            server.LoadScript(File.ReadAllText(script), Path.GetDirectoryName(Path.GetFullPath(script)));
             Console.WriteLine("platform server on 127.0.0.1:" + server.PlatformPort + ", game server on 127.0.0.1:" + server.GamePort);
             string line;
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")

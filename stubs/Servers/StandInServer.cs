@@ -163,10 +163,11 @@ public class StandInServer : IDisposable
             m_rules.Remove(Key(side, mainID, subID));
     }
 
-    // 脚本: "on <side> <main> <sub>" 一行, 之后缩进的每行是一条回复 "<main> <sub> [payload]"; # 开头为注释
-    public void LoadScript(string text)
+    // 脚本: "on <side> <main> <sub>" 一行, 之后缩进的每行是一条回复 "<main> <sub> [payload]"; # 开头为注释;
+    // $platform, $game 换成两个端口, $dir 换成脚本所在目录
+    public void LoadScript(string text, string dir)
     {
-        text = text.Replace("$platform", PlatformPort.ToString()).Replace("$game", GamePort.ToString());
+        text = text.Replace("$platform", PlatformPort.ToString()).Replace("$game", GamePort.ToString()).Replace("$dir", dir.Replace('\\', '/'));
         string[] on = null;
         int lineNo = 0;
         foreach (string raw in text.Split('\n'))

@@ -76,15 +76,15 @@ public class ServerClanPvPData
     {
         get
         {
-            int minValue = (int)ServerClanPvPState.Final_Eight_Top;
-            int maxValue = (int)ServerClanPvPState.Final_Eight_Bottom;
+            int minValue = (int)ServerClanPvPState.Final_Eight;
+            int maxValue = (int)ServerClanPvPState.Final_Two;
             if ((int)activityState < minValue || (int)activityState > maxValue)
             {  // 非【决赛阶段】直接返回没有资格
                 return 0;
             }
 
             CMD_G_FightTeamBase data = GetFightTeamBase();
-            foreach (var item in finalEightInfo)
+            foreach (KeyValuePair<int, FinalEight> item in finalEightInfo)
             {
                 if (item.Value.iGameServerID == 0 || item.Value.FightTeamInfo.dwFTID == 0) continue;
                 if (item.Value.iGameServerID == TownMain.GameServerID && item.Value.FightTeamInfo.dwFTID == data.dwFTID)
@@ -353,7 +353,7 @@ public class ServerClanPvPData
     public string GetClanName(uint iFTID, int iGameServerID)
     {
         if (finalEightInfo == null) { return string.Empty; }
-        foreach (var item in finalEightInfo)
+        foreach (KeyValuePair<int, FinalEight> item in finalEightInfo)
         {
             if (item.Value.FightTeamInfo.dwFTID == iFTID && item.Value.iGameServerID == iGameServerID)
             {
@@ -371,7 +371,7 @@ public class ServerClanPvPData
     /// <returns>若返回-1未查询到战队位置</returns>
     int GetClanPosition(uint dwFTID, int iGameServerID)
     {
-        foreach (var item in finalEightInfo)
+        foreach (KeyValuePair<int, FinalEight> item in finalEightInfo)
         {
             if (item.Value.FightTeamInfo.dwFTID == dwFTID && item.Value.iGameServerID == iGameServerID)
             {
@@ -423,7 +423,7 @@ public class ServerClanPvPData
     /// <returns></returns>
     public FinalEight GetClanData(string name, int iGameServerID)
     {
-        foreach (var item in finalEightInfo)
+        foreach (KeyValuePair<int, FinalEight> item in finalEightInfo)
         {
             var fe = item.Value;
             if (fe.FightTeamInfo.cFightTeamName == name && fe.iGameServerID == iGameServerID)
@@ -516,7 +516,7 @@ public class ServerClanPvPData
     {
         if (bLastActivity) { return false; }
         var state = GetState();
-        if (state >= ServerClanPvPState.Final_Eight_Top && state <= ServerClanPvPState.Final_Eight_Bottom)
+        if (state >= ServerClanPvPState.Final_Eight && state <= ServerClanPvPState.Final_Two)
         {
             if (supportClanID[(int)state] != 0)
             {
@@ -543,7 +543,7 @@ public class ServerClanPvPData
     public bool IsMySupport(FinalEight finalEight)
     {
         var state = GetState();
-        if (state >= ServerClanPvPState.Final_Eight_Top && state <= ServerClanPvPState.Final_Eight_Bottom)
+        if (state >= ServerClanPvPState.Final_Eight && state <= ServerClanPvPState.Final_Two)
         {
             if (supportClanID[(int)state] == 0 || supportClanGSID[(int)state] == 0) { return false; }
             if (supportClanID[(int)state] == finalEight.FightTeamInfo.dwFTID && supportClanGSID[(int)state] == finalEight.iGameServerID)
@@ -560,7 +560,7 @@ public class ServerClanPvPData
     {
         var data = GetFightTeamBase();
         if (data.dwFTID == 0) return false;
-        foreach (var item in finalEightInfo)
+        foreach (KeyValuePair<int, FinalEight> item in finalEightInfo)
         {
             if (item.Value.iGameServerID == TownMain.GameServerID && item.Value.FightTeamInfo.dwFTID == data.dwFTID)
             {
@@ -719,12 +719,12 @@ public class ServerClanPvPData
 
     public static CMD_G_FightTeamBase GetFightTeamBase()
     {
-        return ClanData.MyData == null ? new CMD_G_FightTeamBase() : ClanData.MyData.GetData<CMD_G_FightTeamBase>((int)ClanData.MsgWhat.FightTeamBase);
+        return ClanData.MyData == null ? new CMD_G_FightTeamBase() : ClanData.MyData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
     }
 
     public static int GetPos(ServerClanPvPData scPvPData, uint dwFTID, int iGSID)
     {
-        foreach (var item in scPvPData.finalEightInfo)
+        foreach (KeyValuePair<int, FinalEight> item in scPvPData.finalEightInfo)
         {
             if (dwFTID == item.Value.FightTeamInfo.dwFTID && iGSID == item.Value.iGameServerID)
             {
@@ -774,7 +774,7 @@ public class ServerClanPvPData
     public int GetPos(uint dwFTID, int iGSID)
     {
         if (dwFTID == 0 || iGSID == 0) { return 0; }
-        foreach (var item in finalEightInfo)
+        foreach (KeyValuePair<int, FinalEight> item in finalEightInfo)
         {
             if (dwFTID == item.Value.FightTeamInfo.dwFTID && iGSID == item.Value.iGameServerID)
             {

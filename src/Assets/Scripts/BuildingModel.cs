@@ -195,7 +195,7 @@ public class BuildingModel : MonoBehaviour
         E_BuildingType eType = (E_BuildingType)((BuildingDataInfo)m_buildingData).iBuildingType;
         if (eType == E_BuildingType.资源场 || eType == E_BuildingType.洞穴)
         {
-            if (MasterItem.SearchEmptySlot((int)E_ItemType.Resource) == 0)
+            if (MasterItem.SearchEmptySlot(ScriptInfo.ITEM_SLOT_BAG) == 0)
             {
                 Toast.Error(GSTR.dictErrorInfo, 4);
                 return;
@@ -231,8 +231,8 @@ public class BuildingModel : MonoBehaviour
     public virtual void UpdateFreeStatus()
     {
         WorkerMain.RecoverWorker((int)m_iBuildingID);
-        if ((((BuildingDataInfo)m_buildingData).iBuildingType != (int)E_BuildingType.村民住所)
-            || ((((BuildingDataInfo)m_buildingData).iBuildingType == (int)E_BuildingType.联盟驻地)))
+        if ((((BuildingDataInfo)m_buildingData).iBuildingType != (int)E_BuildingType.民居)
+            || ((((BuildingDataInfo)m_buildingData).iBuildingType == (int)E_BuildingType.造物主遗迹)))
         {
             if ((((BuildingDataInfo)m_buildingData).bHasProductType) && ((BuildingDataInfo)m_buildingData).BeUnlocked() 
                 && (((BuildingDataInfo)m_buildingData).iBuildingGrade >0))
@@ -250,7 +250,7 @@ public class BuildingModel : MonoBehaviour
             SetGrade(false);
             SetEffect(false);
         }
-        if (((BuildingDataInfo)m_buildingData).iBuildingType == (int)E_BuildingType.大门 && ((BuildingDataInfo)m_buildingData).iBuildingGrade > 0)
+        if (((BuildingDataInfo)m_buildingData).iBuildingType == (int)E_BuildingType.传送门 && ((BuildingDataInfo)m_buildingData).iBuildingGrade > 0)
             DoorUpdateState();
     }
 
@@ -264,7 +264,7 @@ public class BuildingModel : MonoBehaviour
         foreach (var i in mySpotList)
         {
             var spotStatus = i.GetStatus();
-            if (spotStatus == ENUM_RES_SPOT_STATUS.SPOT_FREE)
+            if (spotStatus == ENUM_RES_SPOT_STATUS.SPOT_IDLE)
             {
                 fristFreeSpot = i;
             }
@@ -306,7 +306,7 @@ public class BuildingModel : MonoBehaviour
 
     public static void SDoorUpdateState()
     {
-        BuildingModel doorBuildingModel = BuildingManager.GetBuildingData((int)E_BuildingID.大门).buildingModel;
+        BuildingModel doorBuildingModel = BuildingManager.GetBuildingData((int)E_BuildingID.传送门).buildingModel;
         if (doorBuildingModel != null) doorBuildingModel.DoorUpdateState();
     }
 
@@ -472,7 +472,7 @@ public class BuildingModel : MonoBehaviour
     void TipExt() {
         var masterInfo = TownMain.GetMasterInfo();
         G_Building dt = ((BuildingDataInfo)m_buildingData).InfoBulding;
-        if(dt.iBT == (int)E_BuildingType.幻境)
+        if(dt.iBT == (int)E_BuildingType.元素塔)
         {
             if (masterInfo.iGrade < dt.iMasterGrade)
             {
@@ -487,7 +487,7 @@ public class BuildingModel : MonoBehaviour
                 GuideDialog.Show(dlgParam);
                 return;
             }
-        }else if (dt.iBT == (int)E_BuildingType.Boss讨伐)
+        }else if (dt.iBT == (int)E_BuildingType.造物主遗迹)
         {
             G_FunctionOpen fo = new G_FunctionOpen();
             ScriptInfo.GetFunctionOpenByType(10, ref fo);
@@ -585,7 +585,7 @@ public class BuildingModel : MonoBehaviour
         }
         award.iProp1 = awardInfo.iProp1;
         award.iProp2 = awardInfo.iProp2;
-        award.et = (int)E_EventType.EVENT_HARVESTED;
+        award.et = (int)ENUM_EventType.EVENT_BUILDING;
         EventAwardPanel.Create(award);
     }
 
@@ -615,9 +615,9 @@ public class BuildingModel : MonoBehaviour
     {
         if (((BuildingDataInfo)m_buildingData).iBuildingGrade>0)
         {
-			if((E_BuildingType)((BuildingDataInfo)m_buildingData).iBuildingType == E_BuildingType.祭坛)
+			if((E_BuildingType)((BuildingDataInfo)m_buildingData).iBuildingType == E_BuildingType.图腾)
 			{
-				CMD_G_FunctionOpen fo = PlayerData.MyData.GetData<CMD_G_FunctionOpen>((int)E_DataType.FunctionOpenDataBase,(long)E_FunctionOpenStep.OpenJT);
+				CMD_G_FunctionOpen fo = PlayerData.MyData.GetData<CMD_G_FunctionOpen>(PlayerData.FUNC,(long)MainUI.FUNC.TotemImage);
 				CMD_G_MasterData masterData = TownMain.GetMasterInfo();
 				if(fo.iTaskID == 0 && masterData.iGrade >= fo.iGrade)
 				{

@@ -136,7 +136,7 @@ public class ClanEventParser : EventParser
             }
         }
 
-        ClanData.GlobalData[ClanData.DICT_TEAM_SEEK_RECRUIT] = dictFightTeam;
+        ClanData.GlobalData[ClanData.G_RECRUIT] = dictFightTeam;
 
         {
             MasterWnd.UpdateDisplay<ClanSeekRecruit>(dictFightTeam);
@@ -149,7 +149,7 @@ public class ClanEventParser : EventParser
 
         XMap<long, ValueType> dictFightTeam = new XMap<long, ValueType>();
 
-        XMap<long, ValueType> dictLocalTeam = ClanData.GlobalData.GetDict(ClanData.DICT_TEAM_SEEK_LIST);
+        XMap<long, ValueType> dictLocalTeam = ClanData.GlobalData.GetDict(ClanData.G_LIST);
 
         if (rets != null)
         {
@@ -175,7 +175,7 @@ public class ClanEventParser : EventParser
             }
         }
 
-        ClanData.GlobalData[ClanData.DICT_TEAM_SEEK_LIST] = dictFightTeam;
+        ClanData.GlobalData[ClanData.G_LIST] = dictFightTeam;
 
         {
             MasterWnd.UpdateDisplay<ClanSeekList>(dictFightTeam);
@@ -197,7 +197,7 @@ public class ClanEventParser : EventParser
             }
         }
 
-        ClanData.GlobalData[ClanData.DICT_TEAM_SEEK_INVITE] = dictFightTeam;
+        ClanData.GlobalData[ClanData.G_INVITE] = dictFightTeam;
         MainUI.UpdateLayout(null);
 
         {
@@ -213,7 +213,7 @@ public class ClanEventParser : EventParser
     {
         CMD_G_FightTeam_RetCode rt = Converter.Bytes2Struct<CMD_G_FightTeam_RetCode>(nm.byteData);
 
-        CMD_G_MasterData masterData = PlayerData.MyData.GetData<CMD_G_MasterData>((int)PlayerData.MyData.emPlayerDataType.MasterData);
+        CMD_G_MasterData masterData = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
         masterData.iGold = rt.iCode;
         TownMain.SetMasterInfo(masterData);
     }
@@ -221,9 +221,9 @@ public class ClanEventParser : EventParser
     void SUB_G_FIGHTTEAM_CREATE_FAIL(CMD_Net_Mes nm)
     {
         CMD_G_FightTeam_RetCode rt = Converter.Bytes2Struct<CMD_G_FightTeam_RetCode>(nm.byteData);
-        if (rt.iCode == (int)ENUM_FightTeamFail.FT_CREAT_COOLING)
+        if (rt.iCode == (int)ENUM_FightTeamFail.FT_LEAVE_TIME)
         {
-            CMD_G_CooldownData data3 = PlayerData.MyData.GetData<CMD_G_CooldownData>((int)PlayerData.MyData.emPlayerDataType.Cooldown, (int)CMD_GAME.SUB_G_FIGHTTEAM_CREATE);
+            CMD_G_CooldownData data3 = PlayerData.MyData.GetData<CMD_G_CooldownData>(PlayerData.CD, (int)CMD_GAME.SUB_G_FIGHTTEAM_CREATE);
             long coolDown = data3.leftTime - GlobalMethod.CalcTotalSeconds(System.DateTime.Now);
             StringBuilder msg = new StringBuilder();
             if (coolDown > 3600)
@@ -249,8 +249,8 @@ public class ClanEventParser : EventParser
     {
         CMD_G_FightTeam_Browse data = Converter.Bytes2Struct<CMD_G_FightTeam_Browse>(nm.byteData);
 
-        XMap<long, ValueType> team2 = ClanData.GlobalData.GetDict(ClanData.DICT_TEAM_SEEK_RECRUIT);
-        XMap<long, ValueType> team1 = ClanData.GlobalData.GetDict(ClanData.DICT_TEAM_SEEK_LIST);
+        XMap<long, ValueType> team2 = ClanData.GlobalData.GetDict(ClanData.G_RECRUIT);
+        XMap<long, ValueType> team1 = ClanData.GlobalData.GetDict(ClanData.G_LIST);
 
         if (team2.ContainsKey(data.dwUserID))
         {
@@ -280,9 +280,9 @@ public class ClanEventParser : EventParser
     void SUB_G_FIGHTTEAM_ACCEPT_S(CMD_Net_Mes nm)
     {
         SUB_G_FIGHTTEAM_BASE(nm);
-        CMD_G_FightTeamBase data1 = ClanData.MyData.GetData<CMD_G_FightTeamBase>((int)ClanData.emClanDataType.TeamBase);
+        CMD_G_FightTeamBase data1 = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
         Toast.Show("你加入了战队[00FF00]" + data1.cFightTeamName + "[-]");
-        ClanData.GlobalData[ClanData.DICT_TEAM_SEEK_INVITE] = null;
+        ClanData.GlobalData[ClanData.G_INVITE] = null;
         MainUI.UpdateLayout(null);
     }
 
@@ -295,9 +295,9 @@ public class ClanEventParser : EventParser
     {
         CMD_G_FightTeam_Browse data1 = Converter.Bytes2Struct<CMD_G_FightTeam_Browse>(nm.byteData);
 
-        ClanData.GlobalData[ClanData.DICT_TEAM_SEEK_INVITE, data1.dwUserID] = null;
+        ClanData.GlobalData[ClanData.G_INVITE, data1.dwUserID] = null;
         MainUI.UpdateLayout(null);
-        MasterWnd.UpdateDisplay<ClanSeekInvitation>(ClanData.GlobalData.GetDict(ClanData.DICT_TEAM_SEEK_INVITE));
+        MasterWnd.UpdateDisplay<ClanSeekInvitation>(ClanData.GlobalData.GetDict(ClanData.G_INVITE));
     }
 
     void SUB_G_FIGHTTEAM_SEARCH(CMD_Net_Mes nm)
@@ -308,7 +308,7 @@ public class ClanEventParser : EventParser
             XMap<long, ValueType> dictFightTeam = new XMap<long, ValueType>();
             dictFightTeam.Add(fti.dwFTID, fti);
 
-            ClanData.GlobalData[ClanData.DICT_TEAM_SEEK_LIST] = dictFightTeam;
+            ClanData.GlobalData[ClanData.G_LIST] = dictFightTeam;
 
             {
                 MasterWnd.UpdateDisplay<ClanSeekList>(dictFightTeam);
@@ -329,9 +329,9 @@ public class ClanEventParser : EventParser
     {
         if (ClanData.MyData != null)
         {
-            ClanData.MyData[ClanData.emClanDataType.HelpSummon_Info] = null;
-            ClanData.MyData[ClanData.emClanDataType.BossResList] = null;
-            ClanData.MyData[ClanData.emClanDataType.SummonReward_Item] = null;
+            ClanData.MyData[ClanData.HelpSummonInfo] = null;
+            ClanData.MyData[ClanData.SummonRes] = null;
+            ClanData.MyData[ClanData.SummonItem] = null;
          }
     }
 
@@ -344,12 +344,12 @@ public class ClanEventParser : EventParser
                 ClanData.MyData = new ClanData(ftb1.dwFTID, false, 600.0f);
         }
 
-        ClanData.MyData[ClanData.emClanDataType.TeamBase] = ftb1;
+        ClanData.MyData[ClanData.BASE] = ftb1;
         if (MasterWnd.Wnd is ClanWndBase)
         {
             MasterWnd.CreateNew("WndClanInfo", null);
         }
-        else if (!ClanData.MyData.hasData((int)ClanData.emClanDataType.TeamMember))
+        else if (!ClanData.MyData.hasData(ClanData.MEMBER))
         {
             ClanEventSender.Sender.SendClanListMember();
         }
@@ -375,7 +375,7 @@ public class ClanEventParser : EventParser
                 Debug.Log("FTMember: " + ftm.dwFTID + ", " + ftm.dwUserID + ", " + ftm.iStatus);
                 dictClanMember.Add(ftm.dwUserID, ftm);
             }
-            ClanData.GetInstance(ftid)[ClanData.emClanDataType.TeamMember] = dictClanMember;
+            ClanData.GetInstance(ftid)[ClanData.MEMBER] = dictClanMember;
         }
 
         MasterWnd.UpdateDisplay<ClanViewInfo>(dictClanMember);
@@ -398,7 +398,7 @@ public class ClanEventParser : EventParser
             }
         }
 
-        ClanData.MyData[ClanData.emClanDataType.InviteList] = dictPlayerInfo;
+        ClanData.MyData[ClanData.PLAYER] = dictPlayerInfo;
 
         ClanViewManage wndManage = MasterWnd.Wnd as ClanViewManage;
         if(wndManage)
@@ -419,7 +419,7 @@ public class ClanEventParser : EventParser
             }
         }
 
-        ClanData.MyData[ClanData.emClanDataType.ApplyList] = dictClanMember;
+        ClanData.MyData[ClanData.REQUEST] = dictClanMember;
         MainUI.UpdateLayout(null);
 
         ClanViewManage wndManage = MasterWnd.Wnd as ClanViewManage;
@@ -442,14 +442,14 @@ public class ClanEventParser : EventParser
             }
         }
 
-        ClanData.MyData[ClanData.emClanDataType.TeamLog] = dicEvent;
+        ClanData.MyData[ClanData.EVENT] = dicEvent;
         MasterWnd.UpdateDisplay<ClanViewEventLog>(dicEvent);
     }
 
     void SUB_G_FIGHTTEAM_AGREE_S(CMD_Net_Mes nm)
     {
         CMD_G_FightTeam_Browse data1 = Converter.Bytes2Struct<CMD_G_FightTeam_Browse>(nm.byteData);
-        ClanData.MyData[ClanData.emClanDataType.ApplyList, data1.dwUserID] = null;
+        ClanData.MyData[ClanData.REQUEST, data1.dwUserID] = null;
         MainUI.UpdateLayout(null);
 
         ClanViewManage wndManage = MasterWnd.Wnd as ClanViewManage;
@@ -468,7 +468,7 @@ public class ClanEventParser : EventParser
     void SUB_G_FIGHTTEAM_DISAGREE_S(CMD_Net_Mes nm)
     {
         CMD_G_FightTeam_Browse data1 = Converter.Bytes2Struct<CMD_G_FightTeam_Browse>(nm.byteData);
-        ClanData.MyData[ClanData.emClanDataType.ApplyList, data1.dwUserID] = null;
+        ClanData.MyData[ClanData.REQUEST, data1.dwUserID] = null;
         MainUI.UpdateLayout(null);
 
         ClanViewManage wndManage = MasterWnd.Wnd as ClanViewManage;
@@ -481,9 +481,9 @@ public class ClanEventParser : EventParser
     void SUB_G_FIGHTTEAM_SET_DESC_S(CMD_Net_Mes nm)
     {
         CMD_G_FightTeam_Announce_Suc rt = Converter.Bytes2Struct<CMD_G_FightTeam_Announce_Suc>(nm.byteData);
-        CMD_G_FightTeamBase data1 = ClanData.MyData.GetData<CMD_G_FightTeamBase>((int)ClanData.emClanDataType.TeamBase);
+        CMD_G_FightTeamBase data1 = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
         data1.cDescription = rt.cAnnounce;
-        ClanData.MyData[ClanData.emClanDataType.TeamBase] = data1;
+        ClanData.MyData[ClanData.BASE] = data1;
 
         Toast.Show("设置成功");
 
@@ -492,7 +492,7 @@ public class ClanEventParser : EventParser
 
     void SUB_G_FIGHTTEAM_QUIT_S(CMD_Net_Mes nm)
     {
-        CMD_G_FightTeamBase data1 = ClanData.MyData.GetData<CMD_G_FightTeamBase>((int)ClanData.emClanDataType.TeamBase);
+        CMD_G_FightTeamBase data1 = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
         ClanData.MyData.Clean();
         ClanData.MyData = null;
 
@@ -520,15 +520,15 @@ public class ClanEventParser : EventParser
         
         CMD_G_PlayerData player = new CMD_G_PlayerData();
 
-        if (PlayerData.MyData.tryGetData<CMD_G_PlayerData>((int)PlayerData.MyData.emPlayerDataType.Friends, data.dwUserID, out player))
+        if (PlayerData.MyData.tryGetData<CMD_G_PlayerData>(PlayerData.FRIEND, data.dwUserID, out player))
         {
-            ClientData.SetStatus((int)ClientData.em_Status.CLIENT_STATUS_APPLYING, ref player.iF_Status); ;
-            PlayerData.MyData[(int)PlayerData.MyData.emPlayerDataType.Friends, player.dwPlayerID] = player;
+            ClientData.SetStatus(PlayerData.FLAG_INVITE, ref player.iF_Status); ;
+            PlayerData.MyData[PlayerData.FRIEND, player.dwPlayerID] = player;
         }
-        else if (ClanData.MyData.tryGetData<CMD_G_PlayerData>((int)ClanData.emClanDataType.InviteList, data.dwUserID, out player))
+        else if (ClanData.MyData.tryGetData<CMD_G_PlayerData>(ClanData.PLAYER, data.dwUserID, out player))
         {
-            ClientData.SetStatus((int)ClientData.em_Status.CLIENT_STATUS_APPLYING, ref player.iF_Status);
-            ClanData.MyData[ClanData.emClanDataType.InviteList, player.dwPlayerID] = player;
+            ClientData.SetStatus(ClanData.FLAG_INVITE, ref player.iF_Status);
+            ClanData.MyData[ClanData.PLAYER, player.dwPlayerID] = player;
         }
         else return;
 
@@ -559,7 +559,7 @@ public class ClanEventParser : EventParser
     {
         CMD_G_FightTeamUpGradeReturn rt = Converter.Bytes2Struct<CMD_G_FightTeamUpGradeReturn>(nm.byteData);
 
-        if (rt.iErrorID == (int)ENUM_FightTeamFail.UPG_ERR_BOSS_RECORD_NOT_EXIST)
+        if (rt.iErrorID == (int)ENUM_FightTeamFail.FT_NO_PASS_BOSS)
         {
             ClanDlgFightTeamUpgrade.CheckFightTeamBoss(true);
         }
@@ -572,7 +572,7 @@ public class ClanEventParser : EventParser
     void SUB_G_FIGHTTEAM_UP_GRADE_SUC(CMD_Net_Mes nm)
     {
         CMD_G_FightTeamBase rt = Converter.Bytes2Struct<CMD_G_FightTeamBase>(nm.byteData);
-        ClanData.MyData[ClanData.emClanDataType.TeamBase] = rt;
+        ClanData.MyData[ClanData.BASE] = rt;
 
         {
             Toast.Show("你的战队升到了" + rt.iGrade + "级！");
@@ -585,23 +585,23 @@ public class ClanEventParser : EventParser
     {
         CMD_G_FightTeamScienceUpGradeSuc rt = Converter.Bytes2Struct<CMD_G_FightTeamScienceUpGradeSuc>(nm.byteData);
 
-        XMap<long, ValueType> dicClanMember = ClanData.MyData.GetDict((int)ClanData.emClanDataType.TeamMember);
-        CMD_G_FightTeamMember member = ClanData.MyData.GetData<CMD_G_FightTeamMember>((int)ClanData.emClanDataType.TeamMember, rt.dwUserID);
+        XMap<long, ValueType> dicClanMember = ClanData.MyData.GetDict(ClanData.MEMBER);
+        CMD_G_FightTeamMember member = ClanData.MyData.GetData<CMD_G_FightTeamMember>(ClanData.MEMBER, rt.dwUserID);
         member.iContribution = rt.iContribution;
         dicClanMember[member.dwUserID] = member;
-        if (rt.iScienceStatus == (int)ENUM_FightTeamFail.SU_GRADE_SCIENCE_SUC)
+        if (rt.iScienceStatus == (int)ENUM_FightTeamFail.FT_SCIENCE_UP_GRADE_SUC)
         {
-            NumberScience number = PlayerData.MyData.GetData<NumberScience>((int)PlayerData.MyData.emPlayerDataType.MasterScience, rt.iScienceID);
+            NumberScience number = PlayerData.MyData.GetData<NumberScience>(PlayerData.BLESS, rt.iScienceID);
             if (number.iScienceID == 0)
             {
                 number.iScienceID = rt.iScienceID;
             }
             number.iScienceGrade++;
-            PlayerData.MyData[(int)PlayerData.MyData.emPlayerDataType.MasterScience, number.iScienceID] = number;
+            PlayerData.MyData[PlayerData.BLESS, number.iScienceID] = number;
 
             MasterWnd.UpdateDisplay<ClanViewScience>(number);
         }
-        else if (rt.iScienceStatus == (int)ENUM_FightTeamFail.SU_NEED_MEMBER_UPGRADT)
+        else if (rt.iScienceStatus == (int)ENUM_FightTeamFail.FT_SCIENCE_UP_GRADE_FAIL)
         {
             MasterWnd.UpdateDisplay<ClanViewScience>(null);
         }
@@ -628,7 +628,7 @@ public class ClanEventParser : EventParser
     {
         CMD_G_FightTeam_RetCode data1 = Converter.Bytes2Struct<CMD_G_FightTeam_RetCode>(nm.byteData);
 
-        CMD_G_MasterData masterData = PlayerData.MyData.GetData<CMD_G_MasterData>((int)PlayerData.MyData.emPlayerDataType.MasterData);
+        CMD_G_MasterData masterData = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
         masterData.iDiamond = data1.iCode;
         TownMain.SetMasterInfo(masterData);
 
@@ -648,7 +648,7 @@ public class ClanEventParser : EventParser
     void SUB_G_FIGHTTEAM_TRANSFER_S(CMD_Net_Mes nm)
     {
         CMD_G_FightTeamBase data1 = Converter.Bytes2Struct<CMD_G_FightTeamBase>(nm.byteData);
-        ClanData.GetInstance(data1.dwFTID)[ClanData.emClanDataType.TeamBase] = data1;
+        ClanData.GetInstance(data1.dwFTID)[ClanData.BASE] = data1;
 
         MasterWnd.UpdateDisplay<ClanWndView>(null);
         Toast.Show("[00FF00]" + data1.cBossName + "[-]成为了战队队长");
@@ -666,7 +666,7 @@ public class ClanEventParser : EventParser
         {
             MasterWnd.Wnd.OnButtonExit(null);
         }
-        CMD_G_FightTeamBase _fightTeamBase = ClanData.MyData.GetData<CMD_G_FightTeamBase>((int)ClanData.emClanDataType.TeamBase);
+        CMD_G_FightTeamBase _fightTeamBase = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
         Toast.Show("战队[00FF00]" + _fightTeamBase.cFightTeamName + "[-]已经解散了");
 
         ClanData.MyData.Clean();
@@ -680,7 +680,7 @@ public class ClanEventParser : EventParser
         CMD_G_FightTeamHelpSummonInfo rt = Converter.Bytes2Struct<CMD_G_FightTeamHelpSummonInfo>(nm.byteData); 
         if (rt.iBossIndex != 0) // 召唤boss信息
         {
-            ClanData.MyData[ClanData.emClanDataType.HelpSummon_Info] = rt;
+            ClanData.MyData[ClanData.HelpSummonInfo] = rt;
             if (rt.dwUserID == PlayerData.MyData.UserID)
             {
                 ClanRelicFight.Create();
@@ -703,7 +703,7 @@ public class ClanEventParser : EventParser
         ClanRelicFight wndClanRelicFight = MasterWnd.Wnd as ClanRelicFight;
         if(rt.dwHelpSummonID[0]==0) // 召唤法阵解散了 
         {
-            ClanData.MyData[ClanData.emClanDataType.HelpSummon_Info] = null;
+            ClanData.MyData[ClanData.HelpSummonInfo] = null;
             if (wndClanRelicFight)
             {
                 MasterWnd.CloseCurWnd();
@@ -713,9 +713,9 @@ public class ClanEventParser : EventParser
         else // 加入法阵，或者，召唤成功
         {
             ENUM_FightTeamFail em = (ENUM_FightTeamFail)rt.iErrorID;
-            rt.iErrorID = (int)ENUM_FightTeamFail.FT_SUCCESS;
+            rt.iErrorID = (int)ENUM_FightTeamFail.FT_SUMMON_SUC;
             if (rt.iBossIndex != 0)
-                ClanData.MyData[ClanData.emClanDataType.HelpSummon_Info] = rt;
+                ClanData.MyData[ClanData.HelpSummonInfo] = rt;
             if (em == ENUM_FightTeamFail.FT_SUMMON_LEAVE_SUC && rt.dwUserID == PlayerData.MyData.UserID)
             {
                 Toast.Show("您离开了召唤法阵");
@@ -748,7 +748,7 @@ public class ClanEventParser : EventParser
         Debug.Log("ClanBoss Reward: " + rt.dwUserID + "->" + rt.iChestIndex);
         if (rt.dwUserID == PlayerData.MyData.UserID)
         {
-            CMD_G_MasterData masterData = PlayerData.MyData.GetData<CMD_G_MasterData>((int)PlayerData.MyData.emPlayerDataType.MasterData);
+            CMD_G_MasterData masterData = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
             rt.Res.iResNum0 = TownMain.SetDataByType(rt.Res.iResType0, rt.Res.iResNum0, ref masterData);
             rt.Res.iResNum1 = TownMain.SetDataByType(rt.Res.iResType1, rt.Res.iResNum1, ref masterData);
             rt.Res.iResNum2 = TownMain.SetDataByType(rt.Res.iResType2, rt.Res.iResNum2, ref masterData);
@@ -764,8 +764,8 @@ public class ClanEventParser : EventParser
             {
                 if(ret.Value!=0)
                 {
-                    int num = ClanData.MyData.GetData<int>((int)ClanData.emClanDataType.BossResList, ret.Key);
-                    ClanData.MyData[ClanData.emClanDataType.BossResList, ret.Key] = num+ret.Value;
+                    int num = ClanData.MyData.GetData<int>(ClanData.SummonRes, ret.Key);
+                    ClanData.MyData[ClanData.SummonRes, ret.Key] = num+ret.Value;
 
                     Debug.Log("BOSS RES:"+GWord.dictResType[ret.Key]+":"+ret.Value);
                 }
@@ -782,7 +782,7 @@ public class ClanEventParser : EventParser
         {
             foreach (FightTeamSummonItem fs in fsi)
             {
-                ClanData.MyData[ClanData.emClanDataType.SummonReward_Item, fs.iChestIndex] = fs;
+                ClanData.MyData[ClanData.SummonItem, fs.iChestIndex] = fs;
                 Debug.Log("BOSS ITEM: " + fs.dwUserID + ", " + fs.iChestIndex + ", " + fs.iItemID + "," + fs.iCount);
             }
             MasterWnd.UpdateDisplay<ClanRelicReward>(fsi);
@@ -793,7 +793,7 @@ public class ClanEventParser : EventParser
     {
         CMD_G_FightTeamInfo data = Converter.Bytes2Struct<CMD_G_FightTeamInfo>(nm.byteData);
 
-        XMap<long, ValueType> dictFightTeam = ClanData.GlobalData[ClanData.DICT_TEAM_SEEK_INVITE] as XMap<long, ValueType>;
+        XMap<long, ValueType> dictFightTeam = ClanData.GlobalData[ClanData.G_INVITE] as XMap<long, ValueType>;
         if (dictFightTeam != null)
             dictFightTeam.Add(data.dwFTID, data);
 
@@ -823,7 +823,7 @@ public class ClanEventParser : EventParser
     {
         SUB_G_FIGHTTEAM_BASE(nm);
 
-        XMap<long, ValueType> dictTeam1 = ClanData.GlobalData.GetDict(ClanData.DICT_TEAM_SEEK_RECRUIT);
+        XMap<long, ValueType> dictTeam1 = ClanData.GlobalData.GetDict(ClanData.G_RECRUIT);
         XMap<long, ValueType> newDict1 = new XMap<long, ValueType>();
         foreach (CMD_G_FightTeamRecruit dt in dictTeam1.Values)
         {
@@ -831,9 +831,9 @@ public class ClanEventParser : EventParser
             dt2.iIcon = 0;
             newDict1.Add(dt2.dwFTID, dt2);
         }
-        ClanData.GlobalData[ClanData.DICT_TEAM_SEEK_RECRUIT] = newDict1;
+        ClanData.GlobalData[ClanData.G_RECRUIT] = newDict1;
 
-        dictTeam1 = ClanData.GlobalData.GetDict(ClanData.DICT_TEAM_SEEK_LIST);
+        dictTeam1 = ClanData.GlobalData.GetDict(ClanData.G_LIST);
         XMap<long, ValueType> newDict2 = new XMap<long, ValueType>();
         foreach (CMD_G_FightTeamInfo dt in dictTeam1.Values)
         {
@@ -841,7 +841,7 @@ public class ClanEventParser : EventParser
             dt2.iIcon = 0;
             newDict2.Add(dt2.dwFTID, dt2);
         }
-        ClanData.GlobalData[ClanData.DICT_TEAM_SEEK_LIST] = newDict2;
+        ClanData.GlobalData[ClanData.G_LIST] = newDict2;
     }
 
     void SUB_G_FIGHTTEAM_DISAGREE(CMD_Net_Mes nm)
@@ -853,7 +853,7 @@ public class ClanEventParser : EventParser
     void SUB_G_FIGHTTEAM_TRANSFER(CMD_Net_Mes nm)
     {
         CMD_G_FightTeamBase info = Converter.Bytes2Struct<CMD_G_FightTeamBase>(nm.byteData);
-        ClanData.GetInstance(info.dwFTID)[ClanData.emClanDataType.TeamBase] = info;
+        ClanData.GetInstance(info.dwFTID)[ClanData.BASE] = info;
 
         MasterWnd.UpdateDisplay<ClanWndView>(null);
         Toast.Show("[00FF00]" + info.cBossName + "[-]成为了战队队长");
@@ -863,14 +863,14 @@ public class ClanEventParser : EventParser
     {
         CMD_G_FightTeamMember info = Converter.Bytes2Struct<CMD_G_FightTeamMember>(nm.byteData);
 
-        if (ClanData.MyData.hasData((int)ClanData.emClanDataType.TeamMember, info.dwUserID))
+        if (ClanData.MyData.hasData(ClanData.MEMBER, info.dwUserID))
             return;
 
-        CMD_G_FightTeamBase teamBase = ClanData.MyData.GetData<CMD_G_FightTeamBase>((int)ClanData.emClanDataType.TeamBase);
+        CMD_G_FightTeamBase teamBase = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
         ++teamBase.nMember;
-        ClanData.MyData[ClanData.emClanDataType.TeamBase] = teamBase;
+        ClanData.MyData[ClanData.BASE] = teamBase;
 
-        XMap<long, ValueType> dictClanMember = ClanData.MyData.GetDict((int)ClanData.emClanDataType.TeamMember);
+        XMap<long, ValueType> dictClanMember = ClanData.MyData.GetDict(ClanData.MEMBER);
         if (dictClanMember != null)
             dictClanMember.Add(info.dwUserID, info);
 
@@ -882,7 +882,7 @@ public class ClanEventParser : EventParser
     {
         CMD_G_FightTeam_Browse info = Converter.Bytes2Struct<CMD_G_FightTeam_Browse>(nm.byteData);
 
-        CMD_G_FightTeamBase teamBase = ClanData.MyData.GetData<CMD_G_FightTeamBase>((int)ClanData.emClanDataType.TeamBase);
+        CMD_G_FightTeamBase teamBase = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
         --teamBase.nMember;
         for (int i = 0; i < teamBase.dwElite.Length; i++)
         {
@@ -892,12 +892,12 @@ public class ClanEventParser : EventParser
                 break;
             }
         }
-        ClanData.MyData[ClanData.emClanDataType.TeamBase] = teamBase;
+        ClanData.MyData[ClanData.BASE] = teamBase;
 
-        CMD_G_FightTeamMember member = ClanData.MyData.GetData<CMD_G_FightTeamMember>((int)ClanData.emClanDataType.TeamMember, info.dwUserID);
-        ClanData.MyData[ClanData.emClanDataType.TeamMember, info.dwUserID] = null;
+        CMD_G_FightTeamMember member = ClanData.MyData.GetData<CMD_G_FightTeamMember>(ClanData.MEMBER, info.dwUserID);
+        ClanData.MyData[ClanData.MEMBER, info.dwUserID] = null;
 
-        MasterWnd.UpdateDisplay<ClanWndView>(ClanData.MyData.GetDict((int)ClanData.emClanDataType.TeamMember));
+        MasterWnd.UpdateDisplay<ClanWndView>(ClanData.MyData.GetDict(ClanData.MEMBER));
         if (member.dwUserID != 0)
             Toast.Show("[00FF00]" + member.cNickName + "[-]离开了战队");
     }
@@ -906,7 +906,7 @@ public class ClanEventParser : EventParser
     {
         CMD_G_FightTeamMember info = Converter.Bytes2Struct<CMD_G_FightTeamMember>(nm.byteData);
 
-        XMap<long, ValueType> dictClanApply = ClanData.MyData[ClanData.emClanDataType.ApplyList] as XMap<long, ValueType>;
+        XMap<long, ValueType> dictClanApply = ClanData.MyData[ClanData.REQUEST] as XMap<long, ValueType>;
         if (dictClanApply != null)
             dictClanApply.Add(info.dwUserID, info);
 
@@ -919,7 +919,7 @@ public class ClanEventParser : EventParser
 
     void SUB_G_FIGHTTEAM_MEMBER_FIRE(CMD_Net_Mes nm)
     {
-        CMD_G_FightTeamBase _fightTeamBase = ClanData.MyData.GetData<CMD_G_FightTeamBase>((int)ClanData.emClanDataType.TeamBase);
+        CMD_G_FightTeamBase _fightTeamBase = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
         ClanData.MyData.Clean();
         ClanData.MyData = null;
 
@@ -941,14 +941,14 @@ public class ClanEventParser : EventParser
     {
         CMD_G_FightTeam_DonateRet info = Converter.Bytes2Struct<CMD_G_FightTeam_DonateRet>(nm.byteData);
 
-        CMD_G_FightTeamBase ftb = ClanData.MyData.GetData<CMD_G_FightTeamBase>((int)ClanData.emClanDataType.TeamBase);
+        CMD_G_FightTeamBase ftb = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
         int contrRes = info.iResource - ftb.iResource;
         int contrRBItem = info.iItemRes - ftb.iItemCount;
         ftb.iResource = info.iResource;
         ftb.iItemCount = info.iItemRes;
-        ClanData.MyData[ClanData.emClanDataType.TeamBase] = ftb;
+        ClanData.MyData[ClanData.BASE] = ftb;
 
-        XMap<long, ValueType> dict = ClanData.MyData.GetDict((int)ClanData.emClanDataType.TeamMember);
+        XMap<long, ValueType> dict = ClanData.MyData.GetDict(ClanData.MEMBER);
         CMD_G_FightTeamMember memberInfo = (CMD_G_FightTeamMember)(dict[info.dwPlay]);
         int contrDiamond = info.iContribution - memberInfo.iContribution;
         memberInfo.iContribution = info.iContribution;
@@ -957,7 +957,7 @@ public class ClanEventParser : EventParser
 
         if (info.dwPlay == PlayerData.MyData.UserID)
         {
-            CMD_G_MasterData masterData = PlayerData.MyData.GetData<CMD_G_MasterData>((int)PlayerData.MyData.emPlayerDataType.MasterData);
+            CMD_G_MasterData masterData = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
             masterData.iFood = info.iFood;
             masterData.iDiamond = info.iDiamond;
             TownMain.SetMasterInfo(masterData);
@@ -975,17 +975,17 @@ public class ClanEventParser : EventParser
             content.Add(Toast.MakeParam("string", "捐献成功"));
             if (contrRes > 0)
             {
-                content.Add(Toast.MakeParam("icon", "Atlas/UI/UICommon", CRes.dictIconName[(int)CRes.emIcon.IconFood], "0", "35"));
+                content.Add(Toast.MakeParam("icon", "Atlas/UI/UICommon", CRes.dictIconName[ScriptInfo.VALUE_TYPE_FOOD], "0", "35"));
                 content.Add(Toast.MakeParam("string", "[0eff00]+" + contrRes + "[-]"));
             }
             if (contrRBItem > 0)
             {
-                content.Add(Toast.MakeParam("icon", "Atlas/UI/UICommon", CRes.dictIconName[(int)CRes.emIcon.IconItem], "0", "35"));
+                content.Add(Toast.MakeParam("icon", "Atlas/UI/UICommon", CRes.dictIconName[ScriptInfo.VALUE_TYPE_FT_ITEM], "0", "35"));
                 content.Add(Toast.MakeParam("string", "[0eff00]+" + contrRBItem + "[-]"));
             }
             if (contrDiamond > 0)
             {
-                content.Add(Toast.MakeParam("icon", "Atlas/UI/UICommon", CRes.dictIconName[(int)CRes.emIcon.IconDiamond], "0", "35"));
+                content.Add(Toast.MakeParam("icon", "Atlas/UI/UICommon", CRes.dictIconName[ScriptInfo.VALUE_TYPE_DIAMOND], "0", "35"));
                 content.Add(Toast.MakeParam("string", "[0eff00]+" + contrDiamond + "[-]"));
             }
             Toast.Show(Toast.JoinParam(content));
@@ -996,7 +996,7 @@ public class ClanEventParser : EventParser
     {
         CMD_G_FightTeamEventLog eventlog = Converter.Bytes2Struct<CMD_G_FightTeamEventLog>(nm.byteData);
 
-        XMap<long, ValueType> dicEvent = ClanData.MyData[ClanData.emClanDataType.TeamLog] as XMap<long, ValueType>;
+        XMap<long, ValueType> dicEvent = ClanData.MyData[ClanData.EVENT] as XMap<long, ValueType>;
         if (dicEvent != null)
             dicEvent.Add(dicEvent.Count, eventlog);
 
@@ -1008,9 +1008,9 @@ public class ClanEventParser : EventParser
     void SUB_G_FIGHTTEAM_SET_DESC(CMD_Net_Mes nm)
     {
         CMD_G_FightTeam_Announce_Suc rt = Converter.Bytes2Struct<CMD_G_FightTeam_Announce_Suc>(nm.byteData);
-        CMD_G_FightTeamBase data1 = ClanData.MyData.GetData<CMD_G_FightTeamBase>((int)ClanData.emClanDataType.TeamBase);
+        CMD_G_FightTeamBase data1 = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
         data1.cDescription = rt.cAnnounce;
-        ClanData.MyData[ClanData.emClanDataType.TeamBase] = data1;
+        ClanData.MyData[ClanData.BASE] = data1;
         MasterWnd.UpdateDisplay<ClanViewInfo>(null);
     }
 
@@ -1018,7 +1018,7 @@ public class ClanEventParser : EventParser
     {
         CMD_G_FightTeam_Browse[] guardList = Converter.Bytes2Structs<CMD_G_FightTeam_Browse>(nm.byteData);
 
-        XMap<long, ValueType> members = ClanData.MyData.GetDict((int)ClanData.emClanDataType.TeamMember);
+        XMap<long, ValueType> members = ClanData.MyData.GetDict(ClanData.MEMBER);
 
         XMap<long, ValueType> newMembers = new XMap<long, ValueType>();
         foreach (CMD_G_FightTeamMember member in members.Values)
@@ -1029,7 +1029,7 @@ public class ClanEventParser : EventParser
                 if (guard.dwUserID == member.dwUserID)
                 {
                     CMD_G_FightTeamMember member2 = member;
-                    ClientData.SetStatus((int)ClientData.em_Status.CLIENT_STATUS_GUARDING, ref member2.iStatus);
+                    ClientData.SetStatus(ClanData.FLAG_GUARD, ref member2.iStatus);
                     newMembers.Add(member2.dwUserID, member2);
                     isFound = true;
                     break;
@@ -1038,11 +1038,11 @@ public class ClanEventParser : EventParser
             if (!isFound)
             {
                 CMD_G_FightTeamMember member2 = member;
-                ClientData.UnsetStatus((int)ClientData.em_Status.CLIENT_STATUS_GUARDING, ref member2.iStatus);
+                ClientData.UnsetStatus(ClanData.FLAG_GUARD, ref member2.iStatus);
                 newMembers.Add(member2.dwUserID, member2);
             }
         }
-        ClanData.MyData[ClanData.emClanDataType.TeamMember] = newMembers;
+        ClanData.MyData[ClanData.MEMBER] = newMembers;
 
 
         MasterWnd.UpdateDisplay<ClanViewInfo>(newMembers);
@@ -1053,7 +1053,7 @@ public class ClanEventParser : EventParser
     {
         CMD_G_FightTeamMemberRef memberInfo = Converter.Bytes2Struct<CMD_G_FightTeamMemberRef>(nm.byteData);
 
-        XMap<long, ValueType> dict = ClanData.MyData.GetDict((int)ClanData.emClanDataType.TeamMember);
+        XMap<long, ValueType> dict = ClanData.MyData.GetDict(ClanData.MEMBER);
 
         ValueType tdict;
         if (dict.TryGetValue(memberInfo.dwUserID, out tdict))
@@ -1074,7 +1074,7 @@ public class ClanEventParser : EventParser
         {
             CMD_G_FightTeam_Line memberLine = Converter.Bytes2Struct<CMD_G_FightTeam_Line>(nm.byteData);
 
-            XMap<long, ValueType> dict = ClanData.MyData.GetDict((int)ClanData.emClanDataType.TeamMember);
+            XMap<long, ValueType> dict = ClanData.MyData.GetDict(ClanData.MEMBER);
 
             ValueType tdict;
             if (dict.TryGetValue(memberLine.dwUserID, out tdict))
@@ -1082,12 +1082,12 @@ public class ClanEventParser : EventParser
                 CMD_G_FightTeamMember member = (CMD_G_FightTeamMember)tdict;
                 if (memberLine.iLine == (int)ClientData.em_Line.CLIENT_LINE_ONLINE)
                 {
-                    ClientData.SetStatus((int)ClientData.em_Status.CLIENT_STATUS_ONLINE, ref member.iStatus);
+                    ClientData.SetStatus(ClanData.FLAG_ONLINE, ref member.iStatus);
                     ChatMessage.SetStringToTeam(member.cNickName, memberLine.dwUserID, "上线了!", true);
                 }
                 else
                 {
-                    ClientData.UnsetStatus((int)ClientData.em_Status.CLIENT_STATUS_ONLINE, ref member.iStatus);
+                    ClientData.UnsetStatus(ClanData.FLAG_ONLINE, ref member.iStatus);
                     ChatMessage.SetStringToTeam(member.cNickName, memberLine.dwUserID, "下线了!", true);
                     member.iLastExitTime = GlobalMethod.CalcTotalSeconds(System.DateTime.Now);
                 }
@@ -1105,12 +1105,12 @@ public class ClanEventParser : EventParser
         CMD_G_FightTeam_Crusade pkc = Converter.Bytes2Struct<CMD_G_FightTeam_Crusade>(nm.byteData);
         ClanData cData = ClanData.GetInstance(pkc.dwFTID);
 
-        CMD_G_FightTeamBase ftb = cData.GetData<CMD_G_FightTeamBase>((int)ClanData.emClanDataType.TeamBase);
+        CMD_G_FightTeamBase ftb = cData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
         for (int i = 0; i < ftb.dwElite.Length; i++)
         {
             ftb.dwElite[i] = pkc.dwPlayerID[i];
         }
-        cData[ClanData.emClanDataType.TeamBase] = ftb;
+        cData[ClanData.BASE] = ftb;
 
         MasterWnd.UpdateDisplay<ClanWndBase>(null);
     }
@@ -1122,7 +1122,7 @@ public class ClanEventParser : EventParser
             MasterWnd.Wnd.OnButtonExit(null);
         }
 
-        CMD_G_FightTeamBase ftb = ClanData.MyData.GetData<CMD_G_FightTeamBase>((int)ClanData.emClanDataType.TeamBase);
+        CMD_G_FightTeamBase ftb = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
         Toast.Show("战队[00FF00]" + ftb.cFightTeamName + "[-]已经解散了");
 
         ClanData.MyData.Clean();
@@ -1133,11 +1133,11 @@ public class ClanEventParser : EventParser
 
     void SUB_G_FIGHTTEAM_SUMMON_FIGHTING_INFO(CMD_Net_Mes nm)
     {
-        CMD_G_FightTeamHelpSummonInfo info = ClanData.MyData.GetData<CMD_G_FightTeamHelpSummonInfo>((int)ClanData.emClanDataType.HelpSummon_Info);
+        CMD_G_FightTeamHelpSummonInfo info = ClanData.MyData.GetData<CMD_G_FightTeamHelpSummonInfo>(ClanData.HelpSummonInfo);
 
-        info.iErrorID = (int)ENUM_FightTeamFail.FT_FIRE_NOT_EXIST;
+        info.iErrorID = (int)ENUM_FightTeamFail.FT_SUMMON_WIN;
 
-        ClanData.MyData[ClanData.emClanDataType.HelpSummon_Info] = info;
+        ClanData.MyData[ClanData.HelpSummonInfo] = info;
 
         MasterWnd.lastWindow = "WndClanRelicReward";
     }
@@ -1162,7 +1162,7 @@ public class ClanEventParser : EventParser
 
     void SUB_G_FIGHTTRAM_CS_FAIL(CMD_Net_Mes nm)
     {
-        Toast.Show(GSTR.dictClanErrorTxt[(int)ENUM_FightTeamFail.FT_CS_FAIL]);
+        Toast.Show(GSTR.dictClanErrorTxt[(int)ENUM_FightTeamFail.FT_CS_FIGHT]);
     }
 
 }

@@ -35,7 +35,7 @@ public class ToastSingle : Toast {
         , bool bForce = false
         ) {
         if (null == mInstance
-            && (MasterData.Status == MasterData.StatusStr.MainTown || bForce)
+            && (MasterData.Status == MasterData.MasterStatus.STAT_TOWN || bForce)
             ) {
             GameObject goObj = AssetBundleLoader.AddChild("DynamicPrefabs/UIToast/ToastSingle", GameObject.Find(strRoot));
             mInstance = goObj.GetComponent<ToastSingle>();

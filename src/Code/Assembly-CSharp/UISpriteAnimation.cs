@@ -140,7 +140,7 @@ public class UISpriteAnimationEx : MonoBehaviour
         mDefaultPrefix = strDefaultSprite;
     }
 
-    public void SetCurSprite(string strCurSprite, bool isLoop, OnAnimationEnd onEnd)
+    public void SetCurSprite(string strCurSprite, bool isLoop, OnAnimationEnd onEnd = null)
     {
         if(m_bSetOnAnimationEnd)
         {

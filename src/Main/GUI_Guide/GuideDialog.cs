@@ -194,7 +194,7 @@ public class GuideDialog : PopupWnd {
 		Destroy(gameObject);
 	}
 
-	public static Dialog CreateDialog(string name, string role, string content,CLackObj[] Reses) {
+	public static Dialog CreateDialog(string name, string role, string content,CLackObj[] Reses = null) {
 		Dialog dlg = new Dialog();
 		dlg.Name = name;
 		dlg.Role = role;
@@ -265,13 +265,13 @@ public class GuideDialog : PopupWnd {
 
                     GuideArrow.Clear();
                     GuideArrow.Insert(GuideStatus.Success, NGUITools.GetHierarchy(taskItem.gameObject),
-                        "OnClick", duration: guideDura,
+                        "OnClick", fLastTime: guideDura,
                         layout: GuideMark.ArrowLayout.Hori);
 					
                     for (int i = 0; i < taskItem.taskInfo.iSubTaskCount; i++) {
                         if (taskItem.taskInfo.subTaskList[i].iSubID == subID) {
                             GuideArrow.Insert(GuideStatus.Success, "TaskPanel/Destination/SubTaskItem" + i + "/btFind",
-                                 "OnClick", duration: guideDura,
+                                 "OnClick", fLastTime: guideDura,
                                 layout: GuideMark.ArrowLayout.Hori);
                             break;
                         }
@@ -338,7 +338,7 @@ public class GuideDialog : PopupWnd {
                         GuideArrow.Clear();
 						AssetBundleLoader.DelegateAdded cb = (GameObject go) => {
                             GuideArrow.Insert(GuideStatus.Success, "TaskPanel/ButtonGet",
-                            "OnClick", duration: guideDura,
+                            "OnClick", fLastTime: guideDura,
                             layout: GuideMark.ArrowLayout.Hori);
                             GuideArrow.Launch();
 
@@ -350,7 +350,7 @@ public class GuideDialog : PopupWnd {
                         else {
 							string name = "0" + (task.bCanFastDone ? ("X" + task.iMainTaskID) : task.iMainTaskID.ToString());
                             GuideArrow.Insert(GuideStatus.Success, "TASKS/TasksList/" + name,
-                                   "OnClick", duration: guideDura,
+                                   "OnClick", fLastTime: guideDura,
                                    layout: GuideMark.ArrowLayout.Hori);
                             cb(null);
                         }

@@ -84,7 +84,7 @@ public class GuideMark : MonoBehaviour {
 				MasterWnd.CloseCurWnd();
 			}
             if (MasterWnd2.InstanceEx != null) {
-                MasterWnd2.InstanceEx.OnButtonExit();
+                MasterWnd2.InstanceEx.OnButtonExit(null);
             }
 			if (!NGUITools.FindInParents<WndBase>(col.gameObject)) {
 				WndBase.Destroy();

@@ -114,7 +114,7 @@ public class ArtDigits : MonoBehaviour
 			});
 	}
 	
-	public void SetValueEffect(int iValue, EAlign a, EEffect efx)
+	public void SetValueEffect(int iValue, EAlign a, EEffect efx = EEffect.None)
 	{
 		m_EffectStyle = efx;
 		switch(efx)

@@ -17,7 +17,7 @@ public class ChatMessage : GameMsgHandler
     {
         get
         {
-            CheckSubWindows win = MasterWnd.GetInstance<TurntablePanel>();
+            TurntablePanel win = MasterWnd.GetInstance<TurntablePanel>();
             if (win != null)
             {
                 return false;
@@ -257,7 +257,7 @@ public class ChatMessage : GameMsgHandler
 		ChatInput.ChatWholeInfo(ChatChannelType.TEAM, str, name, worldChat.dwUserID, null, 0, false, false);
         ChatInput.AddChatTxtToChannel((WholeChat)ChatInput.wholeChat[ChatInput.wholeChat.Count - 1]);
 
-        TownChat.UpdateTownChat(ChatInput.GetChatTeamTxt(str,name,worldChat.dwUserID));
+        TownChat.UpdateTownChat(ChatInput.GetChatTeamTxt(str,name,worldChat.dwUserID, false));
 
         CollectUserInfo(name, worldChat.dwUserID);
         ChatRemind.UpdateRemindIcon(4, true);
@@ -304,7 +304,7 @@ public class ChatMessage : GameMsgHandler
 
     }
 
-    public static void BroadSystemMsg(string strTxt, int priority, int iTime = 1, int insertTime = 0)
+    public static void BroadSystemMsg(string strTxt, int priority = 0, int iTime = 1, int insertTime = 0)
     {
         NoticeShow.SetNoticeEx(strTxt, priority, iTime, insertTime);
     }

@@ -290,7 +290,7 @@ public class TowerAreaData
 		
 		G_TowerProductReward gCostReward = new G_TowerProductReward();
 		cpData.GetProductReward(iSlotID,ref gCostReward);
-		TeamResoure gResources = TowerMethod.GetOneRes(gCostReward.iCostGroupID,(int)ResSelect.RES_FOOD);
+		TeamResoure gResources = TowerMethod.GetOneRes(gCostReward.iCostGroupID,ScriptInfo.VALUE_TYPE_FOOD);
 		
 		if(TownMain.GetMasterInfo().iStamina + gResources.iNum < 0)
 		{
@@ -589,14 +589,14 @@ public class TowerAreaData
 
 	static public bool CheckBag()
 	{
-		if(MasterItem.SearchEmptySlot(SLOT_TYPE.SLOT_ITEM_BAG) == 0)
+		if(MasterItem.SearchEmptySlot(ScriptInfo.ITEM_SLOT_BAG) == 0)
 		{
-			Toast.Show(GSTR.dictErrorInfo[(int)ResultCode.NEED_ITEM_CELL_ENOUGH]);
+			Toast.Show(GSTR.dictErrorInfo[(int)ENUM_UseItemFail.EUI_NO_SLOT]);
 			return false;
 		}
 		if(ElmWndPower.CalcEmptySlot() == 0)
 		{
-			Toast.Show(GSTR.dictErrorInfo[(int)ResultCode.NEED_POWER_CELL_ENOUGH]);
+			Toast.Show(GSTR.dictErrorInfo[(int)ENUM_UseItemFail.EUI_NO_ELM_SLOT]);
 			return false;
 		}
 		return true;
@@ -604,7 +604,7 @@ public class TowerAreaData
 	
     static public bool IsTowerFunOpen()
     {
-        BuildingDataInfo buildingData = BuildingManager.GetBuildingData( (int)BUILDING_ID.TOWER );
+        BuildingDataInfo buildingData = BuildingManager.GetBuildingData( (int)E_BuildingID.元素塔 );
         if( buildingData != null && buildingData.iBuildingGrade > 0 )
         {
             return true;
@@ -711,7 +711,7 @@ public class TowerAreaData
 		System.Collections.Generic.List<CMD_G_FightTeamMember> iList = new System.Collections.Generic.List<CMD_G_FightTeamMember>();
 		if(ClanData.MyData == null)
 			return iList;
-		XMap<long,System.ValueType> data = ClanData.MyData[(int)CMD_G_ClanData.MEMBER] as XMap<long,System.ValueType>;
+		XMap<long,System.ValueType> data = ClanData.MyData[(int)ClanData.MEMBER] as XMap<long,System.ValueType>;
 		if(data == null)
 			return iList;
 		foreach(System.ValueType value in data.Values)

@@ -10,30 +10,30 @@ public class PopupButtons : MonoBehaviour
     public static CMD_G_FriendData mUserData;
     static readonly XMap<int, List<object>> mTypeFunc = new XMap<int, List<object>>()
     {
-        {(int)SocialType.FriendList, new List<object>(){"ButtonLoopUpMove", "ButtonFriendDeleteAsk", "ButtonBackListAddAsk" }},
-        {(int)SocialType.FRIEND_INVITE, new List<object>(){"ButtonLoopUpMove"}},
-        {(int)SocialType.FRIEND_REQUEST, new List<object>(){"ButtonLoopUpMove" , "ButtonBackListDeleteAsk"}},
-        {(int)SocialType.USER_PUSH, new List<object>(){"ButtonLoopUpMove"}},
+        {(int)SocialType.Friend, new List<object>(){"ButtonLoopUpMove", "ButtonFriendDeleteAsk", "ButtonBackListAddAsk" }},
+        {(int)SocialType.InviteFriendFighting, new List<object>(){"ButtonLoopUpMove"}},
+        {(int)SocialType.FriendRequest, new List<object>(){"ButtonLoopUpMove" , "ButtonBackListDeleteAsk"}},
+        {(int)SocialType.FriendPush, new List<object>(){"ButtonLoopUpMove"}},
         {(int)SocialType.ROOM_WORLD_LIST, new List<object>(){"ButtonLoopUpMove", "ButtonFriendRequest"}},
         {(int)SocialType.ROOM_LIST, new List<object>(){"ButtonLookUp", "ButtonFriendRequest", "ButtonBackListAddAsk", "ButtonPrivateChat"}},
-        {(int)SocialType.TEAM_LIST_LEADER, new List<object>(){"ButtonLookUp", "ButtonFriendRequest", "ButtonBackListAddAsk","ButtonKickout"}},
-		{(int)SocialType.TEAM_LIST, new List<object>(){"ButtonLookUp", "ButtonFriendRequest", "ButtonBackListAddAsk"}},
+        {(int)SocialType.TeamUserOnwer, new List<object>(){"ButtonLookUp", "ButtonFriendRequest", "ButtonBackListAddAsk","ButtonKickout"}},
+		{(int)SocialType.TeamUser, new List<object>(){"ButtonLookUp", "ButtonFriendRequest", "ButtonBackListAddAsk"}},
         {(int)SocialType.WORLD, new List<object>(){"ButtonLookUp"}},
-		{(int)SocialType.CLAN, new List<object>(){"ButtonLookUp"}}
+		{(int)SocialType.Team, new List<object>(){"ButtonLookUp"}}
     };
 
     static readonly XMap<int, List<object>> mTypeButtonName = new XMap<int, List<object>>()
     {
-        {(int)SocialType.FriendList, new List<object>(){"查看", "删除", "黑名单"}},
-        {(int)SocialType.FRIEND_INVITE, new List<object>(){"查看" }},
-        {(int)SocialType.FRIEND_REQUEST, new List<object>(){"查看", "删除"}},
-        {(int)SocialType.USER_PUSH, new List<object>(){"查看"}},
+        {(int)SocialType.Friend, new List<object>(){"查看", "删除", "黑名单"}},
+        {(int)SocialType.InviteFriendFighting, new List<object>(){"查看" }},
+        {(int)SocialType.FriendRequest, new List<object>(){"查看", "删除"}},
+        {(int)SocialType.FriendPush, new List<object>(){"查看"}},
         {(int)SocialType.ROOM_WORLD_LIST, new List<object>(){"查看", "添加好友"}},
         {(int)SocialType.ROOM_LIST, new List<object>(){"查看", "添加好友","黑名单", "私聊"}},
-        {(int)SocialType.TEAM_LIST_LEADER, new List<object>(){"查看", "添加好友","黑名单","踢出房间"}},
-		{(int)SocialType.TEAM_LIST, new List<object>(){"查看", "添加好友","黑名单"}},
+        {(int)SocialType.TeamUserOnwer, new List<object>(){"查看", "添加好友","黑名单","踢出房间"}},
+		{(int)SocialType.TeamUser, new List<object>(){"查看", "添加好友","黑名单"}},
         {(int)SocialType.WORLD, new List<object>(){"查看"}},
-		{(int)SocialType.CLAN, new List<object>(){"查看"}}
+		{(int)SocialType.Team, new List<object>(){"查看"}}
     };
     
 	// Use this for initialization

@@ -15,7 +15,7 @@ public class SocialData : MonoBehaviour
 			XMap<uint, object> clanData = new XMap<uint, object>();
 			if (ClanData.MyData == null)
 				return clanData;
-			XMap<long,ValueType> members = ClanData.MyData.GetDict(FightTeamDataType._MEMBER);
+			XMap<long,ValueType> members = ClanData.MyData.GetDict(ClanData.MEMBER);
 			foreach (CMD_G_FightTeamMember m in members.Values)
 			{
 				if (m.dwUserID == PlayerInfo.m_dwGameID)

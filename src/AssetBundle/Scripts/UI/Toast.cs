@@ -335,7 +335,7 @@ public class Toast : MonoBehaviour
 
     public static void Show(string str, AssetBundleLoader.DelegateAdded onAdded = null, string prefab = "DynamicPrefabs/UIToast/Toast")
     {
-        if (MasterData.Status > MasterData.MasterStatus.STAT_INVALID)
+        if (MasterData.Status > MasterData.MasterStatus.STAT_TOWN)
         {
             if (queParam.Count == Toast.nSlot)
                 queParam.Dequeue();
@@ -390,7 +390,7 @@ public class Toast : MonoBehaviour
         if (testRewardValue(nValue))
         {
             string color = (nValue > 0) ? "[00FF00]+" : "[FF0000]";
-            listParams.Add(MakeParam(ICON, "Atlas/UI/UICommon", CRes.dictIconName[(int)eIconUI.Food], "0", "35"));
+            listParams.Add(MakeParam(ICON, "Atlas/UI/UICommon", CRes.dictIconName[ScriptInfo.VALUE_TYPE_FOOD], "0", "35"));
             listParams.Add(MakeParam(STRING, color + nValue + "[-]"));
         }
 
@@ -398,7 +398,7 @@ public class Toast : MonoBehaviour
         if (testRewardValue(nValue))
         {
             string color = (nValue > 0) ? "[00FF00]+" : "[FF0000]";
-            listParams.Add(MakeParam(ICON, "Atlas/UI/UICommon", CRes.dictIconName[(int)eIconUI.Gold], "0", "35"));
+            listParams.Add(MakeParam(ICON, "Atlas/UI/UICommon", CRes.dictIconName[ScriptInfo.VALUE_TYPE_GOLD], "0", "35"));
             listParams.Add(MakeParam(STRING, color + nValue + "[-]"));
         }
 
@@ -406,7 +406,7 @@ public class Toast : MonoBehaviour
         if (testRewardValue(nValue))
         {
             string color = (nValue > 0) ? "[00FF00]+" : "[FF0000]";
-            listParams.Add(MakeParam(ICON, "Atlas/UI/UICommon", CRes.dictIconName[(int)eIconUI.Diamond], "0", "35"));
+            listParams.Add(MakeParam(ICON, "Atlas/UI/UICommon", CRes.dictIconName[ScriptInfo.VALUE_TYPE_DIAMOND], "0", "35"));
             listParams.Add(MakeParam(STRING, color + nValue + "[-]"));
         }
 
@@ -422,14 +422,14 @@ public class Toast : MonoBehaviour
                 nValue = -scrmaster.iMaxExp - before.iGradeXp + after.iGradeXp;
             }
 
-            listParams.Add(MakeParam(ICON, "Atlas/UI/UICommon", CRes.dictIconName[(int)eIconUI.Experience], "0", "20"));
+            listParams.Add(MakeParam(ICON, "Atlas/UI/UICommon", CRes.dictIconName[ScriptInfo.VALUE_TYPE_MASTERXP], "0", "20"));
             listParams.Add(MakeParam(STRING, "[00FF00]+" + nValue + "[-]"));
         }
 
         nValue = after.iRankXp - before.iRankXp;
         if (nValue > 0)
         {
-            listParams.Add(MakeParam(ICON, "Atlas/UI/UICommon", CRes.dictIconName[(int)eIconUI.Rank], "0", "35"));
+            listParams.Add(MakeParam(ICON, "Atlas/UI/UICommon", CRes.dictIconName[ScriptInfo.VALUE_TYPE_RANKXP], "0", "35"));
             listParams.Add(MakeParam(STRING, "[00FF00]+" + nValue + "[-]"));
             GuidePrompt.PromptUpgradeRank();
         }
@@ -437,7 +437,7 @@ public class Toast : MonoBehaviour
         nValue = after.iPotential - before.iPotential;
         if (testRewardValue(nValue))
         {
-            listParams.Add(MakeParam(ICON, "Atlas/UI/UICommon", CRes.dictIconName[(int)eIconUI.Talent], "0", "35"));
+            listParams.Add(MakeParam(ICON, "Atlas/UI/UICommon", CRes.dictIconName[ScriptInfo.VALUE_TYPE_TALENTNUM], "0", "35"));
             listParams.Add(MakeParam(STRING, "[00FF00]+" + nValue + "[-]"));
             GuidePrompt.PromptLearnTalent();
         }
@@ -446,7 +446,7 @@ public class Toast : MonoBehaviour
         if (testRewardValue(nValue))
         {
             string color = (nValue > 0) ? "[00FF00]+" : "[FF0000]";
-            listParams.Add(MakeParam(ICON, "Atlas/UI/UICommon", CRes.dictIconName[(int)eIconUI.Stamina], "0", "35"));
+            listParams.Add(MakeParam(ICON, "Atlas/UI/UICommon", CRes.dictIconName[ScriptInfo.VALUE_TYPE_STAMINA], "0", "35"));
             listParams.Add(MakeParam(STRING, color + nValue + "[-]"));
         }
 
@@ -693,10 +693,10 @@ public class Toast : MonoBehaviour
         }
         else if (btnFunc == ui.btnArray)
         {
-            XMap<long, System.ValueType> dict = PlayerData.MyData.GetDict((int)eOWN_DICT.Array);
+            XMap<long, System.ValueType> dict = PlayerData.MyData.GetDict(PlayerData.ARMY);
             foreach (CMD_G_ArmyInfo item in dict.Values)
             {
-                if (item.iArmyID != PlayerData.MyData.GetData<CMD_G_MasterData>((int)eOWN_DATA.Master).iOccupation)
+                if (item.iArmyID != PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE).iOccupation)
                 {
                     MasterArray.autoEmbattle = item.iArmyID;
                     break;

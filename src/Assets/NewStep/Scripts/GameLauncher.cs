@@ -213,7 +213,7 @@ public class GameLauncher : MonoBehaviour
             pi.offset = int.Parse(str[2]);
         }
     	
-        string ext = Path.GetExtension(pi.packName);
+        string ext = Path.GetExtension(pi.packName).TrimStart('.');
         switch (ext)
         {
             case "lzf":

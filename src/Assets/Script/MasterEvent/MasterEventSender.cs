@@ -219,7 +219,7 @@ public class MasterEventSender : MonoBehaviour
     void SendEmbedEquip()
     {
         CMD_G_EmbedEquip stEquip = new CMD_G_EmbedEquip();
-        CMD_G_EquipData xEquip = PlayerData.MyData.GetData<CMD_G_EquipData>((long)PlayerData.ArrayIndex.EMK_GEAR_INFO, MasterEmbed.ItemSelected.Data.key);
+        CMD_G_EquipData xEquip = PlayerData.MyData.GetData<CMD_G_EquipData>(PlayerData.EQUIP, MasterEmbed.ItemSelected.Data.key);
         if (xEquip.key != MasterEmbed.ItemSelected.Data.key)
         {
             xEquip.key = MasterEmbed.ItemSelected.Data.key;
@@ -386,7 +386,7 @@ public class MasterEventSender : MonoBehaviour
     {
         CMD_G_SignReward s = new CMD_G_SignReward();
         s.dwUserID = PlayerInfo.m_dwGameID;
-        s.iSigned = PlayerData.MyData.GetData<CMD_G_DailyLogin>((long)PlayerData.ArrayIndex.EMK_LOGIN).iCurrent;
+        s.iSigned = PlayerData.MyData.GetData<CMD_G_DailyLogin>(PlayerData.SIGNIN).iCurrent;
         s.iDiamond = diamond;
         byte[] datas = Converter.Struct2Bytes<CMD_G_SignReward>(s);
         HandleGameNetMessage.SendNetData(datas, CMD_GAME.MAIN_G_DAILY_EVENT, CMD_GAME.SUB_G_SIGN_REWARD);

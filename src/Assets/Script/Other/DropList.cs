@@ -102,6 +102,41 @@ public partial class DropList : BaseWnd {
             }
         }
     }
+    /// <summary>
+    /// 掉落物品：按道具类型分好的一组道具（DropType、ItemTypeSlot 点开某一类型时）
+    /// </summary>
+    /// <param name="itemDatas">道具ID -> 道具数据</param>
+    public void DropItemInit(XMap<int, G_ItemBase> itemDatas, float gridWidth = 89f, float gridHeight = 110f, bool isNeedName = true) {
+        mGridWidth = gridWidth;
+        mGridHeight = gridHeight;
+        itemID.Clear();
+        m_DropItemData.Clear();
+        GlobalMethod.DestroyChildren(transform);
+        panelDropList.transform.localPosition = mPanelPos;
+        panelDropList.clipRange = mClipRange;
+        int count = 0;
+        GameObject go = gameObject;
+        foreach (KeyValuePair<int, G_ItemBase> pair in itemDatas) {
+            G_ItemBase props = pair.Value;
+            CMD_G_ItemData stMsg = new CMD_G_ItemData();
+            stMsg.iID = props.iID;
+            stMsg.iIndex = props.iTID;
+
+            m_DropItemData.Add(stMsg.iID, stMsg);
+            int index = count;
+            Slot<Item, CMD_G_ItemData>.Create<DropSlot>(go, stMsg, "DynamicPrefabs/Duplicate/DropSlot", (itSlot) => {
+                itSlot.name = props.iID.ToString();
+                if (!isNeedName) {
+                    itSlot.transform.Find("Label").GetComponent<UILabel>().text = string.Empty;
+                }
+                itSlot.transform.localPosition = new Vector3(mGridWidth * (index / 4 * 2 + (index) % 2), -mGridHeight * ((index) % 4 > 1 ? 1 : 0), 0f);
+            });
+            count++;
+        }
+        UIDraggablePanel panel = GetComponent<UIDraggablePanel>();
+        panel.enabled = m_DropItemData.Count > 4;
+    }
+
     public static void ShowItemTip(System.Object obj) {
     }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 public class DropType : MonoBehaviour {
     public GameObject[] mGoItemType;
     private XMap<int, XMap<int, G_ItemBase>> mItemData;  //第一个int是道具类型，第二个int是道具ID，后面是道具数据
-    private List<ValueType> mItemType;  //0：材料，1：图纸，5：宝石
+    private List<System.ValueType> mItemType;  //0：材料，1：图纸，5：宝石
     const int typeOtherValue = 3333;
     private XMap<int, string> mItemTypeName;
     private static readonly XMap<int, System.Object> mItemTypeIcon = new XMap<int, System.Object>{   //第一个int是道具类型，字符串对应Icon的name
@@ -13,11 +13,11 @@ public class DropType : MonoBehaviour {
 
     public DropType() {
         mItemData = new XMap<int, XMap<int, G_ItemBase>>();
-        mItemType = new List<ValueType>() { (int)ItemProto.Places.drawing, (int)ItemProto.Places.gem, 0, typeOtherValue };
+        mItemType = new List<System.ValueType>() { ScriptInfo.ITEM_TYPE_DESIGN, ScriptInfo.ITEM_TYPE_GEM, 0, typeOtherValue };
         mItemTypeName = new XMap<int, string>(){
-            {(int)ItemProto.Places.material, ZhCN.Com_Material},{(int)ItemProto.Places.drawing, ZhCN.Com_RudeMap},
-            {(int)ItemProto.Places.gem, ZhCN.Com_Gem}, {(int)ItemProto.SmallPlaces.elementSymbol, ZhCN.Com_ElementProps3},
-            { (int)ItemProto.SmallPlaces.elementStar, ZhCN.Com_ElementProps2},{(int)ItemProto.SmallPlaces.elementEssence, "元素精华"},
+            {ScriptInfo.ITEM_TYPE_NONE, GWord.dictItemType[ScriptInfo.ITEM_TYPE_NONE]},{ScriptInfo.ITEM_TYPE_DESIGN, GWord.dictItemType[ScriptInfo.ITEM_TYPE_DESIGN]},
+            {ScriptInfo.ITEM_TYPE_GEM, GWord.dictItemType[ScriptInfo.ITEM_TYPE_GEM]}, {ScriptInfo.ITEM_TYPE_ELMMARROW, ZhCN.Com_ElementProps3},
+            { ScriptInfo.ITEM_TYPE_ELMRUBBLE, ZhCN.Com_ElementProps2},{ScriptInfo.ITEM_TYPE_ELMESSENCE, "元素精华"},
             {typeOtherValue, ZhCN.Com_Other}
         };
     }

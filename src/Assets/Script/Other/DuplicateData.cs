@@ -24,7 +24,7 @@ public class DuplicateData : MonoBehaviour {
     void Start() {
         SceneDataInit();
         G_ValueRange vaRange = new G_ValueRange();
-        ScriptInfo.GetValueRange(ValueRangeID.KairosTrusteeDelayTimeInSecond, ref vaRange);
+        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_RAIDS_TIME, ref vaRange);
         mTrusteeDelayTime = (int)vaRange.fMinVal;
     }
 
@@ -38,12 +38,12 @@ public class DuplicateData : MonoBehaviour {
     public static void SceneDataInit() {
         mBuyFightingNum = 0;
         mRewardInfo = new int[7];
-        for (int i = 0; i < (int)ScenceConst.ENTER_SCENCE_WORLD + 1; i++) {
+        for (int i = 0; i < CMD_BATTLE.WORLD_SCENE_COUNT; i++) {
             mRewardInfo[i] = -1;
         }
 
         mSceneData.Clear();
-        for (int i = 0; i < (int)ScenceConst.ENTER_SCENCE_WORLD + 1; i++) {
+        for (int i = 0; i < CMD_BATTLE.WORLD_SCENE_COUNT; i++) {
             SceneDataClass temp = new SceneDataClass();
             temp.scene = SceneInfoInit();
             mSceneData.Add(i, temp);
@@ -121,8 +121,8 @@ public class DuplicateData : MonoBehaviour {
     /// <param name="difficulty"></param>
     /// <returns></returns>
     public static bool IsLawful(int worldID, int sceneID, int difficulty) {
-        if (mSceneData.ContainsKey(worldID) && sceneID < (int)ScenceConst.ENTER_SCENCE_SCENCE_ID_MAX &&
-            difficulty < (int)ScensEnterDifficult.SCENE_DIFFICULT_MAX) {
+        if (mSceneData.ContainsKey(worldID) && sceneID < CMD_BATTLE.SCENE_COUNT &&
+            difficulty < CMD_BATTLE.SCENE_DIFFICULTY) {
             return true;
         }
         Debug.LogError("指定场景不合法: worldID=" + worldID + ", sceneID" + sceneID + ", difficulty" + difficulty);
@@ -130,10 +130,10 @@ public class DuplicateData : MonoBehaviour {
     }
 
     public static SceneInfoEx[][] SceneInfoInit() {
-        SceneInfoEx[][] scene = new SceneInfoEx[(int)ScenceConst.ENTER_SCENCE_SCENCE_ID_MAX][];
-        for (int i = 0; i < (int)ScenceConst.ENTER_SCENCE_SCENCE_ID_MAX; i++) {
-            scene[i] = new SceneInfoEx[(int)ScensEnterDifficult.SCENE_DIFFICULT_MAX];
-            for (int j = 0; j < (int)ScensEnterDifficult.SCENE_DIFFICULT_MAX; j++) {
+        SceneInfoEx[][] scene = new SceneInfoEx[CMD_BATTLE.SCENE_COUNT][];
+        for (int i = 0; i < CMD_BATTLE.SCENE_COUNT; i++) {
+            scene[i] = new SceneInfoEx[CMD_BATTLE.SCENE_DIFFICULTY];
+            for (int j = 0; j < CMD_BATTLE.SCENE_DIFFICULTY; j++) {
                 scene[i][j].isOpen = false;
             }
         }

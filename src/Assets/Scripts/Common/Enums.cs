@@ -97,6 +97,13 @@ public enum SacrificeType
     XinYunNvShen = 3,
 }
 
+// 副本难度: 下标同 ChangeDifficulty.listName {"Normal", "Hard"}
+public enum ScensEnterDifficult
+{
+    SCENE_DIFFICULT_NORMAL = 0,     // 普通
+    SCENE_DIFFICULT_HARD = 1,       // 精英
+}
+
 public enum SeatState
 {
     Empty = 0,

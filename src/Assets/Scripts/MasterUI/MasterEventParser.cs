@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using DIST = MsgDefine.DIST;
 
 public class MasterEventParser : EventParser
 {
@@ -232,7 +231,7 @@ public class MasterEventParser : EventParser
     private void SUB_G_MASTER_RESOURCE(CMD_Net_Mes nm)
     {
         CMD_G_MasterResourceData data = Converter.Bytes2Struct<CMD_G_MasterResourceData>(nm.byteData);
-        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MsgDefine.DIST.DIST_PLAYER_BEGIN);
+        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
         _new.iCiviliNum     = data.iCiviliNum;
         _new.iCiviliGrade   = data.iCiviliGrade;
         _new.iGrade         = data.iGrade;
@@ -259,7 +258,7 @@ public class MasterEventParser : EventParser
         CMD_G_MasterStamina s = Converter.Bytes2Struct<CMD_G_MasterStamina>(nm.byteData);
         if (s.dwUserID == PlayerInfo.m_dwGameID)
         {
-            CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MsgDefine.DIST.DIST_PLAYER_BEGIN);
+            CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
             _new.iStamina = s.iStamina;
             TownMain.SetMasterInfo(_new);
         }
@@ -275,7 +274,7 @@ public class MasterEventParser : EventParser
         CMD_G_MasterSkillSlot s = Converter.Bytes2Struct<CMD_G_MasterSkillSlot>(nm.byteData);
         if (s.dwUserID == PlayerInfo.m_dwGameID)
         {
-            CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MsgDefine.DIST.DIST_PLAYER_BEGIN);
+            CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
             _new.iSkillSlot = s.iSkillSlot;
             TownMain.SetMasterInfo(_new);
 
@@ -298,7 +297,7 @@ public class MasterEventParser : EventParser
     private void SUB_G_MASTER_UPGRADE_SUC(CMD_Net_Mes nm)
     {
         CMD_G_LevelUpgradeSuc enSuc = Converter.Bytes2Struct<CMD_G_LevelUpgradeSuc>(nm.byteData);
-        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>((long)DIST.DIST_PLAYER_BEGIN);            
+        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);            
         _new.iGrade = enSuc.iLevel;
         _new.iGradeXp = enSuc.iXp;
 
@@ -323,10 +322,10 @@ public class MasterEventParser : EventParser
         CMD_G_TalentData talemtdata = new CMD_G_TalentData();
         talemtdata.iID = suc.iTalentID;
         talemtdata.iStatus = 0;
-        PlayerData.MyData[DIST.DIST_PLAYER_TALENT, (long)talemtdata.iID] = talemtdata;
+        PlayerData.MyData[PlayerData.TALENT, (long)talemtdata.iID] = talemtdata;
 
         // 潜能点数
-        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MsgDefine.DIST.DIST_PLAYER_BEGIN);
+        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
         _new.iPotential = suc.iTalentNum;
         TownMain.SetMasterInfo(_new);
         MasterWnd.UpdateDisplay<MasterTalent>(talemtdata.iID);
@@ -350,7 +349,7 @@ public class MasterEventParser : EventParser
     {
         CMD_G_LevelUpgradeSuc suc = Converter.Bytes2Struct<CMD_G_LevelUpgradeSuc>(nm.byteData);
 
-        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MsgDefine.DIST.DIST_PLAYER_BEGIN); 
+        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE); 
         _new.iRank = suc.iLevel;
         _new.iRankXp = suc.iXp;
         TownMain.SetMasterInfo(_new);
@@ -366,7 +365,7 @@ public class MasterEventParser : EventParser
     {
         CMD_G_RankSalary suc = Converter.Bytes2Struct<CMD_G_RankSalary>(nm.byteData);
 
-        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MsgDefine.DIST.DIST_PLAYER_BEGIN); 
+        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE); 
         _new.iGold = suc.iGold;
         _new.iFood = suc.iFood;
         TownMain.SetMasterInfo(_new);
@@ -396,10 +395,10 @@ public class MasterEventParser : EventParser
             skillData.iID           = suc.iSkillID;
 			skillData.iSkillSoul    = suc.iSkillLevel;
 			skillData.Used          = suc.iUsed;
-			PlayerData.MyData[DIST.DIST_PLAYER_SKILL, (long)skillData.iID] = skillData;
+			PlayerData.MyData[PlayerData.SKILL, (long)skillData.iID] = skillData;
 			
             // 技魂点数
-            CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MsgDefine.DIST.DIST_PLAYER_BEGIN);
+            CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
             _new.iSkillSoul = suc.iSkillSoul;
             
 			TownMain.SetMasterInfo(_new);
@@ -439,13 +438,13 @@ public class MasterEventParser : EventParser
     {
         CMD_G_ResetSkillSuc suc = Converter.Bytes2Struct<CMD_G_ResetSkillSuc>(nm.byteData);
         // 技能信息
-        System.ValueType valSkill = PlayerData.MyData[DIST.DIST_PLAYER_SKILL, (long)suc.iSkillID];
+        System.ValueType valSkill = PlayerData.MyData[PlayerData.SKILL, (long)suc.iSkillID];
         CMD_G_SkillData skill   = valSkill != null ? (CMD_G_SkillData)valSkill : new CMD_G_SkillData();
         skill.iSkillSoul        = 0;
-        PlayerData.MyData[DIST.DIST_PLAYER_SKILL, (long)skill.iID] = skill;
+        PlayerData.MyData[PlayerData.SKILL, (long)skill.iID] = skill;
 
         // 技魂点数
-        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MsgDefine.DIST.DIST_PLAYER_BEGIN);
+        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
         _new.iSkillSoul = suc.iSkillSoul;
         TownMain.SetMasterInfo(_new);
 
@@ -473,12 +472,12 @@ public class MasterEventParser : EventParser
 
         if (item.iID == 0 || item.iCount == 0)
         {
-            PlayerData.MyData[DIST.DIST_PLAYER_ITEM, (long)item.iIndex] = null;
-            PlayerData.MyData[DIST.DIST_PLAYER_EQUIP, (long)item.key] = null;
+            PlayerData.MyData[PlayerData.ITEM, (long)item.iIndex] = null;
+            PlayerData.MyData[PlayerData.EQUIP, (long)item.key] = null;
         }
         else
         {
-            PlayerData.MyData[DIST.DIST_PLAYER_ITEM, (long)item.iIndex] = item;
+            PlayerData.MyData[PlayerData.ITEM, (long)item.iIndex] = item;
         }
         if (MasterWnd.Wnd != null && !(MasterWnd.Wnd is ShopWnd) && !(MasterWnd.Wnd is WndDragonBall))
         {
@@ -491,7 +490,7 @@ public class MasterEventParser : EventParser
 
         G_ItemBase _item = new G_ItemBase();
         ScriptInfo.GetItemBase(item.iID, ref _item);
-        if (_item.iTID == (int)ENUM_ItemTID.ITID_EQUIP && item.iCount > 0)
+        if (_item.iTID == ScriptInfo.ITEM_TYPE_EQUIPMENT && item.iCount > 0)
         {
             GuidePrompt.PromptNewEquip(item);
         }
@@ -515,7 +514,7 @@ public class MasterEventParser : EventParser
         buffData.iID = psBuff.iID;
         buffData.leftTime = psBuff.leftTime + GlobalMethod.CalcTotalSeconds(DateTime.Now);        
         
-        PlayerData.MyData[DIST.DIST_PLAYER_BUFF, (long)buffData.iGroup] = buffData;
+        PlayerData.MyData[PlayerData.BUFF, (long)buffData.iGroup] = buffData;
 
         ToastSingle.Show("[00FF00]获得[-]" + Item.ColorName(psBuff.iID, int.MaxValue) + "效果", false);
         MainUI.UpdateLayout(null);
@@ -528,7 +527,7 @@ public class MasterEventParser : EventParser
     {
         CMD_G_UserItemBuff psBuff = Converter.Bytes2Struct<CMD_G_UserItemBuff>(nm.byteData);
 
-        PlayerData.MyData[DIST.DIST_PLAYER_BUFF, (long)psBuff.iGroup] = null;
+        PlayerData.MyData[PlayerData.BUFF, (long)psBuff.iGroup] = null;
 
         ToastSingle.Show("[FF0000]失去[-]" + Item.ColorName(psBuff.iID, int.MaxValue) + "效果", false);
         MainUI.UpdateLayout(null);
@@ -547,13 +546,13 @@ public class MasterEventParser : EventParser
     private void SUB_G_MOVE_ITEM_SUC(CMD_Net_Mes nm)
 	{
         CMD_G_MoveItemSuc suc = Converter.Bytes2Struct<CMD_G_MoveItemSuc>(nm.byteData);
-        CMD_G_ItemData src = PlayerData.MyData.GetData<CMD_G_ItemData>((long)MsgDefine.DIST.DIST_PLAYER_ITEM, (long)suc.iIdxSrc);
-        CMD_G_ItemData dst = PlayerData.MyData.GetData<CMD_G_ItemData>((long)MsgDefine.DIST.DIST_PLAYER_ITEM, (long)suc.iIdxDst);
+        CMD_G_ItemData src = PlayerData.MyData.GetData<CMD_G_ItemData>(PlayerData.ITEM, (long)suc.iIdxSrc);
+        CMD_G_ItemData dst = PlayerData.MyData.GetData<CMD_G_ItemData>(PlayerData.ITEM, (long)suc.iIdxDst);
 
         dst.iIndex = suc.iIdxSrc;
         src.iIndex = suc.iIdxDst;
-        PlayerData.MyData[DIST.DIST_PLAYER_ITEM, suc.iIdxSrc] = dst.iID == 0 ? null : (System.ValueType)dst;
-        PlayerData.MyData[DIST.DIST_PLAYER_ITEM, suc.iIdxDst] = src.iID == 0 ? null : (System.ValueType)src;
+        PlayerData.MyData[PlayerData.ITEM, suc.iIdxSrc] = dst.iID == 0 ? null : (System.ValueType)dst;
+        PlayerData.MyData[PlayerData.ITEM, suc.iIdxDst] = src.iID == 0 ? null : (System.ValueType)src;
 
         BagSlot srcSlot = MasterItem.SearchItemSlot(suc.iIdxSrc);
         BagSlot dstSlot = MasterItem.SearchItemSlot(suc.iIdxDst);
@@ -561,8 +560,8 @@ public class MasterEventParser : EventParser
 
         GuidePrompt.RemovePrompt("新装备！");
 
-        if ((src.iID != 0 && src.iIndex < (int)ENUM_ItemFrom.EIF_GOODS) ||
-            (dst.iID != 0 && dst.iIndex < (int)ENUM_ItemFrom.EIF_GOODS))
+        if ((src.iID != 0 && src.iIndex < ScriptInfo.ITEM_SLOT_BAG) ||
+            (dst.iID != 0 && dst.iIndex < ScriptInfo.ITEM_SLOT_BAG))
         {
             AudioMain.PlaySoundAudio(AudioMain.AUDIO_NAME_EQUIP_SUC, AudioMain.STYLE.New);
         }
@@ -581,7 +580,7 @@ public class MasterEventParser : EventParser
             }
         }
 
-        PlayerData.MyData[DIST.DIST_PLAYER_ITEM] = dictNew;
+        PlayerData.MyData[PlayerData.ITEM] = dictNew;
         MasterWnd.Wnd.gameObject.SendMessage("ShowAll");
 
         GuidePrompt.RemovePrompt("新装备！");
@@ -598,7 +597,7 @@ public class MasterEventParser : EventParser
         CMD_G_SellItemSuc suc = Converter.Bytes2Struct<CMD_G_SellItemSuc>(nm.byteData);
 
         // 领主金币数量
-        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MsgDefine.DIST.DIST_PLAYER_BEGIN);
+        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
         _new.iGold = suc.iGold;
         TownMain.SetMasterInfo(_new);
     }
@@ -616,7 +615,7 @@ public class MasterEventParser : EventParser
         CMD_G_SmithingEquipSuc suc = Converter.Bytes2Struct<CMD_G_SmithingEquipSuc>(nm.byteData);
 
         // 装备等级信息
-        System.ValueType valTmp = PlayerData.MyData[DIST.DIST_PLAYER_EQUIP, (long)suc.key];
+        System.ValueType valTmp = PlayerData.MyData[PlayerData.EQUIP, (long)suc.key];
         CMD_G_EquipData equip = new CMD_G_EquipData();
         if (valTmp != null)
         {
@@ -630,7 +629,7 @@ public class MasterEventParser : EventParser
             equip.key = suc.key;
             equip.iLevel = suc.iLevel;
         }
-        PlayerData.MyData[DIST.DIST_PLAYER_EQUIP, (long)equip.key] = equip;
+        PlayerData.MyData[PlayerData.EQUIP, (long)equip.key] = equip;
         MasterWnd.UpdateDisplay<MasterSmithing>(equip);
         AudioMain.PlaySoundAudio(AudioMain.AUDIO_NAME_STRENGTHEN_SUC, AudioMain.STYLE.New);
         if (MasterWnd.GetInstance<MasterSmithing>() != null)
@@ -656,17 +655,17 @@ public class MasterEventParser : EventParser
             case ENUM_ForgeEquipConfirm.EFEC_REPLACE:
                 {
                     // 新属性信息
-                    PlayerData.MyData[DIST.DIST_PLAYER_FORGE, (long)suc.key] = null;
+                    PlayerData.MyData[PlayerData.ForgeTmp, (long)suc.key] = null;
 
                     // 装备属性信息
-                    CMD_G_EquipData equip = PlayerData.MyData.GetData<CMD_G_EquipData>((long)MsgDefine.DIST.DIST_PLAYER_EQUIP, (long)suc.key); 
+                    CMD_G_EquipData equip = PlayerData.MyData.GetData<CMD_G_EquipData>(PlayerData.EQUIP, (long)suc.key); 
                     equip.key = suc.key;
                     equip.Forge = suc.Forge;
 					if (equip.Gem == null) 
 					{
 						equip.Gem = new int[6];
 					}
-                    PlayerData.MyData[DIST.DIST_PLAYER_EQUIP, (long)equip.key] = equip;
+                    PlayerData.MyData[PlayerData.EQUIP, (long)equip.key] = equip;
 
                     MasterWnd.UpdateDisplay<MasterForge>(equip);
                     AudioMain.PlaySoundAudio(AudioMain.AUDIO_NAME_STRENGTHEN_SUC, AudioMain.STYLE.New);
@@ -678,9 +677,9 @@ public class MasterEventParser : EventParser
                     G_ForgeData forgeNew = new G_ForgeData();
                     forgeNew.key    = suc.key;
                     forgeNew.Forge  = suc.Forge;
-                    PlayerData.MyData[DIST.DIST_PLAYER_FORGE, (long)suc.key] = forgeNew;
+                    PlayerData.MyData[PlayerData.ForgeTmp, (long)suc.key] = forgeNew;
 
-                    CMD_G_EquipData equip = PlayerData.MyData.GetData<CMD_G_EquipData>((long)MsgDefine.DIST.DIST_PLAYER_EQUIP, (long)suc.key);
+                    CMD_G_EquipData equip = PlayerData.MyData.GetData<CMD_G_EquipData>(PlayerData.EQUIP, (long)suc.key);
                     if (equip.key != 0)
                     {
                         MasterWnd.UpdateDisplay<MasterForge>(equip);
@@ -690,7 +689,7 @@ public class MasterEventParser : EventParser
 						equip.key 		= suc.key;
 						equip.Gem 		= new int[6];
 						equip.Forge 	= new CMD_G_Forge[2];
-						PlayerData.MyData[DIST.DIST_PLAYER_EQUIP, (long)suc.key] = equip;
+						PlayerData.MyData[PlayerData.EQUIP, (long)suc.key] = equip;
                         MasterWnd.UpdateDisplay<MasterForge>(equip);
                     }
                     Toast.Success(CMD_GAME.SUB_G_FORGE_EQUIP_SUC);
@@ -699,17 +698,17 @@ public class MasterEventParser : EventParser
             case ENUM_ForgeEquipConfirm.EFEC_CANCLE:
                 {    
                     // 新属性信息
-                    PlayerData.MyData[DIST.DIST_PLAYER_FORGE, (long)suc.key] = null;
+                    PlayerData.MyData[PlayerData.ForgeTmp, (long)suc.key] = null;
 
                     // 装备属性信息
-                    CMD_G_EquipData equip = PlayerData.MyData.GetData < CMD_G_EquipData>((long)MsgDefine.DIST.DIST_PLAYER_EQUIP, (long)suc.key);
+                    CMD_G_EquipData equip = PlayerData.MyData.GetData < CMD_G_EquipData>(PlayerData.EQUIP, (long)suc.key);
                     MasterWnd.UpdateDisplay<MasterForge>(equip);
                 }
                 break;
             case ENUM_ForgeEquipConfirm.EFEC_DELETE:
                 {
                     // 清空属性线
-                    PlayerData.MyData[DIST.DIST_PLAYER_FORGE] = null;
+                    PlayerData.MyData[PlayerData.ForgeTmp] = null;
                 }
                 break;
         }
@@ -728,7 +727,7 @@ public class MasterEventParser : EventParser
         CMD_G_PunchEquipSuc suc = Converter.Bytes2Struct<CMD_G_PunchEquipSuc>(nm.byteData);
 
         // 装备宝石信息
-        CMD_G_EquipData equip = PlayerData.MyData.GetData<CMD_G_EquipData>((long)MsgDefine.DIST.DIST_PLAYER_EQUIP, (long)suc.key);
+        CMD_G_EquipData equip = PlayerData.MyData.GetData<CMD_G_EquipData>(PlayerData.EQUIP, (long)suc.key);
         if (equip.key != 0)
         {
             equip.nSlot = suc.nSlot;
@@ -740,7 +739,7 @@ public class MasterEventParser : EventParser
             equip.key = suc.key;
             equip.nSlot = suc.nSlot;
         }
-        PlayerData.MyData[DIST.DIST_PLAYER_EQUIP, (long)equip.key] = equip;
+        PlayerData.MyData[PlayerData.EQUIP, (long)equip.key] = equip;
 
         MasterWnd.UpdateDisplay<MasterEmbed>(equip);
         AudioMain.PlaySoundAudio(AudioMain.AUDIO_NAME_PUNCH_SUC, AudioMain.STYLE.New);
@@ -758,7 +757,7 @@ public class MasterEventParser : EventParser
     {
         CMD_G_EmbedEquipSuc suc = Converter.Bytes2Struct<CMD_G_EmbedEquipSuc>(nm.byteData);
         // 装备宝石信息
-        CMD_G_EquipData equip =  PlayerData.MyData.GetData<CMD_G_EquipData>((long)MsgDefine.DIST.DIST_PLAYER_EQUIP, (long)suc.key);
+        CMD_G_EquipData equip =  PlayerData.MyData.GetData<CMD_G_EquipData>(PlayerData.EQUIP, (long)suc.key);
         if (equip.key != 0)
         {
             equip.Gem[suc.iSlot] = suc.iGemID;
@@ -770,7 +769,7 @@ public class MasterEventParser : EventParser
             equip.key = suc.key;
             equip.Gem[suc.iSlot] = suc.iGemID;
         }
-        PlayerData.MyData[DIST.DIST_PLAYER_EQUIP, (long)equip.key] = equip;
+        PlayerData.MyData[PlayerData.EQUIP, (long)equip.key] = equip;
 
         MasterWnd.UpdateDisplay<MasterEmbed>(equip);
         AudioMain.PlaySoundAudio(AudioMain.AUDIO_NAME_PUNCH_SUC, AudioMain.STYLE.New);
@@ -794,7 +793,7 @@ public class MasterEventParser : EventParser
         CMD_G_InheritEquipSuc suc = Converter.Bytes2Struct<CMD_G_InheritEquipSuc>(nm.byteData);
 
         // 装备等级信息
-        CMD_G_EquipData equi = PlayerData.MyData.GetData<CMD_G_EquipData>(DIST.DIST_PLAYER_EQUIP, (long)suc.keySrc);
+        CMD_G_EquipData equi = PlayerData.MyData.GetData<CMD_G_EquipData>(PlayerData.EQUIP, (long)suc.keySrc);
         if (equi.key != 0)
         {
             equi.iLevel = suc.iLvSrc;
@@ -804,10 +803,10 @@ public class MasterEventParser : EventParser
             Debug.LogError("Data Error!");
             return;
         }
-        PlayerData.MyData[DIST.DIST_PLAYER_EQUIP, (long)equi.key] = equi;
+        PlayerData.MyData[PlayerData.EQUIP, (long)equi.key] = equi;
 
         // 装备等级信息
-        equi = PlayerData.MyData.GetData<CMD_G_EquipData>(DIST.DIST_PLAYER_EQUIP, (long)suc.keyDst);
+        equi = PlayerData.MyData.GetData<CMD_G_EquipData>(PlayerData.EQUIP, (long)suc.keyDst);
         if (equi.key != 0)
         {
             equi.iLevel = suc.iLvDst;
@@ -819,7 +818,7 @@ public class MasterEventParser : EventParser
             equi.key = suc.keyDst;
             equi.iLevel = suc.iLvDst;
         }
-        PlayerData.MyData[DIST.DIST_PLAYER_EQUIP, (long)equi.key] = equi;
+        PlayerData.MyData[PlayerData.EQUIP, (long)equi.key] = equi;
 
         MasterWnd.UpdateDisplay<MasterInherit>(null);
         AudioMain.PlaySoundAudio(AudioMain.AUDIO_NAME_PUNCH_SUC, AudioMain.STYLE.New);
@@ -835,7 +834,7 @@ public class MasterEventParser : EventParser
 	private void SUB_G_INC_BAGSLOT_SUC(CMD_Net_Mes nm)
 	{
 		CMD_G_IncBagSlotSuc suc = Converter.Bytes2Struct<CMD_G_IncBagSlotSuc>(nm.byteData);
-        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MsgDefine.DIST.DIST_PLAYER_BEGIN);
+        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
         _new.iBagSlot = suc.nSlot;
         _new.iDiamond = suc.iDiamond;
         TownMain.SetMasterInfo(_new);
@@ -849,15 +848,15 @@ public class MasterEventParser : EventParser
         if (armys != null)
         {
             CMD_G_ArmyInfo old = new CMD_G_ArmyInfo();
-            CMD_G_MasterData _gMaster = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MsgDefine.DIST.DIST_PLAYER_BEGIN);
+            CMD_G_MasterData _gMaster = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
             old.iArmyID                 = _gMaster.iOccupation;
             old.iArmyGrade              = _gMaster.iGrade;    
             
             foreach (CMD_G_ArmyInfo army in armys)
             {
-                if (!PlayerData.MyData.hasData(DIST.DIST_PLAYER_ARMY, army.iArmyID))
+                if (!PlayerData.MyData.hasData(PlayerData.ARMY, army.iArmyID))
                 {
-                    PlayerData.MyData[DIST.DIST_PLAYER_ARMY, (long)army.iArmyID] = army;
+                    PlayerData.MyData[PlayerData.ARMY, (long)army.iArmyID] = army;
                     GuidePrompt.PromptNewArmy(army.iArmyID);
                     ChatMessage.UserTipsNewArmy();
                 }
@@ -879,10 +878,10 @@ public class MasterEventParser : EventParser
         newinfo.iArmyID = Armyinfo.Armyinfo.iArmyID;
         newinfo.iArmyGrade = Armyinfo.Armyinfo.iArmyGrade;
 
-        PlayerData.MyData[DIST.DIST_PLAYER_ARMY, (long)Armyinfo.iOldArmyID] = null;
-        PlayerData.MyData[DIST.DIST_PLAYER_ARMY, (long)newinfo.iArmyID] = newinfo;
+        PlayerData.MyData[PlayerData.ARMY, (long)Armyinfo.iOldArmyID] = null;
+        PlayerData.MyData[PlayerData.ARMY, (long)newinfo.iArmyID] = newinfo;
 
-        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MsgDefine.DIST.DIST_PLAYER_BEGIN);
+        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
         _new.iFood = Armyinfo.iFood;
         _new.iGold = Armyinfo.iGold;
         TownMain.SetMasterInfo(_new);
@@ -928,12 +927,12 @@ public class MasterEventParser : EventParser
             {
                 break;
             }
-			CMD_G_SkillData skill   = PlayerData.MyData.GetData<CMD_G_SkillData>(DIST.DIST_PLAYER_SKILL, key); 
+			CMD_G_SkillData skill   = PlayerData.MyData.GetData<CMD_G_SkillData>(PlayerData.SKILL, key); 
 			skill.Used              = (int)equipPos; equipPos++;
-            PlayerData.MyData[DIST.DIST_PLAYER_SKILL, (long)key] = skill;
+            PlayerData.MyData[PlayerData.SKILL, (long)key] = skill;
         }
 
-		XMap<long, System.ValueType> dictTemp = PlayerData.MyData.GetDict((long)MsgDefine.DIST.DIST_PLAYER_SKILL);
+		XMap<long, System.ValueType> dictTemp = PlayerData.MyData.GetDict(PlayerData.SKILL);
         foreach (CMD_G_SkillData item in dictTemp.Values)
         {
             bool bOld = false;
@@ -957,7 +956,7 @@ public class MasterEventParser : EventParser
         }
         foreach (CMD_G_SkillData item in dictChanged.Values)
         {
-            PlayerData.MyData[DIST.DIST_PLAYER_SKILL, (long)item.iID] = item;
+            PlayerData.MyData[PlayerData.SKILL, (long)item.iID] = item;
         }
         MasterWnd.UpdateDisplay<MasterSkill>(null);
         Toast.Show("技能配置成功", null);
@@ -968,8 +967,8 @@ public class MasterEventParser : EventParser
         CMD_G_ClearCDSuc suc = Converter.Bytes2Struct<CMD_G_ClearCDSuc>(nm.byteData);
         if (suc.dwUserID == PlayerInfo.m_dwGameID)
         {
-            PlayerData.MyData[DIST.DIST_PLAYER_CD, suc.iType] = null;
-            CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MsgDefine.DIST.DIST_PLAYER_BEGIN);
+            PlayerData.MyData[PlayerData.CD, suc.iType] = null;
+            CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
             _new.iDiamond = suc.iDiamond;
             TownMain.SetMasterInfo(_new);
             MasterWnd.UpdateDisplay<MasterSmithing>(null);
@@ -1004,7 +1003,7 @@ public class MasterEventParser : EventParser
         if (suc.dwUserID == PlayerInfo.m_dwGameID)
         {
             // 钻石数量
-            CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>((long)MsgDefine.DIST.DIST_PLAYER_BEGIN);
+            CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
             int old = _new.iDiamond;
             _new.iDiamond = suc.iDiamond;
             TownMain.SetMasterInfo(_new);
@@ -1049,7 +1048,7 @@ public class MasterEventParser : EventParser
 
         long key = GlobalMethod.CombineInt32(suc.iBID, suc.iIDX);
         CMD_G_EnchantData psData;
-        if (!PlayerData.MyData.tryGetData<CMD_G_EnchantData>(DIST.DIST_PLAYER_MYSTERY, key, out psData))
+        if (!PlayerData.MyData.tryGetData<CMD_G_EnchantData>(PlayerData.ENCHANT, key, out psData))
         {
             psData.iBID = suc.iBID;
             psData.iIDX = suc.iIDX;
@@ -1078,9 +1077,9 @@ public class MasterEventParser : EventParser
             psData.iFailCount++;
             Toast.EnchantFail();
         }
-        PlayerData.MyData[DIST.DIST_PLAYER_MYSTERY, key] = psData;
+        PlayerData.MyData[PlayerData.ENCHANT, key] = psData;
 
-        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(DIST.DIST_PLAYER_BEGIN);
+        CMD_G_MasterData _new = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
         _new.iDiamond = suc.iDiamond;
         _new.iGold = suc.iGold;
         _new.iPotential = suc.iTalentNum;
@@ -1101,7 +1100,7 @@ public class MasterEventParser : EventParser
     {
         CMD_G_EnchantReward_Suc suc = Converter.Bytes2Struct<CMD_G_EnchantReward_Suc>(nm.byteData);
 
-        PlayerData.MyData[DIST.DIST_PLAYER_ENCHANT_REWARD, (long)suc.iIndex] = suc.iIndex;
+        PlayerData.MyData[PlayerData.ENCHANTRWD, (long)suc.iIndex] = suc.iIndex;
         TowerNetMsg.SetNomalReward(suc.resReward);
 
         MasterEnchant wnd = MasterWnd.Wnd as MasterEnchant;
@@ -1123,7 +1122,7 @@ public class MasterEventParser : EventParser
 
         if (msg.iIndex != 0)
         {
-            PlayerData.MyData[DIST.DIST_PLAYER_ENCHANT_REWARD, (long)msg.iIndex] = msg.iIndex;
+            PlayerData.MyData[PlayerData.ENCHANTRWD, (long)msg.iIndex] = msg.iIndex;
             MasterEnchant wnd = MasterWnd.Wnd as MasterEnchant;
             if (wnd)
             {
@@ -1170,10 +1169,10 @@ public class MasterEventParser : EventParser
         LackRes[] psReward = theL.ToArray();
         switch (iID)
         {
-            case (int)G_Var.MAGIC_BOX_ID:
+            case InfoDefine.ITEM_MAGIC_BOX:
                 OpeningMagicBox.Create(psReward);
                 break;
-            case (int)G_Var.MAGIC_STONE_BAG_ID:
+            case InfoDefine.ITEM_RUNE_BAG:
                 OpeningRuneBag.Create(psReward);
                 break;
             default:
@@ -1189,7 +1188,7 @@ public class MasterEventParser : EventParser
         long curTime = GlobalMethod.CalcTotalSeconds(System.DateTime.Now);
         psCD.leftTime += curTime;
 
-        PlayerData.MyData[DIST.DIST_PLAYER_CD, (long)psCD.iType] = psCD;
+        PlayerData.MyData[PlayerData.CD, (long)psCD.iType] = psCD;
 
         Debug.Log(string.Format("CD:{0}, Time:{1}", psCD.iType, psCD.leftTime - curTime));
 
@@ -1207,7 +1206,7 @@ public class MasterEventParser : EventParser
         Debug.Log(string.Format("Player {0} use {1}", dwMasterID, iItemID));
 
         float fVolume = 1.0f;
-        if (Item.GetBase(iItemID).iQuality <= (int)ENUM_ItemQuality.EIQ_GOOD)
+        if (Item.GetBase(iItemID).iQuality <= (int)Item.Quality.UNCOMMON)
         {
             fVolume = 0.8f;
         }

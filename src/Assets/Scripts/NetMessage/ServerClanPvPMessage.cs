@@ -304,7 +304,7 @@ public class ServerClanPvPMessage : GameMsgHandler
             }
             Marshal.FreeHGlobal(ptr);
         }
-        MasterWnd.UpdateDisplay<WndServerClanPvPActivity>();
+        MasterWnd.UpdateDisplay<WndServerClanPvPActivity>(null);
         if (ServerClanPvPData.myData.GetState() == ServerClanPvPState.Seat_Fight_Before)
         {
             WndSCPvPFinalEight wndFinalEight = MasterWnd.GetInstance<WndSCPvPFinalEight>() as WndSCPvPFinalEight;
@@ -333,7 +333,7 @@ public class ServerClanPvPMessage : GameMsgHandler
             Debug.LogError(item.iResType + ", " + item.iResID + ",, " + item.iNum);
             ServerClanPvPData.myData.rewardList.Add(item);
         }
-        MasterWnd.UpdateDisplay<WndServerClanPvPActivity>();
+        MasterWnd.UpdateDisplay<WndServerClanPvPActivity>(null);
     }
 
     void SUB_G_SCHEDULE_REVIEW(CMD_Net_Mes nm)
@@ -358,7 +358,7 @@ public class ServerClanPvPMessage : GameMsgHandler
             TownMain.SetMasterInfo(_masterInfo);
         }
         ServerClanPvPData.myData.rewardList.Clear();
-        MasterWnd.UpdateDisplay<WndServerClanPvPActivity>();
+        MasterWnd.UpdateDisplay<WndServerClanPvPActivity>(null);
     }
     void SUB_G_CS_REWARD_FAIL(CMD_Net_Mes nm)
     {
@@ -617,7 +617,7 @@ public class ServerClanPvPMessage : GameMsgHandler
         TowerNetMsg.SetNomalReward(info.reward);
         ServerClanPvPData.myData.SetPersonPowerInfo(info.iPersonPowerId, info.iPersonPowerGrade, info.iExp);
         Debug.LogError(info.iExp + ", " + info.iPersonPowerGrade);
-        WndSCPvPBattleReady.mInstance.UpdateDisplay();
+        WndSCPvPBattleReady.mInstance.UpdateDisplay(null);
         WndSCPvPBattleReady.mInstance.PlayAnimation();
     }
     void SUB_G_CS_INSPIRE_FAIL(CMD_Net_Mes nm)
@@ -682,7 +682,7 @@ public class ServerClanPvPMessage : GameMsgHandler
             }
             ServerClanPvPData.myData.seatFightInfo.iPos[i] = (int)state;
         }
-        MasterWnd.UpdateDisplay<WndSCPvPSeat>();
+        MasterWnd.UpdateDisplay<WndSCPvPSeat>(null);
         string bitStr = "位置：";
         for (int i = 0; i < 8; i++)
         {

@@ -80,7 +80,7 @@ public class GuideConfig
         if (!bOpenWnd)
         {
             GuideArrow.Insert(GuideStatus.Success, "PanelGame/City/BuildingList/8Binying", "OnClick", null, 6, GuideMark.ArrowLayout.Vert);
-            GuideArrow.Insert(GuideStatus.Success, "BtList/" + ((int)BuildingType.LIFE.ARMY).ToString(), "OnClick");
+            GuideArrow.Insert(GuideStatus.Success, "BtList/" + ((int)E_BuildingFunctionType.eTrainSoldier).ToString(), "OnClick");
         }
         else { MasterWnd.Create("WndArmyTrain"); }
 
@@ -101,7 +101,7 @@ public class GuideConfig
         if(!bOpenWnd)
         {
             GuideArrow.Insert(GuideStatus.Success, "PanelGame/City/BuildingList/8Binying", "OnClick", null, 6, GuideMark.ArrowLayout.Vert);
-            GuideArrow.Insert(GuideStatus.Success, "BtList/" + ((int)BuildingType.LIFE.ARMY).ToString(), "OnClick");
+            GuideArrow.Insert(GuideStatus.Success, "BtList/" + ((int)E_BuildingFunctionType.eTrainSoldier).ToString(), "OnClick");
         }
         else { MasterWnd.Create("WndArmyTrain"); }
 
@@ -290,7 +290,7 @@ public class GuideConfig
         
         if (slot == 0)
         {
-            GuideArrow.Insert(GuideStatus.Success, "PanelUI 1 Window/WndSmithing/Panel - Entries/" + MasterData.HasItemOfType(4, (uint)Phantom.SkinTypeEquipAttr.WEAPON), "OnClick");
+            GuideArrow.Insert(GuideStatus.Success, "PanelUI 1 Window/WndSmithing/Panel - Entries/" + MasterData.HasItemOfType(4, ScriptInfo.ITEM_SLOT_WEAPON), "OnClick");
         }
         else
         {
@@ -311,15 +311,15 @@ public class GuideConfig
     public static void GuideEquipPunch(object info, bool bOpenWnd = false)
     {
         int item = (int)info;
-        if (item == 0 || !PlayerData.MyData.hasData((int)CMD_G.DATA_ID.ITEM, item))
+        if (item == 0 || !PlayerData.MyData.hasData(PlayerData.ITEM, item))
         {
             // 无法获取引导路线
             Toast.Show("没有打孔装备");
             return;
         }
 
-        CMD_G_ItemData itemData = PlayerData.MyData.GetData<CMD_G_ItemData>((int)CMD_G.DATA_ID.ITEM, item) as CMD_G_ItemData;
-        CMD_G_EquipData equipData = PlayerData.MyData.GetData<CMD_G_EquipData>((int)CMD_G.DATA_ID.EQUIP, itemData.key) as CMD_G_EquipData;
+        CMD_G_ItemData itemData = PlayerData.MyData.GetData<CMD_G_ItemData>(PlayerData.ITEM, item);
+        CMD_G_EquipData equipData = PlayerData.MyData.GetData<CMD_G_EquipData>(PlayerData.EQUIP, itemData.key);
         int slot = 0;
         if (equipData.key != 0)
         {
@@ -447,7 +447,7 @@ public class GuideConfig
         }
         else 
         {
-            CMD_G_ItemData data = PlayerData.MyData.GetData<CMD_G_ItemData>((int)CMD_G.DATA_ID.ITEM, iSlot) as CMD_G_ItemData;
+            CMD_G_ItemData data = PlayerData.MyData.GetData<CMD_G_ItemData>(PlayerData.ITEM, iSlot);
 
             if (data.iIndex != 0)
             {
@@ -458,7 +458,7 @@ public class GuideConfig
                 GuideArrow.Insert(GuideStatus.Success, "Button - Item", "OnClick", 6);
                 GuideArrow.Insert(GuideStatus.Auto, "WndItem", "LocateSlot", iSlot);
                 GuideArrow.Insert(GuideStatus.Success, "WndItem/Panel - Slots/" + iSlot, "OnClick");
-                if (m_iType != (int)ENUM_ItemType.EQUIPMENT)
+                if (m_iType != ScriptInfo.ITEM_TYPE_EQUIPMENT)
                     GuideArrow.Insert(GuideStatus.Success, "WndItem/pnUnit/ItemTip/btnUse", "OnClick");
                 else
                     GuideArrow.Insert(GuideStatus.Success, "WndItem/pnUnit/ItemTip/Right/btnUse", "OnClick");
@@ -548,7 +548,7 @@ public class GuideConfig
             GuideArrow.Clear();
             GuideArrow.Insert(GuideStatus.Success, "", "OnClick");
             //建筑特殊操作
-            if (m_Building.mainState == BuildingSystemMainState.COMPLETE && m_Building.iBuildingGrade > 0)
+            if (m_Building.mainState == BuildingMainState.eFree && m_Building.iBuildingGrade > 0)
             {
                 //找出对应建筑，计算3级路径，并且尝试引导         
                 GameObject go = BuildingManager.GetBuildingData(m_Building.iBuildingID).buildingModel.gameObject;
@@ -634,10 +634,10 @@ public class GuideConfig
             GuideArrow.Insert(GuideStatus.Success, "", "OnClick");
             GuideArrow.Insert(GuideStatus.Success, NGUITools.GetHierarchy(go2), "OnClick", null, 6, GuideMark.ArrowLayout.Vert);
             //和建筑功能                          
-            if (m_Info.iBuildingGrade > 0 && m_Info.mainState == BuildingSystemMainState.COMPLETE)
+            if (m_Info.iBuildingGrade > 0 && m_Info.mainState == BuildingMainState.eFree)
             {
                 GuideArrow.Insert(GuideStatus.Success, "BtList/" + ((int)BuildingDefine.GetTypeDefine(m_Info.iBuildingType).eProductFunType).ToString(), "OnClick");
-                if (m_Info.iBuildingType != (int)BuildingType.LIFE.RESEARCH)
+                if (m_Info.iBuildingType != (int)E_BuildingType.科技馆)
                     GuideArrow.Insert(GuideStatus.Success, "ProductList/" + resetLocalTask.iProductID.ToString().PadLeft(2, '0'), "OnClick");
                 else
                     GuideArrow.Insert(GuideStatus.Success, "ProductList/" + resetLocalTask.iProductID.ToString().PadLeft(2, '0'), "OnClick");
@@ -678,9 +678,9 @@ public class GuideConfig
             GuideArrow.Clear();
             GuideArrow.Insert(GuideStatus.Success, "", "OnClick");
             GuideArrow.Insert(GuideStatus.Success, "BuildingList/1Tuteng", "OnClick", null, 6, GuideMark.ArrowLayout.Vert);
-            if (m_Info.mainState == BuildingSystemMainState.COMPLETE)
+            if (m_Info.mainState == BuildingMainState.eFree)
             {
-                GuideArrow.Insert(GuideStatus.Success, "BtList/" + ((int)BuildingType.LIFE.SACRIFICE).ToString(), "OnClick");
+                GuideArrow.Insert(GuideStatus.Success, "BtList/" + ((int)E_BuildingFunctionType.eSacrifice).ToString(), "OnClick");
                 GuideArrow.Insert(GuideStatus.Success, "Sacrifice/" + (iLevel - 1).ToString() + "/Panel - Middle/Button - Normal", "OnClick");
             }
             GuideArrow.Ready();
@@ -888,7 +888,7 @@ public class GuideConfig
     {
         int iWisheSkillID = (int)info;        
         //有权限显示出来的技能才能够显示
-        if (PlayerData.MyData.hasData((int)CMD_G.DATA_ID.SKILL, iWisheSkillID))
+        if (PlayerData.MyData.hasData(PlayerData.SKILL, iWisheSkillID))
         {
             G_SkillMain data = new G_SkillMain();
             ScriptInfo.GetSkillMain(iWisheSkillID, ref data);
@@ -920,7 +920,7 @@ public class GuideConfig
         GuideArrow.Clear();
         GuideArrow.Insert(GuideStatus.Success, "", "OnClick");
         GuideArrow.Insert(GuideStatus.Success, "BuildingList/13Jinjichang", "OnClick", null, 6, GuideMark.ArrowLayout.Vert);
-        GuideArrow.Insert(GuideStatus.Success, "BtList/" + ((int)BuildingType.LIFE.ARENA).ToString(), "OnClick");
+        GuideArrow.Insert(GuideStatus.Success, "BtList/" + ((int)E_BuildingFunctionType.eFight).ToString(), "OnClick");
         GuideArrow.Insert(GuideStatus.Success, "BtGetChest", "OnClick");
         GuideArrow.Ready();
 
@@ -950,7 +950,7 @@ public class GuideConfig
         GuideArrow.Clear();
         GuideArrow.Insert(GuideStatus.Success, "", "OnClick");
         GuideArrow.Insert(GuideStatus.Success, "BuildingList/13Jinjichang", "OnClick", null, 6, GuideMark.ArrowLayout.Vert);
-        GuideArrow.Insert(GuideStatus.Success, "BtList/" + ((int)BuildingType.LIFE.ARENA).ToString(), "OnClick");
+        GuideArrow.Insert(GuideStatus.Success, "BtList/" + ((int)E_BuildingFunctionType.eFight).ToString(), "OnClick");
         if (iTargetIndex == -1)
         {
             GuideArrow.Insert(GuideStatus.Success, "BtRefresh", "OnClick");
@@ -1045,7 +1045,7 @@ public class GuideConfig
         CMD_G_ItemData item = new CMD_G_ItemData();
         if (iWisheEgg < 0)
         {
-            item = MasterData.ReadItemOfType((int)CMD_G_ItemData.VALUE_ItemType.PET_EGG);
+            item = MasterData.ReadItemOfType(ScriptInfo.ITEM_TYPE_EGG);
         }
         else
         {
@@ -1668,7 +1668,7 @@ public class GuideConfig
     /// </summary>
     public static void GuideOnTaskUpdate(TaskItem task)
     {
-        if (MasterData.Status == MasterData.ELOAD_CONDI.ELC_BEGIN)
+        if (MasterData.Status == MasterData.MasterStatus.STAT_TOWN)
         {
         }
     }
@@ -1797,7 +1797,7 @@ public class GuideConfig
     /// <param name="bOpenWnd"></param>
     public static void GuideBossWnd(object info, bool bOpenWnd = false)
     {
-        WorldBossData rst = (WorldBossData)PlayerData.GlobalData[(int)CMD_G.DATA_ID.GLOBAL_BOSS];
+        WorldBossData rst = (WorldBossData)PlayerData.GlobalData[PlayerData.WorldBoss];
         if (rst != null && rst.isActivityOpen && !rst.IsBossDead())
             WndWorldBossBattle.Create();
         else

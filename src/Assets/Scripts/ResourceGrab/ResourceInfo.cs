@@ -734,14 +734,14 @@ public class ResourceSpotData
 	public G_NomalValue GetProductValue()
 	{
 		G_NomalValue goodValue = new G_NomalValue();
-		goodValue.iType = (int)KindOf.KIND_RESOURCE;
+		goodValue.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES;
 		goodValue.iID = m_resSpotInfo.iResID;
 		goodValue.iCount = m_resSpotInfo.iOutput;
         if (!m_bNomal)
         {
-            if (m_activitySpot.iProductType == (int)(RESOURCE_TYPE.RESOURCE_ITEM_TYPE))
+            if (m_activitySpot.iProductType == (int)(ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM))
             {
-                goodValue.iType = (int)KindOf.KIND_ITEM;
+                goodValue.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM;
                 goodValue.iID = m_activitySpot.iResID;
             }
             else
@@ -749,16 +749,16 @@ public class ResourceSpotData
                 goodValue.iID = m_activitySpot.iResID;
             }
         }
-        else if (m_resSpotInfo.iResType == (int)(RESOURCE_TYPE.RESOURCE_ITEM_TYPE))
+        else if (m_resSpotInfo.iResType == (int)(ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM))
         {
-            goodValue.iType = (int)KindOf.KIND_ITEM;
+            goodValue.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM;
         }
 		return goodValue;
 	}
     public G_NomalValue GetFocusOccupyCost()
     {
         G_NomalValue goodValue = new G_NomalValue();
-        goodValue.iType = (int)KindOf.KIND_RESOURCE;
+        goodValue.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES;
         goodValue.iID = m_activitySpot.iFocusOccupyACTVType;
         goodValue.iCount = m_activitySpot.iFocusOccupyACTVNum;
         return goodValue;

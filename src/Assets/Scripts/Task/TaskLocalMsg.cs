@@ -21,66 +21,66 @@ public class TaskLocalMsg : MonoBehaviour
     private static XMap<int, TaskMsgReciveFun> m_reciveFun = new XMap<int,TaskMsgReciveFun>
     {
         //培养类
-        {(int) E_TaskMsgType.UpgradeRole,RegisterMasterUpgrade},
-        {(int) E_TaskMsgType.UpgradeCiv,RegisterCiviliUpgrade},
-        {(int) E_TaskMsgType.UpgradePlayerRank,RegisterRandUpgrade},
-        {(int) E_TaskMsgType.UpgradePetRank,RegisterPetUpgrade},
+        {(int) E_TaskMsgType.eMasterUpgrade,RegisterMasterUpgrade},
+        {(int) E_TaskMsgType.eCiviliUpgrade,RegisterCiviliUpgrade},
+        {(int) E_TaskMsgType.eRandUpgrade,RegisterRandUpgrade},
+        {(int) E_TaskMsgType.ePetUpgrade,RegisterPetUpgrade},
 
         //副本类
-        {(int) E_TaskMsgType.DuplicateCheckP,RegisterDuplicateCheckP},
-        {(int) E_TaskMsgType.DuplicateRaids,RegisterDuplicateRaids},
-        {(int) E_TaskMsgType.TeamDuplicate,RegisterTeamDuplicate},
+        {(int) E_TaskMsgType.eDuplicateCheckP,RegisterDuplicateCheckP},
+        {(int) E_TaskMsgType.eDuplicateRaids,RegisterDuplicateRaids},
+        {(int) E_TaskMsgType.eTeamDuplicate,RegisterTeamDuplicate},
 
         //道具类
-        {(int) E_TaskMsgType.ItemSubmit,RegisterItemSubmit},
-        {(int) E_TaskMsgType.ItemHold,RegisterItemOwn},
-        {(int) E_TaskMsgType.ItemUse,RegisterItemUse},
-        {(int) E_TaskMsgType.ItemEnchant,RegItemEnchant},
-        {(int) E_TaskMsgType.ItemEnlarge,RegisterItemEnlarge},
+        {(int) E_TaskMsgType.eItemSubmit,RegisterItemSubmit},
+        {(int) E_TaskMsgType.eItemOwn,RegisterItemOwn},
+        {(int) E_TaskMsgType.eItemUse,RegisterItemUse},
+        {(int) E_TaskMsgType.eItemEnchant,RegItemEnchant},
+        {(int) E_TaskMsgType.eItemEnlarge,RegisterItemEnlarge},
 
         //潜能值
-        {(int) E_TaskMsgType.Learn,RegisterPotentialLearn},
-        {(int) E_TaskMsgType.Enhance,RegisterPotentialStrength},
+        {(int) E_TaskMsgType.ePotentialLearn,RegisterPotentialLearn},
+        {(int) E_TaskMsgType.ePotentialStrength,RegisterPotentialStrength},
 
         //战斗编队与技能编辑器
-        {(int) E_TaskMsgType.FightPVP,RegisterFightBatter},
-        {(int) E_TaskMsgType.FightFormation,RegisterFormation},
-        {(int) E_TaskMsgType.SetFightSkill,RegisterFightSkill},
+        {(int) E_TaskMsgType.eFightBatter,RegisterFightBatter},
+        {(int) E_TaskMsgType.eFightFormation,RegisterFormation},
+        {(int) E_TaskMsgType.eFightSkill,RegisterFightSkill},
 
         //兵种训练与兵种升级
-        {(int) E_TaskMsgType.GradeArmy,RegisterArmUpgrade},
-        {(int) E_TaskMsgType.GradeArmyAdv,RegisterArmyAdv},
+        {(int) E_TaskMsgType.eArmUpgrade,RegisterArmUpgrade},
+        {(int) E_TaskMsgType.eArmAdv,RegisterArmyAdv},
 
         //锻冶厂
-        {(int) E_TaskMsgType.Enforce,RegSmithyStrenth},
-        {(int) E_TaskMsgType.Compose,RegSmithyMix},
-        {(int) E_TaskMsgType.Forge,RegSmithyBuild},
-        {(int) E_TaskMsgType.Wash,RegSmithyRefine},
-        {(int) E_TaskMsgType.Pass,RegSmithyInherit},
-        {(int) E_TaskMsgType.Embed,RegSmithyMosaic},
+        {(int) E_TaskMsgType.eSmithyStrenth,RegSmithyStrenth},
+        {(int) E_TaskMsgType.eSmithyMix,RegSmithyMix},
+        {(int) E_TaskMsgType.eSmithyBuild,RegSmithyBuild},
+        {(int) E_TaskMsgType.eSmithyRefine,RegSmithyRefine},
+        {(int) E_TaskMsgType.eSmithyInherit,RegSmithyInherit},
+        {(int) E_TaskMsgType.eSmithyMosaic,RegSmithyMosaic},
 
 
         //建筑相关
-        {(int)E_TaskMsgType.GradeBuilding,ReciveBuilidngUpgradeTask},
-        {(int)E_TaskMsgType.Exist,RegisterTaskOwnBuilding},
-        {(int)E_TaskMsgType.HasHarvest,RegsterHarvest},
-        {(int)E_TaskMsgType.HasProduct,RegsterProduct},
-        {(int)E_TaskMsgType.HasEvent,RegsterEvent},
-        {(int)E_TaskMsgType.HasWorship,RegsterWorship},
-        {(int)E_TaskMsgType.HasPnC,RegsterRole},
+        {(int)E_TaskMsgType.eBuildingUpgrade,ReciveBuilidngUpgradeTask},
+        {(int)E_TaskMsgType.eCityOwnBuilding,RegisterTaskOwnBuilding},
+        {(int)E_TaskMsgType.eCityHavest,RegsterHarvest},
+        {(int)E_TaskMsgType.eCityProduct,RegsterProduct},
+        {(int)E_TaskMsgType.eCityEvent,RegsterEvent},
+        {(int)E_TaskMsgType.eCityWorship,RegsterWorship},
+        {(int)E_TaskMsgType.eCityRole,RegsterRole},
 
 
         //竞技场
-        {(int) E_TaskMsgType.GetArenaChest,RegsterArenaChest},
-        {(int) E_TaskMsgType.AttackArena,RegisterArenaFight},
+        {(int) E_TaskMsgType.eArenaChest,RegsterArenaChest},
+        {(int) E_TaskMsgType.eArenaFight,RegisterArenaFight},
 
         //城市土地
-        {(int) E_TaskMsgType.RegionUnlock,RegisterTaskRegion},
+        {(int) E_TaskMsgType.eCityRegion,RegisterTaskRegion},
 
         //军团
-        {(int)E_TaskMsgType.JionClan,RegisterTaskClanJion},
-        {(int)E_TaskMsgType.ClanDonate,RegisterTaskClanDonate},
-        {(int)E_TaskMsgType.ClanProduction,RegisterTaskClanProduct},
+        {(int)E_TaskMsgType.eClanJoin,RegisterTaskClanJion},
+        {(int)E_TaskMsgType.eClanDonate,RegisterTaskClanDonate},
+        {(int)E_TaskMsgType.eClanProduct,RegisterTaskClanProduct},
     };
 
 
@@ -286,7 +286,7 @@ public class TaskLocalMsg : MonoBehaviour
 
         iBelong -= 1;
         iCID -= 1;
-        GuideConfig.GuideDungeon(new GuideConfig.InfoDungeon(iBelong, iCID, false, iNormal != (int)E_Dungeon.eE_Dungeon_Normal));
+        GuideConfig.GuideDungeon(new GuideConfig.InfoDungeon(iBelong, iCID, false, iNormal != TaskLocalMsg.m_iNomal));
     }
 
     /// <summary>
@@ -301,7 +301,7 @@ public class TaskLocalMsg : MonoBehaviour
 
         iBelong -= 1;
         iCID -= 1;
-        GuideConfig.GuideDungeon(new GuideConfig.InfoDungeon(iBelong, iCID, true, iNormal != (int)E_Dungeon.eE_Dungeon_Normal));
+        GuideConfig.GuideDungeon(new GuideConfig.InfoDungeon(iBelong, iCID, true, iNormal != TaskLocalMsg.m_iNomal));
     }
 
     /// <summary>
@@ -322,7 +322,7 @@ public class TaskLocalMsg : MonoBehaviour
     /// </summary>
     public static void CheckWordDuplicateCheckP()
     {
-        if (m_taskRecode.iTaskType != (int)E_TaskMsgType.DuplicateCheckP)
+        if (m_taskRecode.iTaskType != (int)E_TaskMsgType.eDuplicateCheckP)
         {
             return;
         }
@@ -339,7 +339,7 @@ public class TaskLocalMsg : MonoBehaviour
     /// <param name="iCurWordScenceID"></param>
     public static void CheckSubDuplicateCheckP(int iCurWordScenceID)
     {
-        if (m_taskRecode.iTaskType != (int)E_TaskMsgType.DuplicateCheckP)
+        if (m_taskRecode.iTaskType != (int)E_TaskMsgType.eDuplicateCheckP)
         {
             ClearnTaskRecode();
             return;
@@ -393,7 +393,7 @@ public class TaskLocalMsg : MonoBehaviour
         if (task.iType == TaskLocalMsg.m_iAnyOne)
         {
             //查找背包
-            XMap<long ,ValueType> dict = PlayerData.MyData.GetDict((int)ENUM_DICTIONARY.eDICT_BACKPACK_ITEM);
+            XMap<long ,ValueType> dict = PlayerData.MyData.GetDict(PlayerData.ITEM);
             foreach (CMD_G_ItemData item in dict.Values)
             {
                 iSlot = item.iIndex;
@@ -465,7 +465,7 @@ public class TaskLocalMsg : MonoBehaviour
             return;
         }
         int iID = ((LocalTaskFight)taskInfo).iType;
-        if (PlayerData.MyData.GetDict((int)(ENUM_DICTIONARY.eDICT_PLAYER_SKILL)).Count == 0)
+        if (PlayerData.MyData.GetDict(PlayerData.SKILL).Count == 0)
         {
             MessageBox.Show(MessageBox.MB.OK, "请先学习技能！", null, null, null, null, null, null);
             return;
@@ -543,7 +543,7 @@ public class TaskLocalMsg : MonoBehaviour
         int iSmithID = 0;
         if (task.iType == TaskLocalMsg.m_iAnyOne)
         {
-            iSmithID = MasterData.HasItemOfType((int)ENUM_ITEMTYPE.eITEMTYPE_EQUIPMENT, (int)E_Item_SubType.eSTONE_HIGH);
+            iSmithID = MasterData.HasItemOfType(ScriptInfo.ITEM_TYPE_EQUIPMENT, (int)E_Item_SubType.eSTONE_HIGH);
         }
         else
         {
@@ -618,7 +618,7 @@ public class TaskLocalMsg : MonoBehaviour
             bSubmit = false;
         }
 
-        CMD_G_ItemData type = MasterData.ReadItemOfType((int)ENUM_ITEMTYPE.eITEMTYPE_GEM, true);
+        CMD_G_ItemData type = MasterData.ReadItemOfType(ScriptInfo.ITEM_TYPE_GEM, true);
         if (type.iIndex == 0)
         {
             MessageBox.Show(MessageBox.MB.OK, "你没有可镶嵌的道具！", null, null, null, null, null, null);
@@ -627,7 +627,7 @@ public class TaskLocalMsg : MonoBehaviour
         if (bSubmit)
         {
             int iSlot = 0;
-            CMD_G_EquipData equipSlot = PlayerData.MyData.GetData<CMD_G_EquipData>((int)ENUM_DICTIONARY.eDICT_BACKPACK_EQUIPMENT, (long)equip.key);
+            CMD_G_EquipData equipSlot = PlayerData.MyData.GetData<CMD_G_EquipData>(PlayerData.EQUIP, (long)equip.key);
             if (equipSlot.key != 0)
             {
                 for (int i = 0; i < equipSlot.nSlot; ++i)
@@ -745,7 +745,7 @@ public class TaskLocalMsg : MonoBehaviour
                 if (infoTemp.iBuildingGrade > 0 )
                 {
                     info = infoTemp;
-                    if (infoTemp.mainState == BuildingMainState.ePlan )
+                    if (infoTemp.mainState == BuildingMainState.eFree )
                     {
                         break;
                     }

@@ -69,7 +69,7 @@ public class TaskMethod
     public static int FindEquipSlot(int iLevel, int iQuelity, int iEID, int iID)
     {
         int iSlot = 0;
-        XMap<long,ValueType> item = PlayerData.MyData.GetDict((int) ENUM_DICTIONARY.eDICT_BACKPACK_ITEM);
+        XMap<long,ValueType> item = PlayerData.MyData.GetDict(PlayerData.ITEM);
 
         G_ItemBase itemBase = new G_ItemBase();
         G_Equipment equipment = new G_Equipment();
@@ -91,7 +91,7 @@ public class TaskMethod
             else
             {
                 ScriptInfo.GetItemBase(cmdItem.iID, ref itemBase);
-                if (itemBase.iTID != (int)ENUM_ITEMTYPE.eITEMTYPE_EQUIPMENT)
+                if (itemBase.iTID != ScriptInfo.ITEM_TYPE_EQUIPMENT)
                 {
                     continue;
                 }

@@ -166,7 +166,7 @@ public class ActivitiesData
     {
         bool ret = false;
         List<int> removeList = new List<int>();
-        foreach (var item in m_activitiesData.Values)
+        foreach (ActivitiesData item in m_activitiesData.Values)
         {
             if (item.GetActivityType() == iType)
             {
@@ -265,7 +265,7 @@ public class ActivitiesData
 
     public static void GetDataByType(int iType, List<object> dataList)
     {
-        foreach (var item in m_activitiesData.Values)
+        foreach (ActivitiesData item in m_activitiesData.Values)
         {
             if (item.m_scrData.iType == iType)
             {
@@ -277,7 +277,7 @@ public class ActivitiesData
     public static bool HasTypeActivity(int iType)
     {
         bool bRet = false;
-        foreach (var item in m_activitiesData.Values)
+        foreach (ActivitiesData item in m_activitiesData.Values)
         {
             if (item.m_scrData.iType == iType)
             {
@@ -598,7 +598,7 @@ public class ActivitiesData
     public static ActivitiesData GetFirstDataByType(int iType)
     {
         ActivitiesData ret = null;
-        foreach (var item in m_activitiesData.Values)
+        foreach (ActivitiesData item in m_activitiesData.Values)
         {
             if (item.GetActivityType() == iType)
             {

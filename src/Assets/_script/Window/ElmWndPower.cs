@@ -130,7 +130,7 @@ public class ElmWndPower : MasterWnd
     {
         CMD_G_EatAllElm stEatAllElm = new CMD_G_EatAllElm();
         stEatAllElm.dwUserID = PlayerData.MyData.UserID;
-        stEatAllElm.arrayLock = new int[(int)EATALL.EATALL_MAX_LOCK_NUM];
+        stEatAllElm.arrayLock = new int[InfoDefine.ELM_LOCK_COUNT];
         int index = 0;
         dictSlots.Travalsal((int key, ElmSlot val) =>
         {
@@ -138,7 +138,7 @@ public class ElmWndPower : MasterWnd
             if (val.isLock)
             {
                 stEatAllElm.arrayLock[index++] = key;
-                if (index > (int)EATALL.EATALL_MAX_LOCK_NUM)
+                if (index > InfoDefine.ELM_LOCK_COUNT)
                 {
                 	Debug.LogError("Too many locked elements!!");
                     flag = false;
@@ -148,10 +148,10 @@ public class ElmWndPower : MasterWnd
         });
 
         CMD_G_EatSomeElm stEatSomeElm = new CMD_G_EatSomeElm();
-        stEatSomeElm.arrayDst = new int[(int)CMD_GAME.SOME_ELM_MAX_COUNT];
+        stEatSomeElm.arrayDst = new int[InfoDefine.ELM_EAT_COUNT];
 
-        XMap<long, System.ValueType> dictElm = PlayerData.MyData.GetDict((int)PlayerData.SecondDataBase.ELM_ARRAY);
-        XMap<long, System.ValueType> dictElmAttr = PlayerData.MyData.GetDict((int)PlayerData.SecondDataBase.ELM_ATTR_ARRAY);
+        XMap<long, System.ValueType> dictElm = PlayerData.MyData.GetDict(PlayerData.ELM);
+        XMap<long, System.ValueType> dictElmAttr = PlayerData.MyData.GetDict(PlayerData.ELMATTR);
         
         // 找出能吞噬的纹章
         CMD_G_ItemData stEatElm = new CMD_G_ItemData(); // 要被吞噬的纹章
@@ -241,7 +241,7 @@ public class ElmWndPower : MasterWnd
                         continue;
                     
                     stEatItem = Item.GetBase(stElm.iID);
-                    if (stEatItem.iTID == (int)EITEMTID.ITEMTID_ELM_FRAGMENT)
+                    if (stEatItem.iTID == ScriptInfo.ITEM_TYPE_ELMMARROW)
                     {
                         CMD_G_ElmAttr stElmAttr = (CMD_G_ElmAttr)dictElmAttr[stElm.key];
                         G_ElmMarrow stElmMarrow = ElmPowerStructs.GetElmMarrow(stElm.iID);
@@ -254,7 +254,7 @@ public class ElmWndPower : MasterWnd
                     }
 
                     
-                    if (n >= (int)CMD_GAME.SOME_ELM_MAX_COUNT)
+                    if (n >= InfoDefine.ELM_EAT_COUNT)
                         break;
                     
                     stEatSomeElm.arrayDst[n++] = stElm.iIndex;
@@ -291,7 +291,7 @@ public class ElmWndPower : MasterWnd
 			int nFlagType = getFlagType();
 			
 			// 检查升级
-	        CMD_G_BattleFlag bfOrig = PlayerData.MyData.GetData<CMD_G_BattleFlag>((int)PlayerData.SecondDataBase.FLAG_ARRAY, nFlagType);
+	        CMD_G_BattleFlag bfOrig = PlayerData.MyData.GetData<CMD_G_BattleFlag>(PlayerData.FLAG, nFlagType);
 	        G_BattleFlag bfNext = ElmPowerStructs.GetBattleFlag(bfOrig.iLevel + 1);
 	        if (bfNext.iLevel > 0)			
 	        {
@@ -363,7 +363,7 @@ public class ElmWndPower : MasterWnd
             CMD_G_EatSomeElm stEatSomeElm = new CMD_G_EatSomeElm();
             stEatSomeElm.dwUserID = PlayerData.MyData.UserID;
             stEatSomeElm.iIdxSrc = ElmSlot.FocusSlot.Obj.Data.iIndex;
-            stEatSomeElm.arrayDst = new int[(int)CMD_GAME.SOME_ELM_MAX_COUNT];
+            stEatSomeElm.arrayDst = new int[InfoDefine.ELM_EAT_COUNT];
             int count = 0;
             foreach (ElmSlot slot in dictSlots.Values)
             {
@@ -426,7 +426,7 @@ public class ElmWndPower : MasterWnd
 		if (nFlagType == 0)
 			return;
 
-		CMD_G_BattleFlag bfOrig = PlayerData.MyData.GetData<CMD_G_BattleFlag>((int)PlayerData.SecondDataBase.FLAG_ARRAY, nFlagType);
+		CMD_G_BattleFlag bfOrig = PlayerData.MyData.GetData<CMD_G_BattleFlag>(PlayerData.FLAG, nFlagType);
         G_BattleFlag bf = ElmPowerStructs.GetBattleFlag(bfOrig.iLevel);
         
         if (bfOrig.iLevel > 0)
@@ -507,7 +507,7 @@ public class ElmWndPower : MasterWnd
 		// 更新战旗信息
         int index = 0;
 
-		XMap<long, System.ValueType> dictArmy = PlayerData.MyData.GetDict((int)PlayerData.SecondDataBase.ARMY_ARRAY);
+		XMap<long, System.ValueType> dictArmy = PlayerData.MyData.GetDict(PlayerData.ARMY);
 		ArmySlot[] armySlots = AssetBundleLoader.AddChildren<ArmySlot>(pnAvatar.gameObject,
 			"DynamicPrefabs/UIUnit/ArmySlot", dictArmy.Count);
         foreach (CMD_G_ArmyInfo army in dictArmy.Values)
@@ -536,7 +536,7 @@ public class ElmWndPower : MasterWnd
         // Slot Begin -----
         int nTotalSlot = 0;
         G_ValueRange vrElm = new G_ValueRange();
-        ScriptInfo.GetValueRange((int)CMD_GAME.ELM_SLOT, ref vrElm);
+        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_ELMSLOTS, ref vrElm);
         if (md.iElmSlot < (int)vrElm.fMaxVal)
         {
             nTotalSlot = md.iElmSlot + 4;
@@ -587,7 +587,7 @@ public class ElmWndPower : MasterWnd
         }
         // Slot End -----
 
-        UpdateDisplay(PlayerData.MyData.GetDict((int)PlayerData.SecondDataBase.ELM_ARRAY));
+        UpdateDisplay(PlayerData.MyData.GetDict(PlayerData.ELM));
 
         // Trigger the first one
 		pnAvatar.transform.Find(md.iOccupation.ToString()).gameObject.SendMessage("OnClick");
@@ -627,7 +627,7 @@ public class ElmWndPower : MasterWnd
 
                 UpdateFlag();
                 
-                XMap<long, System.ValueType> mapElm = PlayerData.MyData.GetDict((int)PlayerData.SecondDataBase.ELM_ARRAY);
+                XMap<long, System.ValueType> mapElm = PlayerData.MyData.GetDict(PlayerData.ELM);
                 for(int i = 0; i < listSlotV3.Count; i++)
                 {
                 	System.ValueType vt;
@@ -672,7 +672,7 @@ public class ElmWndPower : MasterWnd
         if (obj is CMD_G_ElmAttr)
         {
 			CMD_G_ElmAttr attr = (CMD_G_ElmAttr)obj;
-			XMap<long, System.ValueType> mapElm = PlayerData.MyData.GetDict((int)PlayerData.SecondDataBase.ELM_ARRAY);
+			XMap<long, System.ValueType> mapElm = PlayerData.MyData.GetDict(PlayerData.ELM);
 			foreach (CMD_G_ItemData elmData in mapElm.Values)
 			{
 				if ((long)elmData.key == attr.key)
@@ -733,7 +733,7 @@ public class ElmWndPower : MasterWnd
             }
             
 			G_ValueRange stElm = new G_ValueRange();
-			ScriptInfo.GetValueRange((int)CMD_GAME.ELM_SLOT, ref stElm);
+			ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_ELMSLOTS, ref stElm);
 			if (m.iElmSlot < (int)stElm.fMaxVal)
 			{
 				for (int i = 0; i < listUnactive.Count; i++)
@@ -759,7 +759,7 @@ public class ElmWndPower : MasterWnd
         {
         	// 判断是否满级
             CMD_G_ElmAttr stElmAttr = PlayerData.MyData.GetData<CMD_G_ElmAttr>(
-                (int)PlayerData.SecondDataBase.ELM_ATTR_ARRAY, (long)elm.Data.key);
+                PlayerData.ELMATTR, (long)elm.Data.key);
             G_ElmMarrow stElmMarrow = ElmPowerStructs.GetElmMarrow(elm.Data.iID);
             G_ElmUpgrade stOut = new G_ElmUpgrade();
             if (ElmPowerStructs.G_GetElmUpgrade(stElmMarrow.iRule, stElmAttr.iLevel + 1, ref stOut) == 0) // 已满级
@@ -879,7 +879,7 @@ public class ElmWndPower : MasterWnd
 
     public static int EncodeElmIndex(int iType, int n)
     {
-        if (n < (int)CMD_GAME.SLOT_NUM_MAX)
+        if (n < InfoDefine.BATTLE_FLAG_ELM_COUNT)
         {
             iType = UnitID2FlagID(iType);
             int index = (iType << 16) + n;
@@ -896,19 +896,19 @@ public class ElmWndPower : MasterWnd
     // 搜索纹章
     public static int GetElmIndex(int iType, int iQuality, int iGrade)
     {
-        XMap<long, System.ValueType> dictElm = PlayerData.MyData.GetDict((int)PlayerData.SecondDataBase.ELM_ARRAY);
-        XMap<long, System.ValueType> dictElmAttr = PlayerData.MyData.GetDict((int)PlayerData.SecondDataBase.ELM_ATTR_ARRAY);
+        XMap<long, System.ValueType> dictElm = PlayerData.MyData.GetDict(PlayerData.ELM);
+        XMap<long, System.ValueType> dictElmAttr = PlayerData.MyData.GetDict(PlayerData.ELMATTR);
         foreach (CMD_G_ItemData one in dictElm.Values)
         {
             G_ItemBase stItemBase = Item.GetBase(one.iID);
-            if (stItemBase.iTID != (int)EITEMTID.ITEMTID_ELM_FRAGMENT)
+            if (stItemBase.iTID != ScriptInfo.ITEM_TYPE_ELMMARROW)
                 continue;
             
             G_ElmMarrow stElmMarrow = ElmPowerStructs.GetElmMarrow(one.iID);
             CMD_G_ElmAttr stElmAttr = (CMD_G_ElmAttr)dictElmAttr[one.key];
             if (iType == (int)EELMTYPE.ELMTYPE_REDWITHME || iType == stElmMarrow.iType)
             {
-                if (iQuality == (int)EQUALITY.QUALITY_WHITE || iQuality == stItemBase.iQuality)
+                if (iQuality == (int)Item.Quality.POOR || iQuality == stItemBase.iQuality)
                 {
                     if (iGrade == 0 || iGrade == stElmAttr.iLevel)
                     {
@@ -924,7 +924,7 @@ public class ElmWndPower : MasterWnd
     // 统计微粒数量
     public static int GetElmCount(int iID)
     {
-        XMap<long, System.ValueType> dictElm = PlayerData.MyData.GetDict((int)PlayerData.SecondDataBase.ELM_ARRAY);
+        XMap<long, System.ValueType> dictElm = PlayerData.MyData.GetDict(PlayerData.ELM);
         int count = 0;
         foreach(CMD_G_ItemData one in dictElm.Values)
         {
@@ -936,7 +936,7 @@ public class ElmWndPower : MasterWnd
     
     public static int CalcEmptySlot()
     {
-        XMap<long, System.ValueType> dictElm = PlayerData.MyData.GetDict((int)PlayerData.SecondDataBase.ELM_ARRAY);
+        XMap<long, System.ValueType> dictElm = PlayerData.MyData.GetDict(PlayerData.ELM);
 		CMD_G_MasterData md = PlayerData.MyData.GetData<CMD_G_MasterData>();
 		int n = 0;
 		for (int i = 1001; i < 1001 + md.iElmSlot; i++)

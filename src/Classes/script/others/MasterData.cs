@@ -111,7 +111,7 @@ public class MasterData : UnityEngine.MonoBehaviour
             {
                 //新增道具
                 CMD_G_ItemData ItemData = new CMD_G_ItemData();
-                ItemData.iIndex = ShopData.STORED_ID_FIXED;
+                ItemData.iIndex = (int)ShopWnd.ShopType.Normal;
                 ItemData.iID = id;
                 ItemData.iCount = good.iDayNum;
                 PlayerData.GlobalData[101, ItemData.iID] = ItemData;
@@ -138,7 +138,7 @@ public class MasterData : UnityEngine.MonoBehaviour
             {
                 //新增道具
                 CMD_G_ItemData ItemData = new CMD_G_ItemData();
-                ItemData.iIndex = ShopData.STORED_ID_RANDOM;
+                ItemData.iIndex = (int)ShopWnd.ShopType.Mall;
                 ItemData.iID = id;
                 ItemData.iCount = good.iDayNum;
                 PlayerData.GlobalData[102, good.iGoodsID] = ItemData;
@@ -156,7 +156,7 @@ public class MasterData : UnityEngine.MonoBehaviour
     {
         if (ScriptInfo.GetMarketBlackGood(iGoodsID, ref good))
         {
-            itData.iIndex = ShopData.STORED_ID_RESEARCH;
+            itData.iIndex = (int)ShopWnd.ShopType.Black;
             itData.iID = good.iGoodsID;
             itData.iCount = good.iOnceNum;
             return true;
@@ -172,7 +172,7 @@ public class MasterData : UnityEngine.MonoBehaviour
     public static CMD_G_ItemData ReadItemOfID(int id, bool bBagOnly = true)
     {
         CMD_G_ItemData idata = new CMD_G_ItemData();
-        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.STORED_ID_ITEM);
+        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.ITEM);
         foreach (CMD_G_ItemData item in items.Values)
         {
             if (bBagOnly && item.iIndex <= 100) continue;
@@ -194,7 +194,7 @@ public class MasterData : UnityEngine.MonoBehaviour
     public static CMD_G_ItemData ReadItemOfType(int type, bool bBagOnly = true)
     {
         CMD_G_ItemData idata = new CMD_G_ItemData();
-        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.STORED_ID_ITEM);
+        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.ITEM);
         foreach (CMD_G_ItemData item in items.Values)
         {
             if (bBagOnly && item.iIndex <= 100) continue;
@@ -216,17 +216,17 @@ public class MasterData : UnityEngine.MonoBehaviour
     public static CMD_G_ItemData ReadPunchItem()
     {
         CMD_G_ItemData idata = new CMD_G_ItemData();
-        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.STORED_ID_ITEM);
+        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.ITEM);
 
         foreach (CMD_G_ItemData item in items.Values)
         {
             G_ItemBase _base = new G_ItemBase();
             if (ScriptInfo.GetItemBase(item.iID, ref _base) &&
-                _base.iTID == ItemData.TYPE_EQUIPMENT)
+                _base.iTID == ScriptInfo.ITEM_TYPE_EQUIPMENT)
             {
                 //看是否是最高打孔数
-                ValueType v = mPlayer[PlayerData.STORED_ID_EQUIPMENT, item.key];
-                if (v != null && ((CMD_G_EquipData)v).nSlot >= CMD_G_EquipData.MAX_SLOT)
+                ValueType v = mPlayer[PlayerData.EQUIP, item.key];
+                if (v != null && ((CMD_G_EquipData)v).nSlot >= InfoDefine.GEM_COUNTS)
                     continue;
                 idata = item;
                 break;
@@ -243,15 +243,15 @@ public class MasterData : UnityEngine.MonoBehaviour
     public static CMD_G_ItemData ReadEmbedItem()
     {
         CMD_G_ItemData idata = new CMD_G_ItemData();
-        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.STORED_ID_ITEM);
+        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.ITEM);
 
         foreach (CMD_G_ItemData item in items.Values)
         {
             G_ItemBase _base = new G_ItemBase();
             if (ScriptInfo.GetItemBase(item.iID, ref _base) &&
-                _base.iTID == ItemData.TYPE_EQUIPMENT)
+                _base.iTID == ScriptInfo.ITEM_TYPE_EQUIPMENT)
             {
-                CMD_G_EquipData eq = mPlayer.GetData<CMD_G_EquipData>(PlayerData.STORED_ID_EQUIPMENT, item.key);
+                CMD_G_EquipData eq = mPlayer.GetData<CMD_G_EquipData>(PlayerData.EQUIP, item.key);
                 if (eq.nSlot > 0)
                 {
                     for (int i = 0; i < eq.nSlot; ++i)
@@ -276,7 +276,7 @@ public class MasterData : UnityEngine.MonoBehaviour
     /// <returns></returns>
     public static int HasItemOfType(int type, int quality = 1)
     {
-        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.STORED_ID_ITEM);
+        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.ITEM);
         foreach (CMD_G_ItemData item in items.Values)
         {
             G_ItemBase _base = new G_ItemBase();
@@ -292,7 +292,7 @@ public class MasterData : UnityEngine.MonoBehaviour
 
     public static int HasItemOfTypeInBag(int type, int quality = 1)
     {
-        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.STORED_ID_ITEM);
+        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.ITEM);
         foreach (CMD_G_ItemData item in items.Values)
         {
             G_ItemBase _base = new G_ItemBase();
@@ -312,8 +312,8 @@ public class MasterData : UnityEngine.MonoBehaviour
     /// <returns></returns>
     public static int HasSmithingEquipment(bool bHas)
     {
-        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.STORED_ID_ITEM);
-        XMap<long, ValueType> equipments = mPlayer.GetDict(PlayerData.STORED_ID_EQUIPMENT);
+        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.ITEM);
+        XMap<long, ValueType> equipments = mPlayer.GetDict(PlayerData.EQUIP);
 
         foreach (CMD_G_EquipData eq in equipments.Values)
         {
@@ -333,7 +333,7 @@ public class MasterData : UnityEngine.MonoBehaviour
 
     public static bool HasSmithingEquipment()
     {
-        XMap<long, ValueType> equipments = mPlayer.GetDict(PlayerData.STORED_ID_EQUIPMENT);
+        XMap<long, ValueType> equipments = mPlayer.GetDict(PlayerData.EQUIP);
 
         foreach (CMD_G_EquipData eq in equipments.Values)
         {
@@ -346,11 +346,11 @@ public class MasterData : UnityEngine.MonoBehaviour
 
     public static bool HasForgeEquipment()
     {
-        XMap<long, ValueType> equipments = mPlayer.GetDict(PlayerData.STORED_ID_EQUIPMENT);
+        XMap<long, ValueType> equipments = mPlayer.GetDict(PlayerData.EQUIP);
 
         foreach (CMD_G_EquipData eq in equipments.Values)
         {
-            for (int i = 0; i < CMD_G_EquipData.MAX_FORGE; ++i)
+            for (int i = 0; i < InfoDefine.FORGE_ATTRS; ++i)
             {
                 if (eq.Forge[i].iAID != 0)
                     return true;
@@ -362,7 +362,7 @@ public class MasterData : UnityEngine.MonoBehaviour
 
     public static bool HasPunchEquipment()
     {
-        XMap<long, ValueType> equipments = mPlayer.GetDict(PlayerData.STORED_ID_EQUIPMENT);
+        XMap<long, ValueType> equipments = mPlayer.GetDict(PlayerData.EQUIP);
 
         foreach (CMD_G_EquipData eq in equipments.Values)
         {
@@ -375,11 +375,11 @@ public class MasterData : UnityEngine.MonoBehaviour
 
     public static bool HasEmbedEquipment()
     {
-        XMap<long, ValueType> equipments = mPlayer.GetDict(PlayerData.STORED_ID_EQUIPMENT);
+        XMap<long, ValueType> equipments = mPlayer.GetDict(PlayerData.EQUIP);
 
         foreach (CMD_G_EquipData eq in equipments.Values)
         {
-            for (int i = 0; i < CMD_G_EquipData.MAX_SLOT; ++i)
+            for (int i = 0; i < InfoDefine.GEM_COUNTS; ++i)
             {
                 if (eq.Gem[i] > 0)
                     return true;
@@ -414,17 +414,17 @@ public class MasterData : UnityEngine.MonoBehaviour
     {
         XMap<int, int> dictAttrValue = new XMap<int, int>()
         {
-            {(int)RES_TYPE.RES_NONE         ,0},
-            {(int)RES_TYPE.RES_GOLD         ,0},
-            {(int)RES_TYPE.RES_DIAMOND      ,0},
-            {(int)RES_TYPE.RES_FOOD         ,0},
-            {(int)RES_TYPE.RES_POTENTIAL    ,0},
-            {(int)RES_TYPE.RES_RMB          ,0},
-            {(int)RES_TYPE.RES_VIP_EXP      ,0},
-            {(int)RES_TYPE.RES_STAMINA      ,0},
-            {(int)RES_TYPE.RES_EXPLOIT      ,0},
-            {(int)RES_TYPE.RES_JUSTICE      ,0},
-            {(int)RES_TYPE.RES_LUCK         ,0},
+            {0         ,0},
+            {ScriptInfo.VALUE_TYPE_GOLD         ,0},
+            {ScriptInfo.VALUE_TYPE_DIAMOND      ,0},
+            {ScriptInfo.VALUE_TYPE_FOOD         ,0},
+            {ScriptInfo.VALUE_TYPE_TALENTNUM    ,0},
+            {ScriptInfo.VALUE_TYPE_RMB         ,0},
+            {ScriptInfo.VALUE_TYPE_VIP_UPGRADE      ,0},
+            {ScriptInfo.VALUE_TYPE_STAMINA      ,0},
+            {ScriptInfo.VALUE_TYPE_FT_DONATE      ,0},
+            {ScriptInfo.VALUE_TYPE_FT_RES      ,0},
+            {ScriptInfo.VALUE_TYPE_FT_ITEM         ,0},
         };
         return dictAttrValue;
     }
@@ -437,25 +437,25 @@ public class MasterData : UnityEngine.MonoBehaviour
     {
         XMap<int, float> dictAttrValue = new XMap<int, float>()
         {
-            {(int)ATTR_FIGHTING_PERCENT.TP_NONE         ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_HEALTH       ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_HP_CEILING   ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_MAX_MANA     ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_ATTACK       ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_DEFENCE      ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_STRENGTH     ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_AGILITY      ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_INTELLECT    ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_SPIRIT       ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_HIT          ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_DODGE        ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_CRIT         ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_TOUGHNESS    ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_UP    ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_DOWN  ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_HP_REVERT    ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_MP_REVERT    ,0},
-            {(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE       ,0},
+            {0         ,0},
+            {ScriptInfo.VALUE_TYPE_HEALTH       ,0},
+            {ScriptInfo.VALUE_TYPE_HPPENCENT   ,0},
+            {ScriptInfo.VALUE_TYPE_MANA     ,0},
+            {ScriptInfo.VALUE_TYPE_ATTACK       ,0},
+            {ScriptInfo.VALUE_TYPE_DEFENCE      ,0},
+            {ScriptInfo.VALUE_TYPE_STRENTH     ,0},
+            {ScriptInfo.VALUE_TYPE_AGILITY      ,0},
+            {ScriptInfo.VALUE_TYPE_INTELLENT    ,0},
+            {ScriptInfo.VALUE_TYPE_SPIRIT       ,0},
+            {ScriptInfo.VAULE_TYPE_HITRATE          ,0},
+            {ScriptInfo.VAULE_TYPE_DODGERATE        ,0},
+            {ScriptInfo.VAULE_TYPE_CRITRATE         ,0},
+            {ScriptInfo.VAULE_TYPE_RESILIENT    ,0},
+            {ScriptInfo.VAULE_TYPE_DMGINCPERCENT    ,0},
+            {ScriptInfo.VAULE_TYPE_DMGDECPERCENT  ,0},
+            {ScriptInfo.VALUE_TYPE_HPRECOVER    ,0},
+            {ScriptInfo.VALUE_TYPE_MPRECOVER    ,0},
+            {ScriptInfo.VALUE_TYPE_EQUIPPERCENT       ,0},
         };
         return dictAttrValue;
     }
@@ -489,14 +489,14 @@ public class MasterData : UnityEngine.MonoBehaviour
         switch (iAID)
         {
             //整数项自动截断
-            case (int)ATTR_FIGHTING_PERCENT.TP_HEALTH:
-            case (int)ATTR_FIGHTING_PERCENT.TP_MAX_MANA:
-            case (int)ATTR_FIGHTING_PERCENT.TP_ATTACK:
-            case (int)ATTR_FIGHTING_PERCENT.TP_DEFENCE:
-            case (int)ATTR_FIGHTING_PERCENT.TP_STRENGTH:
-            case (int)ATTR_FIGHTING_PERCENT.TP_AGILITY:
-            case (int)ATTR_FIGHTING_PERCENT.TP_INTELLECT:
-            case (int)ATTR_FIGHTING_PERCENT.TP_SPIRIT:
+            case ScriptInfo.VALUE_TYPE_HEALTH:
+            case ScriptInfo.VALUE_TYPE_MANA:
+            case ScriptInfo.VALUE_TYPE_ATTACK:
+            case ScriptInfo.VALUE_TYPE_DEFENCE:
+            case ScriptInfo.VALUE_TYPE_STRENTH:
+            case ScriptInfo.VALUE_TYPE_AGILITY:
+            case ScriptInfo.VALUE_TYPE_INTELLENT:
+            case ScriptInfo.VALUE_TYPE_SPIRIT:
                 dictAttrValue[iAID] += (int)fVal;
                 break;
             default:
@@ -513,21 +513,21 @@ public class MasterData : UnityEngine.MonoBehaviour
     public static int CalcFightingPower(XMap<int, float> dictAttrValue)
     {
         return ScriptMethod.G_GetFightingPower(
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HEALTH]),
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_MAX_MANA]) + GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_MP_REVERT]),
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_ATTACK]),
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DEFENCE]),
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_STRENGTH]),
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_AGILITY]),
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_INTELLECT]),
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_SPIRIT]),
-                 dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HIT],
-                 dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DODGE],
-                 dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_CRIT],
-                 dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_TOUGHNESS],
-                 dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_UP],
-                 dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_DOWN],
-                 dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HP_CEILING],
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_HEALTH]),
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_MANA]) + GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_MPRECOVER]),
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_ATTACK]),
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_DEFENCE]),
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_STRENTH]),
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_AGILITY]),
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_INTELLENT]),
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_SPIRIT]),
+                 dictAttrValue[ScriptInfo.VAULE_TYPE_HITRATE],
+                 dictAttrValue[ScriptInfo.VAULE_TYPE_DODGERATE],
+                 dictAttrValue[ScriptInfo.VAULE_TYPE_CRITRATE],
+                 dictAttrValue[ScriptInfo.VAULE_TYPE_RESILIENT],
+                 dictAttrValue[ScriptInfo.VAULE_TYPE_DMGINCPERCENT],
+                 dictAttrValue[ScriptInfo.VAULE_TYPE_DMGDECPERCENT],
+                 dictAttrValue[ScriptInfo.VALUE_TYPE_HPPENCENT],
                  0f);
     }
 
@@ -539,21 +539,21 @@ public class MasterData : UnityEngine.MonoBehaviour
     public static int CalcFlagFightingPower(XMap<int, float> dictAttrValue)
     {
         return ScriptMethod.G_GetFightingFlagPower(
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HEALTH]),
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_MAX_MANA]) + GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_MP_REVERT]),
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_ATTACK]),
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DEFENCE]),
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_STRENGTH]),
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_AGILITY]),
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_INTELLECT]),
-                 GlobalMethod.RoundToInt(dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_SPIRIT]),
-                 dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HIT],
-                 dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DODGE],
-                 dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_CRIT],
-                 dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_TOUGHNESS],
-                 dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_UP],
-                 dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_DOWN],
-                 dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HP_CEILING]);
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_HEALTH]),
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_MANA]) + GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_MPRECOVER]),
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_ATTACK]),
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_DEFENCE]),
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_STRENTH]),
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_AGILITY]),
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_INTELLENT]),
+                 GlobalMethod.RoundToInt(dictAttrValue[ScriptInfo.VALUE_TYPE_SPIRIT]),
+                 dictAttrValue[ScriptInfo.VAULE_TYPE_HITRATE],
+                 dictAttrValue[ScriptInfo.VAULE_TYPE_DODGERATE],
+                 dictAttrValue[ScriptInfo.VAULE_TYPE_CRITRATE],
+                 dictAttrValue[ScriptInfo.VAULE_TYPE_RESILIENT],
+                 dictAttrValue[ScriptInfo.VAULE_TYPE_DMGINCPERCENT],
+                 dictAttrValue[ScriptInfo.VAULE_TYPE_DMGDECPERCENT],
+                 dictAttrValue[ScriptInfo.VALUE_TYPE_HPPENCENT]);
     }
 
     public static void CalcClassBattleStatus(XMap<int, float> dictAttrValue)
@@ -562,48 +562,48 @@ public class MasterData : UnityEngine.MonoBehaviour
         {
             dictAttrValue = ResetFightingPower();
         }
-        CMD_G_MasterData md = mPlayer.GetData<CMD_G_MasterData>(PlayerData.STORED_ID_MASTER);
+        CMD_G_MasterData md = mPlayer.GetData<CMD_G_MasterData>(PlayerData.BASE);
 
         G_ClassStatus cs = new G_ClassStatus();
         if (ScriptInfo.GetClassStatus(md.iOccupation, ref cs))
         {
             //通过职业获取角色基础属性战斗参数
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HEALTH] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_MAX_MANA] += cs.iMana;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_ATTACK] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DEFENCE] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_STRENGTH] += cs.iStrength;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_AGILITY] += cs.iAgility;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_INTELLECT] += cs.iIntellect;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_SPIRIT] += cs.iSpirit;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HIT] += cs.fHitRate;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DODGE] += cs.fDodgeRate;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_CRIT] += cs.fCritRate;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_TOUGHNESS] += cs.fResilient;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_UP] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_DOWN] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HP_CEILING] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_HEALTH] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_MANA] += cs.iMana;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_ATTACK] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_DEFENCE] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_STRENTH] += cs.iStrength;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_AGILITY] += cs.iAgility;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_INTELLENT] += cs.iIntellect;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_SPIRIT] += cs.iSpirit;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_HITRATE] += cs.fHitRate;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_DODGERATE] += cs.fDodgeRate;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_CRITRATE] += cs.fCritRate;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_RESILIENT] += cs.fResilient;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_DMGINCPERCENT] += 0;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_DMGDECPERCENT] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_HPPENCENT] += 0;
         }
 
         G_GradeStatus gs = new G_GradeStatus();
         if (ScriptInfo.GetGradeStatus(md.iOccupation, md.iGrade, ref gs))
         {
             //通过等级获取角色基础属性战斗参数
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HEALTH] += gs.iHealth;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_MAX_MANA] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_ATTACK] += gs.iAttack;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DEFENCE] += gs.iDefence;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_STRENGTH] += gs.iStrength;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_AGILITY] += gs.iAgility;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_INTELLECT] += gs.iIntellect;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_SPIRIT] += gs.iSpirit;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HIT] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DODGE] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_CRIT] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_TOUGHNESS] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_UP] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_DOWN] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HP_CEILING] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_HEALTH] += gs.iHealth;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_MANA] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_ATTACK] += gs.iAttack;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_DEFENCE] += gs.iDefence;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_STRENTH] += gs.iStrength;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_AGILITY] += gs.iAgility;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_INTELLENT] += gs.iIntellect;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_SPIRIT] += gs.iSpirit;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_HITRATE] += 0;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_DODGERATE] += 0;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_CRITRATE] += 0;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_RESILIENT] += 0;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_DMGINCPERCENT] += 0;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_DMGDECPERCENT] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_HPPENCENT] += 0;
         }
     }
 
@@ -613,26 +613,26 @@ public class MasterData : UnityEngine.MonoBehaviour
         {
             dictAttrValue = ResetFightingPower();
         }
-        CMD_G_MasterData md = mPlayer.GetData<CMD_G_MasterData>(PlayerData.STORED_ID_MASTER);
+        CMD_G_MasterData md = mPlayer.GetData<CMD_G_MasterData>(PlayerData.BASE);
 
         G_RankStatus rk = new G_RankStatus();
         if (ScriptInfo.GetRankStatus(md.iRank, ref rk))
         {
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HEALTH] += rk.iHealth;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_MAX_MANA] += rk.iMana;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_ATTACK] += rk.iAttack;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DEFENCE] += rk.iDefence;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_STRENGTH] += rk.iStrength;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_AGILITY] += rk.iAgility;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_INTELLECT] += rk.iIntellect;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_SPIRIT] += rk.iSpirit;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HIT] += rk.fHitRate;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DODGE] += rk.fDodgeRate;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_CRIT] += rk.fCritRate;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_TOUGHNESS] += rk.fResilient;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_UP] += rk.fDmgIncPercent;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_DOWN] += rk.fDmgDecPercent;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HP_CEILING] += rk.fHealthPercent;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_HEALTH] += rk.iHealth;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_MANA] += rk.iMana;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_ATTACK] += rk.iAttack;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_DEFENCE] += rk.iDefence;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_STRENTH] += rk.iStrength;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_AGILITY] += rk.iAgility;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_INTELLENT] += rk.iIntellect;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_SPIRIT] += rk.iSpirit;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_HITRATE] += rk.fHitRate;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_DODGERATE] += rk.fDodgeRate;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_CRITRATE] += rk.fCritRate;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_RESILIENT] += rk.fResilient;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_DMGINCPERCENT] += rk.fDmgIncPercent;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_DMGDECPERCENT] += rk.fDmgDecPercent;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_HPPENCENT] += rk.fHealthPercent;
         }
     }
 
@@ -643,7 +643,7 @@ public class MasterData : UnityEngine.MonoBehaviour
             dictAttrValue = ResetFightingPower();
         }
 
-        XMap<long, ValueType> talents = mPlayer.GetDict(PlayerData.STORED_ID_TALENT);
+        XMap<long, ValueType> talents = mPlayer.GetDict(PlayerData.TALENT);
         List<int> list = new List<int>();
         foreach (CMD_G_TalentData talent in talents.Values)
         {
@@ -664,23 +664,23 @@ public class MasterData : UnityEngine.MonoBehaviour
                     }
                     if (bEffect)
                     {
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HEALTH] += ts.iHealth;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_MAX_MANA] += ts.iMana;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_ATTACK] += ts.iAttack;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DEFENCE] += ts.iDefence;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_STRENGTH] += ts.iStrength;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_AGILITY] += ts.iAgility;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_INTELLECT] += ts.iIntellect;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_SPIRIT] += ts.iSpirit;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HIT] += ts.fHitRate;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DODGE] += ts.fDodgeRate;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_CRIT] += ts.fCritRate;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_TOUGHNESS] += ts.fResilient;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_UP] += ts.fDmgIncPercent;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_DOWN] += ts.fDmgDecPercent;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HP_CEILING] += ts.fHealthPercent;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HP_REVERT] += ts.iHPRecover;
-                        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_MP_REVERT] += ts.iMPRecover;
+                        dictAttrValue[ScriptInfo.VALUE_TYPE_HEALTH] += ts.iHealth;
+                        dictAttrValue[ScriptInfo.VALUE_TYPE_MANA] += ts.iMana;
+                        dictAttrValue[ScriptInfo.VALUE_TYPE_ATTACK] += ts.iAttack;
+                        dictAttrValue[ScriptInfo.VALUE_TYPE_DEFENCE] += ts.iDefence;
+                        dictAttrValue[ScriptInfo.VALUE_TYPE_STRENTH] += ts.iStrength;
+                        dictAttrValue[ScriptInfo.VALUE_TYPE_AGILITY] += ts.iAgility;
+                        dictAttrValue[ScriptInfo.VALUE_TYPE_INTELLENT] += ts.iIntellect;
+                        dictAttrValue[ScriptInfo.VALUE_TYPE_SPIRIT] += ts.iSpirit;
+                        dictAttrValue[ScriptInfo.VAULE_TYPE_HITRATE] += ts.fHitRate;
+                        dictAttrValue[ScriptInfo.VAULE_TYPE_DODGERATE] += ts.fDodgeRate;
+                        dictAttrValue[ScriptInfo.VAULE_TYPE_CRITRATE] += ts.fCritRate;
+                        dictAttrValue[ScriptInfo.VAULE_TYPE_RESILIENT] += ts.fResilient;
+                        dictAttrValue[ScriptInfo.VAULE_TYPE_DMGINCPERCENT] += ts.fDmgIncPercent;
+                        dictAttrValue[ScriptInfo.VAULE_TYPE_DMGDECPERCENT] += ts.fDmgDecPercent;
+                        dictAttrValue[ScriptInfo.VALUE_TYPE_HPPENCENT] += ts.fHealthPercent;
+                        dictAttrValue[ScriptInfo.VALUE_TYPE_HPRECOVER] += ts.iHPRecover;
+                        dictAttrValue[ScriptInfo.VALUE_TYPE_MPRECOVER] += ts.iMPRecover;
                     }
                     if (!list.Contains(ts.iGroupID))
                     {
@@ -712,23 +712,23 @@ public class MasterData : UnityEngine.MonoBehaviour
                         }
                         if (bEffect)
                         {
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HEALTH] += tg.iHealth;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_MAX_MANA] += tg.iMana;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_ATTACK] += tg.iAttack;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DEFENCE] += tg.iDefence;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_STRENGTH] += tg.iStrength;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_AGILITY] += tg.iAgility;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_INTELLECT] += tg.iIntellect;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_SPIRIT] += tg.iSpirit;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HIT] += tg.fHitRate;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DODGE] += tg.fDodgeRate;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_CRIT] += tg.fCritRate;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_TOUGHNESS] += tg.fResilient;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_UP] += tg.fDmgIncPercent;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_DOWN] += tg.fDmgDecPercent;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HP_CEILING] += tg.fHealthPercent;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HP_REVERT] += tg.iHPRecover;
-                            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_MP_REVERT] += tg.iMPRecover;
+                            dictAttrValue[ScriptInfo.VALUE_TYPE_HEALTH] += tg.iHealth;
+                            dictAttrValue[ScriptInfo.VALUE_TYPE_MANA] += tg.iMana;
+                            dictAttrValue[ScriptInfo.VALUE_TYPE_ATTACK] += tg.iAttack;
+                            dictAttrValue[ScriptInfo.VALUE_TYPE_DEFENCE] += tg.iDefence;
+                            dictAttrValue[ScriptInfo.VALUE_TYPE_STRENTH] += tg.iStrength;
+                            dictAttrValue[ScriptInfo.VALUE_TYPE_AGILITY] += tg.iAgility;
+                            dictAttrValue[ScriptInfo.VALUE_TYPE_INTELLENT] += tg.iIntellect;
+                            dictAttrValue[ScriptInfo.VALUE_TYPE_SPIRIT] += tg.iSpirit;
+                            dictAttrValue[ScriptInfo.VAULE_TYPE_HITRATE] += tg.fHitRate;
+                            dictAttrValue[ScriptInfo.VAULE_TYPE_DODGERATE] += tg.fDodgeRate;
+                            dictAttrValue[ScriptInfo.VAULE_TYPE_CRITRATE] += tg.fCritRate;
+                            dictAttrValue[ScriptInfo.VAULE_TYPE_RESILIENT] += tg.fResilient;
+                            dictAttrValue[ScriptInfo.VAULE_TYPE_DMGINCPERCENT] += tg.fDmgIncPercent;
+                            dictAttrValue[ScriptInfo.VAULE_TYPE_DMGDECPERCENT] += tg.fDmgDecPercent;
+                            dictAttrValue[ScriptInfo.VALUE_TYPE_HPPENCENT] += tg.fHealthPercent;
+                            dictAttrValue[ScriptInfo.VALUE_TYPE_HPRECOVER] += tg.iHPRecover;
+                            dictAttrValue[ScriptInfo.VALUE_TYPE_MPRECOVER] += tg.iMPRecover;
                         }
                     }
                 }
@@ -746,7 +746,7 @@ public class MasterData : UnityEngine.MonoBehaviour
         {
             dictAttrValue = ResetFightingPower();
         }
-        XMap<long, ValueType> buffs = PlayerData.MyData.GetDict(PlayerData.STORED_ID_BUFF);
+        XMap<long, ValueType> buffs = PlayerData.MyData.GetDict(PlayerData.BUFF);
         foreach (CMD_G_BuffData buff in buffs.Values)
         {
             G_ItemBuff ib = new G_ItemBuff();
@@ -773,7 +773,7 @@ public class MasterData : UnityEngine.MonoBehaviour
         {
             dictAttrValue = ResetFightingPower();
         }
-        XMap<long, ValueType> dictEnchant = mPlayer.GetDict(PlayerData.STORED_ID_ENCHANT);
+        XMap<long, ValueType> dictEnchant = mPlayer.GetDict(PlayerData.ENCHANT);
         if (dictEnchant == null) return;
 
         foreach (CMD_G_EnchantData enchant in dictEnchant.Values)
@@ -786,7 +786,7 @@ public class MasterData : UnityEngine.MonoBehaviour
                 dictAttrValue[curData.iAID] += curUpgrade.fAttrValue;
             }
         }
-        XMap<long, ValueType> dictReward = mPlayer.GetDict(PlayerData.STORED_ID_ENCHANT_REWARD);
+        XMap<long, ValueType> dictReward = mPlayer.GetDict(PlayerData.ENCHANTRWD);
         foreach (int rewardID in dictReward.Values)
         {
             G_EnchantReward rd = new G_EnchantReward();
@@ -848,21 +848,21 @@ public class MasterData : UnityEngine.MonoBehaviour
         G_VipRoleAdd role = new G_VipRoleAdd();
         if (ScriptInfo.GetVipRoleAdd(pri.iPriID, ref role) != 0)
         {
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HEALTH] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_MAX_MANA] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_ATTACK] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DEFENCE] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_STRENGTH] += role.iStrength;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_AGILITY] += role.iAgility;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_INTELLECT] += role.iIntellect;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_SPIRIT] += role.iSpirit;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HIT] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DODGE] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_CRIT] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_TOUGHNESS] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_UP] += role.fDamage;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_DOWN] += role.fDamageReduce;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HP_CEILING] += role.fLifeCF;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_HEALTH] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_MANA] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_ATTACK] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_DEFENCE] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_STRENTH] += role.iStrength;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_AGILITY] += role.iAgility;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_INTELLENT] += role.iIntellect;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_SPIRIT] += role.iSpirit;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_HITRATE] += 0;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_DODGERATE] += 0;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_CRITRATE] += 0;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_RESILIENT] += 0;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_DMGINCPERCENT] += role.fDamage;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_DMGDECPERCENT] += role.fDamageReduce;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_HPPENCENT] += role.fLifeCF;
         }
     }
 
@@ -876,21 +876,21 @@ public class MasterData : UnityEngine.MonoBehaviour
         if (petInfo != null)
         {
             G_PetRare rare = petInfo.petRare;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HEALTH] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_MAX_MANA] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_ATTACK] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DEFENCE] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_STRENGTH] += petInfo.iTotalPower * rare.fCoefficient;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_AGILITY] += petInfo.iTotalAgile * rare.fCoefficient;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_INTELLECT] += petInfo.iTotalIntelligence * rare.fCoefficient;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_SPIRIT] += petInfo.iTotalSpirit * rare.fCoefficient;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HIT] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DODGE] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_CRIT] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_TOUGHNESS] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_UP] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_DOWN] += 0;
-            dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HP_CEILING] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_HEALTH] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_MANA] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_ATTACK] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_DEFENCE] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_STRENTH] += petInfo.iTotalPower * rare.fCoefficient;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_AGILITY] += petInfo.iTotalAgile * rare.fCoefficient;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_INTELLENT] += petInfo.iTotalIntelligence * rare.fCoefficient;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_SPIRIT] += petInfo.iTotalSpirit * rare.fCoefficient;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_HITRATE] += 0;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_DODGERATE] += 0;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_CRITRATE] += 0;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_RESILIENT] += 0;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_DMGINCPERCENT] += 0;
+            dictAttrValue[ScriptInfo.VAULE_TYPE_DMGDECPERCENT] += 0;
+            dictAttrValue[ScriptInfo.VALUE_TYPE_HPPENCENT] += 0;
         }
     }
 
@@ -903,7 +903,7 @@ public class MasterData : UnityEngine.MonoBehaviour
         if (ClanData.MyData != null)
         {
             //战队科技
-            XMap<long, ValueType> mapNumScience = mPlayer.GetDict(PlayerData.STORED_ID_NUMSCIENCE);
+            XMap<long, ValueType> mapNumScience = mPlayer.GetDict(PlayerData.BLESS);
             foreach (NumberScience ns in mapNumScience.Values)
             {
                 G_FightTeamBless bless = new G_FightTeamBless();
@@ -973,7 +973,7 @@ public class MasterData : UnityEngine.MonoBehaviour
                     if (dictAttrValue.ContainsKey(attr.iAID))
                     {
                         //全属性加成需要另外注意
-                        if (attr.iAID == (int)ATTR_FIGHTING_PERCENT.TP_DAMAGE)
+                        if (attr.iAID == ScriptInfo.VALUE_TYPE_EQUIPPERCENT)
                         {
                             for (int j = 0; j < equipment.Status.Length; ++j)
                             {
@@ -1022,14 +1022,14 @@ public class MasterData : UnityEngine.MonoBehaviour
         {
             switch (key)
             {
-                case (int)ATTR_FIGHTING_PERCENT.TP_HEALTH:
-                case (int)ATTR_FIGHTING_PERCENT.TP_MAX_MANA:
-                case (int)ATTR_FIGHTING_PERCENT.TP_ATTACK:
-                case (int)ATTR_FIGHTING_PERCENT.TP_DEFENCE:
-                case (int)ATTR_FIGHTING_PERCENT.TP_STRENGTH:
-                case (int)ATTR_FIGHTING_PERCENT.TP_AGILITY:
-                case (int)ATTR_FIGHTING_PERCENT.TP_INTELLECT:
-                case (int)ATTR_FIGHTING_PERCENT.TP_SPIRIT:                    
+                case ScriptInfo.VALUE_TYPE_HEALTH:
+                case ScriptInfo.VALUE_TYPE_MANA:
+                case ScriptInfo.VALUE_TYPE_ATTACK:
+                case ScriptInfo.VALUE_TYPE_DEFENCE:
+                case ScriptInfo.VALUE_TYPE_STRENTH:
+                case ScriptInfo.VALUE_TYPE_AGILITY:
+                case ScriptInfo.VALUE_TYPE_INTELLENT:
+                case ScriptInfo.VALUE_TYPE_SPIRIT:                    
                     dictAttrValue[key] = (int)dictTemp[key];
                     break;
                 default:
@@ -1087,8 +1087,8 @@ public class MasterData : UnityEngine.MonoBehaviour
         {
             dictAttrValue = ResetFightingPower();
         }
-        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.STORED_ID_ITEM);
-        XMap<long, ValueType> equipments = mPlayer.GetDict(PlayerData.STORED_ID_EQUIPMENT);
+        XMap<long, ValueType> items = mPlayer.GetDict(PlayerData.ITEM);
+        XMap<long, ValueType> equipments = mPlayer.GetDict(PlayerData.EQUIP);
 
         foreach (CMD_G_ItemData item in items.Values)
         {
@@ -1100,8 +1100,8 @@ public class MasterData : UnityEngine.MonoBehaviour
                 {
                     //默认装备
                     eqData = new CMD_G_EquipData();
-                    eqData.Gem = new int[CMD_G_EquipData.MAX_SLOT];
-                    eqData.Forge = new CMD_G_Forge[CMD_G_EquipData.MAX_FORGE];
+                    eqData.Gem = new int[InfoDefine.GEM_COUNTS];
+                    eqData.Forge = new CMD_G_Forge[InfoDefine.FORGE_ATTRS];
                 }
                 else
                 {
@@ -1173,17 +1173,17 @@ public class MasterData : UnityEngine.MonoBehaviour
         {
             dictAttrValue = ResetFightingPower();
         }
-        CMD_G_BattleFlag EMFlag = mPlayer.GetData<CMD_G_BattleFlag>(PlayerData.STORED_ID_BATTLEFLAG, iType);
+        CMD_G_BattleFlag EMFlag = mPlayer.GetData<CMD_G_BattleFlag>(PlayerData.FLAG, iType);
         G_BattleFlag flag = includeFlag ? ElmPowerStructs.GetBattleFlag(EMFlag.iLevel) : new G_BattleFlag();
 
         int power = 0;
-        XMap<long, ValueType> mEMarrow = mPlayer.GetDict(PlayerData.STORED_ID_ELM_MARROW);
+        XMap<long, ValueType> mEMarrow = mPlayer.GetDict(PlayerData.ELM);
         foreach (CMD_G_ItemData marrowItem in mEMarrow.Values)
         {
             if (ElmWndPower.GetFlagTypeByIndex(marrowItem.iIndex) == iType)
             {
                 G_ElmMarrow marrow = ElmPowerStructs.GetElmMarrow(marrowItem.iID);
-                CMD_G_ElmAttr attr = mPlayer.GetData<CMD_G_ElmAttr>(PlayerData.STORED_ID_ELM_ATTR, marrowItem.key);
+                CMD_G_ElmAttr attr = mPlayer.GetData<CMD_G_ElmAttr>(PlayerData.ELMATTR, marrowItem.key);
                 if (attr.key != 0)
                 {
                     CalcElmMarrowBattleStatus(dictAttrValue, ref marrow, ref attr, ref flag);
@@ -1213,7 +1213,7 @@ public class MasterData : UnityEngine.MonoBehaviour
         CalcBuffBattleStatus(dictAttrValue);
 
         //天赋(职业团队对战斗的影响)
-        XMap<long, ValueType> teams = PlayerData.MyData.GetDict(PlayerData.STORED_ID_TEAM);
+        XMap<long, ValueType> teams = PlayerData.MyData.GetDict(PlayerData.ARRAY);
         int iComTargetID = 0; //团队技能绑定职业ID
         foreach (KeyValuePair<long, ValueType> team in teams)
         {
@@ -1221,15 +1221,15 @@ public class MasterData : UnityEngine.MonoBehaviour
             {
                 if (team.Key < PlayerData.TEAM_ID_HUNTER)
                 {
-                    iComTargetID = (int)ATTR_FIGHTING_PERCENT.TP_F_BUFF_WARRIOR;
+                    iComTargetID = ScriptInfo.UNIT_TYPE_ARRAY_FRONT;
                 }
                 else if (team.Key > PlayerData.TEAM_ID_HUNTER)
                 {
-                    iComTargetID = (int)ATTR_FIGHTING_PERCENT.TP_F_BUFF_MAGE;
+                    iComTargetID = ScriptInfo.UNIT_TYPE_ARRAY_BACK;
                 }
                 else
                 {
-                    iComTargetID = (int)ATTR_FIGHTING_PERCENT.TP_F_BUFF_PRIEST;
+                    iComTargetID = ScriptInfo.UNIT_TYPE_ARRAY_MIDDLE;
                 }
                 break;
             }
@@ -1238,7 +1238,7 @@ public class MasterData : UnityEngine.MonoBehaviour
 
         //战队技能
         CalcClanScienceBattleStatus(dictAttrValue, 
-            (int)ATTR_FIGHTING_PERCENT.TP_F_TEAM_BUFF_CLAN, 
+            ScriptInfo.UNIT_TYPE_PLAYER, 
             md.iOccupation);
     }
 
@@ -1288,21 +1288,21 @@ public class MasterData : UnityEngine.MonoBehaviour
         G_ArmyFighting armyFight = new G_ArmyFighting();
         ScriptInfo.GetArmyBattle(iArmyID, iArmyGrade, ref armyFight);
 
-        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HEALTH] += armyFight.iBaseHP;
-        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_MAX_MANA] += armyFight.iBaseMP;
-        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_ATTACK] += armyFight.iBaseAttack;
-        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DEFENCE] += armyFight.iBaseDefense;
-        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_STRENGTH] += armyFight.iBasePower;
-        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_AGILITY] += armyFight.iBaseAgile;
-        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_INTELLECT] += armyFight.iBaseIntelligence;
-        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_SPIRIT] += armyFight.iBaseSprite;
-        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HIT] += armyFight.fHitRate;
-        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DODGE] += armyFight.fDodgeRate;
-        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_CRIT] += armyFight.fCritRate;
-        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_TOUGHNESS] += armyFight.fToughness;
-        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_UP] += armyFight.fDmgIncPercent;
-        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_DAMAGE_DOWN] += armyFight.fDmgDecPercent;
-        dictAttrValue[(int)ATTR_FIGHTING_PERCENT.TP_HP_CEILING] += armyFight.fHpCeiling;
+        dictAttrValue[ScriptInfo.VALUE_TYPE_HEALTH] += armyFight.iBaseHP;
+        dictAttrValue[ScriptInfo.VALUE_TYPE_MANA] += armyFight.iBaseMP;
+        dictAttrValue[ScriptInfo.VALUE_TYPE_ATTACK] += armyFight.iBaseAttack;
+        dictAttrValue[ScriptInfo.VALUE_TYPE_DEFENCE] += armyFight.iBaseDefense;
+        dictAttrValue[ScriptInfo.VALUE_TYPE_STRENTH] += armyFight.iBasePower;
+        dictAttrValue[ScriptInfo.VALUE_TYPE_AGILITY] += armyFight.iBaseAgile;
+        dictAttrValue[ScriptInfo.VALUE_TYPE_INTELLENT] += armyFight.iBaseIntelligence;
+        dictAttrValue[ScriptInfo.VALUE_TYPE_SPIRIT] += armyFight.iBaseSprite;
+        dictAttrValue[ScriptInfo.VAULE_TYPE_HITRATE] += armyFight.fHitRate;
+        dictAttrValue[ScriptInfo.VAULE_TYPE_DODGERATE] += armyFight.fDodgeRate;
+        dictAttrValue[ScriptInfo.VAULE_TYPE_CRITRATE] += armyFight.fCritRate;
+        dictAttrValue[ScriptInfo.VAULE_TYPE_RESILIENT] += armyFight.fToughness;
+        dictAttrValue[ScriptInfo.VAULE_TYPE_DMGINCPERCENT] += armyFight.fDmgIncPercent;
+        dictAttrValue[ScriptInfo.VAULE_TYPE_DMGDECPERCENT] += armyFight.fDmgDecPercent;
+        dictAttrValue[ScriptInfo.VALUE_TYPE_HPPENCENT] += armyFight.fHpCeiling;
     }
 
     public static void CalcArmyFinalBattleStatus(XMap<int, float> dictAttrValue, ref CMD_G_ArmyInfo army)
@@ -1312,12 +1312,12 @@ public class MasterData : UnityEngine.MonoBehaviour
             dictAttrValue = ResetFightingPower();
         }
 
-        if (army.iArmyID > CMD_G_ArmyInfo.MAX_DEFAULT_ARMY)
+        if (army.iArmyID > (int)CMD_GAME.ARMY_MAX_ARMY_TYPE_NUM_INDEX)
         {
             CalcArmyBattleStatus(dictAttrValue, army.iArmyID, army.iArmyGrade);
             CalcRankBattleStatus(dictAttrValue);
 
-            XMap<long, ValueType> teams = PlayerData.MyData.GetDict(PlayerData.STORED_ID_TEAM);
+            XMap<long, ValueType> teams = PlayerData.MyData.GetDict(PlayerData.ARRAY);
             int iComTargetID = -1; //团队技能绑定职业ID
             foreach (KeyValuePair<long, ValueType> team in teams)
             {
@@ -1327,24 +1327,24 @@ public class MasterData : UnityEngine.MonoBehaviour
                 {
                     if (team.Key < PlayerData.TEAM_ID_HUNTER)
                     {
-                        iComTargetID = (int)ATTR_FIGHTING_PERCENT.TP_F_BUFF_WARRIOR;
+                        iComTargetID = ScriptInfo.UNIT_TYPE_ARRAY_FRONT;
                     }
                     else if (team.Key > PlayerData.TEAM_ID_HUNTER)
                     {
-                        iComTargetID = (int)ATTR_FIGHTING_PERCENT.TP_F_BUFF_MAGE;
+                        iComTargetID = ScriptInfo.UNIT_TYPE_ARRAY_BACK;
                     }
                     else
                     {
-                        iComTargetID = (int)ATTR_FIGHTING_PERCENT.TP_F_BUFF_PRIEST;
+                        iComTargetID = ScriptInfo.UNIT_TYPE_ARRAY_MIDDLE;
                     }
                     break;
                 }
             }
-            CalcTalentBattleStatus(dictAttrValue, (int)ATTR_FIGHTING_PERCENT.TP_F_BUFF_ARMY, 
+            CalcTalentBattleStatus(dictAttrValue, ScriptInfo.UNIT_TYPE_ARRAY_ALL, 
                 ElmWndPower.UnitID2FlagID(army.iArmyID), iComTargetID);
 
             CalcClanScienceBattleStatus(dictAttrValue, 
-                (int)ATTR_FIGHTING_PERCENT.TP_F_TEAM_BUFF_ARMY, 
+                ScriptInfo.UNIT_ALL_ARMY, 
                 ElmWndPower.UnitID2FlagID(army.iArmyID));
         }
         else
@@ -1369,8 +1369,8 @@ public class MasterData : UnityEngine.MonoBehaviour
     /// <returns></returns>
     public static int CalcAllArrayFightingPower()
     {
-        XMap<long, ValueType> mArmys = PlayerData.MyData.GetDict(PlayerData.STORED_ID_ARMY);
-        XMap<long, ValueType> mCombats = PlayerData.MyData.GetDict(PlayerData.STORED_ID_TEAM);
+        XMap<long, ValueType> mArmys = PlayerData.MyData.GetDict(PlayerData.ARMY);
+        XMap<long, ValueType> mCombats = PlayerData.MyData.GetDict(PlayerData.ARRAY);
         int iTotal = 0;
         foreach (int armyID in mCombats.Values)
         {
@@ -1419,13 +1419,13 @@ public class MasterData : UnityEngine.MonoBehaviour
 	public static bool CalcLackResource(ref LackRes[] reses,bool showTip = true)
 	{
 		List<LackRes> lackReses = new List<LackRes>();
-		CMD_G_MasterData mdata = mPlayer.GetData<CMD_G_MasterData>(PlayerData.STORED_ID_MASTER);
+		CMD_G_MasterData mdata = mPlayer.GetData<CMD_G_MasterData>(PlayerData.BASE);
 		CMD_G_FightTeamBase fbase = new CMD_G_FightTeamBase();
 		CMD_G_FightTeamMember fmember = new CMD_G_FightTeamMember();
 		if (ClanData.MyData != null)
 		{
-			fbase = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ClanData.STORED_ID_BASE);
-			fmember = ClanData.MyData.GetData<CMD_G_FightTeamMember>(ClanData.STORED_ID_MEMBER, mdata.dwUserID);
+			fbase = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
+			fmember = ClanData.MyData.GetData<CMD_G_FightTeamMember>(ClanData.MEMBER, mdata.dwUserID);
 		}
 
 		foreach(LackRes res in reses)
@@ -1436,31 +1436,31 @@ public class MasterData : UnityEngine.MonoBehaviour
 				case GuideLack.ELackType.ELT_RES:
 					switch(res.iID)
 					{
-						case (int)RES_TYPE.RES_GOLD:
+						case ScriptInfo.VALUE_TYPE_GOLD:
 							value = res.iCount - mdata.iGold;
 							break;
-						case (int)RES_TYPE.RES_DIAMOND:
+						case ScriptInfo.VALUE_TYPE_DIAMOND:
 							value = res.iCount - mdata.iDiamond;
 							break;
-						case (int)RES_TYPE.RES_PAL:
+						case ScriptInfo.VALUE_TYPE_WORKER:
 							value = res.iCount - mdata.iWorker;
 							break;
-						case (int)RES_TYPE.RES_FOOD:
+						case ScriptInfo.VALUE_TYPE_FOOD:
 							value = res.iCount - mdata.iFood;
 							break;
-						case (int)RES_TYPE.RES_STAMINA:
+						case ScriptInfo.VALUE_TYPE_STAMINA:
 							value = res.iCount - mdata.iStamina;
 							break;
-						case (int)RES_TYPE.RES_POTENTIAL:
+						case ScriptInfo.VALUE_TYPE_TALENTNUM:
 							value = res.iCount - mdata.iPotential;
 							break;
-						case (int)RES_TYPE.RES_EXPLOIT:
+						case ScriptInfo.VALUE_TYPE_FT_DONATE:
 							value = res.iCount - fmember.iContribution;
 							break;
-						case (int)RES_TYPE.RES_JUSTICE:
+						case ScriptInfo.VALUE_TYPE_FT_RES:
 							value = res.iCount - fbase.iResource;
 							break;
-						case (int)RES_TYPE.RES_LUCK:
+						case ScriptInfo.VALUE_TYPE_FT_ITEM:
 							value = res.iCount - fbase.iItemCount;
 							break;
 					}
@@ -1478,17 +1478,17 @@ public class MasterData : UnityEngine.MonoBehaviour
 						value = res.iCount - fbase.iGrade;
 					break;
 				case GuideLack.ELackType.ELT_ARMY:
-					value = res.iCount - mPlayer.GetData<CMD_G_ArmyInfo>(PlayerData.STORED_ID_ARMY, res.iID).iArmyGrade;
+					value = res.iCount - mPlayer.GetData<CMD_G_ArmyInfo>(PlayerData.ARMY, res.iID).iArmyGrade;
 					break;
 				case GuideLack.ELackType.ELT_TALENT:
-					if (mPlayer[PlayerData.STORED_ID_TALENT, res.iID] == null)
+					if (mPlayer[PlayerData.TALENT, res.iID] == null)
 						value = 1;
 					break;
 			}
 			if(value > 0)
 			{
 				//钻石不足有特殊处理
-				if(res.iType == (int)GuideLack.ELackType.ELT_RES && res.iID == (int)RES_TYPE.RES_DIAMOND)
+				if(res.iType == (int)GuideLack.ELackType.ELT_RES && res.iID == ScriptInfo.VALUE_TYPE_DIAMOND)
 				{
 					MessageBox.ShosLackDiamond(value);
 					return false;

@@ -49,7 +49,7 @@ public class Treasure : MonoBehaviour
 
         if ((strDialog == string.Empty || strDialog == null))
         {
-            EventNetMsg.SendApplyEventAward(m_iIndex, 0, (int)EVENT_STATUS.eTreasure);
+            EventNetMsg.SendApplyEventAward(m_iIndex, 0, (int)ENUM_EventType.EVENT_TREASURE);
         }
         else
         {
@@ -170,7 +170,7 @@ public class Treasure : MonoBehaviour
     /// </summary>
     void MysteriousSelect1()
     {
-        EventNetMsg.SendApplyEventAward(m_iIndex, 0, (int)EVENT_STATUS.eTreasure);
+        EventNetMsg.SendApplyEventAward(m_iIndex, 0, (int)ENUM_EventType.EVENT_TREASURE);
     }
 
     /// <summary>
@@ -178,7 +178,7 @@ public class Treasure : MonoBehaviour
     /// </summary>
     void MysteriousSelect2()
     {
-        EventNetMsg.SendApplyEventAward(m_iIndex, 1, (int)EVENT_STATUS.eTreasure);
+        EventNetMsg.SendApplyEventAward(m_iIndex, 1, (int)ENUM_EventType.EVENT_TREASURE);
     }
 
     /// <summary>

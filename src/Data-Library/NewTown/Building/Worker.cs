@@ -189,7 +189,7 @@ public class Worker : CityObject
                     string strChoice2 = Encoding.UTF8.GetString(stEvent.cChoice2).TrimEnd('\0');
                     if (strDialog == string.Empty)
                     {
-                        EventNetMsg.SendApplyEventAward(m_workerInfo.iEventIndex, m_workerInfo.iAwardID, (int)EVENT_STATUS.eWorker);
+                        EventNetMsg.SendApplyEventAward(m_workerInfo.iEventIndex, m_workerInfo.iAwardID, (int)ENUM_EventType.EVENT_WORKER);
                         m_workerInfo.subState = E_WorkerSubState.eApllying;
                     }
                     else
@@ -210,7 +210,7 @@ public class Worker : CityObject
                     }
 
                     // 请求派发工资
-                    ActivitiesData data = ActivitiesData.GetFirstDataByType((int)E_ActivityType.eRedBag);
+                    ActivitiesData data = ActivitiesData.GetFirstDataByType((int)ENUM_ActiveType.ACTIVE_RED_BAG);
 
                     if (ActivitiesNetMsg.SendActiveRequest(data))
                     {
@@ -528,14 +528,14 @@ public class Worker : CityObject
     {
         m_workerInfo.subState = E_WorkerSubState.eApllying;
         m_workerInfo.iAwardID = 0;
-        EventNetMsg.SendApplyEventAward(m_workerInfo.iEventIndex, m_workerInfo.iAwardID, (int)EVENT_STATUS.eWorker);
+        EventNetMsg.SendApplyEventAward(m_workerInfo.iEventIndex, m_workerInfo.iAwardID, (int)ENUM_EventType.EVENT_WORKER);
     }
 
     void SelectButtonB()
     {
         m_workerInfo.subState = E_WorkerSubState.eApllying;
         m_workerInfo.iAwardID = 1;
-        EventNetMsg.SendApplyEventAward(m_workerInfo.iEventIndex, m_workerInfo.iAwardID, (int)EVENT_STATUS.eWorker);
+        EventNetMsg.SendApplyEventAward(m_workerInfo.iEventIndex, m_workerInfo.iAwardID, (int)ENUM_EventType.EVENT_WORKER);
     }
 
     #endregion

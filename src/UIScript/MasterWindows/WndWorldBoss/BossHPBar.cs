@@ -10,7 +10,7 @@ public class BossHPBar : MonoBehaviour
 	public UILabel labelHPBarNum;
 	public UILabel labelHp;
 	
-	private readonly Dictionary<ValueType, object> barSpriteNames = new Dictionary<ValueType, object>
+	private readonly Dictionary<System.ValueType, object> barSpriteNames = new Dictionary<System.ValueType, object>
 	{
 		{ 0, "win_jindutiaodi" },
 		{ 1, "win_chenjindutiao" },
@@ -33,7 +33,7 @@ public class BossHPBar : MonoBehaviour
 	
 	public void UpdateHP(int hp)
 	{
-		WorldBossData data = (WorldBossData)PlayerData.GlobalData[(int)E_GlobalData.WorldBossData];
+		WorldBossData data = (WorldBossData)PlayerData.GlobalData[PlayerData.WorldBoss];
 		
 		labelHp.text = data.curBossInfo.iHP + "/" + data.bossHPmax;
 		

@@ -61,7 +61,7 @@ public class BossRankingInfo : MonoBehaviour
 		else
 		{
 			artRanking.gameObject.SetActive(true);
-			artRanking.SetValue(myRanking.iRanking);
+			artRanking.SetValue(myRanking.iRanking, ArtDigits.EAlign.Middle);
 			labelMyHurtValue.text = HurtTxt((int)myRanking.iHurtValue);
 			labelMyHurtPercent.text = (myRanking.fHurtPercent * 100.0f).ToString("0.00") + "%";
 		}

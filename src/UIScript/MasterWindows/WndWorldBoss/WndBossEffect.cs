@@ -79,7 +79,7 @@ public class WndBossEffect : PopupWnd
 		{
 			if(data.iID == (int)valueRange.fMinVal || data.iID == (int)valueRange.fMaxVal)
 			{
-				WorldBossData bossData = (WorldBossData)PlayerData.GlobalData[(int)E_GlobalData.WorldBossData];
+				WorldBossData bossData = (WorldBossData)PlayerData.GlobalData[PlayerData.WorldBoss];
 				bossData.buffData = data;
 				bossData.bBuffer = true;
 				GuidePrompt.PromptBossBuff();
@@ -92,7 +92,7 @@ public class WndBossEffect : PopupWnd
 	
 	public static void Create()
 	{
-		WorldBossData bossData = (WorldBossData)PlayerData.GlobalData[(int)E_GlobalData.WorldBossData];
+		WorldBossData bossData = (WorldBossData)PlayerData.GlobalData[PlayerData.WorldBoss];
 		if(bossData != null)
 		{
 			Show(bossData.buffData);

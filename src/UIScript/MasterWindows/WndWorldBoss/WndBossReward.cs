@@ -27,7 +27,7 @@ public class WndBossReward : PopupWnd
 	{
 		base.Init (param);
 		
-		WorldBossData bossData = (WorldBossData)PlayerData.GlobalData[(int)E_GlobalData.WorldBossData];
+		WorldBossData bossData = (WorldBossData)PlayerData.GlobalData[PlayerData.WorldBoss];
 		CMD_G_WorldBossActiveReward sReward = bossData.reward;
 		
 		if(sReward.dwLastUID == 0)
@@ -40,7 +40,7 @@ public class WndBossReward : PopupWnd
 			labelLastStraw.text = "本次战斗[00FF00]" + sReward.cLastNickName + "[-]对Boss造成了最后一击。\n他的战队所有成员获得了最后一击奖励:";
 			G_BossReward bossReward = new G_BossReward();
 			WorldBossStruct.GetBossReward(E_BossRank.L_AUTO, 0, ref bossReward);
-			WndItemSlot.Create(goLastStraw, (int)E_ItemType.ET_PROP, bossReward.iPropID, bossReward.iPropNum);
+			WndItemSlot.Create(goLastStraw, 0, bossReward.iPropID, bossReward.iPropNum);
 		}
 		
 		labelBattleInfo.text = "本次战斗共造成" + sReward.iHurtValue +"点伤害。\n对Boss总输出[00FF00]" + (sReward.fHurtPercent * 100.0f).ToString("0.00") +"%[-]\n鉴于你勇敢的战斗你获得了如下奖励：";
@@ -64,7 +64,7 @@ public class WndBossReward : PopupWnd
 			
 			index ++;
 			int tmpInt = index;
-			WndItemSlot.Create(goReward, (int)E_ItemType.ET_PROP, sReward.reward[i].iPropID, sReward.reward[i].iPropNum, delegate(MSlot slot)
+			WndItemSlot.Create(goReward, 0, sReward.reward[i].iPropID, sReward.reward[i].iPropNum, delegate(MSlot slot)
 			{
 				slot.gameObject.GetComponent<WndItemSlot>().goPanel = goTipsPanel;
 				slot.transform.localPosition = new Vector3((tmpInt - (count + 1) / 2f) * 80f, 0f, 0f);
@@ -88,7 +88,7 @@ public class WndBossReward : PopupWnd
 	
 	public static void ReShow ()
 	{
-		WorldBossData bossData = (WorldBossData)PlayerData.GlobalData[(int)E_GlobalData.WorldBossData];
+		WorldBossData bossData = (WorldBossData)PlayerData.GlobalData[PlayerData.WorldBoss];
 		if(bossData != null && bossData.bPopupRewardWnd)
 		{
 			bossData.bPopupRewardWnd = false;

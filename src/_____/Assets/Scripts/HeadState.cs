@@ -54,7 +54,7 @@ public class HeadState : MonoBehaviour {
     }
 
     // 设置任务指针状态
-    public void SetHeadState(string strName, bool bActive, GameObject recive, string strFunName)
+    public void SetHeadState(string strName, bool bActive = false, GameObject recive = null, string strFunName = null)
     {
         if (bActive)
         {

@@ -7,33 +7,33 @@ public class PropItem : MonoBehaviour {
 
     public static XMap<int, string> m_itemName = new XMap<int, string>()
     {
-        {(int)E_PropItemType.ENUM_UPGRADE_PROP,"道具"}, 
-        {(int)E_PropItemType.ENUM_GOLD,"金币"}, 
-        {(int)E_PropItemType.ENUM_FOOD,"食物"}, 
-        {(int)E_PropItemType.ENUM_XP, "经验" },
-        {(int)E_PropItemType.ENUM_POTENTIAL, "潜能" },
-        {(int)E_PropItemType.ENUM_PRESTIGE, "声望" },
-        {(int)E_PropItemType.ENUM_CIVILIZA, "文明" },
-        {(int)E_PropItemType.ENUM_DIAMON, "钻石" },
-        {(int)E_PropItemType.ENUM_ARMY_WORKER, "工人" },
-        {(int)E_PropItemType.ENUM_SOUL, "技魂" },
-        {(int)E_PropItemType.ENUM_STAMINA, "体力" },
+        {(int)E_PropItemType.eItem,"道具"}, 
+        {(int)E_PropItemType.eGold,"金币"}, 
+        {(int)E_PropItemType.eFood,"食物"}, 
+        {(int)E_PropItemType.eMasterXP, "经验" },
+        {(int)E_PropItemType.eTalent, "潜能" },
+        {(int)E_PropItemType.ePrestige, "声望" },
+        {(int)E_PropItemType.eCivil, "文明" },
+        {(int)E_PropItemType.eDiamond, "钻石" },
+        {(int)E_PropItemType.eWorker, "工人" },
+        {(int)E_PropItemType.eSoul, "技魂" },
+        {(int)E_PropItemType.eStamina, "体力" },
     };
 
 
     public static XMap<int, string> m_itemIconName = new XMap<int, string>()
     {
-        { (int)E_PropItemType.ENUM_UPGRADE_PROP,"道具"}, 
-        {(int)E_PropItemType.ENUM_GOLD, CityResourceInfo.UI_ICON_GOLD }, 
-        {(int)E_PropItemType.ENUM_FOOD, CityResourceInfo.UI_ICON_FOOD }, 
-        {(int)E_PropItemType.ENUM_XP, CityResourceInfo.UI_ICON_XP }, 
-        {(int)E_PropItemType.ENUM_POTENTIAL, CityResourceInfo.UI_ICON_POTENTIAL }, 
-        {(int)E_PropItemType.ENUM_PRESTIGE, CityResourceInfo.UI_ICON_PRESTIGE }, 
-        {(int)E_PropItemType.ENUM_CIVILIZA, CityResourceInfo.UI_ICON_CIVIL }, 
-        {(int)E_PropItemType.ENUM_DIAMON, CityResourceInfo.UI_ICON_DIAMOND }, 
-        {(int)E_PropItemType.ENUM_ARMY_WORKER, CityResourceInfo.UI_ICON_WORKER },
-        {(int)E_PropItemType.ENUM_SOUL, CityResourceInfo.UI_ICON_SOUL },
-        { (int)E_PropItemType.ENUM_STAMINA,CityResourceInfo.UI_ICON_STAMINA},
+        { (int)E_PropItemType.eItem,"道具"}, 
+        {(int)E_PropItemType.eGold, CityResourceInfo.UI_ICON_GOLD }, 
+        {(int)E_PropItemType.eFood, CityResourceInfo.UI_ICON_FOOD }, 
+        {(int)E_PropItemType.eMasterXP, CityResourceInfo.UI_ICON_XP }, 
+        {(int)E_PropItemType.eTalent, CityResourceInfo.UI_ICON_POTENTIAL }, 
+        {(int)E_PropItemType.ePrestige, CityResourceInfo.UI_ICON_PRESTIGE }, 
+        {(int)E_PropItemType.eCivil, CityResourceInfo.UI_ICON_CIVIL }, 
+        {(int)E_PropItemType.eDiamond, CityResourceInfo.UI_ICON_DIAMOND }, 
+        {(int)E_PropItemType.eWorker, CityResourceInfo.UI_ICON_WORKER },
+        {(int)E_PropItemType.eSoul, CityResourceInfo.UI_ICON_SOUL },
+        { (int)E_PropItemType.eStamina,CityResourceInfo.UI_ICON_STAMINA},
     };
 
     public static XMap<int, string> m_costItemName = new XMap<int, string>()

@@ -49,7 +49,7 @@ public class MasterArray : MasterWnd {
 		yield return 1;
 		// 初始化已上阵武将显示
 		int nDelay = 0;
-		XMap<long, ValueType> fmtArmy = PlayerData.MyData.GetDict((int)(PlayerData.FMT_KEY.ARMY));
+		XMap<long, ValueType> fmtArmy = PlayerData.MyData.GetDict(PlayerData.ARMY);
 		var iter = fmtArmy.Values.GetEnumerator();
 		while(iter.MoveNext()) {
 			var army = (CMD_G_ArmyInfo)iter.Current;
@@ -88,7 +88,7 @@ public class MasterArray : MasterWnd {
 				array[i] = army.Data.iArmyID;
 			}
 			// 检查是否有变动
-			if(PlayerData.MyData.GetData<int>((int)(PlayerData.FMT_KEY.ARRAY), i+1) != array[i]) {
+			if(PlayerData.MyData.GetData<int>(PlayerData.ARRAY, i+1) != array[i]) {
 				bChanged = true;
 			}
 		}

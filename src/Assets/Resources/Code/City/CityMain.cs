@@ -53,7 +53,7 @@ public class CityMain : MonoBehaviour
 			return;
 		}
 
-		XMap<long, ValueType> mapMember = ClanData.MyData[(int)CMD_G_ClanData.E_CLAN_PRISONER] as XMap<long, ValueType>;
+		XMap<long, System.ValueType> mapMember = ClanData.MyData[(int)ClanData.MEMBER] as XMap<long, System.ValueType>;
 		if (mapMember ==  null)
 		{
 			ClanEventSender.Sender.SendClanListMember();
@@ -140,19 +140,19 @@ public class CityMain : MonoBehaviour
 
 
             yield return 1;
-            ActivitiesData cityLight = ActivitiesData.GetFirstDataByType((int)ACTIVITY_LIST.CityLight);
+            ActivitiesData cityLight = ActivitiesData.GetFirstDataByType((int)ENUM_ActiveType.ACTIVE_CITY_LIGHT);
             if (cityLight != null)
             {
                 CityDayAndLight.Create();
             }
             yield return 1;
-            ActivitiesData newYearData = ActivitiesData.GetFirstDataByType((int)ACTIVITY_LIST.Yuanxiao);
+            ActivitiesData newYearData = ActivitiesData.GetFirstDataByType((int)ENUM_ActiveType.ACTIVE_YUANXIAO);
             bool bCityActivity = newYearData == null ? false : true;
             CityActivityFace.SetFace(bCityActivity);
 
 			yield return 1;
 
-			ActivitiesData timeCountDown = ActivitiesData.GetFirstDataByType((int)ACTIVITY_LIST.TimeCountDown);
+			ActivitiesData timeCountDown = ActivitiesData.GetFirstDataByType((int)ENUM_ActiveType.ACTIVE_TIME_COUNTDOWN);
 			if (timeCountDown != null)
 			{
 				if (timeCountDown.GetOpenStatus() == ActivityStatusControl.E_Status.eOpen)

@@ -105,7 +105,7 @@ public class BaseBuildingPanel : MasterWnd
         OnCloseSound();
         if (m_panelType == E_PanelType.eMove)
             PanelTweenPosition();
-        else if (m_panelType == E_PanelType.eNull)
+        else if (m_panelType == E_PanelType.eStatic)
         {
             MonoBehaviour.Destroy(gameObject);
             if (Wnd == this)

@@ -18,7 +18,7 @@ public class BuildingUpgradePanel : MasterWnd
     public override void UpdateDisplay(object obj)
     {
         //如果是个不动的建筑
-        if (m_buildingData.mainState == BuildingMainState.eNormal)
+        if (m_buildingData.mainState == BuildingMainState.eFree)
         {
             UpdateData();
             InitOthers();
@@ -88,8 +88,8 @@ public class BuildingUpgradePanel : MasterWnd
         {
             if (m_cost[i] != null)
             {
-                friendData_1.iType = (int)E_PackgeType.eMaster;
-                friendData_1.iID = (int)E_MasterItemID.eGold;
+                friendData_1.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES;
+                friendData_1.iID = ScriptInfo.VALUE_TYPE_GOLD;
                 friendData_1.iCount = -upgradeInfo.iGold;
                 m_cost[i].SetInfoNew(friendData_1);
                 if (master.iGold + upgradeInfo.iGold < 0)
@@ -104,8 +104,8 @@ public class BuildingUpgradePanel : MasterWnd
         {
             if (m_cost[i] != null)
             {
-                friendData_1.iType = (int)E_PackgeType.eMaster;
-                friendData_1.iID = (int)E_MasterItemID.eDiamond;
+                friendData_1.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES;
+                friendData_1.iID = ScriptInfo.VALUE_TYPE_DIAMOND;
                 friendData_1.iCount = -upgradeInfo.iDiamond;
                 m_cost[i].SetInfoNew(friendData_1);
                 if (master.iDiamond + upgradeInfo.iDiamond < 0)
@@ -120,8 +120,8 @@ public class BuildingUpgradePanel : MasterWnd
         {
             if (m_cost[i] != null)
             {
-                friendData_1.iType = (int)E_PackgeType.eMaster;
-                friendData_1.iID = (int)E_MasterItemID.eWorker;
+                friendData_1.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES;
+                friendData_1.iID = ScriptInfo.VALUE_TYPE_WORKER;
                 friendData_1.iCount = -upgradeInfo.iWorker;
                 m_cost[i].SetInfoNew(friendData_1);
                 if (master.iWorker + upgradeInfo.iWorker < 0)
@@ -136,8 +136,8 @@ public class BuildingUpgradePanel : MasterWnd
         {
             if (m_cost[i] != null)
             {
-                friendData_1.iType = (int)E_PackgeType.eMaster;
-                friendData_1.iID = (int)E_MasterItemID.eFood;
+                friendData_1.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES;
+                friendData_1.iID = ScriptInfo.VALUE_TYPE_FOOD;
                 friendData_1.iCount = -upgradeInfo.iFood;
                 m_cost[i].SetInfoNew(friendData_1);
                 if (master.iFood + upgradeInfo.iFood < 0)
@@ -152,7 +152,7 @@ public class BuildingUpgradePanel : MasterWnd
         {
             if (m_cost[i] != null)
             {
-                friendData_1.iType = (int)E_PackgeType.eBagItem;
+                friendData_1.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM;
                 friendData_1.iID = upgradeInfo.iProp1;
                 friendData_1.iCount = -upgradeInfo.iPropNum1;
                 m_cost[i].SetInfoNew(friendData_1, 30, 30, "", false);
@@ -168,7 +168,7 @@ public class BuildingUpgradePanel : MasterWnd
         {
             if (m_cost[i] != null)
             {
-                friendData_1.iType = (int)E_PackgeType.eBagItem;
+                friendData_1.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM;
                 friendData_1.iID = upgradeInfo.iProp2;
                 friendData_1.iCount = -upgradeInfo.iPropNum2;
                 m_cost[i].SetInfoNew(friendData_1, 30, 30, "", false);
@@ -184,7 +184,7 @@ public class BuildingUpgradePanel : MasterWnd
         {
             if (m_cost[i] != null)
             {
-                friendData_1.iType = (int)E_PackgeType.eBagItem;
+                friendData_1.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM;
                 friendData_1.iID = upgradeInfo.iProp3;
                 friendData_1.iCount = -upgradeInfo.iPropNum3;
                 m_cost[i].SetInfoNew(friendData_1, 30, 30, "", false);
@@ -200,7 +200,7 @@ public class BuildingUpgradePanel : MasterWnd
         {
             if (m_cost[i] != null)
             {
-                friendData_1.iType = (int)E_PackgeType.eBagItem;
+                friendData_1.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM;
                 friendData_1.iID = upgradeInfo.iProp4;
                 friendData_1.iCount = -upgradeInfo.iPropNum4;
                 m_cost[i].SetInfoNew(friendData_1, 30, 30, "", false);
@@ -245,46 +245,46 @@ public class BuildingUpgradePanel : MasterWnd
         LackRes[] lackRes = new LackRes[9];
         if (m_buildingData.iBuildingID == 1)
         {
-            lackRes[0].iType = (int)E_LackResType.eArmyLevel;
+            lackRes[0].iType = (int)GuideLack.ELackType.ELT_ARMY;
             lackRes[0].iID = 1;
             lackRes[0].iCount = m_buildingData.iBuildingGrade + 1;
         }
         else
         {
-            lackRes[0].iType = (int)E_LackResType.eBuildingLevel;
+            lackRes[0].iType = (int)GuideLack.ELackType.ELT_BUILD;
             lackRes[0].iID = 1;
             lackRes[0].iCount = m_buildingData.iBuildingGrade + 1;
         }
         G_BuildingUpgrade upgradeInfo = m_buildingData.InfoBuildingUpgrade;
-        lackRes[1].iType = (int)E_LackResType.eMoney;
-        lackRes[1].iID = (int)E_MasterItemID.eGold;
+        lackRes[1].iType = (int)GuideLack.ELackType.ELT_RES;
+        lackRes[1].iID = ScriptInfo.VALUE_TYPE_GOLD;
         lackRes[1].iCount = -upgradeInfo.iGold;
 
-        lackRes[2].iType = (int)E_LackResType.eMoney;
-        lackRes[2].iID = (int)E_MasterItemID.eDiamond;
+        lackRes[2].iType = (int)GuideLack.ELackType.ELT_RES;
+        lackRes[2].iID = ScriptInfo.VALUE_TYPE_DIAMOND;
         lackRes[2].iCount = -upgradeInfo.iDiamond;
 
-        lackRes[3].iType = (int)E_LackResType.eMoney;
-        lackRes[3].iID = (int)E_MasterItemID.eWorker;
+        lackRes[3].iType = (int)GuideLack.ELackType.ELT_RES;
+        lackRes[3].iID = ScriptInfo.VALUE_TYPE_WORKER;
         lackRes[3].iCount = -upgradeInfo.iWorker;
 
-        lackRes[4].iType = (int)E_LackResType.eMoney;
-        lackRes[4].iID = (int)E_MasterItemID.eFood;
+        lackRes[4].iType = (int)GuideLack.ELackType.ELT_RES;
+        lackRes[4].iID = ScriptInfo.VALUE_TYPE_FOOD;
         lackRes[4].iCount = -upgradeInfo.iFood;
 
-        lackRes[5].iType = (int)E_LackResType.eItem;
+        lackRes[5].iType = (int)GuideLack.ELackType.ELT_ITEM;
         lackRes[5].iID = upgradeInfo.iProp1;
         lackRes[5].iCount = -upgradeInfo.iPropNum1;
 
-        lackRes[6].iType = (int)E_LackResType.eItem;
+        lackRes[6].iType = (int)GuideLack.ELackType.ELT_ITEM;
         lackRes[6].iID = upgradeInfo.iProp2;
         lackRes[6].iCount = -upgradeInfo.iPropNum2;
 
-        lackRes[7].iType = (int)E_LackResType.eItem;
+        lackRes[7].iType = (int)GuideLack.ELackType.ELT_ITEM;
         lackRes[7].iID = upgradeInfo.iProp3;
         lackRes[7].iCount = -upgradeInfo.iPropNum3;
 
-        lackRes[8].iType = (int)E_LackResType.eItem;
+        lackRes[8].iType = (int)GuideLack.ELackType.ELT_ITEM;
         lackRes[8].iID = upgradeInfo.iProp4;
         lackRes[8].iCount = -upgradeInfo.iPropNum4;
 

@@ -38,8 +38,8 @@ public class ProductSpeedPanel : MasterWnd
             CMD_G_MasterData master = TownMain.GetMasterInfo();
             fIndexTime = 0;
             G_NomalValue friendData = new G_NomalValue();
-            friendData.iType = (int)E_PackgeType.eMaster;
-            friendData.iID = (int)E_MasterItemID.eDiamond;
+            friendData.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES;
+            friendData.iID = ScriptInfo.VALUE_TYPE_DIAMOND;
             friendData.iCount = iDiamond;
             m_propDiamond.SetInfoNew(friendData);
             m_fCurPrograss += fTotalTime;
@@ -58,8 +58,8 @@ public class ProductSpeedPanel : MasterWnd
 
         //加速花费
         G_NomalValue friendData = new G_NomalValue();
-        friendData.iType = (int)E_PackgeType.eMaster;
-        friendData.iID = (int)E_MasterItemID.eDiamond;
+        friendData.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES;
+        friendData.iID = ScriptInfo.VALUE_TYPE_DIAMOND;
         friendData.iCount = -m_buildingData.iProductSpeedDiamond;
         m_propDiamond.SetInfoNew(friendData);
         //btn

@@ -60,7 +60,7 @@ public class ScenceMoveScript : MonoBehaviour
 
 
 		if(MasterWnd.Wnd != null  || PopupWnd.Instance !=null || SocialWnd.socialWnd.Count>0 || MasterWnd2.InstanceEx != null 
-		   || GuideArrow.IsGuiding())
+		   || GuideArrow.IsGuiding(false))
 		{
 			return ;
 		}
@@ -301,7 +301,7 @@ public class ScenceMoveScript : MonoBehaviour
 			InitS();
 		}
 
-		m_fastMove.SetMove(transform.position - child.transform.position);
+		m_fastMove.SetMove(transform.position - child.transform.position, 1.0f);
 
 		Vector3 leftPos = transform.TransformPoint(m_left- transform.localPosition.x,m_top - transform.localPosition.y,0);
 		Vector3 rightPos = transform.TransformPoint( m_right- transform.localPosition.x ,m_bottom - transform.localPosition.y,0);

@@ -78,7 +78,7 @@ public class SpotSettingPanel : BaseResourceGrabPopup
         ClearSlotMember();
 
         int count = 0;
-        XMap<long, System.ValueType> clanMembers = ClanData.MyData[(int)ENUM_CLAN_INFO_TYPE.E_CLAN_INFO_FIGHT_TEAM] as XMap<long, System.ValueType>;
+        XMap<long, System.ValueType> clanMembers = ClanData.MyData[ClanData.MEMBER] as XMap<long, System.ValueType>;
         foreach (System.ValueType dataValue in clanMembers.Values)
         {
             CMD_G_FightTeamMember data = (CMD_G_FightTeamMember)dataValue;
@@ -91,7 +91,7 @@ public class SpotSettingPanel : BaseResourceGrabPopup
                     relSlot.transform.localPosition = new Vector3((count++) * 120.0f, 0.0f, 0.0f);
                     slotMember.Add(data.dwUserID, relSlot);
                     //根据每个人的状态判断是否在protect区域
-                    if (ClientData.GetStatus(G_MemberState.DEFENCE, data.iStatus))
+                    if (ClientData.GetStatus(ClanData.FLAG_GUARD, data.iStatus))
                     {
                         relSlot.InArray = true;
                     }

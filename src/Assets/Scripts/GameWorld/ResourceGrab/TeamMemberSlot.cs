@@ -17,7 +17,7 @@ public class TeamMember : Obj<CLI_ClanMember>
 
     public CMD_G_FightTeamMember getInfo()
     {
-        return ClanData.GetInstance(Data.ClanID).GetData<CMD_G_FightTeamMember>(ENUM_CLAN_INFO_TYPE.E_CLAN_INFO_FIGHT_TEAM, Data.UserID);
+        return ClanData.GetInstance(Data.ClanID).GetData<CMD_G_FightTeamMember>(ClanData.MEMBER, Data.UserID);
     }
     public override void Init(CLI_ClanMember data)
     {
@@ -177,7 +177,7 @@ public class TeamMemberSlot : Slot<TeamMember, CLI_ClanMember>
     {
         base.AddObj(data,parent);
         CMD_G_FightTeamMember member = ClanData.GetInstance(data.ClanID).GetData<CMD_G_FightTeamMember>(
-            ENUM_CLAN_INFO_TYPE.E_CLAN_INFO_FIGHT_TEAM, data.UserID);
+            ClanData.MEMBER, data.UserID);
         lbName.text = "[692a00]" + member.cNickName + "\n战斗力: [-][ffeeac]" + member.iFightingPower + "[-]";
         InArray = false;
     }

@@ -1221,4 +1221,8 @@ public enum CMD_GAME
     SUB_G_CS_SEAT_FIGHT_SYN_POS = 160030,
     SUB_G_CS_LOOK_FIGHT_FAIL = 160031,
     SUB_G_CS_REWARD = 160032,
+
+    // 兵种类型数: 兵种(职业)类型为 1~4 (ScriptInfo.CLASS_TYPE_WARRIOR~CLASS_TYPE_ASSASSIN), 不大于它的兵ID即领主本身,
+    // 大于它的兵ID除以 ElmWndPower.SortInterval 得到兵种类型
+    ARMY_MAX_ARMY_TYPE_NUM_INDEX = 4,
 }

@@ -623,48 +623,48 @@ public class BuildingDataInfo
             {
                 case E_BuildingType.农田:
                     {
-                        ScriptInfo.GetValueRange((int)E_ValrangeIndex.farm, ref stData);
+                        ScriptInfo.GetValueRange(ScriptInfo.VAULE_TYPE_FARMSPEEDUP, ref stData);
                     }
                     break;
                 case E_BuildingType.伐木场:
                     {
-                        ScriptInfo.GetValueRange((int)E_ValrangeIndex.arborculture, ref stData);
+                        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_FORESTSPEEDUP, ref stData);
                     }
                     break;
                 case E_BuildingType.采矿场:
                     {
-                        ScriptInfo.GetValueRange((int)E_ValrangeIndex.mine, ref stData);
+                        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_IRONSPPEDUP, ref stData);
                     }
                     break;
                 case E_BuildingType.采石场:
                     {
-                        ScriptInfo.GetValueRange((int)E_ValrangeIndex.stone, ref stData);
+                        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_STONESPEEDUP, ref stData);
                     }
                     break;
                 case E_BuildingType.淘金场:
                     {
-                        ScriptInfo.GetValueRange((int)E_ValrangeIndex.gold_sands, ref stData);
+                        ScriptInfo.GetValueRange(ScriptInfo.VAULE_TYPE_PANNINGSPEEDUP, ref stData);
                     }
                     break;
                 case E_BuildingType.洞穴:
                     {
-                        ScriptInfo.GetValueRange((int)E_ValrangeIndex.cave, ref stData);
+                        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_CAVESPPEDUP, ref stData);
                     }
                     break;
                 case E_BuildingType.民居:
                     {
-                        ScriptInfo.GetValueRange((int)E_ValrangeIndex.house, ref stData);
+                        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_RESIDENTIALPRODUCT, ref stData);
                     }
                     break;
                 case E_BuildingType.驯龙场:
                     {
-                        ScriptInfo.GetValueRange((int)E_ValrangeIndex.tame, ref stData);
+                        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_TAMEDRAGONSPEEDUP, ref stData);
                     }
                     break;
 
                 case E_BuildingType.资源场:
                     {
-                        ScriptInfo.GetValueRange((int)E_ValrangeIndex.resource, ref stData);
+                        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_RESFIELDSPEEDUP, ref stData);
                     }
                     break;
                 default:
@@ -679,7 +679,7 @@ public class BuildingDataInfo
         get
         {
             G_ValueRange stData = new G_ValueRange();
-            ScriptInfo.GetValueRange((int)E_ValrangeIndex.spendup, ref stData);
+            ScriptInfo.GetValueRange(ScriptInfo.VAULE_TYPE_BUILDSPEEDUP, ref stData);
             return stData.fMinVal;
         }
     }
@@ -1009,15 +1009,15 @@ public class BuildingDataInfo
     private int GetCampProductXp()
     {
         G_ValueRange unitData = new G_ValueRange();
-        ScriptInfo.GetValueRange((int)E_ValrangeIndex.house_store, ref unitData);
+        ScriptInfo.GetValueRange(ScriptInfo.VAULE_TYPE_HOUSESTORE, ref unitData);
         int iMaxCave = (int)unitData.fMaxVal; // 最大能存储的经验值.
 
         G_ValueRange houseData = new G_ValueRange(); // 每点民居给的经验.
-        ScriptInfo.GetValueRange((int)E_ValrangeIndex.house, ref houseData);
+        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_RESIDENTIALPRODUCT, ref houseData);
         float fMinCave = houseData.fMinVal;
 
         G_ValueRange riseData = new G_ValueRange(); // 每个民居增加的上限值.
-        ScriptInfo.GetValueRange((int)E_ValrangeIndex.house_store_rise, ref riseData);
+        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_RESIDENTIALBASE, ref riseData);
         int iRise = (int)riseData.fMinVal;
 
         return ScriptMethod.G_M_GetHouseStore(iMaxCave, fMinCave, iRise, iBuildingGrade, TownMain.DomesticRat);

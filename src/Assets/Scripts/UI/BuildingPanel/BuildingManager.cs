@@ -512,7 +512,7 @@ public class BuildingManager : GameMsgHandler
     {
         if (null != MasterWnd.Wnd)
         {
-            MasterWnd.Wnd.UpdateDisplay();
+            MasterWnd.Wnd.UpdateDisplay(null);
         }
         //建筑升级开始
         CMD_G_UpgradeBuildingSuc temp = Converter.Bytes2Struct<CMD_G_UpgradeBuildingSuc>(bData);

@@ -32,7 +32,7 @@ public class BuildingProductPanel : MasterWnd
 
         m_lbName.text = m_buildingData.strBuildingName;
 
-        if (m_buildingData.iBuildingType == (int)E_BuildTypeBase.eBuildType_Pet)
+        if (m_buildingData.iBuildingType == (int)E_BuildingType.驯龙场)
         {
             SetPetTip(false, null);
         }
@@ -63,15 +63,15 @@ public class BuildingProductPanel : MasterWnd
 
         LackRes[] lackRes = new LackRes[3];
         lackRes[0].iType = 0;
-        lackRes[0].iID = (int)EBuildingResType.Gold;
+        lackRes[0].iID = ScriptInfo.VALUE_TYPE_GOLD;
         lackRes[0].iCount = -productInfo.iGold;
 
         lackRes[1].iType = 0;
-        lackRes[1].iID = (int)EBuildingResType.Food;
+        lackRes[1].iID = ScriptInfo.VALUE_TYPE_FOOD;
         lackRes[1].iCount = -productInfo.iFood;
 
         lackRes[2].iType = 0;
-        lackRes[2].iID = (int)EBuildingResType.Worker;
+        lackRes[2].iID = ScriptInfo.VALUE_TYPE_WORKER;
         lackRes[2].iCount = -productInfo.iWorkerCount;
 
         if (MasterData.CalcLackResource(ref lackRes, true))

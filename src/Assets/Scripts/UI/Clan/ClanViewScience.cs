@@ -131,7 +131,7 @@ public class ClanViewScience : ClanWndView
             dictArmySlot.Add(liArmyType[i], slot);
 		}
 		
-		XMap<long, ValueType> dictArmy = PlayerData.MyData.GetDict((int)PlayerData.CmdType.ArmyInfo);
+		XMap<long, ValueType> dictArmy = PlayerData.MyData.GetDict(PlayerData.ARMY);
            
 		foreach (CMD_G_ArmyInfo info in dictArmy.Values)
         {
@@ -200,7 +200,7 @@ public class ClanViewScience : ClanWndView
 	{
 		CalcStatus();
 		
-		CMD_G_FightTeamMember member = ClanData.MyData.GetData<CMD_G_FightTeamMember>((int)ClanData.CmdType.FightTeamMember, PlayerData.MyData.UserID);
+		CMD_G_FightTeamMember member = ClanData.MyData.GetData<CMD_G_FightTeamMember>(ClanData.MEMBER, PlayerData.MyData.UserID);
 		lbDonate.text = "我的贡献值：[0E7300]" + member.iContribution.ToString() + "[-]";
 		if (obj is NumberScience)
 		{

@@ -50,7 +50,7 @@ public class ShopSlot : ItemSlot {
 	{
 		get
 		{
-			if( MasterWnd.Wnd is BlackShop ) //ID为位置
+			if( Type == ShopWnd.ShopType.Black ) //ID为位置
 				return int.Parse( name );
 			else //ID为商品ID
 				return Obj.Data.iID;
@@ -77,10 +77,10 @@ public class ShopSlot : ItemSlot {
 		}
 		else {
 			LackRes[] res = new LackRes[2];
-			res[0].iType = (int)MARKETGOODS.GOLD;
+			res[0].iType = (int)GuideLack.ELackType.ELT_RES;
 			res[0].iID = 1;
 			res[0].iCount = priceGold * nAmount;
-			res[1].iType = (int)MARKETGOODS.ITEM;
+			res[1].iType = (int)GuideLack.ELackType.ELT_ITEM;
 			res[1].iID = priceItemID;
 			res[1].iCount = priceItemNum  * nAmount;
 			
@@ -95,7 +95,7 @@ public class ShopSlot : ItemSlot {
 	{
 		if( Obj.Data.iCount != 0 ) { //有商品出售
 			
-			if( MasterWnd.Wnd is BlackShop ) { //黑市直接让服务端处理
+			if( Type == ShopWnd.ShopType.Black ) { //黑市直接让服务端处理
 				if( priceDiamond != 0 ) {
 					MessageBox.Show( MessageBox.MB.YN, "购买商品\0是否要消耗" + priceDiamond + "钻石购买 " + Item.ColorName( Obj.Data.iID ) + " X " + Obj.Data.iCount, gameObject, "SendBuyGood", Obj.Data.iCount );
 				}
@@ -173,11 +173,11 @@ public class ShopSlot : ItemSlot {
 			itemNum = blackMarket.iOnceNum;
 		}break;
 		case (int)ShopWnd.ShopType.Personal: {
-			CMD_G_MarketPersonalInfo data1 = PlayerData.MyData.GetData<CMD_G_MarketPersonalInfo>( (int)MyData.PERSONALGOODS, data.iID );
+			CMD_G_MarketPersonalInfo data1 = PlayerData.MyData.GetData<CMD_G_MarketPersonalInfo>( PlayerData.PersonalShop, data.iID );
 			if( data1.iGoodsID != 0 ) {
-				if( data1.iType == (int)CURRENCE.GOLD_BIND )
+				if( data1.iType == ScriptInfo.VALUE_TYPE_GOLD )
 					priceGold = -data1.iNum;
-				else if( data1.iType == (int)CURRENCE.DIAMOND )
+				else if( data1.iType == ScriptInfo.VALUE_TYPE_DIAMOND )
 					priceDiamond = -data1.iNum;
 			}
 		}break;
@@ -203,14 +203,14 @@ public class ShopSlot : ItemSlot {
 			if( priceGold != 0 ) {
 				//绑定金币显示
 				price = priceGold;
-				icoMoney.spriteName = CRes.dictIconName[(int)CURRENCE.GOLD_BIND];
+				icoMoney.spriteName = CRes.dictIconName[ScriptInfo.VALUE_TYPE_GOLD];
 				if( masterData.iGold < priceGold * itemNum )
 					bBuyable = false;
 			}
 			else {  
 				//钻石显示
 				price = priceDiamond;
-				icoMoney.spriteName = CRes.dictIconName[(int)CURRENCE.DIAMOND];
+				icoMoney.spriteName = CRes.dictIconName[ScriptInfo.VALUE_TYPE_DIAMOND];
 				if( masterData.iDiamond < priceDiamond  * itemNum )
 					bBuyable = false;
 			}

@@ -71,7 +71,7 @@ public class SiftSlot : ItemSlot {
 		if( gemSlot != null )   // 宝石砸孔
 		{
 			//目前镶嵌时，一定要镶嵌宝石、镶嵌格子是激活的
-			if( gemSlot.bActivate == true && myIt.Base.iTID == (int)ITEM_TYPE.SIGNET )
+			if( gemSlot.bActivate == true && myIt.Base.iTID == ScriptInfo.ITEM_TYPE_GEM )
 			{
 				if( MasterWnd.GetInstance<MasterEmbed>().CheckEmbedType( myIt.Data.iID, gemSlot.slotIndex ) == false )
 				{

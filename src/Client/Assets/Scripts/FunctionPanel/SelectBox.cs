@@ -25,7 +25,7 @@ public class SelectBox : PopupWnd
 	{
 		Params p = param as Params;
 		InitBox (p.head, p.desc, p.strA, p.strB, p.goA, p.funcA, p.goB, p.funcB, p.paramA, p.paramB);
-		InitCollider (this.gameObject, "OnClose", true);
+		MasterWnd.InitCollider (this.gameObject, "OnClose", true);
         name = "SelectBox";
 	}
 	public static void CreateBox (string strHead, string strDesc, string strA ="确定", GameObject recvieObjA = null, string funA = null, object paramA = null, string strB = "取消", GameObject recvieObjB = null, string funB = null, object paramB = null)

@@ -53,7 +53,7 @@ public class CRes : Obj<G_Resource>
     public void ToolTip(GameObject parent = null)
     {
         if (parent == null)
-            parent = goTemp;
+            parent = Unit.goTemp;
 
         ResourceTip.Show(parent, this, (go) =>
         {

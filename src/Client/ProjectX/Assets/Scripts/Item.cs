@@ -35,7 +35,7 @@ public class Item : Obj<CMD_G_ItemData>
         { (int)Quality.EPIC,        "win_yuanchendi"     },
     };
 
-    public static readonly XMap<int, object> ItemQualityColor = new XMap<int, object>
+    public static readonly XMap<int, Color> ItemQualityColor = new XMap<int, Color>
     {
         { (int)Quality.POOR,        NGUIMath.HexToColor(0xd3d3d3ff) },   //白
         { (int)Quality.COMMON,      NGUIMath.HexToColor(0xfff2c5ff) },
@@ -132,7 +132,7 @@ public class Item : Obj<CMD_G_ItemData>
 
     public static CMD_G_EquipData GetEquipData(uint key)
     {
-        CMD_G_EquipData equip = PlayerData.MyData.GetData<CMD_G_EquipData>((int)eSyncData.SDT_EQUIPMENT, (long)key);
+        CMD_G_EquipData equip = PlayerData.MyData.GetData<CMD_G_EquipData>(PlayerData.EQUIP, (long)key);
         // 没有取到的装备，初始化数据
         if (equip.key == (uint)0)
         {
@@ -145,7 +145,7 @@ public class Item : Obj<CMD_G_ItemData>
 
     public static CMD_G_ElmAttr GetElmAttrData(uint key)
     {
-        CMD_G_ElmAttr elmAttr = PlayerData.MyData.GetData<CMD_G_ElmAttr>((int)eSyncData.SDT_ELEMENT_ATTR, (long)key);
+        CMD_G_ElmAttr elmAttr = PlayerData.MyData.GetData<CMD_G_ElmAttr>(PlayerData.ELMATTR, (long)key);
         if (elmAttr.key == (uint)0)
         {
             elmAttr.attrs = new float[2];
@@ -157,7 +157,7 @@ public class Item : Obj<CMD_G_ItemData>
     {
         G_ItemBase item = GetBase(id);
 
-        if (item.iTID == (int)G_ItemType.ITT_EQUIPMENT)
+        if (item.iTID == ScriptInfo.ITEM_TYPE_EQUIPMENT)
         {
             //特殊装备价格计算
             G_Equipment equip = GetEquip(id);
@@ -172,7 +172,7 @@ public class Item : Obj<CMD_G_ItemData>
     public static int CalcSmithingPrice(int id, int level)
     {
         G_ItemBase item = GetBase(id);
-        if (item.iTID == (int)G_ItemType.ITT_EQUIPMENT)
+        if (item.iTID == ScriptInfo.ITEM_TYPE_EQUIPMENT)
         {
             G_Equipment equip = GetEquip(id);
             return -ScriptMethod.G_GetItemStrengthenGold(level, equip.fGoldCoefficient1, equip.fGoldCoefficient2);
@@ -204,13 +204,13 @@ public class Item : Obj<CMD_G_ItemData>
             AssetBundleLoader.LoadAtlas("Atlas/UI/UICommon", spBorder, null);
 
             //如果元素装备材料, 切换相应材质
-            if (itBase.iTID == (int)G_ItemType.ITT_ELM_EQUIPMENT || itBase.iTID == (int)G_ItemType.ITT_ELM_MATERIAL || MasterWnd.Wnd is LotteryActivitiesPanel)
+            if (itBase.iTID == ScriptInfo.ITEM_TYPE_ELMMARROW || itBase.iTID == ScriptInfo.ITEM_TYPE_ELMRUBBLE || MasterWnd.Wnd is LotteryActivitiesPanel)
             {
                 spBorder.spriteName = Item.ElmQualityBorder[itBase.iQuality];
                 if (numLevel)
                 {
                     CMD_G_ElmAttr elmAttr = new CMD_G_ElmAttr();
-                    if (itBase.iTID == (int)G_ItemType.ITT_ELM_EQUIPMENT)
+                    if (itBase.iTID == ScriptInfo.ITEM_TYPE_ELMMARROW)
                     {
                         elmAttr = (ExtraData != null) ?
                             (CMD_G_ElmAttr)ExtraData : Item.GetElmAttrData(Data.key);
@@ -233,7 +233,7 @@ public class Item : Obj<CMD_G_ItemData>
             else
             {
                 spBorder.spriteName = Item.ItemQualityBorder[itBase.iQuality];
-                if (itBase.iTID == (int)G_ItemType.ITT_DIAMOND)
+                if (itBase.iTID == ScriptInfo.ITEM_TYPE_GEM)
                 {
                     G_ItemGem itGem = this.Gem;
                     if (numLevel)
@@ -318,7 +318,7 @@ public class Item : Obj<CMD_G_ItemData>
         {
             Debug.Log("该类型的道具无法使用");
         }
-        else if (itBase.iLevel > TownMain.MasterInfo.iGrade && itBase.iTID != (int)G_ItemType.ITT_CHEST)
+        else if (itBase.iLevel > TownMain.MasterInfo.iGrade && itBase.iTID != ScriptInfo.ITEM_TYPE_CHEST)
         {
             Toast.Show("需要领主等级达到" + itBase.iLevel, null);
         }
@@ -326,7 +326,7 @@ public class Item : Obj<CMD_G_ItemData>
         {
             Toast.Show("职业需求不符合", null);
         }
-        else if (itBase.iTID == (int)G_ItemType.ITT_DESIGN || itBase.iTID == (int)G_ItemType.ITT_MATERIAL)
+        else if (itBase.iTID == ScriptInfo.ITEM_TYPE_DESIGN || itBase.iTID == ScriptInfo.ITEM_TYPE_NONE)
         {
             //打开图纸强化面板
             if(MainUI.GetFunc(MainUI.FUNC.Design))MasterWnd.Create("WndDesign", null, (go) =>
@@ -336,7 +336,7 @@ public class Item : Obj<CMD_G_ItemData>
             });
             else Toast.Show("您还未开启合成功能", null);
         }
-        else if (itBase.iTID == (int)G_ItemType.ITT_DIAMOND)
+        else if (itBase.iTID == ScriptInfo.ITEM_TYPE_GEM)
         {
             G_ItemChip itChip = new G_ItemChip();
             if (ScriptInfo.G_GetItemChip(itBase.iID, ref itChip) != 0 && itChip.iItemID != 0)
@@ -354,7 +354,7 @@ public class Item : Obj<CMD_G_ItemData>
                 Toast.Show("已经是最高级的宝石", null);
             }
         }   //Magic
-        else if (itBase.iTID == (int)G_ItemType.ITT_ELM_EQUIPMENT)
+        else if (itBase.iTID == ScriptInfo.ITEM_TYPE_ELMMARROW)
         {
             ElmWndPower eWnd = MasterWnd.Wnd as ElmWndPower;
             if (eWnd)
@@ -362,7 +362,7 @@ public class Item : Obj<CMD_G_ItemData>
                 eWnd.EnterEatMode(this);
             }
         }
-        else if (itBase.iTID == (int)G_ItemType.ITT_CHEST)
+        else if (itBase.iTID == ScriptInfo.ITEM_TYPE_CHEST)
         {
             G_ItemChest itChest = new G_ItemChest();
             if (ScriptInfo.G_GetItemChest(itBase.iID, ref itChest) != 0
@@ -395,7 +395,7 @@ public class Item : Obj<CMD_G_ItemData>
                 }
             }
         }   //附魔
-        else if (itBase.iTID == (int)G_ItemType.ITT_ENCHANT)
+        else if (itBase.iTID == ScriptInfo.ITEM_TYPE_ENCHANTITEM)
         {
             G_ItemEffect itEff = new G_ItemEffect();
             ItemStructs.GetItemEffect(itBase.iID, ref itEff);
@@ -421,7 +421,7 @@ public class Item : Obj<CMD_G_ItemData>
                 MasterMessage.Send("SendUseItem", newData);
             }
         }
-        else if (Data.iCount == 1 || nCnt == 1 || itBase.iTID == (int)G_ItemType.ITT_CHEST
+        else if (Data.iCount == 1 || nCnt == 1 || itBase.iTID == ScriptInfo.ITEM_TYPE_CHEST
             || itBase.iTID == (int)G_ItemType.ITT_BATTLE || itBase.iTID == (int)G_ItemType.ITT_NEW_BATTLE)
         {
             CMD_G_ItemData newData = Data;
@@ -444,7 +444,7 @@ public class Item : Obj<CMD_G_ItemData>
         }
         else
         {
-            if (itBase.iTID == (int)G_ItemType.ITT_EQUIPMENT)
+            if (itBase.iTID == ScriptInfo.ITEM_TYPE_EQUIPMENT)
             {
                 string tips = string.Empty;
                 CMD_G_EquipData equip = GetEquipData(this.Data.key);
@@ -493,9 +493,9 @@ public class Item : Obj<CMD_G_ItemData>
     public bool TryEat(Item elm)
     {
         G_ItemBase eatenInfo = this.Base;
-        if (eatenInfo.iTID != (int)G_ItemType.ITT_ELM_EQUIPMENT) return false;
+        if (eatenInfo.iTID != ScriptInfo.ITEM_TYPE_ELMMARROW) return false;
         G_ItemBase elmInfo = elm.Base;
-        if (elmInfo.iTID == (int)G_ItemType.ITT_ELM_MATERIAL) return true;
+        if (elmInfo.iTID == ScriptInfo.ITEM_TYPE_ELMRUBBLE) return true;
         G_ElmMarrow marrowInfo = ElmPowerStructs.GetElmMarrow(elmInfo.iID);
         if (marrowInfo.iBaseExp < 0) return false;
 
@@ -517,7 +517,7 @@ public class Item : Obj<CMD_G_ItemData>
         AssetBundleLoader.DelegateAdded action = (go) => { BaseTip.AdjustPosition(go.transform, transObj); };
         switch (Base.iTID)
         {
-            case (int)G_ItemType.ITT_EQUIPMENT:
+            case ScriptInfo.ITEM_TYPE_EQUIPMENT:
                 int EID = Equip.iEID;
                 if (!bComp || Data.iIndex == EID)//若不比较则传0
                 {
@@ -525,8 +525,8 @@ public class Item : Obj<CMD_G_ItemData>
                 }
                 EquipmentTip.Show(parent, EID, this, action);
                 break;
-            case (int)G_ItemType.ITT_ELM_EQUIPMENT:
-            case (int)G_ItemType.ITT_ELM_MATERIAL:
+            case ScriptInfo.ITEM_TYPE_ELMMARROW:
+            case ScriptInfo.ITEM_TYPE_ELMRUBBLE:
                 ElmTip.Show(parent, this, action);
                 break;
             default:
@@ -549,7 +549,7 @@ public class Item : Obj<CMD_G_ItemData>
         G_ItemBase itBase = new G_ItemBase();
         if (ScriptInfo.GetItemBase(itemID, ref itBase))
         {
-            if (itBase.iTID == (int)G_ItemType.ITT_EQUIPMENT)
+            if (itBase.iTID == ScriptInfo.ITEM_TYPE_EQUIPMENT)
             {
                 EquipmentTip.Show(parent, itemID, action);
             }
@@ -566,7 +566,7 @@ public class Item : Obj<CMD_G_ItemData>
 
     public static void InitName(UILabel label, ref G_ItemBase itBase, int level = 0)
     {
-        if (itBase.iTID != (int)G_ItemType.ITT_ELM_EQUIPMENT)
+        if (itBase.iTID != ScriptInfo.ITEM_TYPE_ELMMARROW)
         {
             label.text = GlobalMethod.getIDStr(itBase.iID) + ColorName(ref itBase);
             if (level > 0)

@@ -38,7 +38,7 @@ public class UpgradeSpeedPanel : MasterWnd {
 
             G_NomalValue stValue = new G_NomalValue();
             stValue.iType = 1;
-            stValue.iID = (int)PROP_MONEY.eDiamond;
+            stValue.iID = ScriptInfo.VALUE_TYPE_DIAMOND;
             stValue.iCount = iDiamond;
             m_propDiamond.SetInfoNew(stValue, 0, 0, string.Empty, true);
 
@@ -82,7 +82,7 @@ public class UpgradeSpeedPanel : MasterWnd {
 
         G_NomalValue stValue = new G_NomalValue();
         stValue.iType = 1;
-        stValue.iID = (int)PROP_MONEY.eDiamond;
+        stValue.iID = ScriptInfo.VALUE_TYPE_DIAMOND;
         stValue.iCount = -m_buildingData.iUpgradeSpeedDiamond;
 
         m_propDiamond.SetInfoNew(stValue, 0, 0, string.Empty, true);

@@ -75,9 +75,9 @@ public class PetBaseInfo
             m_iPetID = petBornSuc.iPetID;
             m_iGrade = DEFUALT_GRADE;
             m_iXp = DEFUALT_XP;
-            m_iFightState = (int)PetManager.FightState.NO_FIGHT;
+            m_iFightState = (int)PET_EVENT_TYPE.PET_FIGHT_OFF;
 
-            SetBaseState((int)PetManager.PetState.HATCH, iLastTime);
+            SetBaseState((int)PET_EVENT_TYPE.PET_STATUS_INCUBATION, iLastTime);
 
             ScriptInfo.GetPetBase(m_iPetID, ref m_scripteInfo);
             m_strName = System.Text.Encoding.UTF8.GetString(m_scripteInfo.szName);
@@ -256,7 +256,7 @@ public class PetBaseInfo
         get
         {
             G_ValueRange valueRange = new G_ValueRange();
-            ScriptInfo.GetValueRange((int)ValueRangeID.PET_HATCH_DIAMOND, ref valueRange);
+            ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_PET_BORN_DIAMOD, ref valueRange);
             if (valueRange.iIndex == 0)
             {
                 Debug.LogError("script error 1");
@@ -271,7 +271,7 @@ public class PetBaseInfo
         get
         {
             G_ValueRange valueRange = new G_ValueRange();
-            ScriptInfo.GetValueRange((int)ValueRangeID.PET_SPEED_DIAMOND, ref valueRange);
+            ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_PETSPEEDUP, ref valueRange);
             return ScriptMethod.G_M_GetSpeedCost(iLastTime, valueRange.fMinVal);
         }
     }
@@ -282,7 +282,7 @@ public class PetBaseInfo
         get
         {
             G_ValueRange valueRange = new G_ValueRange();
-            ScriptInfo.GetValueRange((int)ValueRangeID.PET_HATCH_GOLD, ref valueRange);
+            ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_PET_BORN_GOLD, ref valueRange);
             return (int)valueRange.fMinVal;
         }
     }
@@ -311,7 +311,7 @@ public class PetBaseInfo
         get
         {
             G_ValueRange valueRange = new G_ValueRange();
-            ScriptInfo.GetValueRange((int)ValueRangeID.PET_FULL_DEGRESS_MAX, ref valueRange);
+            ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_PET_FULL_DEGRESS, ref valueRange);
             return (int)valueRange.fMinVal;
         }
     }
@@ -342,7 +342,7 @@ public class PetBaseInfo
             if (m_iFullUpdateTime == 0)
             {
                 G_ValueRange valueRange = new G_ValueRange();
-                ScriptInfo.GetValueRange((int)ValueRangeID.PET_FULL_DEGRESS_DOWN, ref valueRange);
+                ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_PET_FULL_TIME, ref valueRange);
                 m_iFullUpdateTime = (int)valueRange.fMinVal;
             }
             return m_iFullUpdateTime;
@@ -355,7 +355,7 @@ public class PetBaseInfo
         get
         {
             G_ValueRange valueRange = new G_ValueRange();
-            ScriptInfo.GetValueRange((int)ValueRangeID.PET_FEED_DIAMOND, ref valueRange);
+            ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_PET_FEED_DIAMOD, ref valueRange);
             return (int)valueRange.fMinVal; 
         }
     }
@@ -365,7 +365,7 @@ public class PetBaseInfo
     {
         get
         {
-            return ScriptMethod.G_GetPetFeedFood(BuildingManager.GetBuildingData((int)BuildingManager.BuildingID.FIELD).iBuildingGrade);       
+            return ScriptMethod.G_GetPetFeedFood(BuildingManager.GetBuildingData((int)E_BuildingID.农田).iBuildingGrade);       
         }
     }
     //普通喂食

@@ -37,7 +37,7 @@ public class SacrificeData : MonoBehaviour {
 		{
 			XMap<int, System.Object> ItemData = new XMap<int, System.Object>();
             XMap<long, System.ValueType> dict;
-           dict = PlayerData.MyData.GetDict((int)ENUM_PLAYER_DATA_INFO.E_PDATA_BAG_INFO);
+           dict = PlayerData.MyData.GetDict(PlayerData.ITEM);
             foreach(KeyValuePair<long,System.ValueType> v in dict )
             {
                 CMD_G_ItemData item = (CMD_G_ItemData)v.Value;

@@ -84,10 +84,10 @@ public class DlgElmEatPreview : BaseDlg
     {
         this.eatInfo = stEat;
         this.EatSt = eatSt;
-        CMD_G_ItemData data = PlayerData.MyData.GetData<CMD_G_ItemData>(PACKET_ITEM.ITEM_DEPOT, eatInfo.iIdxSrc);
-        CMD_G_ElmAttr attrs = PlayerData.MyData.GetData<CMD_G_ElmAttr>(PACKET_ITEM.ITEM_ELM_ATTR, data.key);
+        CMD_G_ItemData data = PlayerData.MyData.GetData<CMD_G_ItemData>(PlayerData.ELM, eatInfo.iIdxSrc);
+        CMD_G_ElmAttr attrs = PlayerData.MyData.GetData<CMD_G_ElmAttr>(PlayerData.ELMATTR, data.key);
         G_ItemBase itBase = Item.GetBase(data.iID);
-        G_ElmMarrow elmMarrow = ElmPowerStructs.GetElmMarrow((uint)data.iID);
+        G_ElmMarrow elmMarrow = ElmPowerStructs.GetElmMarrow(data.iID);
         G_ElmUpgrade currUpgrade = ElmPowerStructs.GetElmUpgrade(elmMarrow.iRule, attrs.iLevel);
         G_ElmUpgrade nextUpgrade = ElmPowerStructs.GetElmUpgrade(elmMarrow.iRule, attrs.iLevel + 1);
         Item.InitName(lbName, ref itBase, attrs.iLevel);
@@ -107,7 +107,7 @@ public class DlgElmEatPreview : BaseDlg
         int eatNum = 0;
         foreach (int key in eatInfo.arrayDst)
         {
-            CMD_G_ItemData preEat = PlayerData.MyData.GetData<CMD_G_ItemData>(PACKET_ITEM.ITEM_DEPOT, key);
+            CMD_G_ItemData preEat = PlayerData.MyData.GetData<CMD_G_ItemData>(PlayerData.ELM, key);
             eatNum += preEat.iCount;
         }
         CMD_G_MasterData stMaster = PlayerData.MyData.GetData<CMD_G_MasterData>();
@@ -125,12 +125,12 @@ public class DlgElmEatPreview : BaseDlg
             {
                 continue;
             }
-            CMD_G_ItemData preEat = PlayerData.MyData.GetData<CMD_G_ItemData>(PACKET_ITEM.ITEM_DEPOT, key);
+            CMD_G_ItemData preEat = PlayerData.MyData.GetData<CMD_G_ItemData>(PlayerData.ELM, key);
             G_ItemBase itPre = Item.GetBase(preEat.iID);
             if (9 == itPre.iTID)
             {
-                G_ElmMarrow marrowPre = ElmPowerStructs.GetElmMarrow((uint)preEat.iID);
-                CMD_G_ElmAttr attrPre = PlayerData.MyData.GetData<CMD_G_ElmAttr>(PACKET_ITEM.ITEM_ELM_ATTR, preEat.key);
+                G_ElmMarrow marrowPre = ElmPowerStructs.GetElmMarrow(preEat.iID);
+                CMD_G_ElmAttr attrPre = PlayerData.MyData.GetData<CMD_G_ElmAttr>(PlayerData.ELMATTR, preEat.key);
                 exp2Add += marrowPre.iBaseExp + attrPre.iExp;
                 if (0 < marrowPre.iBaseExp && itPre.iQuality > itMax.iQuality)
                 {
@@ -139,7 +139,7 @@ public class DlgElmEatPreview : BaseDlg
             }
             else if (10 == itPre.iTID)
             {
-                G_ElmRubble rbPre = ElmPowerStructs.GetElmRubble((uint)preEat.iID);
+                G_ElmRubble rbPre = ElmPowerStructs.GetElmRubble(preEat.iID);
                 if (0 != rbPre.iBaseExp)
                 {
                     exp2Add += rbPre.iBaseExp * preEat.iCount;

@@ -116,7 +116,7 @@ public struct G_Player
 }
 
 public delegate void BuildingFun(int id);
-public delegate void DelegateCD_DATATYPE(Loader.EnmLoadMsg msg);
+public delegate void DelegateCD_DATATYPE(CD_DATATYPE msg);
 public delegate void ButtonMessageFun();
 public delegate void ButtonMessageFunObj(object obj);
 public delegate void ButtonMsg();

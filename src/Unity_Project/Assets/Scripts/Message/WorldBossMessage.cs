@@ -157,7 +157,7 @@ public class WorldBossMessage : GameMsgHandler
         {
             PlayerData.MyData[27, info[i].iActivityID] = info[i];
         }
-        MasterWnd.UpdateDisplay<WndWorldBossInfo>();
+        MasterWnd.UpdateDisplay<WndWorldBossInfo>(null);
 
         WorldBossData wbd = (WorldBossData)PlayerData.GlobalData[27];
         wbd.bBosInfoInit = true;

@@ -40,7 +40,7 @@ public class WorldBossRankingList : MonoBehaviour
             colorStr = "[" + color[3] + "]";
         }
         
-        artRanking.SetValue(userInfo.iRanking);
+        artRanking.SetValue(userInfo.iRanking, ArtDigits.EAlign.Middle);
         labelName.text = colorStr + ChatInput.BytesToString(userInfo.cNickName);
         labelHurtValue.text = colorStr + BossRankingInfo.HurtTxt(userInfo.iHurtValue);
         labelHurtPercent.text = colorStr + (userInfo.fHurtPercent*100).ToString("0.00") + "%";

@@ -63,23 +63,23 @@ public class PetMain : GameMsgHandler
     }
     void RegisterNetMsg()
     {
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_PET_EVENT_CITY, (int)CMD_GAME.SUB_G_PET_BORN_OVER);
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_PET_EVENT_CITY, (int)CMD_GAME.SUB_G_PET_BORN_SUC);
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_PET_EVENT_CITY, (int)CMD_GAME.SUB_G_PET_TRAIN_SUC);
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_PET_EVENT_CITY, (int)CMD_GAME.SUB_G_PET_TRAIN_OVER);
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_PET_EVENT_CITY, (int)CMD_GAME.SUB_G_PET_NEW_NAME);
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_PET_EVENT_CITY, (int)CMD_GAME.SUB_G_PET_FIGHT);
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_PET_EVENT_CITY, (int)CMD_GAME.SUB_G_PET_RENBORN_DATA);
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_PET_EVENT_CITY, (int)CMD_GAME.SUB_G_PET_RELEASE);
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_PET_EVENT_CITY, (int)CMD_GAME.SUB_G_PET_REBORN_REPLACE_SUC);
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_PET_EVENT_CITY, (int)CMD_GAME.SUB_G_PET_TRAIN_SEEPD_DAIMOD);
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_PET_EVENT_CITY, (int)CMD_GAME.SUB_G_PET_DATA_ERROR);
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_PET_EVENT_CITY, (int)CMD_GAME.SUB_G_PET_DB_DATA_ERROR);
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_PET_EVENT_CITY, (int)CMD_GAME.SUB_G_PET_HUNGER_DEGREE);
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_PET_EVENT_CITY, (int)CMD_GAME.SUB_G_PET_GROW_FINISH);
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_PET_EVENT_CITY, (int)CMD_GAME.SUB_G_PET_FEED_REFRESH);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PET_EVENT_CITY, CMD_GAME.SUB_G_PET_BORN_OVER);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PET_EVENT_CITY, CMD_GAME.SUB_G_PET_BORN_SUC);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PET_EVENT_CITY, CMD_GAME.SUB_G_PET_TRAIN_SUC);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PET_EVENT_CITY, CMD_GAME.SUB_G_PET_TRAIN_OVER);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PET_EVENT_CITY, CMD_GAME.SUB_G_PET_NEW_NAME);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PET_EVENT_CITY, CMD_GAME.SUB_G_PET_FIGHT);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PET_EVENT_CITY, CMD_GAME.SUB_G_PET_RENBORN_DATA);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PET_EVENT_CITY, CMD_GAME.SUB_G_PET_RELEASE);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PET_EVENT_CITY, CMD_GAME.SUB_G_PET_REBORN_REPLACE_SUC);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PET_EVENT_CITY, CMD_GAME.SUB_G_PET_TRAIN_SEEPD_DAIMOD);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PET_EVENT_CITY, CMD_GAME.SUB_G_PET_DATA_ERROR);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PET_EVENT_CITY, CMD_GAME.SUB_G_PET_DB_DATA_ERROR);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PET_EVENT_CITY, CMD_GAME.SUB_G_PET_HUNGER_DEGREE);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PET_EVENT_CITY, CMD_GAME.SUB_G_PET_GROW_FINISH);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PET_EVENT_CITY, CMD_GAME.SUB_G_PET_FEED_REFRESH);
 
-        RegisterNetEvent((int)CMD_GAME.MAIN_G_ENTER_ENV, (int)CMD_GAME.SUB_G_PET_INFO);
+        RegisterNetEvent(CMD_GAME.MAIN_G_ENTER_ENV, CMD_GAME.SUB_G_PET_INFO);
     
     }
     public override void HandleNetMsg(CMD_Net_Mes netData)
@@ -165,7 +165,7 @@ public class PetMain : GameMsgHandler
         CMD_G_PetBornOver ri = Converter.Bytes2Struct<CMD_G_PetBornOver>(bData);
         if (m_PetData.ContainsKey(ri.iIndex) == true)
         {
-            ((PetBaseInfo)m_PetData[ri.iIndex]).SetBaseState((int)PetBaseState.E_PBS_IDLE, 0); 
+            ((PetBaseInfo)m_PetData[ri.iIndex]).SetBaseState((int)PET_EVENT_TYPE.PET_STATUS_IDLE, 0); 
             ChatMessage.UserTipsPetReceive(((PetBaseInfo)m_PetData[ri.iIndex]).strName);
         }
         else
@@ -184,7 +184,7 @@ public class PetMain : GameMsgHandler
         {
             G_PetField Petf = new G_PetField();
             ScriptInfo.GetPetField(m_iProductType, ref Petf);
-        	((PetBaseInfo)m_PetData[sc.iIndex]).SetBaseState((int)PetBaseState.E_PBS_TRAIN, Petf.iTime);
+        	((PetBaseInfo)m_PetData[sc.iIndex]).SetBaseState((int)PET_EVENT_TYPE.PET_STATUS_TRAIN, Petf.iTime);
         
         
         }
@@ -237,11 +237,11 @@ public class PetMain : GameMsgHandler
         CMD_G_PetFight pi = Converter.Bytes2Struct<CMD_G_PetFight>(bData);
         if (m_PetData.ContainsKey(pi.iIndex1) == true)
         {
-            ((PetBaseInfo)m_PetData[pi.iIndex1]).SetFightState((int)PetFightState.E_PFS_FIGHT);
+            ((PetBaseInfo)m_PetData[pi.iIndex1]).SetFightState((int)PET_EVENT_TYPE.PET_FIGHT_ON);
         }
         if (m_PetData.ContainsKey(pi.iIndex2) == true)
         {
-            ((PetBaseInfo)m_PetData[pi.iIndex2]).SetFightState((int)PetFightState.E_PFS_NONE);
+            ((PetBaseInfo)m_PetData[pi.iIndex2]).SetFightState((int)PET_EVENT_TYPE.PET_FIGHT_OFF);
         }
 
         if (m_PetData.ContainsKey(pi.iIndex1) == true)
@@ -379,13 +379,13 @@ public class PetMain : GameMsgHandler
     {
         m_EggData.Clear();
         G_ItemBase Base;
-        XMap<long, System.ValueType> Tpm = PlayerData.MyData.GetDict((int)ITEM_CTYPE.E_ITEM_STORE);
+        XMap<long, System.ValueType> Tpm = PlayerData.MyData.GetDict(PlayerData.ITEM);
         foreach (CMD_G_ItemData tp in Tpm.Values)
         {
             Base = new G_ItemBase();
             ScriptInfo.GetItemBase(tp.iID, ref Base);
 
-            if (Base.iTID == (int)Item_Kind.e_item_kind_pet_egg)
+            if (Base.iTID == ScriptInfo.ITEM_TYPE_EGG)
             {
                 if (m_EggData.ContainsKey(tp.iID) == true)
                 {
@@ -432,7 +432,7 @@ public class PetMain : GameMsgHandler
     {
 
         G_ValueRange vr = new G_ValueRange();
-        ScriptInfo.GetValueRange((int)ValueRange_Type.E_VALUERANGE_PETREBORNSTON1, ref vr);
+        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_PET_STONE_NORMAL, ref vr);
 
         Debug.Log(vr.iIndex + ":" + vr.fMinVal);
         if (vr.iIndex != 0)
@@ -455,7 +455,7 @@ public class PetMain : GameMsgHandler
     {
 
         G_ValueRange vr = new G_ValueRange();
-        ScriptInfo.GetValueRange((int)ValueRange_Type.E_VALUERANGE_PETREBORNSTON2, ref vr);
+        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_PET_STONE_ADVANCE, ref vr);
         if (vr.iIndex != 0)
         {
             iStoneID = (int)vr.fMinVal;
@@ -473,7 +473,7 @@ public class PetMain : GameMsgHandler
     static public bool GetNameCard(ref int iCardID)
     {
         G_ValueRange vr = new G_ValueRange();
-        ScriptInfo.GetValueRange((int)ValueRange_Type.E_VALUERANGE_PETCHANGENAMECARD, ref vr);
+        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_PET_NAME_CARD, ref vr);
         if (vr.iIndex != 0)
         {
             iCardID = (int)vr.fMinVal;
@@ -495,7 +495,7 @@ public class PetMain : GameMsgHandler
         PetBaseInfo pbi = null;
         foreach (PetBaseInfo p in m_PetData.Values)
         {
-            if (p.iFightState == (int)PetFightState.E_PFS_FIGHT)
+            if (p.iFightState == (int)PET_EVENT_TYPE.PET_FIGHT_ON)
             {
                 pbi = p;
                 break;
@@ -510,7 +510,7 @@ public class PetMain : GameMsgHandler
         PetBaseInfo pbi = null;
         foreach (PetBaseInfo p in m_PetData.Values)
         {
-            if (p.iBaseState == (int)PetBaseState.E_PBS_TRAIN)
+            if (p.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_TRAIN)
             {
                 pbi = p;
                 break;
@@ -526,7 +526,7 @@ public class PetMain : GameMsgHandler
         PetBaseInfo pbi = null;
         foreach (PetBaseInfo p in m_PetData.Values)
         {
-            if (p.iBaseState == (int)PetBaseState.E_PBS_BORN)
+            if (p.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_INCUBATION)
             {
                 pbi = p;
                 break;
@@ -545,7 +545,7 @@ public class PetMain : GameMsgHandler
         get
         {
             G_ValueRange vRange = new G_ValueRange();
-            ScriptInfo.GetValueRange((int)ValueRange_Type.E_VALUERANGE_PETMAXNUM,  ref vRange);
+            ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_PET_COUNT_NOMAL,  ref vRange);
             return (int)vRange.fMaxVal;
 
         }

@@ -139,7 +139,7 @@ public class TeamDuplicateMessage : GameMsgHandler
                 MasterWnd.Create("TeamDuplicate/WndTeamRoom");
                 break;
             case TeamRoomEnum.POSITION://位置变动
-                MasterWnd.UpdateDisplay<WndTeamRoom>();
+                MasterWnd.UpdateDisplay<WndTeamRoom>(null);
                 break;
             default:
                 if (WndBase.GetInstance<WndTeamMap>() != null && data.dwUserID == PlayerInfo.m_dwGameID)//未知状况
@@ -370,7 +370,7 @@ public class TeamDuplicateMessage : GameMsgHandler
         else
         {
             TeamDuplicateData.mTeamRoomData.ClearUserData(data.dwDstID);
-            MasterWnd.UpdateDisplay<WndTeamRoom>();
+            MasterWnd.UpdateDisplay<WndTeamRoom>(null);
         }
     }
 
@@ -424,7 +424,7 @@ public class TeamDuplicateMessage : GameMsgHandler
                     TeamDuplicateData.mRoomList[r.iRoomID] = r;
             }
         }
-        MasterWnd.UpdateDisplay<WndTeamDuplicate>();
+        MasterWnd.UpdateDisplay<WndTeamDuplicate>(null);
     }
 
     /** 二进制数据转结构体 */

@@ -81,7 +81,7 @@ public class FamilyReunionDinner : MonoBehaviour
     {
         m_activityData = data;
         
-        if (data.GetOpenStatus() == ActivityStatusControl.E_Status.eFuture || data.GetOpenStatus() == ActivityStatusControl.E_Status.eClose)
+        if (data.GetOpenStatus() == ActivityStatusControl.E_Status.eWeit || data.GetOpenStatus() == ActivityStatusControl.E_Status.eClose)
         {
             m_spDesk.spriteName = "canzhuo3";
             m_effect.SetActive(false);

@@ -42,12 +42,12 @@ public class FirstChargePanel : MasterWnd
     public override void UpdateDisplay(object obj)
     {
         List<Transform> children = m_chargeData.SetReward(m_objReward);
-        SortChildren.Sort(children, 85, 85, 1, 4);
+        SortChildren.Sort(children, 85, 85, 1, 4, SortChildren.Side.Center);
     }
 
     void ClickCharge()
     {
-        ChargeWnd.Create();
+        MasterWnd.Create("WndCharge");
     }
     void ClickRecive()
     {

@@ -240,12 +240,12 @@ public class LotteryActivitiesPanel : MasterWnd
     {
         G_NomalValue reward = m_selectTurntable.GetReward();
         //没有数值类型的虚拟值，需要处理，保证不改变
-        if (reward.iType == (int)ENUM_ZoneType.ZONE_POOL)
+        if (reward.iType == (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES)
         {
             int iOldValue = TownMain.GetDataByType(ref mi, reward.iID);
             TownMain.SetDataByType(reward.iID, iOldValue + reward.iCount, ref mi);
         }
-        else if (reward.iType == (int)ENUM_ZoneType.ZONE_PROP)
+        else if (reward.iType == (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM)
         {
             iItemID = reward.iID;
             iCount = reward.iCount;
@@ -271,7 +271,7 @@ public class LotteryActivitiesPanel : MasterWnd
             }
             else
             {
-                if (reward.iType == (int)ENUM_ZoneType.ZONE_PROP)
+                if (reward.iType == (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM)
                 {
                     TurntableSlot slot = (TurntableSlot)u;
                     G_ItemBase itemBase = slot.Obj.Base;
@@ -295,11 +295,11 @@ public class LotteryActivitiesPanel : MasterWnd
             }
         };
 
-        if (reward.iType == (int)ENUM_ZoneType.ZONE_POOL)
+        if (reward.iType == (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES)
         {
             ResSlot.Create(protlist, reward.iID, reward.iCount, OnCreate);
         }
-        else if (reward.iType == (int)ENUM_ZoneType.ZONE_PROP)
+        else if (reward.iType == (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM)
         {
             TurntableSlot.Create(protlist, 0, reward.iID, reward.iCount, delegate(MSlot slot) {
                 //缩小Propitem为icon大小

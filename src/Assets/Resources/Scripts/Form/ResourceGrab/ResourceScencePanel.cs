@@ -116,7 +116,7 @@ public class ResourceScencePanel : BaseResourceGrabPanel {
             m_lbTimeTip.text = "下次活动时间 " + CityTime.CalcuTime(iTime);
             m_cityTime.gameObject.SetActive(false);
         }
-        else if (eStatus == ENUM_SpotActivityStatus.eEnd)
+        else if (eStatus == ENUM_SpotActivityStatus.eClose)
         {
             m_lbTimeTip.text = "本次活动已结束";
             m_cityTime.gameObject.SetActive(false);

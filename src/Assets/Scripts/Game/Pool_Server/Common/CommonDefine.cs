@@ -943,9 +943,9 @@ public class DragonBallData
     {
         get
         {
-            if (PlayerData.MyData[PlayerData.E_DATA_TYPE.E_DATA_DRAGON_INFO] == null)
-                PlayerData.MyData[PlayerData.E_DATA_TYPE.E_DATA_DRAGON_INFO] = new DragonBallData();
-            DragonBallData m_myData = (DragonBallData)PlayerData.MyData[PlayerData.E_DATA_TYPE.E_DATA_DRAGON_INFO];
+            if (PlayerData.MyData[PlayerData.DragonBall] == null)
+                PlayerData.MyData[PlayerData.DragonBall] = new DragonBallData();
+            DragonBallData m_myData = (DragonBallData)PlayerData.MyData[PlayerData.DragonBall];
             return m_myData;
         }
     }
@@ -953,7 +953,7 @@ public class DragonBallData
     {
         get
         { 
-            ActivitiesData mActiveData = ActivitiesData.GetFirstDataByType((int)ActiveEnum.LongZhu);
+            ActivitiesData mActiveData = ActivitiesData.GetFirstDataByType((int)ENUM_ActiveType.ACTIVE_WISHING);
             return mActiveData.GetNetData();
         }
     }
@@ -976,7 +976,7 @@ public class DragonBallData
     public bool CanWising()
     {
         if (ballState == wishState)
-            if (activeData.iActiveStatus != (int)ENUM_EVENTSTATUS.EVENTSTATUS_FINISH)
+            if (activeData.iActiveStatus != (int)ENUM_ActiveStatus.ACTIVE_RECEVED)
                 return true;
         return false;
     }
@@ -992,7 +992,7 @@ public class DragonBallData
     }
     public bool CanFindBall()
     {
-        if (activeData.iActiveStatus == (int)ENUM_EVENTSTATUS.EVENTSTATUS_AVAILABLE || CanWising())
+        if (activeData.iActiveStatus == (int)ENUM_ActiveStatus.ACTIVE_COMPLETED || CanWising())
             return true;
         else
             return false;
@@ -1001,7 +1001,7 @@ public class DragonBallData
     public bool WisingFinish()
     {
         if(ballState == wishState)
-            if (activeData.iActiveStatus == (int)ENUM_EVENTSTATUS.EVENTSTATUS_FINISH)
+            if (activeData.iActiveStatus == (int)ENUM_ActiveStatus.ACTIVE_RECEVED)
             
                 return true;
             

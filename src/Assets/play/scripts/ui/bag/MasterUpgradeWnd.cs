@@ -5,27 +5,27 @@ public class MasterUpgradeWnd : PopupWnd
     static readonly XMap<int, string> dictMainFunc = new XMap<int, string>()
     {
        {(int)MainUI.FUNC.FirstCharge, "首次充值奖励|Atlas/UI/UIMain|sys_14"},
-       {(int)MainUI.FUNC.Vip, "VIP奖励|Atlas/UI/UIMain/|sys_15"},
+       {(int)MainUI.FUNC.VIPReward, "VIP奖励|Atlas/UI/UIMain/|sys_15"},
        {(int)MainUI.FUNC.Activity, "活动|Atlas/UI/UIMain|sys_16"},
-       {(int)MainUI.FUNC.Checkin, "签到/活跃度|Atlas/UI/UIMain|sys_17"},
-       {(int)MainUI.FUNC.Instant, "副本|Atlas/UI/UIMain|sys_18"},
+       {(int)MainUI.FUNC.Daily, "签到/活跃度|Atlas/UI/UIMain|sys_17"},
+       {(int)MainUI.FUNC.Dungeon, "副本|Atlas/UI/UIMain|sys_18"},
        {(int)MainUI.FUNC.Bag, "背包|Atlas/UI/UIMain|sys_7"},
-       {(int)MainUI.FUNC.Hero, "技能|Atlas/UI/UIMain|sys_8"},
-       {(int)MainUI.FUNC.TroopSet, "阵法|Atlas/UI/UIMain|sys_9"},
-       {(int)MainUI.FUNC.Team, "战队|Atlas/UI/UIMain|sys_20"},
+       {(int)MainUI.FUNC.Skill, "技能|Atlas/UI/UIMain|sys_8"},
+       {(int)MainUI.FUNC.Array, "阵法|Atlas/UI/UIMain|sys_9"},
+       {(int)MainUI.FUNC.Clan, "战队|Atlas/UI/UIMain|sys_20"},
        {(int)MainUI.FUNC.Mall, "商城|Atlas/UI/UIMain|sys_11"},
-       {(int)MainUI.FUNC.More, "设置|Atlas/UI/UIMain|sys_13"},
+       {(int)MainUI.FUNC.Setting, "设置|Atlas/UI/UIMain|sys_13"},
        {(int)MainUI.FUNC.Chat, "聊天|Atlas/UI/UIMain|sys_21"},
        {(int)MainUI.FUNC.Friend, "好友|Atlas/UI/UIMain|sys_12"},
-       {(int)MainUI.FUNC.Recruit, "组队|Atlas/UI/UIMain|sys_23"},
-       {(int)MainUI.FUNC.OnlineReward, "在线奖励|Atlas/UI/UIMain|sys_24"},
+       {(int)MainUI.FUNC.TeamDuplicate, "组队|Atlas/UI/UIMain|sys_23"},
+       {(int)MainUI.FUNC.OnlineGift, "在线奖励|Atlas/UI/UIMain|sys_24"},
        {(int)MainUI.FUNC.Rank, "排行榜|Atlas/UI/UIMain|sys_28"},
     };
 
     static readonly XMap<int, string> dictSubFunc = new XMap<int, string>()
     {
-       {(int)MainUI.FUNC.Pet, "神器|DynamicPrefabs/Icon/TaskIcon|mi_18"},
-       {(int)MainUI.FUNC.Title, "称号|DynamicPrefabs/Icon/TaskIcon|mi_31"},
+       {(int)MainUI.FUNC.Talent, "神器|DynamicPrefabs/Icon/TaskIcon|mi_18"},
+       {(int)MainUI.FUNC.Rank, "称号|DynamicPrefabs/Icon/TaskIcon|mi_31"},
        {(int)MainUI.FUNC.Enchant, "附魔|DynamicPrefabs/Icon/TaskIcon|mi_37"},
        {(int)MainUI.FUNC.Forge, "强化|DynamicPrefabs/Icon/TaskIcon|mi_24"},
        {(int)MainUI.FUNC.Design, "洗炼|DynamicPrefabs/Icon/TaskIcon|mi_25"},
@@ -33,7 +33,7 @@ public class MasterUpgradeWnd : PopupWnd
        {(int)MainUI.FUNC.Smithing, "合成|DynamicPrefabs/Icon/TaskIcon|mi_36"},
        {(int)MainUI.FUNC.SignIn, "签到|DynamicPrefabs/Icon/TaskIcon|mi_30"},
        {(int)MainUI.FUNC.Active, "活跃度|DynamicPrefabs/Icon/TaskIcon|mi_41"},
-       {(int)MainUI.FUNC.BlackMarket, "黑市|DynamicPrefabs/Icon/TaskIcon|mi_7"},
+       {(int)MainUI.FUNC.ProfiteerModel, "黑市|DynamicPrefabs/Icon/TaskIcon|mi_7"},
     };
 
     public int iGrade;

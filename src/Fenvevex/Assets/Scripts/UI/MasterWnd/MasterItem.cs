@@ -162,11 +162,11 @@ public class MasterItem : MasterWnd
 		ScriptInfo.GetRankStatus(masterData.iRank, ref statusRank);
 		lbRank.text = Converter.Bytes2String(statusRank.strName);
 		//战斗数据
-		lbClan.text = ClanData.MyData != null ? "<" + ClanData.MyData.GetData<CMD_G_FightTeamBase>((int)ClanData.EntryType.entry_Base).cFightTeamName + ">" : string.Empty;
+		lbClan.text = ClanData.MyData != null ? "<" + ClanData.MyData.GetData<CMD_G_FightTeamBase>((int)ClanData.BASE).cFightTeamName + ">" : string.Empty;
 		lbVIP.text = "VIP " + VIPData.GetGrade();
 		
 		//攻防数据
-		CMD_G_BattleStatusData masterState = PlayerData.MyData.GetData<CMD_G_BattleStatusData>((int)PlayerData.EntryType.entry_BattleStatusData);
+		CMD_G_BattleStatusData masterState = PlayerData.MyData.GetData<CMD_G_BattleStatusData>((int)PlayerData.BATTLE);
 		lbAttack.text = "攻击：[692A00]" + masterState.iAttack + "[-]";
 		lbDefence.text = "防御：[692A00]" + masterState.iDefence + "[-]";
 		
@@ -270,7 +270,7 @@ public class MasterItem : MasterWnd
 			InsertSlot(index, i, index != 0);
 		}
 		
-		XMap<long, System.ValueType> m_ItemData = PlayerData.MyData.GetDict((int)PlayerData.EntryType.entry_Item);
+		XMap<long, System.ValueType> m_ItemData = PlayerData.MyData.GetDict((int)PlayerData.ITEM);
 		for (int i = 0; i < 6; i++)
 		{
 			slotEquip[i].itemIndex = 11 + i;
@@ -293,7 +293,7 @@ public class MasterItem : MasterWnd
 			_animation.namePrefix = "daiji_";
 		});
 
-		var elms = PlayerData.MyData.GetDict((int)PlayerData.EntryType.entry_Reserved);
+		var elms = PlayerData.MyData.GetDict((int)PlayerData.ELM);
 		
 		CMD_G_ItemData[] elmItemDatas = new CMD_G_ItemData[6];
 		int elmNum = 0;
@@ -363,7 +363,7 @@ public class MasterItem : MasterWnd
 			slot.gameObject.SetActive(false);
 		}
 
-		XMap<long, System.ValueType> dictItem = PlayerData.MyData.GetDict((int)PlayerData.EntryType.entry_Item);
+		XMap<long, System.ValueType> dictItem = PlayerData.MyData.GetDict((int)PlayerData.ITEM);
 		int n = 0;
 		foreach (CMD_G_ItemData data in dictItem.Values)
 		{
@@ -427,7 +427,7 @@ public class MasterItem : MasterWnd
 
 			AlignSlot((BagSlot)kvp.Value, idx);
 			
-			XMap<long, System.ValueType> m_ItemData = PlayerData.MyData.GetDict((int)PlayerData.EntryType.entry_Item);
+			XMap<long, System.ValueType> m_ItemData = PlayerData.MyData.GetDict((int)PlayerData.ITEM);
 			System.ValueType item = null;
 			if (m_ItemData.TryGetValue(kvp.Key, out item))
 			{
@@ -567,7 +567,7 @@ public class MasterItem : MasterWnd
 				slot.AddObj(data, null);
 			}
 		}
-		CMD_G_MasterData masterData = PlayerData.MyData.GetData<CMD_G_MasterData>((int)PlayerData.EntryType.entry_TownMasterData);
+		CMD_G_MasterData masterData = PlayerData.MyData.GetData<CMD_G_MasterData>((int)PlayerData.BASE);
 		if (nSlotNum < masterData.iBagSlot)
 		{
 			for (int b = nSlotNum; b < masterData.iBagSlot; b++)
@@ -618,7 +618,7 @@ public class MasterItem : MasterWnd
 		int n = 0;
 		dataList.Clear();
 		
-		XMap<long, System.ValueType> dictItem = PlayerData.MyData.GetDict((int)PlayerData.EntryType.entry_Item);
+		XMap<long, System.ValueType> dictItem = PlayerData.MyData.GetDict((int)PlayerData.ITEM);
 		foreach (System.ValueType val in dictItem.Values)
 		{
 			CMD_G_ItemData rData = (CMD_G_ItemData)val;
@@ -634,7 +634,7 @@ public class MasterItem : MasterWnd
 	
 	public static int SearchItemData(int index, ref CMD_G_ItemData data)
 	{
-		data = PlayerData.MyData.GetData<CMD_G_ItemData>((int)PlayerData.EntryType.entry_Item, index);
+		data = PlayerData.MyData.GetData<CMD_G_ItemData>((int)PlayerData.ITEM, index);
 		return data.iCount;
 	}
 	
@@ -645,7 +645,7 @@ public class MasterItem : MasterWnd
 	{
 		int n = 0;
 		
-		XMap<long, System.ValueType> dictItem = PlayerData.MyData.GetDict((int)PlayerData.EntryType.entry_Item);
+		XMap<long, System.ValueType> dictItem = PlayerData.MyData.GetDict((int)PlayerData.ITEM);
 		foreach (System.ValueType val in dictItem.Values)
 		{
 			CMD_G_ItemData rData = (CMD_G_ItemData)val;
@@ -680,7 +680,7 @@ public class MasterItem : MasterWnd
 		}
 		
 		
-		XMap<long, System.ValueType> m_ItemData = PlayerData.MyData.GetDict((int)PlayerData.EntryType.entry_Item);
+		XMap<long, System.ValueType> m_ItemData = PlayerData.MyData.GetDict((int)PlayerData.ITEM);
 		for (int i = slotType; i < index; ++i)
 		{
 			if (!m_ItemData.ContainsKey(i))
@@ -712,7 +712,7 @@ public class MasterItem : MasterWnd
 		}
 
 
-		XMap<long, System.ValueType> m_ItemData = PlayerData.MyData.GetDict((int)PlayerData.EntryType.entry_Item);
+		XMap<long, System.ValueType> m_ItemData = PlayerData.MyData.GetDict((int)PlayerData.ITEM);
 		for (int i = slotType; i < index; ++i)
 		{
 			if (!m_ItemData.ContainsKey(i))
@@ -754,14 +754,14 @@ public class MasterItem : MasterWnd
 			
 			if (srcItem == null)
 			{
-				CMD_G_ItemData data = PlayerData.MyData.GetData<CMD_G_ItemData>((int)PlayerData.EntryType.entry_Item, int.Parse(dst.name));
+				CMD_G_ItemData data = PlayerData.MyData.GetData<CMD_G_ItemData>((int)PlayerData.ITEM, int.Parse(dst.name));
 				if (data.iIndex != 0)
 					dst.AddObj(data);
 			}
 			
 			if (dstItem == null)
 			{
-				CMD_G_ItemData data = PlayerData.MyData.GetData<CMD_G_ItemData>((int)PlayerData.EntryType.entry_Item, int.Parse(src.name));
+				CMD_G_ItemData data = PlayerData.MyData.GetData<CMD_G_ItemData>((int)PlayerData.ITEM, int.Parse(src.name));
 				if (data.iIndex != 0)
 					src.AddObj(data);
 			}

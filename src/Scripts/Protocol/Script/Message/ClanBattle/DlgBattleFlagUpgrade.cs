@@ -28,7 +28,7 @@ public class DlgBattleFlagUpgrade : BaseDlg
 		};
 		if (stFlag.iLevel  > 0)
 		{
-			CMD_G_MasterData master = PlayerData.MyData.GetData<CMD_G_MasterData>((int)EPlayerData.PlayerData_MasterBaseData);
+			CMD_G_MasterData master = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
 			if ((flagType == master.iOccupation && LevelTo == 1) // 第一次士官或祭司创建纹章是免费的
 				|| MasterData.CalcLackResource(ref res, true) )
 			{
@@ -54,7 +54,7 @@ public class DlgBattleFlagUpgrade : BaseDlg
 		lbUpgrade.text = string.Format("升至{0}级可获得", LevelTo);
 		lbEffect.text = string.Format("解锁第{0}个纹章位\n纹章加成提升{1}%", stFlag.nSlot, stFlag.fSlotFator * 100);
 
-		CMD_G_MasterData m = PlayerData.MyData.GetData<CMD_G_MasterData>((int)EPlayerData.PlayerData_MasterBaseData);
+		CMD_G_MasterData m = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
 		if (flagType == m.iOccupation && LevelTo == 1)	// 第一次士官或祭司创建纹章是免费的
 		{
 			return;

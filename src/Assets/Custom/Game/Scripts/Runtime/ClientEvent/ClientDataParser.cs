@@ -91,8 +91,8 @@ public class ClientDataParser : EventParser
         G_ItemBase bi = Item.GetBase(it.iID);
         bool bElm = bi.iTID == 9 || bi.iTID == 10;
         CMD_G_ItemData old = new CMD_G_ItemData();
-        if (bElm) old = PlayerData.MyData.GetData<CMD_G_ItemData>((int)CMDKey.ELM,it.iIndex);
-        else old = PlayerData.MyData.GetData<CMD_G_ItemData>((int)CMDKey.ITEM, it.iIndex);
+        if (bElm) old = PlayerData.MyData.GetData<CMD_G_ItemData>(PlayerData.ELM,it.iIndex);
+        else old = PlayerData.MyData.GetData<CMD_G_ItemData>(PlayerData.ITEM, it.iIndex);
 
         if (old.iID == 0 || old.iID == it.iID)
         {
@@ -106,12 +106,12 @@ public class ClientDataParser : EventParser
             int nNew = 0;
             if (bElm)
             {
-                PlayerData.MyData[(int)CMDKey.ELM, it.iIndex] = it;
+                PlayerData.MyData[PlayerData.ELM, it.iIndex] = it;
                 nNew = ElmWndPower.GetElmCount(it.iID);
             }
             else
             {
-                PlayerData.MyData[(int)CMDKey.ITEM, it.iIndex] = it;
+                PlayerData.MyData[PlayerData.ITEM, it.iIndex] = it;
                 nNew = MasterItem.GetItemCount(it.iID);
             }
 
@@ -151,7 +151,7 @@ public class ClientDataParser : EventParser
             }
             Toast.Rewarded(ref oldMaster, ref newMaster);
             ChatMessage.UserTipsReward(oldMaster, newMaster);
-            PlayerData.MyData[(int)CMDKey.MASTERINFO] = newMaster;
+            PlayerData.MyData[PlayerData.BASE] = newMaster;
             if (MainUI.Singleton)
             {
                 MainUI.Singleton.UpdateDisplay();

@@ -50,11 +50,11 @@ public class DailyEventParser : EventParser
     {
         CMD_G_SignRewardSuc sr = Converter.Bytes2Struct<CMD_G_SignRewardSuc>(nm.byteData);
 
-        CMD_G_DailyLogin dl = PlayerData.MyData.GetData<CMD_G_DailyLogin>((int)CMDKey.SIGN);
+        CMD_G_DailyLogin dl = PlayerData.MyData.GetData<CMD_G_DailyLogin>(PlayerData.SIGNIN);
         dl.bReward = 1;
-        PlayerData.MyData[(int)CMDKey.SIGN] = dl;
+        PlayerData.MyData[PlayerData.SIGNIN] = dl;
 
-        CMD_G_MasterData md = PlayerData.MyData.GetData<CMD_G_MasterData>((int)CMDKey.MASTERINFO);
+        CMD_G_MasterData md = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
         md.iFood = sr.iFood;
         md.iGold = sr.iGold;
         md.iRankXp = sr.iPrestige;
@@ -84,11 +84,11 @@ public class DailyEventParser : EventParser
         CMD_G_ActiveRewardSuc sr = Converter.Bytes2Struct<CMD_G_ActiveRewardSuc>(nm.byteData);
         if (sr.dwUserID == PlayerInfo.m_dwGameID)
         {
-            CMD_G_ActiveData ad = PlayerData.MyData.GetData<CMD_G_ActiveData>((int)CMDKey.DAILYREWARD);
+            CMD_G_ActiveData ad = PlayerData.MyData.GetData<CMD_G_ActiveData>(PlayerData.ACTIVE);
             ad.bReward[sr.iLevel - 1] = 1;
-            PlayerData.MyData[(int)CMDKey.DAILYREWARD] = ad;
+            PlayerData.MyData[PlayerData.ACTIVE] = ad;
 
-            CMD_G_MasterData md = PlayerData.MyData.GetData<CMD_G_MasterData>((int)CMDKey.MASTERINFO);
+            CMD_G_MasterData md = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
             md.iFood = sr.iFood;
             md.iGold = sr.iGold;
             md.iRankXp = sr.iPrestige; //Addition
@@ -110,8 +110,8 @@ public class DailyEventParser : EventParser
         CMD_G_DailyQuest dq = Converter.Bytes2Struct<CMD_G_DailyQuest>(nm.byteData);
         if (dq.iQuestID == 1 && dq.iCurrent == 1)
         {
-            PlayerData.MyData[(int)CMDKey.DAILYQUEST] = new XMap<long, ValueType>(); 
-            PlayerData.MyData[(int)CMDKey.DAILYREWARD] = new CMD_G_ActiveData(5); 
+            PlayerData.MyData[PlayerData.DAILY] = new XMap<long, ValueType>(); 
+            PlayerData.MyData[PlayerData.ACTIVE] = new CMD_G_ActiveData(5); 
             MasterWnd.UpdateDisplay<MasterActive>(null);
         }
 
@@ -120,7 +120,7 @@ public class DailyEventParser : EventParser
         md_dq.iCurrent = dq.iCurrent;
         md_dq.iFinish = dq.iFinish;
 
-        PlayerData.MyData[(int)CMDKey.DAILYQUEST, md_dq.iQuestID] = md_dq;
+        PlayerData.MyData[PlayerData.DAILY, md_dq.iQuestID] = md_dq;
 
         MasterWnd.UpdateDisplay<MasterActive>(md_dq);
 
@@ -131,10 +131,10 @@ public class DailyEventParser : EventParser
     private void SUB_G_DAILY_QUEST_FINISH(CMD_Net_Mes nm)
     {
         CMD_G_DailyQuestFinish qf = Converter.Bytes2Struct<CMD_G_DailyQuestFinish>(nm.byteData);
-        CMD_G_ActiveData ad = PlayerData.MyData.GetData<CMD_G_ActiveData>((int)CMDKey.DAILYREWARD);
+        CMD_G_ActiveData ad = PlayerData.MyData.GetData<CMD_G_ActiveData>(PlayerData.ACTIVE);
         
         ad.iActive = qf.iActive;
-        PlayerData.MyData[(int)CMDKey.DAILYREWARD] = ad;
+        PlayerData.MyData[PlayerData.ACTIVE] = ad;
 
         if (MasterWnd.Wnd)
         {
@@ -149,10 +149,10 @@ public class DailyEventParser : EventParser
     private void SUB_G_ACTIVE_UPGRADE_SUC(CMD_Net_Mes nm)
     {
         CMD_G_LevelUpgradeSuc sr = Converter.Bytes2Struct<CMD_G_LevelUpgradeSuc>(nm.byteData);
-        CMD_G_ActiveData ad = PlayerData.MyData.GetData<CMD_G_ActiveData>((int)CMDKey.DAILYREWARD);
+        CMD_G_ActiveData ad = PlayerData.MyData.GetData<CMD_G_ActiveData>(PlayerData.ACTIVE);
         ad.iLevel = sr.iLevel;
         ad.iActive = sr.iXp;
-        PlayerData.MyData[(int)CMDKey.DAILYREWARD] = ad;
+        PlayerData.MyData[PlayerData.ACTIVE] = ad;
 
         MasterWnd.UpdateDisplay<MasterActive>(sr.iLevel);
 

@@ -324,22 +324,22 @@ public class ActivityAwardItem : MonoBehaviour
         {
             case 1:
                 {
-                    ChargeWnd.Create();
+                    MasterWnd.Create("WndCharge");
                 }
                 break;
             case 2:
                 {
-                    ChargeWnd.Create();
+                    MasterWnd.Create("WndCharge");
                 }
                 break;
             case 3:
                 {
-                    ChargeWnd.Create();
+                    MasterWnd.Create("WndCharge");
                 }
                 break;
             case 4:
                 {
-                    ChargeWnd.Create();
+                    MasterWnd.Create("WndCharge");
                 }
                 break;
             case 5:

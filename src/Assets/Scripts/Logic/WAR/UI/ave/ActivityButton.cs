@@ -164,7 +164,7 @@ public class ActivityButton : MonoBehaviour
                 }
             case (int)ENUM_ActiveType.ACTIVE_DAILY_LOGIN:
                 {
-                    CMD_G_DailyLogin data = PlayerData.MyData.GetData<CMD_G_DailyLogin>((int)ENUM_DataType.LOGIN);
+                    CMD_G_DailyLogin data = PlayerData.MyData.GetData<CMD_G_DailyLogin>(PlayerData.SIGNIN);
                     if (data.bReward == 0)
                     {
                         MasterWnd.CreateNew("WndDaily", null, null);

@@ -160,7 +160,7 @@ public class PetModel : CityObject
 	{
 		m_activePet = null;
 		Destroy(this.gameObject);
-		WorkerMain.RecoverWorker(E_WorkerState.ePetTrainGet);
+		WorkerMain.RecoverWorker((int)E_BuildingID.驯龙场);
 
 		PetBaseInfo petData = PetMain.GetTrainPet();
 		if (petData != null)

@@ -314,7 +314,7 @@ public class ResourceGrabNetMsg : GameMsgHandler
     private void RecvOccupyApplyLost(byte[] bData)
     {
         CMD_G_ResSpotOccupyApplyLost lost = Converter.Bytes2Struct<CMD_G_ResSpotOccupyApplyLost>(bData);
-        Toast.Show("资源点攻打申请失败：[ff0000]" + m_occupyLost[lost.iLostCode] + "[-]");
+        Toast.Show("资源点攻打申请失败：[ff0000]" + m_occupyLost[(int)lost.iLostCode] + "[-]");
     }
 
     private void RecvOccupyChange(byte[] bData)
@@ -457,7 +457,7 @@ public class ResourceGrabNetMsg : GameMsgHandler
     private void RecvGiveUpLost(byte[] bData)
     {
         CMD_G_ResSpotGiveUpFaiL lost = Converter.Bytes2Struct<CMD_G_ResSpotGiveUpFaiL>(bData);
-        Toast.Show("资源点放弃失败\n[ff0000]" + m_giveupLost[lost.iLoseCode] + "[-]");
+        Toast.Show("资源点放弃失败\n[ff0000]" + m_giveupLost[(int)lost.iLoseCode] + "[-]");
     }
 
     /**************************被动接收数据，不用主动请求***********************************/
@@ -471,13 +471,13 @@ public class ResourceGrabNetMsg : GameMsgHandler
     private void RecvDependApplyFail(byte[] bData)
     {
         CMD_G_ResSpotDependFail lost = Converter.Bytes2Struct<CMD_G_ResSpotDependFail>(bData);
-        Toast.Show("防御设置失败\n[ff0000]" + m_dependLost[lost.iLoseCode] + "[-]");
+        Toast.Show("防御设置失败\n[ff0000]" + m_dependLost[(int)lost.iLoseCode] + "[-]");
     }
 
     private void RecvProductApplyLost(byte[] bData)
     {
         CMD_G_ResSpotApplyLost lost = Converter.Bytes2Struct<CMD_G_ResSpotApplyLost>(bData);
-        Toast.Show("生产请求失败\n[ff0000]" + m_productFale[lost.iLostCode] + "[-]");
+        Toast.Show("生产请求失败\n[ff0000]" + m_productFale[(int)lost.iLostCode] + "[-]");
     }
 
     private void RecvScenceExitSuc(byte[] bData)

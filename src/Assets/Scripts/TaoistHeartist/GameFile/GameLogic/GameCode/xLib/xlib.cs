@@ -50,12 +50,16 @@ public class XList<T>
 	}
 }
 
-public class XMap<TKey, TValue> : IEnumerable where TKey : struct
+public class XMap<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>> where TKey : struct
 {
     public delegate bool DelegateTravelsal(TKey key, TValue val);
 
     Dictionary<System.ValueType, System.Object> dict;
     IEnumerator IEnumerable.GetEnumerator()
+    {
+        return GetEnumerator();
+    }
+    public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()
     {
         foreach (System.Collections.Generic.KeyValuePair<System.ValueType, object> child in dict)
         {
