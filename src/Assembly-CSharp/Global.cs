@@ -981,6 +981,7 @@ public enum ENUM_WorshipStatus   //膜拜目前状态
 {
 	WORSHIP_UNCOMPLETE = 0,  //未膜拜
 	WORSHIP_COMPLETED,     //已膜拜
+	WORSHIP_NONE,          //未开放（客户端用：SacrificeInfo.UnableInit 给未解锁的膜拜，不显示按钮）
 };
 
 public enum ENUM_SpotActivityStatus

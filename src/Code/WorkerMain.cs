@@ -7,6 +7,27 @@ public class WorkerMain : MonoBehaviour
     private const int CAMP_MAP_ID = 21;
     public const int m_maxWorkerCount = 10;
 
+    //贤者所在的地图点: 离贤者 NPC 位置最近的地图节点 (贤者召集空闲工人跑过去)
+    public static int SAGE_INDEX
+    {
+        get
+        {
+            Vector3 sagePos = NPCRole.GetRoleByType(ENUM_RoleType.eSage).m_rolePosition;
+            int iMapID = 0;
+            float fMin = float.MaxValue;
+            foreach (NodeDataEx node in CityMap.m_nodeDatas)
+            {
+                float fDist = (node.position - sagePos).sqrMagnitude;
+                if (fDist < fMin)
+                {
+                    fMin = fDist;
+                    iMapID = node.iID;
+                }
+            }
+            return iMapID;
+        }
+    }
+
     public static readonly XMap<int, int> m_buildingProductType = new XMap<int, int>()
     {
         {103, 23},

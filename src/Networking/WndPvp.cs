@@ -20,26 +20,26 @@ public class WndPvpMsg : GameMsgHandler
 
     private void RNE()
     {
-        RegisterNetEvent((ushort)CMD_GAME.MAIN_G_PVP_EVENT, (byte)CMD_GAME.SUB_G_PVP_FIGHTING_RECORD);
-        RegisterNetEvent((ushort)CMD_GAME.MAIN_G_PVP_EVENT, (byte)CMD_GAME.SUB_G_PVP_INFO);
-        RegisterNetEvent((ushort)CMD_GAME.MAIN_G_PVP_EVENT, (byte)CMD_GAME.SUB_G_CHEST_INFO);
-        RegisterNetEvent((ushort)CMD_GAME.MAIN_G_PVP_EVENT, (byte)CMD_GAME.SUB_G_PVP_ERROR_INFO);
-        RegisterNetEvent((ushort)CMD_GAME.MAIN_G_PVP_EVENT, (byte)CMD_GAME.SUB_G_USER_INFO);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PVP_EVENT, CMD_GAME.SUB_G_PVP_FIGHTING_RECORD);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PVP_EVENT, CMD_GAME.SUB_G_PVP_INFO);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PVP_EVENT, CMD_GAME.SUB_G_CHEST_INFO);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PVP_EVENT, CMD_GAME.SUB_G_PVP_ERROR_INFO);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PVP_EVENT, CMD_GAME.SUB_G_USER_INFO);
 
-        RegisterNetEvent((ushort)CMD_GAME.MAIN_G_PVP_EVENT, (byte)CMD_GAME.SUB_G_PVP_DEGREE);
-        RegisterNetEvent((ushort)CMD_GAME.MAIN_G_PVP_EVENT, (byte)CMD_GAME.SUB_G_VIEW_REFRESH);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PVP_EVENT, CMD_GAME.SUB_G_PVP_DEGREE);
+        RegisterNetEvent(CMD_GAME.MAIN_G_PVP_EVENT, CMD_GAME.SUB_G_VIEW_REFRESH);
     }
 
     private void UnRNE()
     {
-        UnregisterNetEvent((ushort)CMD_GAME.MAIN_G_PVP_EVENT, (byte)CMD_GAME.SUB_G_PVP_FIGHTING_RECORD);
-        UnregisterNetEvent((ushort)CMD_GAME.MAIN_G_PVP_EVENT, (byte)CMD_GAME.SUB_G_PVP_INFO);
-        UnregisterNetEvent((ushort)CMD_GAME.MAIN_G_PVP_EVENT, (byte)CMD_GAME.SUB_G_CHEST_INFO);
-        UnregisterNetEvent((ushort)CMD_GAME.MAIN_G_PVP_EVENT, (byte)CMD_GAME.SUB_G_PVP_ERROR_INFO);
-        UnregisterNetEvent((ushort)CMD_GAME.MAIN_G_PVP_EVENT, (byte)CMD_GAME.SUB_G_USER_INFO);
+        UnregisterNetEvent(CMD_GAME.MAIN_G_PVP_EVENT, CMD_GAME.SUB_G_PVP_FIGHTING_RECORD);
+        UnregisterNetEvent(CMD_GAME.MAIN_G_PVP_EVENT, CMD_GAME.SUB_G_PVP_INFO);
+        UnregisterNetEvent(CMD_GAME.MAIN_G_PVP_EVENT, CMD_GAME.SUB_G_CHEST_INFO);
+        UnregisterNetEvent(CMD_GAME.MAIN_G_PVP_EVENT, CMD_GAME.SUB_G_PVP_ERROR_INFO);
+        UnregisterNetEvent(CMD_GAME.MAIN_G_PVP_EVENT, CMD_GAME.SUB_G_USER_INFO);
 
-        UnregisterNetEvent((ushort)CMD_GAME.MAIN_G_PVP_EVENT, (byte)CMD_GAME.SUB_G_PVP_DEGREE);
-        UnregisterNetEvent((ushort)CMD_GAME.MAIN_G_PVP_EVENT, (byte)CMD_GAME.SUB_G_VIEW_REFRESH);
+        UnregisterNetEvent(CMD_GAME.MAIN_G_PVP_EVENT, CMD_GAME.SUB_G_PVP_DEGREE);
+        UnregisterNetEvent(CMD_GAME.MAIN_G_PVP_EVENT, CMD_GAME.SUB_G_VIEW_REFRESH);
     }
 
     void OnDestroy()

@@ -151,7 +151,16 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T));
         }
 
+        // 占位物体下找不到时, 如 GetComponent, 在自身添加一个
         public Component GetComponentInChildren(Type type)
+        {
+            Component c = FindInChildren(type);
+            if (c == null && m_Placeholder && activeInHierarchy && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+                return AddComponent(type);
+            return c;
+        }
+
+        private Component FindInChildren(Type type)
         {
             if (!activeInHierarchy && !m_IsAsset)
                 return null;
@@ -164,7 +173,7 @@ namespace UnityEngine
             {
                 if (!child.m_GameObject.m_ActiveSelf)
                     continue;
-                Component c = child.m_GameObject.GetComponentInChildren(type);
+                Component c = child.m_GameObject.FindInChildren(type);
                 if (c != null)
                     return c;
             }

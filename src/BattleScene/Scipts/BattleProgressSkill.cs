@@ -371,7 +371,7 @@ public class BattleProgressSkill : BattleProgressBase
         if (m_bCasterCombo)
         {
             Vector3 vPos = new Vector3(m_goCasterSprite.transform.localPosition.x, m_goCasterSprite.transform.localPosition.y, m_goCasterSprite.transform.localPosition.z - 1);
-            BattleMain.AddSkillEffect(m_goCasterSprite.transform.parent.gameObject, (int)SkillEffect.Combo, "ComboEffect", vPos, m_InitState, BattleInitState.MoveBack, false);
+            BattleMain.AddSkillEffect(m_goCasterSprite.transform.parent.gameObject, (int)SkillEffect.EffectName.Combo, "ComboEffect", vPos, m_InitState, BattleInitState.MoveBack, false);
         }
         else
         {

@@ -84,7 +84,7 @@ public static class Converter
         }
         return szString;
     }
-    public static string Bytes2String(Byte[] nbytes)
+    public static string Bytes2String(this Byte[] nbytes)
     {
         if (nbytes != null)
         {
@@ -95,12 +95,12 @@ public static class Converter
             return string.Empty;
         }
     }
-    public static Byte[] Struct2Bytes<T>(T tStruct) where T : struct
+    public static Byte[] Struct2Bytes<T>(this T tStruct) where T : struct
     {
         return StructTool.BytesFromStruct(tStruct);
     }
 
-    public static T Bytes2Struct<T>(Byte[] bData) where T : struct
+    public static T Bytes2Struct<T>(this Byte[] bData) where T : struct
     {
         return StructTool.StructFromBytes<T>(bData);
     }

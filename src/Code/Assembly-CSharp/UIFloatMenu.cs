@@ -215,6 +215,28 @@ public partial class UIFloatMenu : MonoBehaviour
         mBackground.transform.localScale = new Vector3(finalBgWidth, finalBgHeight, 1);
     }
 
+    // 给每个菜单项加上底图(mEntrySpriteName, 放法同高亮条)和点击用的 BoxCollider;
+    // pos 是文字(缩放为 fontScale = size.y)坐标下一项的中心, 换成菜单项坐标
+    void AddColliders(ref Vector3 pos, ref Vector3 size)
+    {
+        pos = new Vector3(pos.x * size.y, pos.y * size.y, pos.z);
+        foreach (UILabel lb in mLabelList)
+        {
+            GameObject item = lb.cachedTransform.parent.gameObject;
+
+            UISprite back = NGUITools.AddSprite(item, mAtlas, mEntrySpriteName);
+            back.pivot = UIWidget.Pivot.TopLeft;
+            back.cachedTransform.localPosition = new Vector3(-back.border.x, padding.y, 1f);
+            back.cachedTransform.localScale = new Vector3(size.x + back.border.x + back.border.z, size.y + padding.y * 2, 1f);
+            back.alpha = 0f;
+            mBackList.Add(back);
+
+            BoxCollider box = item.AddComponent<BoxCollider>();
+            box.center = pos;
+            box.size = size;
+        }
+    }
+
     public void EnableItem(string item, bool enable)
     {
         foreach (UILabel label in mLabelList)

@@ -78,7 +78,7 @@ public class LBChainItem : MonoBehaviour
     public static void Challenge(uint userId, int diamond = 0)
     {
         UIFloatMenu.Close();
-        CMD_G_CooldownData cd = PlayerData.MyData.GetData<CMD_G_CooldownData>((int)INSTANCE_MAPS.TYPE_TOP_CHALLENGE_TIME);
+        CMD_G_CooldownData cd = PlayerData.MyData.GetData<CMD_G_CooldownData>(PlayerData.CD, (int)CD_DATATYPE.TOP_CHALLENGE);
         long leftTime = cd.leftTime - GlobalMethod.CalcTotalSeconds(DateTime.Now);
         if (leftTime > 0)
         {

@@ -314,7 +314,7 @@ public class EmailMain : GameMsgHandler
         data.iBeReaded = 0;
         data.iBeReviced = 0;
         data.iTime = 0;
-        data.iType = (int)emailType.USER;
+        data.iType = (int)E_EmailType.eNomal;
 
         Debug.Log("rec  = " + bData.Length);
         //指针
@@ -391,7 +391,7 @@ public class EmailMain : GameMsgHandler
         data.iBeReaded = 0;
         data.iBeReviced = 0;
         data.iTime = 0;
-        data.iType = (int)emailType.GM;
+        data.iType = (int)E_EmailType.eGM;
 
         Debug.Log("rec GM =" + bData.Length);
 

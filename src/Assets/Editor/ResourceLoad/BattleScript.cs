@@ -63,15 +63,15 @@ public class BattleScript:MonoBehaviour {
 	char[] m_cSpliter = new char[]{'\t'};
 	void ReadUR(string szFileName){
 		m_RightUnits = new CMD_G_MonsterInfo();
-		m_RightUnits.iMonsterID = new int[UnitLimit.UnitsCount];
-		m_RightUnits.iMaxHP = new int[UnitLimit.UnitsCount];
-		m_RightUnits.iMaxMP = new int[UnitLimit.UnitsCount];
+		m_RightUnits.iMonsterID = new int[CMD_BATTLE.FIGHTING_NUM];
+		m_RightUnits.iMaxHP = new int[CMD_BATTLE.FIGHTING_NUM];
+		m_RightUnits.iMaxMP = new int[CMD_BATTLE.FIGHTING_NUM];
 		using (StreamReader reader = new StreamReader(m_szPath+szFileName+".txt")) {
 			reader.ReadLine();
 			reader.ReadLine();
 			string line;
 			int i=0;
-			while((line = reader.ReadLine()) !=null && i<UnitLimit.UnitsCount){
+			while((line = reader.ReadLine()) !=null && i<CMD_BATTLE.FIGHTING_NUM){
 				string [] sz = line.Split(m_cSpliter);
 				m_RightUnits.iMonsterID[i] = ParseInt(sz[1]);
 				m_RightUnits.iMaxHP[i] = ParseInt(sz[2]);
@@ -83,15 +83,15 @@ public class BattleScript:MonoBehaviour {
 	}
 	void ReadUL(string szFileName){
 		m_LeftUnits = new CMD_G_MonsterInfo();
-		m_LeftUnits.iMonsterID = new int[UnitLimit.UnitsCount];
-		m_LeftUnits.iMaxHP = new int[UnitLimit.UnitsCount];
-		m_LeftUnits.iMaxMP = new int[UnitLimit.UnitsCount];
+		m_LeftUnits.iMonsterID = new int[CMD_BATTLE.FIGHTING_NUM];
+		m_LeftUnits.iMaxHP = new int[CMD_BATTLE.FIGHTING_NUM];
+		m_LeftUnits.iMaxMP = new int[CMD_BATTLE.FIGHTING_NUM];
 		using (StreamReader reader = new StreamReader(m_szPath+szFileName+".txt")) {
 			reader.ReadLine();
 			reader.ReadLine();
 			string line;
 			int i=0;
-			while((line = reader.ReadLine()) !=null && i<UnitLimit.UnitsCount){
+			while((line = reader.ReadLine()) !=null && i<CMD_BATTLE.FIGHTING_NUM){
 				string [] sz = line.Split(m_cSpliter);
 				m_LeftUnits.iMonsterID[i] = ParseInt(sz[1]);
 				m_LeftUnits.iMaxHP[i] = ParseInt(sz[2]);
@@ -113,28 +113,28 @@ public class BattleScript:MonoBehaviour {
 				string [] sz = line.Split(m_cSpliter);
 				i=0;
 				Fight = new CMD_G_FightingSave();
-				Fight.cbTarget = new byte[UnitLimit.UnitsCount*2];
-				Fight.iReduceHP = new int[UnitLimit.UnitsCount*2];
-				Fight.iReduceMP = new int[UnitLimit.UnitsCount*2];
-				Fight.iSkillStatusHP = new int[UnitLimit.UnitsCount+1];
-				Fight.iSkillStatusMP = new int[UnitLimit.UnitsCount+1];
+				Fight.cbTarget = new byte[CMD_BATTLE.FIGHTING_NUM*2];
+				Fight.iReduceHP = new int[CMD_BATTLE.FIGHTING_NUM*2];
+				Fight.iReduceMP = new int[CMD_BATTLE.FIGHTING_NUM*2];
+				Fight.iSkillStatusHP = new int[CMD_BATTLE.FIGHTING_NUM+1];
+				Fight.iSkillStatusMP = new int[CMD_BATTLE.FIGHTING_NUM+1];
 				Fight.cbStatus = new int[60]; 
 				Fight.cbRound = ParseInt(sz[i++]);
 				Fight.cbAttackUser = ParseByte(sz[i++]);
 				Fight.cbAction = ParseInt(sz[i++]);
-				for(int o=0;o<UnitLimit.UnitsCount*2;++o){
+				for(int o=0;o<CMD_BATTLE.FIGHTING_NUM*2;++o){
 					Fight.cbTarget[o] = ParseByte(sz[i++]);
 				}
-				for(int o=0;o<UnitLimit.UnitsCount*2;++o){
+				for(int o=0;o<CMD_BATTLE.FIGHTING_NUM*2;++o){
 					Fight.iReduceHP[o] = ParseInt(sz[i++]);
 				}
-				for(int o=0;o<UnitLimit.UnitsCount*2;++o){
+				for(int o=0;o<CMD_BATTLE.FIGHTING_NUM*2;++o){
 					Fight.iReduceMP[o] = ParseInt(sz[i++]);
 				}
-				for(int o=0;o<UnitLimit.UnitsCount+1;++o){
+				for(int o=0;o<CMD_BATTLE.FIGHTING_NUM+1;++o){
 					Fight.iSkillStatusHP[o] = ParseInt(sz[i++]);
 				}
-				for(int o=0;o<UnitLimit.UnitsCount+1;++o){
+				for(int o=0;o<CMD_BATTLE.FIGHTING_NUM+1;++o){
 					Fight.iSkillStatusMP[o] = ParseInt(sz[i++]);
 				}
 				for(int o=0;o<60;++o){

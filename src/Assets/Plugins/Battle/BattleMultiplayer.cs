@@ -5,6 +5,12 @@ using UnityEngine;
 // 本类用于多人对战战斗数据解析和响应
 public class BattleMultiplayer : MonoBehaviour
 {
+    //纹章层数的变化: 技能释放失败时减少的层数 (值没有在别处定出, 取出招时减少的 1)
+    public enum EHeraldryEffectState
+    {
+        HESKillFailure = 1,
+    }
+
     public static int[] m_iLengths; //每场战斗的播放时长数组
     public static int[] m_iWinners; //每场战斗的胜者数组
     public static CMD_G_MasterInfo[] m_LeftUnitsData = new CMD_G_MasterInfo[3]; //我方角色数据

@@ -5,7 +5,7 @@ public class ChangeScene : MonoBehaviour {
     public GameObject rightButton;
 
     private int worldMapID { get { return DuplicateWorldMap.entryIDTemp; } set { DuplicateWorldMap.entryIDTemp = value; } }
-    private byte[] isOpen { get { return new byte[(int)ScenceConst.ENTER_SCENCE_WORLD + 1] { 0, 0, 0, 0, 0, 0, 0 }; } }
+    private byte[] isOpen { get { return new byte[CMD_BATTLE.WORLD_SCENE_COUNT] { 0, 0, 0, 0, 0, 0, 0 }; } }
     // Use this for initialization
     void Start() {
         GlobalMethod.RegistObjectMessage(leftButton, gameObject, "LeftButton", UIButtonMessage.Trigger.OnClick);
@@ -18,7 +18,7 @@ public class ChangeScene : MonoBehaviour {
     // Update is called once per frame
     void Update() {
         leftButton.SetActive(DuplicateWorldMap.entryWorldSceneID == 0 ? false : true);
-        rightButton.SetActive(DuplicateWorldMap.entryWorldSceneID == (int)ScenceConst.ENTER_SCENCE_WORLD + 1 ? false : true);
+        rightButton.SetActive(DuplicateWorldMap.entryWorldSceneID == CMD_BATTLE.WORLD_SCENE_COUNT ? false : true);
     }
     private void LeftButton(GameObject go) {
         if (worldMapID > 0 && CheckOpen(worldMapID - 1)) {

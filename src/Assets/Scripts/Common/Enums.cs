@@ -132,6 +132,12 @@ public enum SocialType
     Team = 3,
     FriendPush = 4,
     Social = 5,
+    // 以下 6~9 的值没有在代码里定出(不发给服务器), 取 Social 之后空着的号
+    WorldChat = 6,          // 世界聊天里的玩家
+    WORLD = WorldChat,
+    Plaza = 7,              // 广场(陌生玩家列表)
+    ROOM_LIST = 8,          // 战队副本房间里的玩家
+    ROOM_WORLD_LIST = 9,    // 战队副本房间列表里的玩家
     InviteFriendFighting = 22,
     InviteTeamFighting = 23,
     InviteAuto = 27,

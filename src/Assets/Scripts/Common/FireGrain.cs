@@ -89,6 +89,14 @@ public partial class FireGrain : MonoBehaviour {
             added(tf.gameObject);
         }
     }
+    //按最大速度给粒子随机的水平/垂直(向上)速度, 存在时间取以该速度穿过火花区域高度的时间, 大小保持预制体原样
+    void LimitGrain(int num, ref float vx, ref float vy, ref float time, ref Vector3 scale)
+    {
+        vx = RandomValue(1, (int)mMaxVx);
+        vy = Mathf.Abs(RandomValue(1, (int)mMaxVy));
+        time = boundarySize.y / vy;
+        scale = Vector3.one;
+    }
     int RandomValue(int min, int max)
     {
         max = Mathf.Abs(max);

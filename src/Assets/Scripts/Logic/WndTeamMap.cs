@@ -31,10 +31,10 @@ public class WndTeamMap : WndBase
 	IEnumerator IterfaceInit()
 	{
 		int i = 0;
-		foreach (var pair in TeamDuplicateData.mTeamDuplicateSceneValue)
+		foreach (var pair in TeamDuplicateData.mScenesInfo)
 		{
 			yield return 1;
-			TeamDuplicateScenePrefab.Create(mGoSceneList, pair.Value, delegate(GameObject go)
+			TeamSceneList.Create(mGoSceneList, ((TeamDuplicateSceneData)pair.Value).mSceneInfo.iSceneID, 0, ((TeamDuplicateSceneData)pair.Value).mSceneInfo.iDifficulty, delegate(GameObject go)
 			{
 				go.name = ((TeamDuplicateSceneData)pair.Value).mSceneInfo.iSceneID.ToString();
 				go.transform.localPosition = new Vector3(-235 + 233 * i, -25, 0);

@@ -23,21 +23,21 @@ public class BattleStatus : BaseWnd {
 
 	void Awake () {
         lbList.Add( 0, null );
-        lbList.Add( (int)ATTR_TYPE.ATTR_ID_HPP, lbHPP );
-        lbList.Add( (int)ATTR_TYPE.ATTR_ID_HP, lbHP );
-        lbList.Add( (int)ATTR_TYPE.ATTR_ID_MP, lbMP );
-        lbList.Add( (int)ATTR_TYPE.ATTR_ID_ATTACK, lbAttack );
-        lbList.Add( (int)ATTR_TYPE.ATTR_ID_DEFENCE, lbDefence );
-        lbList.Add( (int)ATTR_TYPE.ATTR_ID_STRENGTH, lbStr );
-        lbList.Add( (int)ATTR_TYPE.ATTR_ID_AGILITY, lbAgi );
-        lbList.Add( (int)ATTR_TYPE.ATTR_ID_INTELLECT, lbInt );
-        lbList.Add( (int)ATTR_TYPE.ATTR_ID_SPIRIT, lbSpr );
-        lbList.Add( (int)ATTR_TYPE.ATTR_ID_HIT, lbHit );
-        lbList.Add( (int)ATTR_TYPE.ATTR_ID_DODGE, lbDodge );
-        lbList.Add( (int)ATTR_TYPE.ATTR_ID_CRT, lbCrit );
-        lbList.Add( (int)ATTR_TYPE.ATTR_ID_RESIL, lbRes );
-        lbList.Add( (int)ATTR_TYPE.ATTR_ID_DMGRATE, lbDmgInc );
-        lbList.Add( (int)ATTR_TYPE.ATTR_ID_ABSORB, lbDmgDec );
+        lbList.Add( ScriptInfo.ATTR_HPPERCENT, lbHPP );
+        lbList.Add( ScriptInfo.ATTR_HEALTH, lbHP );
+        lbList.Add( ScriptInfo.ATTR_MANA, lbMP );
+        lbList.Add( ScriptInfo.ATTR_ATTACK, lbAttack );
+        lbList.Add( ScriptInfo.ATTR_DEFENCE, lbDefence );
+        lbList.Add( ScriptInfo.ATTR_STRENGTH, lbStr );
+        lbList.Add( ScriptInfo.ATTR_AGILITY, lbAgi );
+        lbList.Add( ScriptInfo.ATTR_INTELLECT, lbInt );
+        lbList.Add( ScriptInfo.ATTR_SPIRIT, lbSpr );
+        lbList.Add( ScriptInfo.ATTR_HITRATE, lbHit );
+        lbList.Add( ScriptInfo.ATTR_DODGERATE, lbDodge );
+        lbList.Add( ScriptInfo.ATTR_CRITRATE, lbCrit );
+        lbList.Add( ScriptInfo.ATTR_RESILIENT, lbRes );
+        lbList.Add( ScriptInfo.ATTR_DMGINCPERCENT, lbDmgInc );
+        lbList.Add( ScriptInfo.ATTR_DMGDECPERCENT, lbDmgDec );
 	}
 	
 	void Start () {
@@ -120,12 +120,12 @@ public class BattleStatus : BaseWnd {
             lbDmgDec.text += (int)(grs.fDmgDecPercent * 100);
         }
         {
-            if( PlayerData.MyData.hasData( (int)PLAYER_DATA.PD_ARRAY ) )
+            if( PlayerData.MyData.hasData( PlayerData.ARRAY ) )
             {
                 G_BattleArray gba = new G_BattleArray();
                 int slot = 1;
                 { 
-                    XMap<long, System.ValueType> xm = PlayerData.MyData[ (int)PLAYER_DATA.PD_ARRAY ] as XMap<long, System.ValueType>;
+                    XMap<long, System.ValueType> xm = PlayerData.MyData[ PlayerData.ARRAY ] as XMap<long, System.ValueType>;
                     foreach( var item in xm )
                     {
                         int id = (int)item.Value;
@@ -163,7 +163,7 @@ public class BattleStatus : BaseWnd {
             CMD_G_EquipData ged = new CMD_G_EquipData();
 
             // role
-            for( int i = (int)ITEM_POS_TYPE.IPT_EQUIP0; i < (int)ITEM_POS_TYPE.IPT_EQUIP_MAX; ++i )
+            for( int i = ScriptInfo.ITEM_SLOT_CLOTH; i <= ScriptInfo.ITEM_SLOT_SHOE; ++i )
             {
                 lbSlot.text += "\nE:[" + GWord.dictEquipType[i] + "]";
                 foreach( KeyValuePair<int, System.Object> item in lbList )
@@ -173,7 +173,7 @@ public class BattleStatus : BaseWnd {
                     ((UILabel)item.Value).text += "\n";
                 }
 
-                igd = PlayerData.MyData.GetData<CMD_G_ItemData>( (int)PLAYER_DATA.PD_BAG_EQUIP, i );
+                igd = PlayerData.MyData.GetData<CMD_G_ItemData>( PlayerData.ITEM, i );
                 if( igd.iIndex != 0 )
                 {
                     ScriptInfo.GetEquipment( igd.iID, ref ge );
@@ -188,7 +188,7 @@ public class BattleStatus : BaseWnd {
                             lb.text += MakeAttrValue( ge.Status[k].iSID, ge.Status[k].fValue );
                     }
 
-                    ged = PlayerData.MyData.GetData<CMD_G_EquipData>( (int)PLAYER_DATA.PD_EQUIP, (long)igd.key );
+                    ged = PlayerData.MyData.GetData<CMD_G_EquipData>( PlayerData.EQUIP, (long)igd.key );
                     if( ged.key != 0 )
                     {
                         // 强化
@@ -257,7 +257,7 @@ public class BattleStatus : BaseWnd {
         }
         {
             // talent
-            XMap<long, System.ValueType> xm = PlayerData.MyData.GetDict( (int)PLAYER_DATA.PD_TALENT );
+            XMap<long, System.ValueType> xm = PlayerData.MyData.GetDict( PlayerData.TALENT );
 
             List<G_TalentStatus> gts = new List<G_TalentStatus>();
 
@@ -307,7 +307,7 @@ public class BattleStatus : BaseWnd {
                 // 第一组职业天赋设置
                 List<G_TalentGroup> list = new List<G_TalentGroup>( );
                 ScriptInfo.GetTalentGroup( iTypeList[i], list );
-                if( PlayerData.MyData.GetDict( (int)PLAYER_DATA.PD_TALENT ).ContainsKey( list[0].iPrevID ) )
+                if( PlayerData.MyData.GetDict( PlayerData.TALENT ).ContainsKey( list[0].iPrevID ) )
                 {
                     foreach( G_TalentGroup item in list )
                     {
@@ -357,18 +357,18 @@ public class BattleStatus : BaseWnd {
         int iMulti = 1;
         switch( iAID )
         {
-            case (int)ATTR_TYPE.ATTR_ID_HPP:
-            case (int)ATTR_TYPE.ATTR_ID_HIT:
-            case (int)ATTR_TYPE.ATTR_ID_DODGE:
-            case (int)ATTR_TYPE.ATTR_ID_CRT:
-            case (int)ATTR_TYPE.ATTR_ID_RESIL:
+            case ScriptInfo.ATTR_HPPERCENT:
+            case ScriptInfo.ATTR_HITRATE:
+            case ScriptInfo.ATTR_DODGERATE:
+            case ScriptInfo.ATTR_CRITRATE:
+            case ScriptInfo.ATTR_RESILIENT:
                 iMulti = 1000;
                 break;
-            case (int)ATTR_TYPE.ATTR_ID_DMGRATE:
-            case (int)ATTR_TYPE.ATTR_ID_ABSORB:
+            case ScriptInfo.ATTR_DMGINCPERCENT:
+            case ScriptInfo.ATTR_DMGDECPERCENT:
                 iMulti = 100;
                 break;
-            case (int)ATTR_TYPE.ATTR_ID_UNKOWN:
+            case 0:
                 return 0;
             default:
                 break;

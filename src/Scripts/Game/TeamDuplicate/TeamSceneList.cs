@@ -66,7 +66,7 @@ public class TeamSceneList : TeamScene
 
     public void OnClick()
     {
-        if (TeamDuplicateData.mRoomState == TeamRoomEnum.NONE)
+        if (TeamDuplicateData.mRoomState == TeamRoomEnum.NULL)
         {
             if (TeamDuplicateData.mRewardCount > 0)
             {

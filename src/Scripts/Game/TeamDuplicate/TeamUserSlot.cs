@@ -66,7 +66,7 @@ public class TeamUserSlot : Slot<TeamUser, TeamUserStruct>
             sprite.spriteName = statusSprites[0];
             statusLabel.text = "房主";
         }
-        else if (Obj.Data.status != (int)ENUM_TeamDuplicate.TEAMDUPLICATE_USER_READY)
+        else if (Obj.Data.status != (int)ENUM_TeamDuplicate.TEAMDUPLICATE_STATUS_READY)
         {
             mGoStatus.SetActive(false);
         }

@@ -114,7 +114,7 @@ public class ClanMemberSlot : Slot<ClanMember, CLI_ClanMember> {
 
     public override void AddObj(CLI_ClanMember data, GameObject parent = null) {
         base.AddObj(data, parent);
-        var memberData = ClanData.GetInstance(data.ClanID).GetData<CMD_G_FightTeamMember>((int)ClanData.StructKey.eFightTeam, data.UserID);
+        var memberData = ClanData.GetInstance(data.ClanID).GetData<CMD_G_FightTeamMember>((int)ClanData.MEMBER, data.UserID);
         lbName.text = "[692A00]" + memberData.cNickName + "\n战斗力: [-][FFEEAC]" + memberData.iFightingPower + "[-]";
         InArray = false;
     }

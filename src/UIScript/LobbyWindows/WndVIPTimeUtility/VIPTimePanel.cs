@@ -99,7 +99,7 @@ public class VIPTimePanel:MasterWnd
 		
 		if (-vipData.iDiamod > sData.iDiamond) 
 		{
-			MasterWnd2.Create();
+			MessageBox.ShosLackDiamond(-vipData.iDiamod - sData.iDiamond);
 		}
 		else
 		{
@@ -132,8 +132,8 @@ public class VIPTimePanel:MasterWnd
 		m_lbPrivilege.text = VIPMain.GetVipPrivilegeDesc(VIPData.GetGrade());
 		CMD_G_MasterData sPlayerData = TownMain.GetMasterInfo();
 		G_NomalValue nomalValue = new G_NomalValue();
-		nomalValue.iType = (int)R_BaseType.en_Item;
-		nomalValue.iID = (int)E_ResType.en_Diamond;
+		nomalValue.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES;
+		nomalValue.iID = (int)E_PropItemType.eDiamond;
 		nomalValue.iCount = sPlayerData.iDiamond;
 		m_propDiamond.SetInfoNew(nomalValue);
 		m_priCount.SetValue(VIPMain.GetVipRrivilegeCount(VIPData.GetGrade()).ToString());

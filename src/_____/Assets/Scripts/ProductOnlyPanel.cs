@@ -5,7 +5,7 @@ public class ProductOnlyPanel : BaseBuildingPanel
 
 	protected override void ExtraDataInit()
     {
-        if (m_Bulding.iBuildingType == (int)E_BuildingType.ENUM_BUILD_PETCAVE)
+        if (m_Bulding.iBuildingType == (int)E_BuildingType.洞穴)
         {
             G_PetInfoList petcavelist = new G_PetInfoList();
             ScriptInfo.GetPetCaveList(ref petcavelist);

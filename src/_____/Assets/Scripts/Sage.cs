@@ -6,7 +6,7 @@ public class Sage : NPCRole {
         base.OnClick();
         foreach (Worker go in WorkerMain.m_createdWorker)
         {
-            if (go.mainState == WorkerState.IDLE)
+            if (go.mainState == E_WorkerMainState.eNoJob)
             {
                 go.RunTo(WorkerMain.SAGE_INDEX);
             }

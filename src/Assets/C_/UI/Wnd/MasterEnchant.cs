@@ -366,7 +366,7 @@ public class MasterEnchant : MasterWnd
                 long llKey = GlobalMethod.CombineInt32(iBody, index);
 
                 CMD_G_EnchantData stBase;
-                if (PlayerData.MyData.tryGetData<CMD_G_EnchantData>(NetProto.ENC_CMD_GET_USER_ENCHANT, llKey, out stBase) == false)
+                if (PlayerData.MyData.tryGetData<CMD_G_EnchantData>(PlayerData.ENCHANT, llKey, out stBase) == false)
                 {
                     stBase.iBID = iBody;
                     stBase.iIDX = index;

@@ -46,7 +46,7 @@ public class MasterDaily : MasterWnd {
 
 	protected override IEnumerator InitDisplay() {
 		yield return 1;
-		CMD_G_DailyLogin stSignIn = PlayerData.MyData.GetData<CMD_G_DailyLogin>((int)(PlayerData.FMT_KEY._DAILY_LOGIN));
+		CMD_G_DailyLogin stSignIn = PlayerData.MyData.GetData<CMD_G_DailyLogin>(PlayerData.SIGNIN);
 		Debug.Log("Sign In: " + stSignIn.iCurrent + "/" + stSignIn.iFinish + "; Reward: " + stSignIn.bReward);
 
 		// 初始化奖励信息
@@ -56,7 +56,7 @@ public class MasterDaily : MasterWnd {
 	}
 
 	void InitSigned(int n) {
-		CMD_G_DailyLogin stSignIn = PlayerData.MyData.GetData<CMD_G_DailyLogin>((int)(PlayerData.FMT_KEY._DAILY_LOGIN));
+		CMD_G_DailyLogin stSignIn = PlayerData.MyData.GetData<CMD_G_DailyLogin>(PlayerData.SIGNIN);
 		for(int i=0; i<n-1; i++) {
 			SignIns[i].Stat = SignInEntry.STAT.Expired;
 		}

@@ -56,7 +56,7 @@ public class MasterDetail : MasterWnd {
 	}
 
 	void OnButtonRiseEquip() {
-		if(BuildingManager.GetBuildingData((int)(BuildingManager.BUILDING.SMITHY)).iBuildingGrade > 0) {
+		if(BuildingManager.GetBuildingData((int)E_BuildingID.铁匠铺).iBuildingGrade > 0) {
 			MasterWnd.CreateNew("WndSmithing", null, null);
 		}
 		else {
@@ -74,7 +74,7 @@ public class MasterDetail : MasterWnd {
 	}
 
 	void InitStatus() {
-		CMD_G_BattleStatusData stStatus = PlayerData.MyData.GetData<CMD_G_BattleStatusData>((int)PlayerData.FMT_KEY._BATTLE_STATUS);
+		CMD_G_BattleStatusData stStatus = PlayerData.MyData.GetData<CMD_G_BattleStatusData>(PlayerData.BATTLE);
 
 		sldHP.sliderValue = 1f;
 		sldHP.GetComponentInChildren<UILabel>().text = stStatus.iMaxHP.ToString();

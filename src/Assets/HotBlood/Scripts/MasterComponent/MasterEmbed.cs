@@ -45,10 +45,10 @@ public class MasterEmbed : ForgeWnd {
 			foreach (var k in ckTypes) {
 				if (k.isChecked) {
 					if (k.name == "btnEquip") {
-						Filter((int)(Item.Type.EQUIPMENT));
+						Filter(ScriptInfo.ITEM_TYPE_EQUIPMENT);
 					}
 					else if (k.name == "btnGem") {
-						Filter((int)(Item.Type.GEM));
+						Filter(ScriptInfo.ITEM_TYPE_GEM);
 					}
 				}
 			}
@@ -78,7 +78,7 @@ public class MasterEmbed : ForgeWnd {
 	protected override IEnumerator InitDisplay() {
 		yield return 1;
 
-		InitEquipments(new int[] { (int)Item.Type.EQUIPMENT, (int)Item.Type.GEM });
+		InitEquipments(new int[] { ScriptInfo.ITEM_TYPE_EQUIPMENT, ScriptInfo.ITEM_TYPE_GEM });
 
 		OnActivate(true);
 
@@ -88,7 +88,7 @@ public class MasterEmbed : ForgeWnd {
 	public void OnDoubleClickGem(ItemEntrySlot slot) {
 		if (slot && slot.Obj) {
 			var gem = slot.Obj.Base;
-			if (gem.iTID == (int)(Item.Type.GEM)) {
+			if (gem.iTID == ScriptInfo.ITEM_TYPE_GEM) {
 				for (int j = 0; j < slotGem.Length; j++) {
 					if (slotGem[j].bActivate && !slotGem[j].Obj) {
 						if(CheckEmbedType(slot.Obj.Data.iID, j)) {
@@ -113,10 +113,10 @@ public class MasterEmbed : ForgeWnd {
 	
 	public void CheckFilter(int type) {
 		string name = string.Empty;
-		if (type == (int)(Item.Type.EQUIPMENT)) {
+		if (type == ScriptInfo.ITEM_TYPE_EQUIPMENT) {
 			name = "btnEquip";
 		}
-		else if (type == (int)(Item.Type.GEM)) {
+		else if (type == ScriptInfo.ITEM_TYPE_GEM) {
 			name = "btnGem";
 		}
 
@@ -173,12 +173,12 @@ public class MasterEmbed : ForgeWnd {
 		Item item = obj as Item;
 		if (item != null) {
 			var equip = item.Base;
-			if(equip.iTID == (int)(Item.Type.EQUIPMENT)) {
+			if(equip.iTID == ScriptInfo.ITEM_TYPE_EQUIPMENT) {
 				mItem = item;
 				CMD_G_ItemData stItem = item.Data;
 				slotEquip.AddObj(stItem, null);
 
-				CMD_G_EquipData stEquip = PlayerData.MyData.GetData<CMD_G_EquipData>((int)(PlayerData.FMT_KEY.EQUIP), mItem.Data.key);
+				CMD_G_EquipData stEquip = PlayerData.MyData.GetData<CMD_G_EquipData>(PlayerData.EQUIP, mItem.Data.key);
 				if (stEquip.key == 0) {	// 防止没有数据，内存错误
 					stEquip = new CMD_G_EquipData();
 					stEquip.Gem = new int[6];

@@ -32,7 +32,7 @@ public class ResourceFieldPanel : MasterWnd
 
     public override void UpdateDisplay(System.Object obj)
     {
-        if (m_buildingData.mainState != BuildingMainState.eNormal)
+        if (m_buildingData.mainState != BuildingMainState.eFree)
         {
             OnClose();
         }

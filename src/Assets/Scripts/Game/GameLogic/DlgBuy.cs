@@ -65,7 +65,7 @@ public class BuyDialog : BaseDlg
                         }
                         else
                         {
-                            Toast.Error(GSTR.dictErrorInfo, (int)E_ErrorCode.ERROR_MASTER_PACKNOTENOUGH);
+                            Toast.Error(GSTR.dictErrorInfo, 4);
                             if (value == 1)  // 不可购买
                             {
                                 Destroy(gameObject);
@@ -197,13 +197,13 @@ public class BuyDialog : BaseDlg
         {
             ShopSlot shop = slot as ShopSlot;
             LackRes[] needs = new LackRes[3];
-            needs[0].iType = (int)E_LackType.esGold;
-            needs[0].iID = (int)E_MasterData.MDT_GOLD;
+            needs[0].iType = (int)GuideLack.ELackType.ELT_RES;
+            needs[0].iID = ScriptInfo.VALUE_TYPE_GOLD;
             needs[0].iCount = shop.priceGold * nAmount;
-            needs[1].iType = (int)E_LackType.esGold;
-            needs[1].iID = (int)E_MasterData.MDT_DIAMOND;
+            needs[1].iType = (int)GuideLack.ELackType.ELT_RES;
+            needs[1].iID = ScriptInfo.VALUE_TYPE_DIAMOND;
             needs[1].iCount = shop.priceDiamond * nAmount;
-            needs[2].iType = (int)E_LackType.esItem;
+            needs[2].iType = (int)GuideLack.ELackType.ELT_ITEM;
             needs[2].iID = shop.priceItemID;
             needs[2].iCount = shop.priceItemNum * nAmount;
             if (MasterData.CalcLackResource(ref needs))
@@ -225,7 +225,7 @@ public class BuyDialog : BaseDlg
             if (Base.iTID == 4)
             {
                 string alertStr = "提醒！\0您要出售的这件装备";
-                CMD_G_EquipData equipdata = PlayerData.MyData.GetData<CMD_G_EquipData>((int)E_PlayerData.PDT_PACKCELL_EQUIP, it.Data.key);
+                CMD_G_EquipData equipdata = PlayerData.MyData.GetData<CMD_G_EquipData>(PlayerData.EQUIP, it.Data.key);
                 if (equipdata.key != 0)//非自身属性
                 {
                     if (equipdata.iLevel > 0) alertStr += "\n强化等级为" + equipdata.iLevel;
@@ -307,7 +307,7 @@ public class BuyDialog : BaseDlg
         MasterItem.SearchItemData(Base.iID, the);
 
         // 玩家栏位未满占用
-        int nPlayerSpareSlots = MasterItem.CalcEmptySlot(MasterItem.EmptySlotCond.EC_EQUIP);   // 玩家
+        int nPlayerSpareSlots = MasterItem.CalcEmptySlot(ScriptInfo.ITEM_SLOT_BAG);   // 玩家
 
         // 最大可购买量 = 物品栏位占用 + 玩家栏位未满占用
         int nAmount = Base.iStackNum * nPlayerSpareSlots;

@@ -11,7 +11,7 @@ public class ClanDlgAnnounce : BaseDlg
         GlobalMethod.RegistObjectMessage(btnClose.gameObject, gameObject, "OnClose", UIButtonMessage.Trigger.OnClick);
         GlobalMethod.RegistObjectMessage(this.btnModify.gameObject, gameObject, "OnButtonModify", UIButtonMessage.Trigger.OnClick);
         
-        CMD_G_FightTeamBase ftBase = ClanData.MyData.GetData<CMD_G_FightTeamBase>((int)E_ClanData.CDT_BASE);
+        CMD_G_FightTeamBase ftBase = ClanData.MyData.GetData<CMD_G_FightTeamBase>((int)ClanData.BASE);
         inputAnn.text = ftBase.cDescription;
     }
     void Update()

@@ -45,7 +45,7 @@ public class ClanDlgBless : BaseDlg
 		G_FightTeamBless ftBless = new G_FightTeamBless();
 		FightTeamStructs.G_GetFightTeamBless(thisiScienceID,ref ftBless);
 		//获取BlessID对应的等级
-		NumberScience numberScience = PlayerData.MyData.GetData<NumberScience>((int)E_PlayerData.PDT_FIGHT_TEAM_BLESS,thisiScienceID);
+		NumberScience numberScience = PlayerData.MyData.GetData<NumberScience>((int)PlayerData.BLESS,thisiScienceID);
 		
 		int iGrade = numberScience.iScienceGrade;
 		
@@ -54,12 +54,12 @@ public class ClanDlgBless : BaseDlg
 		
 		
 		LackRes[] needs = new LackRes[2];
-		needs[0].iType = (int)E_LackType.esGold;
-		needs[0].iID = (int)E_MasterData.MDT_CONTRIBUTION;
+		needs[0].iType = (int)GuideLack.ELackType.ELT_RES;
+		needs[0].iID = ScriptInfo.VALUE_TYPE_FT_DONATE;
 		needs[0].iCount = -blessUpGrade.iExpend;
 		
-		needs[1].iType = (int)E_LackType.esBuilding;
-		needs[1].iID = (int)E_Building.E_MAIN;
+		needs[1].iType = (int)GuideLack.ELackType.ELT_GRADE;
+		needs[1].iID = 2;	// 2: 战队等级 (见 MasterData.CalcLackResource)
 		needs[1].iCount = blessUpGrade.iTeamGrade;
 		
 		
@@ -80,7 +80,7 @@ public class ClanDlgBless : BaseDlg
 	{
 		// BlessID 获得等级
 		
-		NumberScience numberScience = PlayerData.MyData.GetData<NumberScience>((int)E_PlayerData.PDT_FIGHT_TEAM_BLESS,thisiScienceID);
+		NumberScience numberScience = PlayerData.MyData.GetData<NumberScience>((int)PlayerData.BLESS,thisiScienceID);
 		int iGrade = numberScience.iScienceGrade;
 		
 		
@@ -96,7 +96,7 @@ public class ClanDlgBless : BaseDlg
 		
 		
 		//贡献值
-		CMD_G_FightTeamMember temData = ClanData.MyData.GetData<CMD_G_FightTeamMember>((int)E_ClanData.CDT_MASTER, PlayerData.MyData.UserID);
+		CMD_G_FightTeamMember temData = ClanData.MyData.GetData<CMD_G_FightTeamMember>((int)ClanData.MEMBER, PlayerData.MyData.UserID);
 		lbContribution.text = String.Format("贡献值：{0}/{1}",temData.iContribution, (-blessUpGrade.iExpend).ToString());
 		
 		//成功率
@@ -110,7 +110,7 @@ public class ClanDlgBless : BaseDlg
 		string lbItemNext = string.Empty;
 		
 		
-		if (ftBless.iAdditionType == (int)E_BlessAttrType.BAT_FIGHT_SCIENCE)   //战力
+		if (ftBless.iAdditionType == (int)FT_ADDITION_TYPE.FIGHT_ADDITION_TYPE_ATTRIBUTE)   //战力
 		{
 			GWord.dictAttrType.TryGetValue(ftBless.iAttrID, out ItemName);
 			lbItemCurr = EquipmentTip.AttrFormat(ftBless.iAttrID,ftBless.fAttrVal * modulus(iGrade), false);
@@ -120,7 +120,7 @@ public class ClanDlgBless : BaseDlg
 			AssetBundleLoader.LoadAtlas("DynamicPrefabs/Icon/ICOItem", this.spIcon, delegate(UIAtlas atlas, UISprite sp) {
                 sp.spriteName = ftBless.cPicName.Bytes2String();
             });
-		}else if (ftBless.iAdditionType == (int)E_BlessAttrType.BAT_ADD_SCIENCE)  //产量
+		}else if (ftBless.iAdditionType == (int)FT_ADDITION_TYPE.FIGHT_ADDITION_TYPE_OBJECT)  //产量
 		{
 			ItemName = (E_BuildingType)ftBless.iAdditionObj + "产量";
 			

@@ -21,7 +21,7 @@ public class ClanDlgCreate : BaseDlg
 
         G_ValueRange data;
         data = new G_ValueRange();
-        ScriptInfo.GetValueRange((int)E_ValueSign.VSI_CREATETEAM, ref data);
+        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_FIGHTTEAM_GOLD, ref data);
 
 
         this.lbCost.text = string.Format("创建需要花费        {0}", (-data.fMaxVal).ToString("0"));

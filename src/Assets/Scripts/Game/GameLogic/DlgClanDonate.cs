@@ -18,7 +18,7 @@ public class ClanDlgDonate : BaseDlg
 			    G_FightTeamDonate data;
 			    data = new G_FightTeamDonate();
 				if (FightTeamStructs.G_GetFightTeamDonate(iLoop, ref data) == 0)break;
-				if (data.iDonateID == (int)E_FightTeamDonateType.FTDT_ITEM)
+				if (data.iDonateID == (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM)
 				{
 					iItemId = data.iDonateType;
 					break;
@@ -84,7 +84,7 @@ public class ClanDlgDonate : BaseDlg
             inputAmount.text = mAmount.ToString();
 
             G_FightTeamDonate ftd = new G_FightTeamDonate();
-            FightTeamStructs.G_GetFightTeamDonateEx((int)E_FightTeamDonateType.FTDT_SOURCE, (int)E_MasterData.MDT_FOOD, ref ftd);
+            FightTeamStructs.G_GetFightTeamDonateEx((int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES, ScriptInfo.VALUE_TYPE_FOOD, ref ftd);
             lbContribution1.text = "[692A00]获得的贡献值:[-][0E7300]"+(int)(mAmount * ftd.fDonateDeg) + "[-]";
         }
     }
@@ -94,7 +94,7 @@ public class ClanDlgDonate : BaseDlg
         donateItem = ClanDonateItemID;
         G_ValueRange value;
         value = new G_ValueRange();
-        ScriptInfo.GetValueRange((int)E_ValueSign.VSI_DONATEBACK, ref value);
+        ScriptInfo.GetValueRange(ScriptInfo.VALUE_TYPE_DIAMOND_DONATE_AMOUNT, ref value);
         AmountiDiamond = (int)(-value.fMinVal);
 
 
@@ -112,16 +112,16 @@ public class ClanDlgDonate : BaseDlg
 
 		G_FightTeamDonate data;
         data = new G_FightTeamDonate();
-        FightTeamStructs.G_GetFightTeamDonateEx((int)E_FightTeamDonateType.FTDT_SOURCE, (int)E_MasterData.MDT_DIAMOND, ref data);
+        FightTeamStructs.G_GetFightTeamDonateEx((int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES, ScriptInfo.VALUE_TYPE_DIAMOND, ref data);
 		lbDailyDiamondNum.text = string.Format("[692A00]每天可捐献{0}次[-]",data.iDailyLimit + (int)VIPData.GetPrivilegeByType(E_VIP_Define.VIP_PRIVILEGE_CONTRIBUTE).fPriProperty);
 		
-        InitDonateFrame(sp1, lbcurrentFood, lbContribution1, (int)E_FightTeamDonateType.FTDT_SOURCE, (int)E_MasterData.MDT_FOOD);
-        InitDonateFrame(sp2, lbcurrentItemNum, lbContribution2, (int)E_FightTeamDonateType.FTDT_ITEM, donateItem);
-        InitDonateFrame(sp3, lbcurrentDiamond, lbContribution3, (int)E_FightTeamDonateType.FTDT_SOURCE, (int)E_MasterData.MDT_DIAMOND);
+        InitDonateFrame(sp1, lbcurrentFood, lbContribution1, (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES, ScriptInfo.VALUE_TYPE_FOOD);
+        InitDonateFrame(sp2, lbcurrentItemNum, lbContribution2, (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM, donateItem);
+        InitDonateFrame(sp3, lbcurrentDiamond, lbContribution3, (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES, ScriptInfo.VALUE_TYPE_DIAMOND);
 
-        slotFood.AddObj((int)E_MasterData.MDT_FOOD, 0);
+        slotFood.AddObj(ScriptInfo.VALUE_TYPE_FOOD, 0);
         slotFood.GetComponentInChildren<UILabel>().text = string.Empty;
-        slotDiamond.AddObj((int)E_MasterData.MDT_DIAMOND, 0);
+        slotDiamond.AddObj(ScriptInfo.VALUE_TYPE_DIAMOND, 0);
         slotDiamond.GetComponentInChildren<UILabel>().text = string.Empty;
         slotItem.AddObj(new CMD_G_ItemData(){ iID = donateItem, iCount = AmountiItemNum});
         slotItem.Obj.lbCnt.text = string.Empty;
@@ -154,14 +154,14 @@ public class ClanDlgDonate : BaseDlg
         int iSourceNum = 0;
         float iDonateNum = 0;
 
-        if (type == (int)E_FightTeamDonateType.FTDT_SOURCE) // 捐献：资源
+        if (type == (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES) // 捐献：资源
         {
             GWord.dictResType.TryGetValue(id, out strResName);
 
-            CMD_G_MasterData MDN = PlayerData.MyData.GetData<CMD_G_MasterData>((int)E_PlayerData.PDT_MASTERDATA);
+            CMD_G_MasterData MDN = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
             iSourceNum = TownMain.GetDataByType(ref MDN, id);
 
-            if (id == (int)E_MasterData.MDT_FOOD)
+            if (id == ScriptInfo.VALUE_TYPE_FOOD)
             {
                 iDonateNum = AmountiFood * donateData.fDonateDeg;
             }
@@ -170,7 +170,7 @@ public class ClanDlgDonate : BaseDlg
                 iDonateNum = AmountiDiamond * donateData.fDonateDeg;
             }
         }
-        else if (type == (int)E_FightTeamDonateType.FTDT_ITEM)    // 捐献：道具
+        else if (type == (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM)    // 捐献：道具
         {
             strResName = Item.GetBase(id).szName.Bytes2String();
             iSourceNum = MasterItem.GetItemCount(id);
@@ -209,7 +209,7 @@ public class ClanDlgDonate : BaseDlg
     {
         LackRes[] needs = 
         {
-            new LackRes{iType = (int)E_LackType.esItem, iID = donateItem, iCount = AmountiItemNum}
+            new LackRes{iType = (int)GuideLack.ELackType.ELT_ITEM, iID = donateItem, iCount = AmountiItemNum}
         };
         if (MasterData.CalcLackResource(ref needs))
         {

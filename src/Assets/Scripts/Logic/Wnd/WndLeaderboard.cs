@@ -212,7 +212,7 @@ public class WndLeaderboard : MasterWnd
 
     void UpdateChallengeCooltime()
     {
-        CMD_G_CooldownData cooldownData = PlayerData.MyData.GetData<CMD_G_CooldownData>((int)ENUM_INDEX_IN_LAND.INDEX_IN_COOLDOWNINFO, (int)ENUM_SYSTEM_COOLDOWN.TYPE_TOP_CHALLENGE_COOLDOWN);
+        CMD_G_CooldownData cooldownData = PlayerData.MyData.GetData<CMD_G_CooldownData>(PlayerData.CD, (int)CD_DATATYPE.TOP_CHALLENGE);
 
         long iTimeDelta = cooldownData.leftTime - GlobalMethod.CalcTotalSeconds(DateTime.Now);
 
@@ -247,7 +247,7 @@ public class WndLeaderboard : MasterWnd
                     m_lbSelfIndicator.text = "我的连胜排行:";
                 }
 
-                CMD_G_RankingListStatus statusChain = PlayerData.MyData[(int)ENUM_INDEX_IN_LAND.INDEX_IN_RANKINGLIST, (int)m_eActiveTab] as CMD_G_RankingListStatus;
+                CMD_G_RankingListStatus statusChain = PlayerData.MyData.GetData<CMD_G_RankingListStatus>(PlayerData.RANKLIST, (int)m_eActiveTab);
 
                 int iRankingChangeChain = statusChain.iRankingChange;
                 int iChangeAbsChain = iRankingChangeChain > 0 ? iRankingChangeChain : -iRankingChangeChain;
@@ -285,7 +285,7 @@ public class WndLeaderboard : MasterWnd
 					m_lbSelfIndicator.text = "我的等级排行:";
 				}
 				
-				CMD_G_RankingListStatus status = PlayerData.MyData[(int)ENUM_INDEX_IN_LAND.INDEX_IN_RANKINGLIST, (int)m_eActiveTab] as CMD_G_RankingListStatus;
+				CMD_G_RankingListStatus status = PlayerData.MyData.GetData<CMD_G_RankingListStatus>(PlayerData.RANKLIST, (int)m_eActiveTab);
 
                 int iRankingChange = status.iRankingChange;
                 int iChangeAbs = iRankingChange > 0 ? iRankingChange : -iRankingChange;
@@ -319,7 +319,7 @@ public class WndLeaderboard : MasterWnd
                     m_lbSelfIndicator.text = "我的称号排行:";
                 }
 
-                CMD_G_RankingListStatus statusName = PlayerData.MyData[(int)ENUM_INDEX_IN_LAND.INDEX_IN_RANKINGLIST, (int)m_eActiveTab] as CMD_G_RankingListStatus;
+                CMD_G_RankingListStatus statusName = PlayerData.MyData.GetData<CMD_G_RankingListStatus>(PlayerData.RANKLIST, (int)m_eActiveTab);
 
                 int iRankingChangeName = statusName.iRankingChange;
                 int iChangeAbsName = iRankingChangeName > 0 ? iRankingChangeName : -iRankingChangeName;
@@ -353,7 +353,7 @@ public class WndLeaderboard : MasterWnd
                     m_lbSelfIndicator.text = "我的战斗力排行:";
                 }
 
-                CMD_G_RankingListStatus statusPower = PlayerData.MyData[(int)ENUM_INDEX_IN_LAND.INDEX_IN_RANKINGLIST, (int)m_eActiveTab] as CMD_G_RankingListStatus;
+                CMD_G_RankingListStatus statusPower = PlayerData.MyData.GetData<CMD_G_RankingListStatus>(PlayerData.RANKLIST, (int)m_eActiveTab);
 
                 int iRankingChangePower = statusPower.iRankingChange;
                 int iChangeAbsPower = iRankingChangePower > 0 ? iRankingChangePower : -iRankingChangePower;
@@ -430,7 +430,7 @@ public class WndLeaderboard : MasterWnd
                     m_lbSelfIndicator.text = "我的纹章排行:";
                 }
 
-                CMD_G_RankingListStatus statusFlag = PlayerData.MyData[(int)ENUM_INDEX_IN_LAND.INDEX_IN_RANKINGLIST, (int)m_eActiveTab] as CMD_G_RankingListStatus;
+                CMD_G_RankingListStatus statusFlag = PlayerData.MyData.GetData<CMD_G_RankingListStatus>(PlayerData.RANKLIST, (int)m_eActiveTab);
 
                 int iRankingChangeFlag = statusFlag.iRankingChange;
                 int iChangeAbsFlag = iRankingChangeFlag > 0 ? iRankingChangeFlag : -iRankingChangeFlag;
@@ -715,7 +715,7 @@ public class WndLeaderboard : MasterWnd
                 case ENUM_TopChallenge.TOPCHANLLENGE_PAY:
                     MessageBox.Show(MessageBox.MB.CONFIRM, string.Format(GSTR.dictTopChallengErrorTxt[(ENUM_TopChallenge)data.iErrorCode], Mathf.Abs(data.iDiamond)), ()=>{
                             LBChainItem.Challenge(data.dwDstUserID, data.iDiamond);
-                    });
+                    }, null);
                     break;
                 case ENUM_TopChallenge.TOPCHALLENGE_TIME:
                     Toast.Show(GSTR.dictTopChallengErrorTxt[(ENUM_TopChallenge)data.iErrorCode] + GlobalMethod.GetLeftTime(data.lLeftTime));

@@ -21,7 +21,7 @@ public class ClanWndSeek : ClanWndBase
 	protected void CalcStatus()
 	{               
 		ButtonWnd b1 = cachedTransform.Find("ClanFrame/Button2").GetComponent<ButtonWnd>();
-		XMap<long, ValueType> dict = ClanData.GlobalData.GetDict((int)ClanData.CmdType.AckLvCanSeek);
+		XMap<long, ValueType> dict = ClanData.GlobalData.GetDict((int)ClanData.G_INVITE);
 		int n = dict != null ? dict.Count : 0;
 		b1.Tip = n == 0 ? " " : n.ToString();
 	}

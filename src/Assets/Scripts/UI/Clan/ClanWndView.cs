@@ -38,7 +38,7 @@ public class ClanWndView : ClanWndBase
 	protected void CalcStatus()
 	{               
 		ButtonWnd b1 = cachedTransform.Find("ClanViewFrame/Button3").GetComponent<ButtonWnd>();
-		XMap<long, ValueType> dict = CurrentClan.GetDict((int)ClanData.CmdType.FightTeamRequest);
+		XMap<long, ValueType> dict = CurrentClan.GetDict((int)ClanData.REQUEST);
 		int n = dict != null ? dict.Count : 0;
 		b1.Tip = n == 0 ? " " : n.ToString();
 

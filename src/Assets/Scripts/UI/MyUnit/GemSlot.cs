@@ -29,7 +29,7 @@ public class GemSlot : ItemSlot {
 			else {
 				CMD_G_ItemData itData = MasterEmbed.ItemSelected.Data;
 				CMD_G_EquipData data = Item.GetEquipData( itData.key );
-				byte nSlot = data.nSlot;
+				int nSlot = data.nSlot;
 				G_EquipPunch punch = new G_EquipPunch();
 				EquipStructs.G_GetEquipPunch( nSlot + 1, ref punch );
 				int nGold = -punch.iGold;
@@ -98,7 +98,7 @@ public class GemSlot : ItemSlot {
 		for( int i = 0; i < gem.Attr.Length; ++i ) {
 			int attr = gem.Attr[i].iAID;
 			float value = gem.Attr[i].fValue;
-			if( attr != (int)ATTR.NONE && GWord.dictAttrType.ContainsKey( attr ) )
+			if( attr != 0 && GWord.dictAttrType.ContainsKey( attr ) )
 				strText += EquipmentTip.AttrInfoFormat( attr, value ) + "\n";
 		}
 		lbAttr.text = strText.TrimEnd( '\n' );

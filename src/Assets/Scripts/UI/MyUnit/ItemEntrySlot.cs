@@ -31,10 +31,10 @@ public class ItemEntrySlot : SiftSlot {
 	{
 		UILabel lbName = cachedTransform.FindChild( "lbName" ).GetComponent<UILabel>();
 		G_ItemBase gBase = Item.GetBase( itData.iID );
-		CMD_G_EquipData eInfo = PlayerData.MyData.GetData<CMD_G_EquipData>( (int)MyData.EQUIP, itData.key );
+		CMD_G_EquipData eInfo = PlayerData.MyData.GetData<CMD_G_EquipData>( PlayerData.EQUIP, itData.key );
 		lbName.text = Item.ColorName( ref gBase );
 
-		if( gBase.iTID == (int)ITEM_TYPE.EQUIPMENT )
+		if( gBase.iTID == ScriptInfo.ITEM_TYPE_EQUIPMENT )
 			lbName.text += "\n" + "[0E7300]LV." + eInfo.iLevel +"[-]" ;
 
 		Transform t = cachedTransform.FindChild( "GOMark" );
@@ -42,7 +42,7 @@ public class ItemEntrySlot : SiftSlot {
 			t.gameObject.SetActive( itData.iIndex < 100 );
 
 		// 宝物、宝石可长按，宝石可快速镶入
-		if( gBase.iTID == (int)ITEM_TYPE.TREASURE ) {
+		if( gBase.iTID == ScriptInfo.ITEM_TYPE_GEM ) {
 			MvToggle = MoveToggle.OnLongpressed;
 			if( gameObject.GetComponent<Longpress>() == null ) {
 				gameObject.AddComponent<Longpress>();

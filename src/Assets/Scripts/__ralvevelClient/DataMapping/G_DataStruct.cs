@@ -216,6 +216,9 @@ public struct G_CostRewardGroup
 
 public struct G_DailyQuest
 {
+    // 军衔俸禄这一项日常任务的ID (MasterWnd.CheckRewardFunc、MainUI 按 99 取它的 CMD_G_DailyQuestData; 活跃度任务列表跳过它)
+    public const int RankSalary = 99;
+
     public Int32 iQuestId;
     [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
     public byte[] szSubQuestName;

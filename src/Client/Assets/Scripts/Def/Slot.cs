@@ -124,7 +124,7 @@ public abstract class BaseSlot : Unit
     protected virtual void OnClick()
     {
         if (bActivate)
-            Toggle();
+            Toggle(true);
     }
 
     protected virtual void OnLongpress()

@@ -28,7 +28,7 @@ public class ChargeEntry : Obj<G_ChargeData>
 
     private void OnBtnBuy()
     {
-        if (SdkControl.SDKStat != SdkControl.SDKState.Success) return;
+        if (SdkControl.SDKStat != SdkControl.Status.Game) return;
 
         if (VersionDefine.sdkName == "MM")
         {

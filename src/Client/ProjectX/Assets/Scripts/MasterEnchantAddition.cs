@@ -61,7 +61,7 @@ public class MasterEnchantAddtion : BaseWnd
             if (!EnchantStructs.GetEnchantReward(idx, ref reward)) break;
             if (reward.iRewardType == 1 && reward.iBID == iBodyID)
             {
-                if (PlayerData.MyData.hasData((int)eSyncData.SDT_ENCHANT_REWARD_FLAG, reward.iIndex))
+                if (PlayerData.MyData.hasData(PlayerData.ENCHANTRWD, reward.iIndex))
                 {
                     MasterData.CalcAttrRewardBattleStatus(stAttrs, reward.iRewardID);
                     szActived.AppendFormat("{0}，", ++nActiveCount);
@@ -83,7 +83,7 @@ public class MasterEnchantAddtion : BaseWnd
                         {
                             int m = i / 3 + 1;
                             int n = i % 3 + 1;
-                            CMD_G_EnchantData ed = PlayerData.MyData.GetData<CMD_G_EnchantData>((int)eSyncData.SDT_ENCHANT, GlobalMethod.CombineInt32(m, n));
+                            CMD_G_EnchantData ed = PlayerData.MyData.GetData<CMD_G_EnchantData>(PlayerData.ENCHANT, GlobalMethod.CombineInt32(m, n));
                             if (ed.iBID == 0)
                             {
                                 ed.iBID = m;

@@ -13,12 +13,12 @@ public class PetEggData {
         get
         {
             XMap<int, System.Object> eggs = new XMap<int, System.Object>();
-            XMap<long, System.ValueType> allItems = PlayerData.MyData.GetDict((int)item.ITEM_WHERE.BAG);
+            XMap<long, System.ValueType> allItems = PlayerData.MyData.GetDict(PlayerData.ITEM);
             foreach (CMD_G_ItemData data in allItems.Values)
             {
                 G_ItemBase itemBase = new G_ItemBase();
                 ScriptInfo.GetItemBase(data.iID, ref itemBase);
-                if (itemBase.iTID == (int)item.ITEM_TYPE.PETEGG)
+                if (itemBase.iTID == ScriptInfo.ITEM_TYPE_EGG)
                 {
                     if (eggs.ContainsKey(data.iID))
                     {

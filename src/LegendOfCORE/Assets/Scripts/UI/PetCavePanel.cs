@@ -16,7 +16,7 @@ public class PetCavePanel : MasterWnd
 
     void UpdataData()
     {
-        m_buildingData = BuildingManager.GetBuildingData((int)BuildingManager.BuildingID.PET_CAVE);
+        m_buildingData = BuildingManager.GetBuildingData((int)E_BuildingID.洞穴);
 
         G_PetInfoList infoList = new G_PetInfoList();
         ScriptInfo.GetPetCaveList(ref infoList);
@@ -67,19 +67,19 @@ public class PetCavePanel : MasterWnd
         LackRes[] oLackRes = new LackRes[4];
 
         oLackRes[0].iType = 0;
-        oLackRes[0].iID = (int)emActorPropType.PROP_GOLD;
+        oLackRes[0].iID = (int)E_PropItemType.eGold;
         oLackRes[0].iCount = -petCave.iCostGold;
 
         oLackRes[1].iType = 0;
-        oLackRes[1].iID = (int)emActorPropType.PROP_DIAMOND;
+        oLackRes[1].iID = (int)E_PropItemType.eDiamond;
         oLackRes[1].iCount = -petCave.iCostDiamond;
 
         oLackRes[2].iType = 0;
-        oLackRes[2].iID = (int)emActorPropType.PROP_WORKER;
+        oLackRes[2].iID = (int)E_PropItemType.eWorker;
         oLackRes[2].iCount = -petCave.iCostWorker;
 
         oLackRes[3].iType = 0;
-        oLackRes[3].iID = (int)emActorPropType.PROP_POWER;
+        oLackRes[3].iID = (int)E_PropItemType.eStamina;
         oLackRes[3].iCount = -petCave.iCostPower;
 
         if (MasterData.CalcLackResource(ref oLackRes, true))

@@ -90,8 +90,8 @@ public class PetHatchPanel : MasterWnd
         m_lbTime.text = ToolString.TimeToString(m_bSelectedEgg.InfoPetEgg.iTime, "hh:mm:ss");
 
         G_NomalValue nomalV = new G_NomalValue();
-        nomalV.iType = (int)RESOURCE_TYPE.PROP;
-        nomalV.iID = (int)emActorPropType.PROP_GOLD;
+        nomalV.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_RES;
+        nomalV.iID = (int)E_PropItemType.eGold;
         nomalV.iCount = -PetBaseInfo.iHatchCostGold;
 
         m_propGold.SetInfoNew(nomalV);

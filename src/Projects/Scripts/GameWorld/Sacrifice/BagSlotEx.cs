@@ -16,7 +16,7 @@ public class BagSlotEx : BagSlot
         BaseTip.Hide(null);
 
         if (bActivate)
-            Toggle();
+            Toggle(true);
 
         Item ti = Obj;
         if (ti != null)

@@ -47,8 +47,8 @@ public class MasterSmithing : ForgeWnd
         }
         cdTime = valueRange.fMaxVal;
 
-        CMD_G_CooldownData data = PlayerData.MyData.GetData<CMD_G_CooldownData>(14, (long)E_CooldownType.CT_MASTER_SMITHING);
-        if (data.iType == (int)E_CooldownType.CT_MASTER_SMITHING)
+        CMD_G_CooldownData data = PlayerData.MyData.GetData<CMD_G_CooldownData>(14, (long)CD_DATATYPE.SMITHING);
+        if (data.iType == (int)CD_DATATYPE.SMITHING)
         {
             leftTime = data.leftTime - GlobalMethod.CalcTotalSeconds(System.DateTime.Now);
         }
@@ -65,7 +65,7 @@ public class MasterSmithing : ForgeWnd
         btnSmithing.collider.enabled = false;
         GlobalMethod.SetImageButtonSkin(btnSmithing, "bt_hui", "bt_hui", "bt_hui");
 		lbName.text = string.Empty;
-		ivGold.Init(GuideLack.ELackType.ELT_RES, (int)eCMD_GameResID.GR_GOLD, 0, string.Empty, null);
+		ivGold.Init(GuideLack.ELackType.ELT_RES, ScriptInfo.VALUE_TYPE_GOLD, 0, string.Empty, null);
         for (int i = 0; i < lbStatus.Length; i++)
         {
             lbBaseStatus[i].text = string.Empty;
@@ -171,7 +171,7 @@ public class MasterSmithing : ForgeWnd
         if (obj is CMD_G_CooldownData)
         {
             CMD_G_CooldownData data = (CMD_G_CooldownData)obj;
-            if (data.iType == (int)E_CooldownType.CT_MASTER_SMITHING && VIPData.GetGrade() < VIPData.GetVipGradeByPrivilegeType(E_VIP_Define.VIP_PRIVILEGE_CLODDOWN))
+            if (data.iType == (int)CD_DATATYPE.SMITHING && VIPData.GetGrade() < VIPData.GetVipGradeByPrivilegeType(E_VIP_Define.VIP_PRIVILEGE_CLODDOWN))
             {
                 leftTime = data.leftTime - GlobalMethod.CalcTotalSeconds(System.DateTime.Now);
             }

@@ -12,6 +12,7 @@ public class DlgElmEatResult : BaseDlg
     public UILabel lbAttrNext;
     public UILabel lbAddExp;
     public UISlider barExp;
+    public GameObject goBlocker;     //背景遮挡, 点击关闭
 
     private int totalExp = 0;
     private int prevExp = 0;
@@ -98,7 +99,7 @@ public class DlgElmEatResult : BaseDlg
 
     private void Init(uint key, int preLv, int preExp, int nCrit, ENUM_UseItemFail enRet)
     {
-        XMap<long, ValueType> itemData = PlayerData.MyData.GetDict(PACKET_ITEM.ITEM_DEPOT);
+        XMap<long, ValueType> itemData = PlayerData.MyData.GetDict(PlayerData.ELM);
         CMD_G_ItemData stItem = new CMD_G_ItemData();
         foreach (CMD_G_ItemData item in itemData.Values)
         {
@@ -108,7 +109,7 @@ public class DlgElmEatResult : BaseDlg
                 break;
             }
         }
-        CMD_G_ElmAttr attrs = PlayerData.MyData.GetData<CMD_G_ElmAttr>(PACKET_ITEM.ITEM_ELM_ATTR, stItem.key);
+        CMD_G_ElmAttr attrs = PlayerData.MyData.GetData<CMD_G_ElmAttr>(PlayerData.ELMATTR, stItem.key);
         G_ItemBase itBase = Item.GetBase(stItem.iID);
         Item.InitName(lbName, ref itBase, attrs.iLevel);
         if (nCrit > 0)
@@ -119,7 +120,7 @@ public class DlgElmEatResult : BaseDlg
         {
             numCrit.transform.parent.gameObject.SetActive(false);
         }
-        G_ElmMarrow elmMarrow = ElmPowerStructs.GetElmMarrow((uint)stItem.iID);
+        G_ElmMarrow elmMarrow = ElmPowerStructs.GetElmMarrow(stItem.iID);
         G_ElmUpgrade currUpgrade = ElmPowerStructs.GetElmUpgrade(elmMarrow.iRule, preLv);
 
 #pragma warning disable 618

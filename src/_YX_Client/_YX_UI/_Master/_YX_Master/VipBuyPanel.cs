@@ -150,7 +150,7 @@ public class VIPBuyPanel : MasterWnd
 		//如果钻石不足，则弹出钻石不足界面
 		if( -vipType.iDiamod > masterInfo.iDiamond)
 		{
-			VIPLackDiamondPanel.Create();	
+			MessageBox.ShosLackDiamond(-vipType.iDiamod - masterInfo.iDiamond);
 			return;
 		}
 		
@@ -159,7 +159,7 @@ public class VIPBuyPanel : MasterWnd
 	
 	void ClickShowPrivilege()
 	{	
-		VIPPrivilegesPanel.Open( m_cSelectedVIP.GetVipGrade() );
+		VIPCheckPanel.Create(true);
 	}
 	
 	public override void UpdateDisplay(object obj)

@@ -22,7 +22,7 @@ public class CompensationItem : MonoBehaviour
         m_present = present;
         G_NomalValue nomal;
         nomal = new G_NomalValue();
-        nomal.iType = (int)ENUM_ZoneType.ZONE_PROP;
+        nomal.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM;
         nomal.iID = present.iP_ID;
         nomal.iCount = present.iP_Count;
         m_propItem.SetInfoNew(nomal, 0, 0, "x");

@@ -76,12 +76,12 @@ public class MasterRank : MasterWnd
 
 		MasterMessage.Send("SendUpgradeRank");
 
-		GuidePrompt.RefreshPrompt("新称号");
+		GuidePrompt.RefreshPrompt("新称号", null);
 	}
 
 	void OnButtonRankSalary()
 	{
-		CMD_G_DailyQuestData data = PlayerData.MyData.GetData<CMD_G_DailyQuestData>((int)DataListGM.MD_DAILYQUEST, (int)G_DailyQuest.RankSalary);
+		CMD_G_DailyQuestData data = PlayerData.MyData.GetData<CMD_G_DailyQuestData>(PlayerData.DAILY, (int)G_DailyQuest.RankSalary);
 		if (data.iFinish == 0 || data.iCurrent < data.iFinish)
 		{
 			MasterMessage.Send("SendReqRankSalary");
@@ -116,35 +116,35 @@ public class MasterRank : MasterWnd
 			lbFood.text = ScriptMethod.G_GetRankingFood((int)goal.fFoodCoefficient, TownMain.MasterInfo.iGrade).ToString();
 			
 			if (goal.iStrength > 0)
-				lbStatus.text += "\n" + strRankStat((int)CardData.EFFECT.SP_STRENGTH, goal.iStrength);
+				lbStatus.text += "\n" + strRankStat(ScriptInfo.ATTR_STRENGTH, goal.iStrength);
 			if (goal.iAgility > 0)
-				lbStatus.text +=  "\n" + strRankStat((int)CardData.EFFECT.SP_AGILITY, goal.iAgility);
+				lbStatus.text +=  "\n" + strRankStat(ScriptInfo.ATTR_AGILITY, goal.iAgility);
 			if (goal.iIntellect > 0)
-				lbStatus.text +=  "\n" + strRankStat((int)CardData.EFFECT.SP_INTELLECT, goal.iIntellect);
+				lbStatus.text +=  "\n" + strRankStat(ScriptInfo.ATTR_INTELLECT, goal.iIntellect);
 			if (goal.iSpirit > 0)
-				lbStatus.text +=  "\n" + strRankStat((int)CardData.EFFECT.SP_SPIRIT, goal.iSpirit);
+				lbStatus.text +=  "\n" + strRankStat(ScriptInfo.ATTR_SPIRIT, goal.iSpirit);
 			if (goal.iHealth > 0)
-				lbStatus.text +=  "\n" + strRankStat((int)CardData.EFFECT.SP_HEALTH, goal.iHealth);
+				lbStatus.text +=  "\n" + strRankStat(ScriptInfo.ATTR_HEALTH, goal.iHealth);
 			if (goal.fHealthPercent > 1e-6)
-				lbStatus.text +=  "\n" + strRankStat((int)CardData.EFFECT.SP_HEALTH_PERCENT, goal.fHealthPercent);
+				lbStatus.text +=  "\n" + strRankStat(ScriptInfo.ATTR_HPPERCENT, goal.fHealthPercent);
 			if (goal.iMana > 0)
-				lbStatus.text +=  "\n" + strRankStat((int)CardData.EFFECT.SP_MANA, goal.iMana);
+				lbStatus.text +=  "\n" + strRankStat(ScriptInfo.ATTR_MANA, goal.iMana);
 			if (goal.iAttack > 0)
-				lbStatus.text +=  "\n" + strRankStat((int)CardData.EFFECT.SP_DAM_MIN, goal.iAttack);
+				lbStatus.text +=  "\n" + strRankStat(ScriptInfo.ATTR_ATTACK, goal.iAttack);
 			if (goal.iDefence > 0)
-				lbStatus.text +=  "\n" + strRankStat((int)CardData.EFFECT.SP_DEFENCE, goal.iDefence);
+				lbStatus.text +=  "\n" + strRankStat(ScriptInfo.ATTR_DEFENCE, goal.iDefence);
 			if (goal.fHitRate > 1e-6)
-				lbStatus.text +=  "\n" + strRankStat((int)CardData.EFFECT.SP_HIT_RATE, goal.fHitRate);
+				lbStatus.text +=  "\n" + strRankStat(ScriptInfo.ATTR_HITRATE, goal.fHitRate);
 			if (goal.fDodgeRate > 1e-6)
-				lbStatus.text +=  "\n" + strRankStat((int)CardData.EFFECT.SP_DODGE_RATE, goal.fDodgeRate);
+				lbStatus.text +=  "\n" + strRankStat(ScriptInfo.ATTR_DODGERATE, goal.fDodgeRate);
 			if (goal.fCritRate > 1e-6)
-				lbStatus.text +=  "\n" + strRankStat((int)CardData.EFFECT.SP_CRIT_RATE, goal.fCritRate);
+				lbStatus.text +=  "\n" + strRankStat(ScriptInfo.ATTR_CRITRATE, goal.fCritRate);
 			if (goal.fResilient > 1e-6)
-				lbStatus.text +=  "\n" + strRankStat((int)CardData.EFFECT.SP_RESIST_RATE, goal.fResilient);
+				lbStatus.text +=  "\n" + strRankStat(ScriptInfo.ATTR_RESILIENT, goal.fResilient);
 			if (goal.fDmgIncPercent > 1e-6)
-				lbStatus.text +=  "\n" + strRankStat((int)CardData.EFFECT.SP_DMG_CRIT, goal.fDmgIncPercent);
+				lbStatus.text +=  "\n" + strRankStat(ScriptInfo.ATTR_DMGINCPERCENT, goal.fDmgIncPercent);
 			if (goal.fDmgDecPercent > 1e-6)
-				lbStatus.text +=  "\n" + strRankStat((int)CardData.EFFECT.SP_DMG_RESIST, goal.fDmgDecPercent);
+				lbStatus.text +=  "\n" + strRankStat(ScriptInfo.ATTR_DMGDECPERCENT, goal.fDmgDecPercent);
 
 			lbStatus.text = lbStatus.text.TrimStart(new char[]{'\n'});
 		}
@@ -156,7 +156,7 @@ public class MasterRank : MasterWnd
 
 	override public void UpdateDisplay(System.Object obj)
 	{
-		CMD_G_MasterData data = PlayerData.MyData.GetData<CMD_G_MasterData>((int)DataListGM.MD_MASTER);
+		CMD_G_MasterData data = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE);
 		G_RankStatus goal = new G_RankStatus();
 		if (ScriptInfo.GetRankStatus(data.iRank + 1, ref goal))
 		{
@@ -182,7 +182,7 @@ public class MasterRank : MasterWnd
 			btnSalary.gameObject.SetActive(rankLevel > 1);
 		}
 		
-		CMD_G_DailyQuestData dqd = PlayerData.MyData.GetData<CMD_G_DailyQuestData>((int)DataListGM.MD_DAILYQUEST, (int)G_DailyQuest.RankSalary);
+		CMD_G_DailyQuestData dqd = PlayerData.MyData.GetData<CMD_G_DailyQuestData>(PlayerData.DAILY, (int)G_DailyQuest.RankSalary);
 		if (dqd.iFinish == 0 || dqd.iCurrent < dqd.iFinish)
 		{
 			GlobalMethod.SetImageButtonSkin(btnSalary, "bt_lv", "bt_lv", "bt_cheng");

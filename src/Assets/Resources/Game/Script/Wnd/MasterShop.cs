@@ -22,7 +22,7 @@ public class MasterShop : ShopWnd
 		switchablePanel.onDragStarted = OnDragStarted;
 		
 		ckMoneys = transform.Find("GOCheck").GetComponentsInChildren<UICheckbox>();
-		ivMoney.Init(GuideLack.ELackType.ELT_RES, (int)G_ResType.Gold, TownMain.MasterInfo.iGold, string.Empty);
+		ivMoney.Init(GuideLack.ELackType.ELT_RES, ScriptInfo.VALUE_TYPE_GOLD, TownMain.MasterInfo.iGold, string.Empty);
 	}
 	
 	void Update()
@@ -70,7 +70,7 @@ public class MasterShop : ShopWnd
 			ivMoney.Init(GuideLack.ELackType.ELT_ITEM, exchangeItemID, MasterItem.GetItemCount(exchangeItemID), " ");
 		} else
 		{
-			ivMoney.Init(GuideLack.ELackType.ELT_RES, (int)G_ResType.Gold, TownMain.MasterInfo.iGold, string.Empty);
+			ivMoney.Init(GuideLack.ELackType.ELT_RES, ScriptInfo.VALUE_TYPE_GOLD, TownMain.MasterInfo.iGold, string.Empty);
 		}
 
 		int slotIdx = 0;
@@ -133,7 +133,7 @@ public class MasterShop : ShopWnd
 					ivMoney.Init(GuideLack.ELackType.ELT_ITEM, exchangeItemID, MasterItem.GetItemCount(exchangeItemID), " ");
 				} else
 				{
-					ivMoney.Init(GuideLack.ELackType.ELT_RES, (int)G_ResType.Gold, TownMain.MasterInfo.iGold, string.Empty);
+					ivMoney.Init(GuideLack.ELackType.ELT_RES, ScriptInfo.VALUE_TYPE_GOLD, TownMain.MasterInfo.iGold, string.Empty);
 				}
 			}
 		}

@@ -62,7 +62,7 @@ public class MasterSkill : MasterWnd
 		yield return 1;
 
 		// Create SkillSlots
-		XMap<long, System.ValueType> dictSkill = PlayerData.MyData.GetDict((int)DataListGM.MD_SKILL);
+		XMap<long, System.ValueType> dictSkill = PlayerData.MyData.GetDict(PlayerData.SKILL);
 		int[] grps = new int[10];
 		int[] talents = new int[100];
 		int n = ScriptInfo.GetTalentGroupList(ref grps);
@@ -101,7 +101,7 @@ public class MasterSkill : MasterWnd
 								
 								SkillSlot slot = BaseSlot.CreatePooled(goSkillRow[Row], go, data) as SkillSlot;
 								slot.ckRoot = goSkillRow[Row];
-								if (slot.Stat == MasterSlot.STAT.NORMAL)
+								if (slot.Stat == SkillSlot.STAT.Lock)
 								{
 									Skill item = slot.Obj as Skill;
 									item.depTalentID = el.iTalentID;
@@ -142,7 +142,7 @@ public class MasterSkill : MasterWnd
 			defaultSkillID = MasterData.getEquipedSkill()[0];
 		} else
 		{
-			if (!PlayerData.MyData.hasData((int)DataListGM.MD_SKILL, defaultSkillID))
+			if (!PlayerData.MyData.hasData(PlayerData.SKILL, defaultSkillID))
 			{
 				foreach (CMD_G_SkillData skill in dictSkill.Values)
 				{
@@ -234,7 +234,7 @@ public class MasterSkill : MasterWnd
 			combo += skillbase.iID;
 		}
 		
-		CMD_G_BattleStatusData status = PlayerData.MyData.GetData<CMD_G_BattleStatusData>((int)DataListGM.MD_BATTLE_STATUS);
+		CMD_G_BattleStatusData status = PlayerData.MyData.GetData<CMD_G_BattleStatusData>(PlayerData.BATTLE);
 		if (mpCost > 0)
 		{
 			sliderMana.sliderValue = (float)status.iMaxMP / (float)mpCost;
@@ -261,7 +261,7 @@ public class MasterSkill : MasterWnd
 			}
 			
 			SkillSlot slot = obj as SkillSlot;
-			if (slot.Stat != MasterSlot.STAT.NORMAL)
+			if (slot.Stat != SkillSlot.STAT.Lock)
 			{
 				UpdateMana();
 			}

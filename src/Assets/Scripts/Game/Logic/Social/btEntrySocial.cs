@@ -27,7 +27,7 @@ public class btEntrySocial : MonoBehaviour
 
 	static public bool GetClanData()
 	{
-		if (ClanData.MyData != null && !ClanData.MyData.hasData(ClanData.EClanMask.Member))
+		if (ClanData.MyData != null && !ClanData.MyData.hasData(ClanData.MEMBER))
 		{
 			ClanEventSender.Sender.SendClanListMember();
 			return false;

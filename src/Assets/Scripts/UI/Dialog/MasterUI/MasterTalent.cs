@@ -164,13 +164,13 @@ public class MasterTalent : MasterWnd
 
 	protected override IEnumerator InitDisplay()
 	{
-		m_TalentData = PlayerData.MyData.GetDict((int)PlayerData.CACHE_TYPE.TYPE_TALENT);
+		m_TalentData = PlayerData.MyData.GetDict(PlayerData.TALENT);
 
 		nGroup = ScriptInfo.GetTalentGroupList(ref TalentGroupIDs);
 
 		yield return 1;//必须加延时
 		sliTalent.sliderValue = 1f;
-		sliTalent.GetComponentInChildren<UILabel>().text = PlayerData.MyData.GetData<CMD_G_MasterData>((int)PlayerData.CACHE_TYPE.TYPE_INFO).iPotential + "/0";
+		sliTalent.GetComponentInChildren<UILabel>().text = PlayerData.MyData.GetData<CMD_G_MasterData>(PlayerData.BASE).iPotential + "/0";
 
 		bool found = false;
 		for (int i = 0 ; i < nGroup && !found ; i ++)
@@ -227,7 +227,7 @@ public class MasterTalent : MasterWnd
 		if (MasterData.CalcLackResource(ref lacks, true))
 		{
 			MasterMessage.Send("SendLearnTalent", null);
-			GuidePrompt.RefreshPrompt("激活神器");
+			GuidePrompt.RefreshPrompt("激活神器", null);
 		}
 	}
 	
@@ -585,7 +585,7 @@ public class MasterTalent : MasterWnd
 			int nTalent = ScriptInfo.GetTalentList(TalentGroupIDs[i] , ref talents);
 			for(int j = 0 ; j < nTalent ; j++)
 			{
-				if(PlayerData.MyData.hasData((int)PlayerData.CACHE_TYPE.TYPE_TALENT, talents[j]) != true)
+				if(PlayerData.MyData.hasData(PlayerData.TALENT, talents[j]) != true)
 				{	
 					List<G_TalentStatus> Talents = new List<G_TalentStatus>();
 					if(ScriptInfo.GetTalentStatus(talents[j], Talents) > 0)

@@ -173,7 +173,7 @@ public class UserList : Unit
         SocialWnd.Destroy();
         MasterChat.SetChatType(ChatChannelType.PRIVATE, mUserData.cF_NickName);
         MasterWnd2.Create("WndChat"
-            , type:EventBlocker.EventBlockType.Cancel);
+            , blockType:EventBlocker.EventBlockType.Cancel);
     }
     private byte[] mByteFriendData
     {

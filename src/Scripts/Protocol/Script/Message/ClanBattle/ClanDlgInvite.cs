@@ -109,12 +109,12 @@ public class ClanDlgInvite : BaseDlg
 			}
 		}
 		
-		PlayerData.MyData[(int)EClientData.ClientData_PlayerList] = temp;
+		PlayerData.MyData[(int)PlayerData.FRIEND] = temp;
 		int showCount = 0;
 		foreach (CMD_G_PlayerData player in temp.Values)
 		{
-			if ( !ClanData.MyData.hasData((int)EClan.Clan_PlayerList, player.dwPlayerID))
-				InitEntry(PlayerData.MyData, (int)EClientData.ClientData_PlayerList, player, showCount++);
+			if ( !ClanData.MyData.hasData((int)ClanData.MEMBER, player.dwPlayerID))
+				InitEntry(PlayerData.MyData, (int)PlayerData.FRIEND, player, showCount++);
 		}
 		for (int i = showCount; i < listEntry.Count; ++i)
 			listEntry[i].gameObject.SetActive(false);
@@ -130,7 +130,7 @@ public class ClanDlgInvite : BaseDlg
 		btnRefresh.gameObject.SetActive(true);
 		ClanData client = (MasterWnd.Wnd as ClanWndView).CurrentClan;
 		
-		XMap<long, System.ValueType> dict = client[(int)EClan.Clan_RandomList] as XMap<long, System.ValueType>;
+		XMap<long, System.ValueType> dict = client[(int)ClanData.PLAYER] as XMap<long, System.ValueType>;
 		if (dict != null)
 		{
 			if (dict.Count > 0)
@@ -138,7 +138,7 @@ public class ClanDlgInvite : BaseDlg
 				int showCount = 0;
 				foreach (CMD_G_PlayerData data in dict.Values)
 				{
-					InitEntry(client, (int)EClan.Clan_RandomList, data, showCount++);
+					InitEntry(client, (int)ClanData.PLAYER, data, showCount++);
 				}
 				for (int i = showCount; i < listEntry.Count; ++i)
 				{

@@ -68,7 +68,7 @@ public class ClanDlgRequest : BaseDlg
 	public override void UpdateDisplay()
 	{
 		ClanData client = (MasterWnd.Wnd as ClanWndView).CurrentClan;
-		XMap<long, System.ValueType> dict = client[(int)EClan.Clan_ResumeList] as XMap<long, System.ValueType>;
+		XMap<long, System.ValueType> dict = client[(int)ClanData.REQUEST] as XMap<long, System.ValueType>;
 		if (dict != null)
 		{
 			PrepareList(dict);

@@ -23,7 +23,7 @@ public class ClanDlgSpot : BaseDlg
 	public override void UpdateDisplay()
 	{
 		ClanData ft = (MasterWnd.Wnd as ClanWndView).CurrentClan;
-		CMD_G_FightTeamBase ftBase = ft.GetData<CMD_G_FightTeamBase>((int)EClan.Clan_BaseData);
+		CMD_G_FightTeamBase ftBase = ft.GetData<CMD_G_FightTeamBase>((int)ClanData.BASE);
 		
 		List<ResourceSpotData> mySpot = ResourceSpotData.GetMySpot();
 		for (int i = 0; i < ClanSpots.Length; ++i)

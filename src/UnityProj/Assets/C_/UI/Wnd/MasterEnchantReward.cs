@@ -91,7 +91,7 @@ public class MasterEnchantReward : MasterWnd2
     public static bool SendEnchantReward(int iIndex)
     {
         //已经领取
-        if (PlayerData.MyData.GetData<int>(NetProto.ENC_CMD_GET_USER_ENCHANTREWARD, iIndex) != 0)
+        if (PlayerData.MyData.GetData<int>(PlayerData.ENCHANTRWD, iIndex) != 0)
         {
             Toast.Show("您已经领取过该奖励" , null , "DynamicPrefabs/UIToast/Toast");
             return false;
@@ -118,7 +118,7 @@ public class MasterEnchantReward : MasterWnd2
         {
             iRewardIndex = al[i].iIndex;
             if (al[i].iRewardType == 2 &&
-                PlayerData.MyData.GetData<int>(NetProto.ENC_CMD_GET_USER_ENCHANTREWARD, iRewardIndex) == 0 &&
+                PlayerData.MyData.GetData<int>(PlayerData.ENCHANTRWD, iRewardIndex) == 0 &&
                 EnchantEntry.CalRewardCanGet(al[i]))
             {
                 return true;

@@ -67,7 +67,7 @@ public class MasterEnchantRewardItem : MonoBehaviour
 
     public void UpdateDis()
     {
-        if (PlayerData.MyData.GetData<int>(NetProto.ENC_CMD_GET_USER_ENCHANTREWARD, m_iRewardIndex) != 0)
+        if (PlayerData.MyData.GetData<int>(PlayerData.ENCHANTRWD, m_iRewardIndex) != 0)
         {
             m_btGet.SetEnabled(false);
             m_btGet.SetNomalEffect(false);

@@ -35,7 +35,7 @@ public class TeamRoomData
 		if (order >= 0)
 		{
 			ENUM_TeamDuplicate type = (ENUM_TeamDuplicate)mRoomInfo.iStatus[order];
-			type = type == ENUM_TeamDuplicate.TEAMDUPLICATE_STATUS_READY ? ENUM_TeamDuplicate.TEAMDUPLICATE_STATUS_NULL : ENUM_TeamDuplicate.TEAMDUPLICATE_STATUS_READY;
+			type = type == ENUM_TeamDuplicate.TEAMDUPLICATE_STATUS_READY ? ENUM_TeamDuplicate.TEAMDUPLICATE_STATUS_FREE : ENUM_TeamDuplicate.TEAMDUPLICATE_STATUS_READY;
 			mRoomInfo.iStatus[order] = (int)type;
 		}
 		else
@@ -96,7 +96,7 @@ public class TeamRoomData
 	{
 		int order = GetPositionOrder(userID);
 		mRoomInfo.UserInfo[order] = new PVPUserInfo();
-		mRoomInfo.iStatus[order] = (int)ENUM_TeamDuplicate.TEAMDUPLICATE_STATUS_NULL;
+		mRoomInfo.iStatus[order] = (int)ENUM_TeamDuplicate.TEAMDUPLICATE_STATUS_FREE;
 		mRoomInfo.iFightingTime[order] = 0;
 	}
 	public bool UserInRoom(uint userID)

@@ -5,14 +5,14 @@ public class InviteList : UserList
 {
 	public XMap<int, List<string>> mFuncNames = new XMap<int, List<string>>
 	{
-		{ (int)PlayType.TeamFighting, new List<string>{ "ButtonInviteFighting" }},
-		{ (int)PlayType.TeamFightingEasy, new List<string>{ "ButtonInviteFighting" }}
+		{ (int)SocialType.InviteFriendFighting, new List<string>{ "ButtonInviteFighting" }},
+		{ (int)SocialType.InviteTeamFighting, new List<string>{ "ButtonInviteFighting" }}
 	};
 
 	public XMap<int, List<string>> mButtonNames = new XMap<int, List<string>>
 	{
-	    { (int)PlayType.TeamFighting, new List<string>{ "邀请"}},
-		{ (int)PlayType.TeamFightingEasy, new List<string>{ "邀请"}}
+	    { (int)SocialType.InviteFriendFighting, new List<string>{ "邀请"}},
+		{ (int)SocialType.InviteTeamFighting, new List<string>{ "邀请"}}
 	};
 
 	void Start()

@@ -132,7 +132,7 @@ public class PetMainPanel : MonoBehaviour
 			m_btFight.SetActive(true);
 		}
 		//jisu
-		if (m_petBaseInfo.iBaseState == (int)E_PetBaseState.eTrain)
+		if (m_petBaseInfo.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_TRAIN)
 		{
 			m_btSpeed.SetActive(true);
 		}

@@ -62,7 +62,7 @@ public class ForgeWnd : MasterWnd
     protected virtual void InitEquipments(params int[] TIDs)
     {
         switchablePanel = pnChip.GetComponent<UISwitchablePanel>();
-        XMap<long, ValueType> dict = PlayerData.MyData.GetDict((int)ListType.SLT_BAG_ITEM);
+        XMap<long, ValueType> dict = PlayerData.MyData.GetDict(PlayerData.ITEM);
         for (int i = 0; i < TIDs.Length; i++)
         {
             foreach (CMD_G_ItemData itemData in dict.Values)
@@ -81,7 +81,7 @@ public class ForgeWnd : MasterWnd
 
     public override void OnButtonExit(GameObject go)
     {
-        if (PlayerData.MyData.hasData((int)ListType.SLT_EQUIP_REFORGE) && go)
+        if (PlayerData.MyData.hasData(PlayerData.ForgeTmp) && go)
         {
             MessageBox.Show(
                 MessageBox.MB.CONFIRM,

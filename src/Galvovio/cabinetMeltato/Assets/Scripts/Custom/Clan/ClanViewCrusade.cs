@@ -58,7 +58,7 @@ public class ClanViewCrusade : ClanWndView
 
     void OnButtonReset()
     {
-        CMD_G_FightTeamBase tData = CurrentClan.GetData<CMD_G_FightTeamBase>((int)ClanData.FightTeamBase);
+        CMD_G_FightTeamBase tData = CurrentClan.GetData<CMD_G_FightTeamBase>((int)ClanData.BASE);
         foreach (CrusadeSlot s in slotCrusade)
         {
             if (s.Obj)
@@ -77,7 +77,7 @@ public class ClanViewCrusade : ClanWndView
     {
         yield return null;
         int i = 0;
-        XMap<long, ValueType> dict = CurrentClan[ClanData.FightTeamMemberBaseDic] as XMap<long, ValueType>;
+        XMap<long, ValueType> dict = CurrentClan[ClanData.MEMBER] as XMap<long, ValueType>;
         foreach (ValueType v in dict.Values)
         {
             CMD_G_FightTeamMember data = (CMD_G_FightTeamMember)v;
@@ -98,7 +98,7 @@ public class ClanViewCrusade : ClanWndView
     {
         CalcStatus();
         int iPower = 0;
-        CMD_G_FightTeamBase tData = CurrentClan.GetData<CMD_G_FightTeamBase>((int)ClanData.FightTeamBase);
+        CMD_G_FightTeamBase tData = CurrentClan.GetData<CMD_G_FightTeamBase>((int)ClanData.BASE);
         uint dwClanID = CurrentClan.ClanID;
         foreach (ClanMemberSlot s in slotMember.Values)
         {
@@ -121,7 +121,7 @@ public class ClanViewCrusade : ClanWndView
                 {
                     Debug.LogError("Unexist Fightteam Elite: " + tData.dwElite[i]);
                 }
-                CMD_G_FightTeamMember member = CurrentClan.GetData<CMD_G_FightTeamMember>((int)ClanData.FightTeamMemberBaseDic, tData.dwElite[i]);
+                CMD_G_FightTeamMember member = CurrentClan.GetData<CMD_G_FightTeamMember>((int)ClanData.MEMBER, tData.dwElite[i]);
                 iPower += member.iFightingPower;
             }
             else

@@ -88,7 +88,7 @@ public class ClanViewEventLog : ClanWndView
     protected override IEnumerator InitDisplay()
     {
         yield return null;
-        XMap<long, ValueType> dict = CurrentClan[ClanData.FightTeamEventLogDic] as XMap<long, ValueType>;
+        XMap<long, ValueType> dict = CurrentClan[ClanData.EVENT] as XMap<long, ValueType>;
         if (dict != null)
         {
             UpdateDisplay(dict);

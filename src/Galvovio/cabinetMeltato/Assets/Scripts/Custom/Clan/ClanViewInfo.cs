@@ -90,7 +90,7 @@ public class ClanViewInfo : ClanWndView
     void OnButtonQuit()
     {
         UIFloatMenu.Close();
-        if (CurrentClan.GetData<CMD_G_FightTeamBase>((int)ClanData.FightTeamBase).dwBossUID == PlayerInfo.m_dwGameID) // 队长退出战队
+        if (CurrentClan.GetData<CMD_G_FightTeamBase>((int)ClanData.BASE).dwBossUID == PlayerInfo.m_dwGameID) // 队长退出战队
         {
             MessageBox.Show(MessageBox.MB.ERR, "[FF0000]出错了！[-]\0队长不能退出战队。");
         }
@@ -215,7 +215,7 @@ public class ClanViewInfo : ClanWndView
     protected override IEnumerator InitDisplay()
     {
         yield return null;
-        XMap<long, ValueType> dictMember = CurrentClan[ClanData.FightTeamMemberBaseDic] as XMap<long, ValueType>;
+        XMap<long, ValueType> dictMember = CurrentClan[ClanData.MEMBER] as XMap<long, ValueType>;
         if (dictMember != null)
         {
             UpdateDisplay(dictMember);
@@ -231,7 +231,7 @@ public class ClanViewInfo : ClanWndView
 	public override void UpdateDisplay(object obj)
     {
         CalcStatus();
-        CMD_G_FightTeamBase tData = CurrentClan.GetData<CMD_G_FightTeamBase>((int)ClanData.FightTeamBase);
+        CMD_G_FightTeamBase tData = CurrentClan.GetData<CMD_G_FightTeamBase>((int)ClanData.BASE);
         G_FightTeamUpgrade upgrade = FightTeamStructs.GetFightTeamUpgrade(tData.iGrade);
         lbName.text = Converter.RealTrim(ref tData.cFightTeamName);
         lbFlag.text = GlobalMethod.GetFirstChar(lbName.text);
@@ -274,7 +274,7 @@ public class ClanViewInfo : ClanWndView
             m_spArrow.gameObject.SetActive(true);
             m_spArrow.spriteName = iArrowChange > 0 ? "win_jiantou2" : "win_jiantou1";
         }
-        XMap<long, ValueType> dictEvent = CurrentClan.GetDict((int)ClanData.FightTeamEventLogDic);
+        XMap<long, ValueType> dictEvent = CurrentClan.GetDict((int)ClanData.EVENT);
         if (dictEvent.Count > 0)
         {
             CMD_G_FightTeamEventLog tEvent = (CMD_G_FightTeamEventLog)dictEvent[dictEvent.Count - 1];

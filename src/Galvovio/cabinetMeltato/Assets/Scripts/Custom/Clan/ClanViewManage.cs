@@ -45,7 +45,7 @@ public class ClanViewManage : ClanWndView
     void OnButtonInvite()
     {
         UIFloatMenu.Close();
-        CMD_G_FightTeamBase tData = CurrentClan.GetData<CMD_G_FightTeamBase>((int)ClanData.FightTeamBase);
+        CMD_G_FightTeamBase tData = CurrentClan.GetData<CMD_G_FightTeamBase>((int)ClanData.BASE);
         G_FightTeamUpgrade upgrade = FightTeamStructs.GetFightTeamUpgrade(tData.iGrade);
         if (tData.nMember < upgrade.iPeopleNum)
         {
@@ -60,7 +60,7 @@ public class ClanViewManage : ClanWndView
     void OnButtonRecruit()
     {
         UIFloatMenu.Close();
-        CMD_G_FightTeamBase tData = CurrentClan.GetData<CMD_G_FightTeamBase>((int)ClanData.FightTeamBase);
+        CMD_G_FightTeamBase tData = CurrentClan.GetData<CMD_G_FightTeamBase>((int)ClanData.BASE);
         G_FightTeamUpgrade upgrade = FightTeamStructs.GetFightTeamUpgrade(tData.iGrade);
         if (tData.nMember < upgrade.iPeopleNum)
         {
@@ -93,7 +93,7 @@ public class ClanViewManage : ClanWndView
     protected override IEnumerator InitDisplay()
     {
         yield return null;
-        XMap<long, ValueType> dictMember = CurrentClan[ClanData.FightTeamMemberBaseDic] as XMap<long, ValueType>;
+        XMap<long, ValueType> dictMember = CurrentClan[ClanData.MEMBER] as XMap<long, ValueType>;
         if(dictMember != null)
         {
             UpdateDisplay(dictMember);

@@ -196,7 +196,7 @@ public class ClanMemberDEntry : ClientEntry<CMD_G_FightTeamMember>
     public void Init(ClientData client, CMD_G_FightTeamMember data)
     {
 		Init(client, (int)Entry.ClanDisplay, data.dwUserID);
-        CMD_G_FightTeamBase ftBase = client.GetData<CMD_G_FightTeamBase>((int)ClanDisplay.Base);
+        CMD_G_FightTeamBase ftBase = client.GetData<CMD_G_FightTeamBase>((int)ClanData.BASE);
 
         G_ClassStatus gClassData = new G_ClassStatus();
         ScriptInfo.GetClassStatus(data.iOccupation, ref gClassData);
@@ -205,7 +205,7 @@ public class ClanMemberDEntry : ClientEntry<CMD_G_FightTeamMember>
         lbLevel.text = data.iGrade.ToString();
         lbClass.text = gClassData.strName.Bytes2String();
         lbPower.text = data.iFightingPower.ToString();
-        lbDanote.text = data.iContributeGross.FormatValue();
+        lbDanote.text = GlobalMethod.FormatValue(data.iContributeGross);
         lbStay.text = ClientData.GetStatus(0, data.iStatus) ? "守" : "闲";
         lbPost.text = "普通";
         lbStatus.text = "空闲";

@@ -152,13 +152,13 @@ public class ClanMemberEntry : ClientEntry<CMD_G_FightTeamMember>
     {
 		Init(client, (int)Entry.ClanDisplay, data.dwUserID);
 		
-        CMD_G_FightTeamBase ftBase = client.GetData<CMD_G_FightTeamBase>((int)ClanDisplay.Base);
+        CMD_G_FightTeamBase ftBase = client.GetData<CMD_G_FightTeamBase>((int)ClanData.BASE);
 		
 		lbName.text = Converter.RealTrim(ref data.cNickName);
 		lbStay.text = ClientData.GetStatus(0, data.iStatus) ? "守" : "闲";
 		lbLevel.text = data.iGrade.ToString();
 		lbPower.text = data.iFightingPower.ToString();
-		lbDanote.text = data.iContributeGross.FormatValue();
+		lbDanote.text = GlobalMethod.FormatValue(data.iContributeGross);
 		
 		float rate = 1f;
 		

@@ -248,7 +248,7 @@ public class ResourceSpotPanel : BaseResourceGrabPopup {
             Toast.Show("您不是队长，无权进行此操作！");
             return;
         }
-        CMD_G_FightTeamBase fightTeamBase = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ENUM_FightTeamData.FIGHTTEAM_BASE);
+        CMD_G_FightTeamBase fightTeamBase = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
         Debug.Log(fightTeamBase.iResource);
         if (m_spotData.IsNomal() && -m_spotData.GetFoodCost() > fightTeamBase.iResource) {
             Toast.Show("您的战队食物不足！");
@@ -271,7 +271,7 @@ public class ResourceSpotPanel : BaseResourceGrabPopup {
                 iCostRes = -gResArea.iFocusOccupyNomalFood;
                 string strMessage = "是否对[FFC104]" + m_spotData.GetTeamName() + "[-]战队的[FFC104]" + m_spotData.GetSpotName() + "[-]\n矿点进行强攻？";
                 SelectBox.CreateSpotFocus(strMessage, string.Empty, GlobalMethod.FormatValue(iCostAct), GlobalMethod.FormatValue(iCostRes), gameObject, "FucusOccupy",
-                    gameObject, "FucusOccupy", (int)UIResourceManagerPanel.DepositType.RES_GOLD, (int)UIResourceManagerPanel.DepositType.RES_FOOD);
+                    gameObject, "FucusOccupy", ScriptInfo.VALUE_TYPE_GOLD, ScriptInfo.VALUE_TYPE_FOOD);
             } else {
                 G_NomalValue gCostRes = m_spotData.GetFocusOccupyCost();
                 string sResCost = "[FFC104]" + GWord.dictResType[gCostRes.iID] + "x" + GlobalMethod.FormatValue(-gCostRes.iCount) + "[-]";
@@ -281,26 +281,26 @@ public class ResourceSpotPanel : BaseResourceGrabPopup {
             }
         } else {
             CMD_G_ResSpotInfo spotInfo = m_spotData.GetSpotInfo();
-            ResourceGrabNetMsg.SendOccupyApply(spotInfo.iScenceID, spotInfo.iSpotID, ClanData.MyData.ClanID);
+            ResourceGrabNetMsg.SendOccupyApply(spotInfo.iScenceID, spotInfo.iSpotID, ClanData.MyData.ClanID, 0);
         }
     }
 
     void FucusOccupy(int iResType) {
         G_ResourceArea gResArea = m_spotData.GetAreaData();
         LackRes[] lks = new LackRes[1];
-        lks[0].iType = (int)LackType.LACK_RESOURCE;
+        lks[0].iType = (int)GuideLack.ELackType.ELT_RES;
         lks[0].iID = iResType;
         if (m_spotData.IsNomal()) {
-            lks[0].iCount = iResType == (int)UIResourceManagerPanel.DepositType.RES_GOLD ? -gResArea.iFocusOccupyNomal : -gResArea.iFocusOccupyNomalFood;
+            lks[0].iCount = iResType == ScriptInfo.VALUE_TYPE_GOLD ? -gResArea.iFocusOccupyNomal : -gResArea.iFocusOccupyNomalFood;
         } else {
-            lks[0].iCount = iResType == (int)UIResourceManagerPanel.DepositType.RES_GOLD ? -gResArea.iFocusOccupyACTV : -gResArea.iFocusOccupyACTVFood;
+            lks[0].iCount = iResType == ScriptInfo.VALUE_TYPE_GOLD ? -gResArea.iFocusOccupyACTV : -gResArea.iFocusOccupyACTVFood;
         }
-        if (iResType == (int)UIResourceManagerPanel.DepositType.RES_GOLD) {
+        if (iResType == ScriptInfo.VALUE_TYPE_GOLD) {
             if (!MasterData.CalcLackResource(ref lks, true)) {
                 return;
             }
         } else {
-            CMD_G_FightTeamBase fightTeamBase = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ENUM_FightTeamData.FIGHTTEAM_BASE);
+            CMD_G_FightTeamBase fightTeamBase = ClanData.MyData.GetData<CMD_G_FightTeamBase>(ClanData.BASE);
             if (fightTeamBase.iResource < lks[0].iCount) {
                 Toast.Show("战队资源不足");
                 return;

@@ -32,6 +32,13 @@ public class PetTrainInfoPanel : MonoBehaviour
 
 	PetBaseInfo m_petDate;
 	int m_iShowType; // m_iShowType　0:　训练面板;　1：培养面板;
+
+	// 面板类型(m_iShowType): 喂养显示 m_feedPanel, 洗练显示 m_washPanel
+	public enum WindowType
+	{
+		WINDOW_TYPE_FEED = 0,
+		WINDOW_TYPE_WASH = 1,
+	}
 	
 	void Start()
 	{
@@ -97,7 +104,7 @@ public class PetTrainInfoPanel : MonoBehaviour
 	
 	void UpdatePet()
 	{
-		if (m_petDate.iBaseState == (int)E_PetBaseState.eBorn)
+		if (m_petDate.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_INCUBATION)
 		{
 			Toast.Show("宠物孵化中！", null, "DynamicPrefabs/UIToast/Toast");
 			this.gameObject.SetActive(false);
@@ -111,11 +118,11 @@ public class PetTrainInfoPanel : MonoBehaviour
 		//add base state
 		m_labelName.text += "<" + m_petDate.iPetID + ">";
 
-        if (m_petDate.iBaseState == (int)E_PetBaseState.eTrain)
+        if (m_petDate.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_TRAIN)
         {
             m_labelName.text += "训练！" + m_petDate.iBaseState;
         }
-        else if (m_petDate.iBaseState == (int)E_PetBaseState.eBorn)
+        else if (m_petDate.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_INCUBATION)
         {
             m_labelName.text += "在孵化" + m_petDate.iBaseState;
         }
@@ -126,7 +133,7 @@ public class PetTrainInfoPanel : MonoBehaviour
 
         m_labelName.color = m_petDate.qualityColor;
 
-		if (m_petDate.iFightState == (int)E_PetFightState.eFight)
+		if (m_petDate.iFightState == (int)PET_EVENT_TYPE.PET_FIGHT_ON)
 		{
 			//fight
 			m_btCancelFight.SetActive(true);
@@ -269,7 +276,7 @@ public class PetTrainInfoPanel : MonoBehaviour
 		strText = string.Empty;
 		TrainItemNew ti = param.GetComponent<TrainItemNew>();
 		
-		if (m_petDate.iBaseState == (int)E_PetBaseState.eBorn || m_petDate.iBaseState == (int)E_PetBaseState.eBorn)
+		if (m_petDate.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_INCUBATION || m_petDate.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_INCUBATION)
 		{
 			Toast.Show("宠物不能训练！", null, "DynamicPrefabs/UIToast/Toast");
 		}
@@ -295,8 +302,8 @@ public class PetTrainInfoPanel : MonoBehaviour
 	
 	void ClickFree()
 	{
-		if (m_petDate.iBaseState == (int)E_PetBaseState.eWait
-		    && m_petDate.iFightState == (int)E_PetFightState.eEnd)
+		if (m_petDate.iBaseState == (int)PET_EVENT_TYPE.PET_STATUS_IDLE
+		    && m_petDate.iFightState == (int)PET_EVENT_TYPE.PET_FIGHT_OFF)
 		{
 			PetMain.SendPetFree(m_petDate.iIndex);
 			
@@ -313,11 +320,11 @@ public class PetTrainInfoPanel : MonoBehaviour
 		int iNomal = 0;
 		if (PetMain.GetStoneNomal(ref iNomal))
 		{
-			PetMain.SendPetNewBorn(m_petDate.iIndex, (int)E_RebirthType.eNormal);//Normal
+			PetMain.SendPetNewBorn(m_petDate.iIndex, (int)PET_EVENT_TYPE.PET_REBORN_NORMAL);//Normal
 		}
 		else if (PetMain.GetStoneAdvance(ref iNomal))
 		{
-			PetMain.SendPetNewBorn(m_petDate.iIndex, (int)E_RebirthType.eHigh);//Advance
+			PetMain.SendPetNewBorn(m_petDate.iIndex, (int)PET_EVENT_TYPE.PET_REBORN_ADVANCE);//Advance
 		}
 		else
 		{
@@ -448,8 +455,8 @@ public class PetTrainInfoPanel : MonoBehaviour
 		PetMain.SendPetFeedRefresh(m_petDate.iIndex);
 	}
 
-	public void SetWindowType(int iType)
+	public void SetWindowType(WindowType eType)
 	{
-		m_iShowType = iType;
+		m_iShowType = (int)eType;
 	}
 }
