@@ -124,6 +124,11 @@ namespace UnityEngine
             localPosition += translation;
         }
 
+        public void Translate(float x, float y, float z)
+        {
+            Translate(new Vector3(x, y, z));
+        }
+
         public void Rotate(Vector3 eulerAngles)
         {
             localRotation = localRotation * Quaternion.Euler(eulerAngles);

@@ -301,7 +301,7 @@ public class DlgCardCharge : BaseDlg
         Debug.Log(nodeAuthorizationURL);
 
         HttpRequester.SendRequest(nodeAuthorizationURL, requestBodyStr, "GET", null, OnPayResp);
-        NetWaiting.Show();
+        NetWaiting.Show(0, 0);
     }
 
     public static void Create(GameObject parent, int iRMB, string OrderNo)

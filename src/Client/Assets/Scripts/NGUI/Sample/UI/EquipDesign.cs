@@ -168,7 +168,7 @@ public class EquipDesignWnd : ForgeWnd
     {
         string str = (mEntry != null) ? mEntry.name : string.Empty;
 
-        XMap<long, ValueType> equips = PlayerData.MyData.GetDict((int)ListType.SLT_BAG_ITEM);
+        XMap<long, ValueType> equips = PlayerData.MyData.GetDict(PlayerData.ITEM);
         int nEquips = 0;
         int nChips = 0;
 
@@ -191,7 +191,7 @@ public class EquipDesignWnd : ForgeWnd
             }
             liProceeded.Add(equip.iID);
 
-            if (itembase.iTID == (int)ITEM_TID.IT_EQUIP_COMPOSE_WEAPON)
+            if (itembase.iTID == ScriptInfo.ITEM_TYPE_DESIGN)
             {
                 DesignEntry designEntry = null;
 
@@ -214,7 +214,7 @@ public class EquipDesignWnd : ForgeWnd
 
                 nEquips++;
             }
-			else if(itembase.iTID == (int)ITEM_TID.IT_EQUIP_COMPOSE_CHIP_UPGRADE || itembase.iTID == (int)ITEM_TID.IT_EQUIP_COMPOSE_CHIP_EXT)
+			else if(itembase.iTID == ScriptInfo.ITEM_TYPE_GEM || itembase.iTID == ScriptInfo.ITEM_TYPE_CHIP)
 			{
 				G_ItemChip chip = new G_ItemChip ();
 				if(0 != ScriptInfo.G_GetItemChip(itembase.iID,ref chip))
@@ -306,7 +306,7 @@ public class EquipDesignWnd : ForgeWnd
             G_ItemBase itembase = new G_ItemBase();
             if (ScriptInfo.GetItemBase(iTID, ref itembase))
             {
-                if (itembase.iTID == (int)ITEM_TID.IT_EQUIP_COMPOSE_WEAPON)
+                if (itembase.iTID == ScriptInfo.ITEM_TYPE_DESIGN)
                 {
                     G_ItemDesign idesign = new G_ItemDesign();
                     if (ScriptInfo.GetItemDesign(iTID, ref idesign))
@@ -326,7 +326,7 @@ public class EquipDesignWnd : ForgeWnd
                         iCost = -idesign.iCostGold;
                     }
                 }
-				else if(itembase.iTID == (int)ITEM_TID.IT_EQUIP_COMPOSE_CHIP_UPGRADE || itembase.iTID == (int)ITEM_TID.IT_EQUIP_COMPOSE_CHIP_EXT)
+				else if(itembase.iTID == ScriptInfo.ITEM_TYPE_GEM || itembase.iTID == ScriptInfo.ITEM_TYPE_CHIP)
 				{
 					G_ItemChip ichip = new G_ItemChip();
 					if (0 != ScriptInfo.G_GetItemChip(iTID, ref ichip))

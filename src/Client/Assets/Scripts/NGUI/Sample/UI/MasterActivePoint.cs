@@ -42,7 +42,7 @@ public class MasterActive : MasterWnd
 
     void OnButtonGetReward(GameObject go)
     {
-        CMD_G_ActiveData data = PlayerData.MyData.GetData<CMD_G_ActiveData>((int)ListType.SLT_ActiveData);
+        CMD_G_ActiveData data = PlayerData.MyData.GetData<CMD_G_ActiveData>(PlayerData.ACTIVE);
         for (int i = 0; i < btnGets.Length; i++)
         {
             if (go == btnGets[i].gameObject)
@@ -75,14 +75,14 @@ public class MasterActive : MasterWnd
 
     void InitActive()
     {
-        CMD_G_ActiveData data = PlayerData.MyData.GetData<CMD_G_ActiveData>((int)ListType.SLT_ActiveData);
+        CMD_G_ActiveData data = PlayerData.MyData.GetData<CMD_G_ActiveData>(PlayerData.ACTIVE);
         sliderPower.sliderValue = ((float)data.iActive) / 100f;
         lbActive.text = data.iActive + "/" + 100;
     }
 
     void InitLevel(int iLevel)
     {
-        CMD_G_ActiveData data = PlayerData.MyData.GetData<CMD_G_ActiveData>((int)ListType.SLT_ActiveData);
+        CMD_G_ActiveData data = PlayerData.MyData.GetData<CMD_G_ActiveData>(PlayerData.ACTIVE);
         int index = iLevel - 1;
         if (data.bReward[index] == 0)
         {
@@ -102,7 +102,7 @@ public class MasterActive : MasterWnd
     {
         GameObject bDesign = AssetBundleLoader.GetPrefab("DynamicPrefabs/UIUnit/IconEntry");
         G_DailyQuestReward dqr = new G_DailyQuestReward();
-        CMD_G_ActiveData data = PlayerData.MyData.GetData<CMD_G_ActiveData>((int)ListType.SLT_ActiveData);
+        CMD_G_ActiveData data = PlayerData.MyData.GetData<CMD_G_ActiveData>(PlayerData.ACTIVE);
         for (int i = 0; i < goLevels.Length; i++)
         {
             if (bFirst)
@@ -114,7 +114,7 @@ public class MasterActive : MasterWnd
                     {
                         IconEntry entry = IconEntry.CreatePooled(goLevels[ i ], bDesign, new G_Resource()
                         {
-                            iID = (int)RESOURCE.FOOD,
+                            iID = ScriptInfo.VALUE_TYPE_FOOD,
                             iCount = dqr.iFood,
                         });
                         entry.cachedTransform.localPosition += new Vector3(j++ * 68f, 0, 0);
@@ -125,7 +125,7 @@ public class MasterActive : MasterWnd
                     {
                         IconEntry entry = IconEntry.CreatePooled(goLevels[i], bDesign, new G_Resource()
                         {
-                            iID = (int)RESOURCE.GOLD,
+                            iID = ScriptInfo.VALUE_TYPE_GOLD,
                             iCount = dqr.iGold,
                         });
                         entry.cachedTransform.localPosition += new Vector3(j++ * 68f, 0, 0);
@@ -136,7 +136,7 @@ public class MasterActive : MasterWnd
                     {
                         IconEntry entry = IconEntry.CreatePooled(goLevels[i], bDesign, new G_Resource()
                         {
-                            iID = (int)RESOURCE.STAMINA,
+                            iID = ScriptInfo.VALUE_TYPE_STAMINA,
                             iCount = dqr.iStamina,
                         });
                         entry.cachedTransform.localPosition += new Vector3(j++ * 68f, 0, 0);
@@ -147,7 +147,7 @@ public class MasterActive : MasterWnd
                     {
                         IconEntry entry = IconEntry.CreatePooled(goLevels[i], bDesign, new G_Resource()
                         {
-                            iID = (int)RESOURCE.TALENT,
+                            iID = ScriptInfo.VALUE_TYPE_TALENTNUM,
                             iCount = dqr.iTalent,
                         });
                         entry.cachedTransform.localPosition += new Vector3(j++ * 68f, 0, 0);
@@ -158,7 +158,7 @@ public class MasterActive : MasterWnd
                     {
                         IconEntry entry = IconEntry.CreatePooled(goLevels[i], bDesign, new G_Resource()
                         {
-                            iID = (int)RESOURCE.PRESTIGE,
+                            iID = ScriptInfo.VALUE_TYPE_RANKXP,
                             iCount = dqr.iPrestige,
                         });
                         entry.cachedTransform.localPosition += new Vector3(j++ * 68f, 0, 0);
@@ -241,7 +241,7 @@ public class MasterActive : MasterWnd
         int iQuests = ScriptInfo.GetDailyQuestList(ref ids);
         for (int i = 0; i < iQuests; i++)
         {
-            CMD_G_DailyQuestData questData = data.GetData<CMD_G_DailyQuestData>((int)ListType.SLT_DailyQuestData, ids[i]);
+            CMD_G_DailyQuestData questData = data.GetData<CMD_G_DailyQuestData>(PlayerData.DAILY, ids[i]);
             if (questData.iQuestID == 0)
             {
                 questData.iQuestID = ids[i];
