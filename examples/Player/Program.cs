@@ -1,6 +1,9 @@
 // The start: plays the Unity player's part (the scene table, the first scene, the frames, taps and typing) for the game's scripts, reading commands from standard input.
 using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 using UnityEngine;
 
@@ -16,13 +19,16 @@ public static class Program
         AddUI("Login");
         EngineLoop.AddScene("Town", "CityMain", typeof(CityMain));
         AddUI("Town");
+        EngineLoop.AddScene("Town", ANCHOR + "PanelUI", typeof(MainUI));
         EngineLoop.AddScene("Battle", "BattleMain", typeof(BattleMain));
         AddUI("Battle");
     }
 
+    private const string ANCHOR = "UI Root (2D)/Camera/AnchorCenter/";
+
     private static void AddUI(string scene)
     {
-        const string anchor = "UI Root (2D)/Camera/AnchorCenter/";
+        const string anchor = ANCHOR;
         EngineLoop.AddScene(scene, "UI Root (2D)", typeof(UIRoot));
         EngineLoop.AddScene(scene, "UI Root (2D)/Camera", typeof(Camera), typeof(UICamera));
         EngineLoop.AddScene(scene, anchor + "PanelUI", typeof(UIPanel));
@@ -41,6 +47,8 @@ public static class Program
         // 没有渠道 SDK 的包 (PC): 用游戏自己的账号登录
         AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getString", args => (string)args[1] == "HostPlatform" ? host : (string)args[1] == "SDKAPP" ? "PC" : args[2]);
         AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getInt", args => (string)args[1] == "PlatPort" ? port : args[2]);
+        // 设备信息: 本机的系统
+        AndroidJavaObject.Answer("com.calriren.game.util.GetDevInfo", "GetOSInfo", args => JsonSerializer.Serialize(new Dictionary<string, string> { { "OS", RuntimeInformation.OSDescription } }));
         VersionDefine.m_strTestPlatformIP = host;
     }
 
@@ -63,30 +71,44 @@ public static class Program
             if (line.Length == 0 || line.StartsWith("#"))
                 continue;
             string[] words = line.Split(new char[] { ' ' }, 2);
-            string rest = words.Length > 1 ? words[1] : string.Empty;
+            string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
+            string text;
+            string path = PathArg(rest, out text);
             switch (words[0])
             {
                 case "frames":
                     Frames(int.Parse(rest));
                     break;
                 case "tap":
-                    Tap(rest);
+                    Tap(path);
                     break;
                 case "type":
-                    int space = rest.IndexOf(' ');
-                    Type(space < 0 ? rest : rest.Substring(0, space), space < 0 ? string.Empty : rest.Substring(space + 1));
+                    Type(path, text);
                     break;
                 case "show":
-                    Show(rest);
+                    Show(path);
                     break;
                 case "quit":
                     return 0;
                 default:
-                    Console.WriteLine("commands: frames N, tap PATH, type PATH TEXT, show [PATH], quit");
+                    Console.WriteLine("commands: frames N, tap PATH, type PATH TEXT, show [PATH], quit (a PATH with spaces in quotes)");
                     break;
             }
         }
         return 0;
+    }
+
+    // PATH 有空格时加引号: "UI Root (2D)/Camera" 之后是其余的文字
+    public static string PathArg(string rest, out string text)
+    {
+        int end = rest.StartsWith("\"") ? rest.IndexOf('"', 1) : rest.IndexOf(' ');
+        if (end < 0)
+        {
+            text = string.Empty;
+            return rest.Trim('"');
+        }
+        text = rest.Substring(end + 1).TrimStart();
+        return rest.Substring(0, end).Trim('"');
     }
 
     // 帧按游戏时间走; 每帧稍等, 让本机的服务器有时间回复

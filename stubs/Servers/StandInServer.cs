@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq.Expressions;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -327,16 +328,29 @@ public class StandInServer : IDisposable
                         Array.Copy(a, full, a.Length);
                     for (int i = a == null ? 0 : a.Length; i < full.Length && f.FieldType.GetElementType().IsValueType; i++)
                         full.SetValue(Activator.CreateInstance(f.FieldType.GetElementType()), i);
-                    f.SetValue(value, full);
+                    value = SetField(value, f, full);
                 }
             }
             else if (f.FieldType.IsValueType && !f.FieldType.IsPrimitive && !f.FieldType.IsEnum)
             {
                 object inner = f.GetValue(value);
                 Fill(f.FieldType, ref inner);
-                f.SetValue(value, inner);
+                value = SetField(value, f, inner);
             }
         }
+    }
+
+    // 设结构的字段: 用编译的赋值而不是 FieldInfo.SetValue (后者在 arm64 上写 Pack=4 结构中未对齐的 long 会出错)
+    private static object SetField(object boxed, FieldInfo f, object value)
+    {
+        ParameterExpression o = Expression.Parameter(typeof(object));
+        ParameterExpression v = Expression.Parameter(typeof(object));
+        ParameterExpression t = Expression.Variable(f.DeclaringType);
+        BlockExpression body = Expression.Block(new ParameterExpression[] { t },
+            Expression.Assign(t, Expression.Convert(o, f.DeclaringType)),
+            Expression.Assign(Expression.Field(t, f), Expression.Convert(v, f.FieldType)),
+            Expression.Convert(t, typeof(object)));
+        return Expression.Lambda<Func<object, object, object>>(body, o, v).Compile()(boxed, value);
     }
 
     private static void Skip(string s, ref int pos)
@@ -409,7 +423,7 @@ public class StandInServer : IDisposable
                 if (f == null)
                     throw new FormatException(type.Name + " has no field '" + name + "'");
                 Expect(s, ref pos, ':');
-                f.SetValue(value, Value(s, ref pos, f.FieldType));
+                value = SetField(value, f, Value(s, ref pos, f.FieldType));
                 Skip(s, ref pos);
                 if (s[pos] == ',')
                     pos++;
