@@ -11,7 +11,7 @@ public static class Program
 {
     public const string DEFAULT_PLATFORM = "127.0.0.1:9001";
 
-    // 场景表: 各场景的根物体与其脚本 (场景本身不写出)
+    // 场景表: 各场景的根物体与其脚本 (场景本身不写出); 预制件表同样
     public static void FillScenes()
     {
         EngineLoop.AddScene("UpdateScene", "GameLauncher", typeof(GameLauncher));
@@ -20,8 +20,13 @@ public static class Program
         EngineLoop.AddScene("Town", "CityMain", typeof(CityMain));
         AddUI("Town");
         EngineLoop.AddScene("Town", ANCHOR + "PanelUI", typeof(MainUI));
+        EngineLoop.AddScene("Town", ANCHOR + "PanelUI/btnSetting", typeof(BtGameSetting));
         EngineLoop.AddScene("Battle", "BattleMain", typeof(BattleMain));
         AddUI("Battle");
+        // 预制件表: 名字与脚本不同名的预制件带的脚本
+        EngineLoop.AddPrefab("WndSetting", "", typeof(Setting));
+        EngineLoop.AddPrefab("WndSetting", "m_btBindAccount", typeof(BtBindAccount));
+        EngineLoop.AddPrefab("BindAccountWindow", "", typeof(BindAccount));
     }
 
     private const string ANCHOR = "UI Root (2D)/Camera/AnchorCenter/";
@@ -44,8 +49,8 @@ public static class Program
         string host = hostPort[0];
         int port = int.Parse(hostPort[1]);
         AndroidJavaObject.Answer("com.calriren.game.util.SetupApk", "getAppInfo", args => "{\"versionCode\":" + VersionDefine.APK_VER + "}");
-        // 没有渠道 SDK 的包 (PC): 用游戏自己的账号登录
-        AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getString", args => (string)args[1] == "HostPlatform" ? host : (string)args[1] == "SDKAPP" ? "PC" : args[2]);
+        // 没有渠道 SDK、用游戏自己的账号 (可绑定快速登录账号) 的包: ZH
+        AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getString", args => (string)args[1] == "HostPlatform" ? host : (string)args[1] == "SDKAPP" ? "ZH" : args[2]);
         AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getInt", args => (string)args[1] == "PlatPort" ? port : args[2]);
         // 设备信息: 本机的系统
         AndroidJavaObject.Answer("com.calriren.game.util.GetDevInfo", "GetOSInfo", args => JsonSerializer.Serialize(new Dictionary<string, string> { { "OS", RuntimeInformation.OSDescription } }));

@@ -753,19 +753,21 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields(c.GetType()))
             {
                 Type ft = f.FieldType;
-                if (!(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) || ft.IsAbstract)
+                if (!(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) || ft.IsAbstract || IsStandIn(f.DeclaringType))
                     continue;
                 object value = f.GetValue(c);
                 if (value != null && !((Object)value).m_Destroyed)
                     continue;
-                GameObject child = BlankChild(c.gameObject, f.Name);
+                // 已有同名子物体 (场景表或预制件表给的) 则用它
+                Transform named = c.transform.m_Children.Find(t => t.name == f.Name && !t.m_GameObject.m_Destroyed);
+                GameObject child = named != null ? named.m_GameObject : BlankChild(c.gameObject, f.Name);
                 if (ft == typeof(GameObject))
                     f.SetValue(c, child);
                 else if (ft == typeof(Transform))
                     f.SetValue(c, child.transform);
                 else
                 {
-                    Component added = child.GetComponent(ft);
+                    Component added = child.GetComponent(ft) ?? child.AddComponent(ft);
                     f.SetValue(c, added);
                     if (added is MonoBehaviour)
                         FillFields(added, depth + 1);
@@ -796,7 +798,33 @@ namespace UnityEngine
             Type script = ScriptType(name);
             if (script != null)
                 go.AddComponent(script);
+            List<SceneRoot> parts;
+            if (s_Prefabs.TryGetValue(name, out parts))
+            {
+                foreach (SceneRoot part in parts)
+                {
+                    GameObject target = go;
+                    foreach (string childName in part.name.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        Transform named = target.transform.m_Children.Find(t => t.name == childName);
+                        target = named != null ? named.m_GameObject : BlankChild(target, childName);
+                    }
+                    foreach (Type t in part.scripts)
+                        target.AddComponent(t);
+                }
+            }
             return go;
+        }
+
+        private static readonly Dictionary<string, List<SceneRoot>> s_Prefabs = new Dictionary<string, List<SceneRoot>>();
+
+        // 预制件表 (由启动程序填写): 名字与脚本不同名的预制件上 (path 为空) 或其子物体上的脚本
+        public static void AddPrefab(string prefab, string path, params Type[] scripts)
+        {
+            List<SceneRoot> parts;
+            if (!s_Prefabs.TryGetValue(prefab, out parts))
+                s_Prefabs[prefab] = parts = new List<SceneRoot>();
+            parts.Add(new SceneRoot { name = path, scripts = scripts });
         }
 
         private static readonly Dictionary<string, Type> s_ScriptTypes = new Dictionary<string, Type>();

@@ -1,0 +1,60 @@
+// Test helper: the stand-in servers in-process with their log-in script, and the Player (the start) run as its own process on typed commands.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+
+public class PlayerRun : IDisposable
+{
+    public const string ANCHOR = "\"UI Root (2D)/Camera/AnchorCenter";
+    public const string WINDOW = ANCHOR + "/PanelUI 1 Window";
+    public const string TO_ACCOUNT_LOGIN = "frames 100\ntap " + WINDOW + "/StartLoginPanel/m_btLogin\"\nframes 30\n";
+
+    public readonly StandInServer Server;
+    private readonly string m_Root;
+
+    public PlayerRun()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "Game.sln")))
+            dir = Path.GetDirectoryName(dir);
+        m_Root = dir;
+        Server = new StandInServer(0, 0);
+        Server.Quiet = true;
+        string scripts = Path.Combine(m_Root, "stubs", "Servers");
+        Server.LoadScript(File.ReadAllText(Path.Combine(scripts, "login.txt")), scripts);
+    }
+
+    // 在新的数据目录里启动 Player, 送入命令, 返回它的输出
+    public string Play(string commands)
+    {
+        string data = TestWorld.NewDataFolder();
+        string assets = Path.Combine(data, "StreamingAssets");
+        Directory.CreateDirectory(assets);
+        foreach (string f in Directory.GetFiles(Path.Combine(m_Root, "StreamingAssets")))
+            File.Copy(f, Path.Combine(assets, Path.GetFileName(f)));
+        string config = AppContext.BaseDirectory.Contains("/Release/") ? "Release" : "Debug";
+        ProcessStartInfo psi = new ProcessStartInfo("dotnet");
+        psi.ArgumentList.Add(Path.Combine(m_Root, "examples", "Player", "bin", config, "net10.0", "Player.dll"));
+        psi.ArgumentList.Add("--platform");
+        psi.ArgumentList.Add("127.0.0.1:" + Server.PlatformPort);
+        psi.Environment["GAME_DATA"] = data;
+        psi.RedirectStandardInput = true;
+        psi.RedirectStandardOutput = true;
+        psi.RedirectStandardError = true;
+        psi.StandardOutputEncoding = Encoding.UTF8;
+        using (Process p = Process.Start(psi))
+        {
+            p.StandardInput.Write(commands + "\nquit\n");
+            p.StandardInput.Close();
+            string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+            p.WaitForExit();
+            return output;
+        }
+    }
+
+    public void Dispose()
+    {
+        Server.Dispose();
+    }
+}
