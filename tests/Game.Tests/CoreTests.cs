@@ -1,4 +1,4 @@
-// Tests of the game's core helpers: its LZF and LZMA wrappers and the asset bundle loader.
+// Tests of the game's core helpers: its LZF and LZMA wrappers, the asset bundle loader and the town's count-down.
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -30,6 +30,28 @@ public class CoreTests
         Assert.Same(parent.transform, added.transform.parent);
         Assert.NotNull(added.GetComponents<LoadingScene>()[0].slider);
         Object.Destroy(parent);
+        TestWorld.Frames(1);
+    }
+
+    [Fact]
+    public void CityTimeCountsDownOnGameTime()
+    {
+        GameObject go = (GameObject)Object.Instantiate(EngineLoop.Placeholder("CityTime"));
+        CityTime time = go.GetComponents<CityTime>()[0];
+        bool ended = false;
+        time.SetTime(2, false, delegate { ended = true; });
+        Assert.Equal("00:00:02", time.m_labelTime.text);
+        TestWorld.Frames(25);
+        Assert.Equal("00:00:01", time.m_labelTime.text);
+        Assert.False(ended);
+        TestWorld.Frames(25);
+        Assert.Equal("00:00:00", time.m_labelTime.text);
+        Assert.True(ended && time.IsDone());
+
+        time.SetTime(3, true);
+        TestWorld.Frames(50);
+        Assert.Equal("00:00:03", time.m_labelTime.text);
+        Object.Destroy(go);
         TestWorld.Frames(1);
     }
 }
