@@ -59,7 +59,6 @@ public class UIButtonMessage : MonoBehaviour
     public GameObject target;
     public string functionName;
     public Trigger trigger = Trigger.OnClick;
-    public bool includeChildren = false;
 
     void OnHover(bool isOver)
     {
@@ -92,15 +91,7 @@ public class UIButtonMessage : MonoBehaviour
             return;
         if (target == null)
             target = gameObject;
-        if (includeChildren)
-        {
-            foreach (Transform t in target.GetComponentsInChildren<Transform>())
-                t.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-        }
-        else
-        {
-            target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-        }
+        target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
     }
 }
 

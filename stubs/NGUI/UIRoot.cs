@@ -28,7 +28,6 @@ public class UIGrid : MonoBehaviour
     public float cellHeight = 200f;
     public bool repositionNow = false;
     public bool sorted = false;
-    public bool hideInactive = true;
 
     void Start()
     {
@@ -50,7 +49,7 @@ public class UIGrid : MonoBehaviour
         List<Transform> list = new List<Transform>();
         foreach (Transform child in transform)
         {
-            if (hideInactive && !NGUITools.GetActive(child.gameObject))
+            if (!NGUITools.GetActive(child.gameObject))
                 continue;
             list.Add(child);
         }

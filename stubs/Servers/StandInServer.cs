@@ -192,15 +192,6 @@ public class StandInServer : IDisposable
         }
     }
 
-    public List<Message> Received
-    {
-        get
-        {
-            lock (m_received)
-                return new List<Message>(m_received);
-        }
-    }
-
     // 等待收到 side 的 mainID/subID, 返回最后一条
     public Message WaitFor(string side, uint mainID, uint subID, int timeoutMs)
     {
@@ -220,18 +211,8 @@ public class StandInServer : IDisposable
         }
     }
 
-    // 主动发给 side 的所有连接
-    public void Send(string side, uint mainID, uint subID, byte[] data)
-    {
-        Socket[] clients;
-        lock (m_clients)
-            clients = m_clients[side].ToArray();
-        foreach (Socket c in clients)
-            SendTo(c, mainID, subID, data);
-    }
-
     // 断开 side 的所有连接
-    public void Disconnect(string side)
+    private void Disconnect(string side)
     {
         Socket[] clients;
         lock (m_clients)
@@ -305,7 +286,7 @@ public class StandInServer : IDisposable
     }
 
     // 用游戏自己的 Converter 转成字节
-    public static byte[] Pack(object value)
+    private static byte[] Pack(object value)
     {
         Fill(value.GetType(), ref value);
         MethodInfo m = typeof(Converter).GetMethod("Struct2Bytes").MakeGenericMethod(value.GetType());

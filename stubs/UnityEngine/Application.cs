@@ -66,11 +66,6 @@ namespace UnityEngine
             get { return EngineLoop.s_LoadedLevel; }
         }
 
-        public static int loadedLevel
-        {
-            get { return EngineLoop.SceneIndex(EngineLoop.s_LoadedLevel); }
-        }
-
         public static void LoadLevel(string name)
         {
             EngineLoop.RequestLevel(name);
@@ -89,8 +84,6 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float timeScale = 1f;
-
         public static float time
         {
             get { return (float)EngineLoop.s_Time; }
@@ -98,7 +91,7 @@ namespace UnityEngine
 
         public static float deltaTime
         {
-            get { return EngineLoop.FrameTime * timeScale; }
+            get { return EngineLoop.FrameTime; }
         }
 
         // 也按游戏时间计, 每次运行结果相同
@@ -107,10 +100,6 @@ namespace UnityEngine
             get { return (float)EngineLoop.s_Time; }
         }
 
-        public static int frameCount
-        {
-            get { return EngineLoop.s_FrameCount; }
-        }
     }
 
     public static class Debug

@@ -48,7 +48,6 @@ namespace UnityEngine
 
         internal static bool s_InFrame;
         internal static string s_LoadedLevel = string.Empty;
-        internal static int s_FrameCount;
         internal static double s_Time;
 
         public static bool QuitRequested { get; internal set; }
@@ -161,8 +160,7 @@ namespace UnityEngine
             s_InFrame = true;
             try
             {
-                s_FrameCount++;
-                s_Time += FrameTime * Time.timeScale;
+                s_Time += FrameTime;
                 Action[] posted = s_Posted.ToArray();
                 s_Posted.Clear();
                 foreach (Action a in posted)
@@ -190,12 +188,6 @@ namespace UnityEngine
                 s_InFrame = false;
             }
             EndOfFrame();
-        }
-
-        public static void RunFrames(int count)
-        {
-            for (int i = 0; i < count && !QuitRequested; i++)
-                RunFrame();
         }
 
         private static void EndOfFrame()

@@ -41,23 +41,15 @@ namespace com.yeepay.nobankcardbean
 {
     public class SZXResult
     {
-        public string R0_Cmd;
         public string R1_Code;
         public string R6_Order;
         public string Rq_ReturnMsg;
-        public string Hmac;
-        public string ReqUri;
-        public string ReqResult;
 
         public SZXResult(string r0_Cmd, string r1_Code, string r6_Order, string rq_ReturnMsg, string hmac, string reqUri, string reqResult)
         {
-            R0_Cmd = r0_Cmd;
             R1_Code = r1_Code;
             R6_Order = r6_Order;
             Rq_ReturnMsg = rq_ReturnMsg;
-            Hmac = hmac;
-            ReqUri = reqUri;
-            ReqResult = reqResult;
         }
     }
 }

@@ -106,9 +106,9 @@ public partial class DropList : BaseWnd {
     /// 掉落物品：按道具类型分好的一组道具（DropType、ItemTypeSlot 点开某一类型时）
     /// </summary>
     /// <param name="itemDatas">道具ID -> 道具数据</param>
-    public void DropItemInit(XMap<int, G_ItemBase> itemDatas, float gridWidth = 89f, float gridHeight = 110f, bool isNeedName = true) {
-        mGridWidth = gridWidth;
-        mGridHeight = gridHeight;
+    public void DropItemInit(XMap<int, G_ItemBase> itemDatas) {
+        mGridWidth = 89f;
+        mGridHeight = 110f;
         itemID.Clear();
         m_DropItemData.Clear();
         GlobalMethod.DestroyChildren(transform);
@@ -126,9 +126,6 @@ public partial class DropList : BaseWnd {
             int index = count;
             Slot<Item, CMD_G_ItemData>.Create<DropSlot>(go, stMsg, "DynamicPrefabs/Duplicate/DropSlot", (itSlot) => {
                 itSlot.name = props.iID.ToString();
-                if (!isNeedName) {
-                    itSlot.transform.Find("Label").GetComponent<UILabel>().text = string.Empty;
-                }
                 itSlot.transform.localPosition = new Vector3(mGridWidth * (index / 4 * 2 + (index) % 2), -mGridHeight * ((index) % 4 > 1 ? 1 : 0), 0f);
             });
             count++;
