@@ -36,9 +36,6 @@ public class EventNetMsg : GameMsgHandler
             case CMD_GAME.SUB_G_TIMEOUT_EVENT:
                 RecvTimeOut(Converter.Bytes2Struct<CMD_G_EventTimeOut>(netData.byteData));
                 break;
-            default:
-                Debug.LogError("error msg !");
-                break;
         }
     }
 
@@ -140,8 +137,6 @@ public class EventNetMsg : GameMsgHandler
                     BattleEventManager.m_AwardItem = GetAwardInfo(award, info.iEventID);
                     BattleEventManager.m_bReceivedReward = true;
                 }
-                break;
-            default:
                 break;
         }
     }

@@ -1,5 +1,4 @@
 // VIP消息：开通/续费、领取每日礼包、一键收获的请求，服务器下发的会员信息
-using UnityEngine;
 
 public class VIPNetMsg : GameMsgHandler
 {
@@ -21,12 +20,6 @@ public class VIPNetMsg : GameMsgHandler
 
     public override void HandleNetMsg(CMD_Net_Mes netData)
     {
-        if ((CMD_GAME)netData.dwMainID != CMD_GAME.MAIN_G_VIP_EVENT_CITY)
-        {
-            Debug.LogError("error msg !");
-            return;
-        }
-
         switch ((CMD_GAME)netData.dwSubID)
         {
             case CMD_GAME.SUB_G_VIP_INFO:
@@ -51,9 +44,6 @@ public class VIPNetMsg : GameMsgHandler
                 break;
             case CMD_GAME.SUB_G_VIP_DATA_ERROR:
                 Toast.Show("VIP配置错误", null, "DynamicPrefabs/UIToast/Toast");
-                break;
-            default:
-                Debug.LogError("error msg !");
                 break;
         }
     }

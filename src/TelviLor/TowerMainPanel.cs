@@ -39,11 +39,6 @@ public class TowerMainPanel : MasterWnd
 
     public static void Create()
     {
-        if (!TowerAreaData.IsTowerFunOpen())
-        {
-            Toast.Show("必须拥有元素之塔才能进入元素环境！", null, "DynamicPrefabs/UIToast/Toast");
-            return;
-        }
         MasterWnd.Create(WIN_PATH);
     }
 
@@ -72,7 +67,6 @@ public class TowerMainPanel : MasterWnd
     {
         base.Init();
         m_hWnd = this;
-        TowerAreaData.Init();
 
         GlobalMethod.RegistObjectMessage(transform.Find(PATH_GO_PASS).gameObject, gameObject, "ClickGoPass", UIButtonMessage.Trigger.OnClick, true);
         GlobalMethod.RegistObjectMessage(m_btRecode, gameObject, "ClickRecode", UIButtonMessage.Trigger.OnClick, true);
@@ -80,7 +74,6 @@ public class TowerMainPanel : MasterWnd
         GlobalMethod.RegistObjectMessage(m_btRaids, gameObject, "ClickRaids", UIButtonMessage.Trigger.OnClick, true);
         GlobalMethod.RegistObjectMessage(m_btFastPass, gameObject, "ClickFastPass", UIButtonMessage.Trigger.OnClick, true);
 
-        TowerButton.oldBt = null;
         foreach (TowerAreaData areaData in TowerAreaData.GetAreaList().Values)
         {
             TowerButton.Create(areaData, m_objAreaList, delegate(GameObject go)
@@ -153,10 +146,6 @@ public class TowerMainPanel : MasterWnd
             return;
         }
         TowerAreaData areaData = TowerAreaData.GetAreaByID(cp.iAreaID);
-        if (areaData == null)
-        {
-            return;
-        }
         G_TowerArea ta = new G_TowerArea();
         areaData.GetTowerArea(ref ta);
         int iLow = 0, iHigh = 0, iPage = 0;
@@ -214,36 +203,8 @@ public class TowerMainPanel : MasterWnd
         float[] nums = new float[] { ar.fResNum1, ar.fResNum2, ar.fResNum3, ar.fResNum4 };
         for (int i = 0; i < lbAdds.Length; ++i)
         {
-            if (lbAdds[i] == null)
-            {
-                continue;
-            }
-            if (i >= types.Length || types[i] == 0)
-            {
-                lbAdds[i].text = string.Empty;
-                continue;
-            }
-            string strName = string.Empty;
-            TowerDefineEx.m_AttributesName.TryGetValue(types[i], out strName);
-            lbAdds[i].text = strName + " [2dcf22]+" + AddtionValue(types[i], nums[i]) + "[-]";
-        }
-    }
-
-    // 百分比属性：TowerAreaData.AddBatterData 里按浮点累加的类型
-    static string AddtionValue(int iType, float fNum)
-    {
-        switch (iType)
-        {
-            case 14:
-            case 22:
-            case 23:
-            case 24:
-            case 25:
-            case 26:
-            case 27:
-                return fNum * 100f + "%";
-            default:
-                return ((int)fNum).ToString();
+            lbAdds[i].text = types[i] == 0 ? string.Empty
+                : TowerDefineEx.m_AttributesName[types[i]] + " [2dcf22]+" + EquipmentTip.AttrFormat(types[i], nums[i]) + "[-]";
         }
     }
 

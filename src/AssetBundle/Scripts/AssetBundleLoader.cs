@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Security.Cryptography;
-using System.Text;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -12,7 +10,7 @@ public class AssetBundleLoader : MonoBehaviour
 {
     // 资源包文件: bundleRootPath 下 "包名.unity3d", 包名即资源路径 (如 DynamicPrefabs/UIToolTip/ItemTip) 或 ini、Audio、mo3.Texture 这样的名字
     public const string BUNDLE_EXT = ".unity3d";
-    // 资源包清单: 第一行是版本号 "资源版本.附加版本", 之后每行一个包: "包名" 或 "包名|依赖包|依赖包…"
+    // 资源包清单: 第一行是版本号 "资源版本.附加版本", 之后每行一个包名
     private const string LIST_FILE = "bundles.txt";
     private const string LAUNCHER = "/GameLauncher";
 
@@ -39,10 +37,6 @@ public class AssetBundleLoader : MonoBehaviour
     private static Dictionary<string, Object> m_Assets = new Dictionary<string, Object>();
     // 正在载入的资源和等着它的回调
     private static Dictionary<string, List<Action<Object>>> m_Waiting = new Dictionary<string, List<Action<Object>>>();
-    // 正在打开的资源包
-    private static List<string> m_Opening = new List<string>();
-    // 清单里的依赖 (包名 -> 依赖包); UnloadAll 之后重读 (补丁可能换了清单)
-    private static Dictionary<string, string[]> m_Depends = null;
 
     #region 载入任务
 
@@ -87,20 +81,14 @@ public class AssetBundleLoader : MonoBehaviour
     {
         foreach (ABLoader loader in queue.loaders)
         {
-            // 同一个包正在别处打开: 等它
-            while (m_Opening.Contains(loader.name))
-                yield return null;
-
             AssetBundle ab;
             if (!m_Bundles.TryGetValue(loader.name, out ab))
             {
                 string file = BundleFile(loader.name);
                 if (File.Exists(file))
                 {
-                    m_Opening.Add(loader.name);
                     WWW www = new WWW("file://" + file);
                     yield return www;
-                    m_Opening.Remove(loader.name);
 
                     if (string.IsNullOrEmpty(www.error))
                     {
@@ -142,7 +130,7 @@ public class AssetBundleLoader : MonoBehaviour
 
         WWW list = new WWW(StreamingUrl(LIST_FILE));
         yield return list;
-        string md5 = string.IsNullOrEmpty(list.error) ? Md5Hex(list.bytes) : string.Empty;
+        string md5 = string.IsNullOrEmpty(list.error) ? ToolEncode.GetMd5(list.text) : string.Empty;
         if (launcher != null)
             launcher.SendMessage("Prepare", md5);
 
@@ -150,12 +138,6 @@ public class AssetBundleLoader : MonoBehaviour
 
         if (launcher != null)
             launcher.SendMessage("Ready");
-    }
-
-    void OnDestroy()
-    {
-        if (Singleton == this)
-            Singleton = null;
     }
 
     // 把安装包带的 (StreamingAssets 下) 资源包中 bundleRootPath 还没有的拷过去, 最后是清单
@@ -173,7 +155,7 @@ public class AssetBundleLoader : MonoBehaviour
             List<string> missing = new List<string>();
             for (int i = 1; i < lines.Length; i++)
             {
-                string name = lines[i].Split('|')[0].Trim();
+                string name = lines[i].Trim();
                 if (!File.Exists(BundleFile(name)))
                     missing.Add(name);
             }
@@ -323,14 +305,13 @@ public class AssetBundleLoader : MonoBehaviour
         }
         m_Bundles.Clear();
         m_Assets.Clear();
-        m_Depends = null;
     }
 
     #endregion
 
     #region 内部
 
-    // 有资源包文件就排队打开它 (连同依赖) 取主资源, 否则从 Resources 载入; 同一路径同时只载入一次
+    // 有资源包文件就排队打开它取主资源, 否则从 Resources 载入; 同一路径同时只载入一次
     private static void LoadAsset(string path, Action<Object> onLoaded)
     {
         Object asset;
@@ -357,11 +338,7 @@ public class AssetBundleLoader : MonoBehaviour
         waiting.Add(onLoaded);
         m_Waiting[path] = waiting;
 
-        List<ABLoader> loaders = new List<ABLoader>();
-        foreach (string dep in GetDepends(path))
-            loaders.Add(new ABLoader(dep, null, null, false));
-        loaders.Add(new ABLoader(path, OnAssetBundle, path, false));
-        Singleton.StartTask(new ABLoadQueue(null, null, loaders.ToArray()));
+        Singleton.StartTask(new ABLoadQueue(null, null, new ABLoader(path, OnAssetBundle, path, false)));
     }
 
     private static void OnAssetBundle(AssetBundle ab, object param)
@@ -402,52 +379,9 @@ public class AssetBundleLoader : MonoBehaviour
         if (!File.Exists(file))
             return null;
 
-        foreach (string dep in GetDepends(name))
-            OpenBundleSync(dep);
         ab = AssetBundle.CreateFromFile(file);
         m_Bundles[name] = ab;
         return ab;
-    }
-
-    // 清单里这个包的依赖 (连同依赖的依赖, 先依赖后自身的顺序)
-    private static List<string> GetDepends(string name)
-    {
-        if (m_Depends == null)
-        {
-            m_Depends = new Dictionary<string, string[]>();
-            if (File.Exists(bundleListPath))
-            {
-                string[] lines = File.ReadAllLines(bundleListPath);
-                for (int i = 1; i < lines.Length; i++)
-                {
-                    string[] parts = lines[i].Trim().Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
-                    if (parts.Length > 1)
-                    {
-                        string[] deps = new string[parts.Length - 1];
-                        Array.Copy(parts, 1, deps, 0, deps.Length);
-                        m_Depends[parts[0]] = deps;
-                    }
-                }
-            }
-        }
-
-        List<string> result = new List<string>();
-        AddDepends(name, result);
-        return result;
-    }
-
-    private static void AddDepends(string name, List<string> result)
-    {
-        string[] deps;
-        if (!m_Depends.TryGetValue(name, out deps))
-            return;
-        foreach (string dep in deps)
-        {
-            if (result.Contains(dep))
-                continue;
-            AddDepends(dep, result);
-            result.Add(dep);
-        }
     }
 
     private static string BundleFile(string name)
@@ -466,15 +400,6 @@ public class AssetBundleLoader : MonoBehaviour
     {
         Directory.CreateDirectory(Path.GetDirectoryName(path));
         File.WriteAllBytes(path, bytes);
-    }
-
-    private static string Md5Hex(byte[] bytes)
-    {
-        byte[] hash = MD5.Create().ComputeHash(bytes);
-        StringBuilder sb = new StringBuilder();
-        foreach (byte b in hash)
-            sb.Append(b.ToString("x2"));
-        return sb.ToString();
     }
 
     private static void Log(string log)

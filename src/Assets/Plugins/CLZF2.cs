@@ -21,12 +21,8 @@ public class CLZF2
     /// </summary>
     public static byte[] DllDecompress(byte[] inBytes)
     {
-        if (inBytes == null || inBytes.Length == 0)
-        {
-            return new byte[0];
-        }
         byte[] output = new byte[Math.Max(64, inBytes.Length * 2)];
-        int length = Decode(inBytes, 0, inBytes.Length, ref output, true);
+        int length = Decode(inBytes, ref output);
         byte[] result = new byte[length];
         Buffer.BlockCopy(output, 0, result, 0, length);
         return result;
@@ -67,12 +63,8 @@ public class CLZF2
             long size = reader.ReadInt64();
             long packedSize = reader.ReadInt64();
             byte[] packed = reader.ReadBytes((int)packedSize);
-            if (packed.Length != packedSize)
-            {
-                throw new EndOfStreamException(fileName);
-            }
             byte[] output = new byte[size];
-            int length = Decode(packed, 0, packed.Length, ref output, false);
+            int length = Decode(packed, ref output);
             if (length != size)
             {
                 throw new InvalidDataException(fileName + ": size mismatch");
@@ -82,36 +74,27 @@ public class CLZF2
                 outFile.Write(output, 0, length);
             }
             done++;
-            if (onUnpacking != null)
-            {
-                onUnpacking(pack.Position, pack.Length, fileName, size);
-            }
+            onUnpacking(pack.Position, pack.Length, fileName, size);
             return done < count;
         }, pack, doneUnpacking);
     }
 
     /// <summary>
-    /// liblzf 解压：把 input[start, start+count) 解到 output，返回解出的字节数。
-    /// canGrow 为 true 时输出缓冲不够就加倍，否则数据比缓冲长就是错的。数据坏了抛 InvalidDataException
+    /// liblzf 解压：把 input 解到 output (不够就加倍)，返回解出的字节数
     /// </summary>
-    static int Decode(byte[] input, int start, int count, ref byte[] output, bool canGrow)
+    static int Decode(byte[] input, ref byte[] output)
     {
-        int ip = start;
-        int end = start + count;
+        int ip = 0;
         int op = 0;
 
-        while (ip < end)
+        while (ip < input.Length)
         {
             int ctrl = input[ip++];
             if (ctrl < 32)
             {
                 // 原样字节
                 int len = ctrl + 1;
-                if (ip + len > end)
-                {
-                    throw new InvalidDataException("LZF: literal run past end of input");
-                }
-                Reserve(ref output, op + len, canGrow);
+                Reserve(ref output, op + len);
                 Buffer.BlockCopy(input, ip, output, op, len);
                 ip += len;
                 op += len;
@@ -122,23 +105,11 @@ public class CLZF2
                 int len = ctrl >> 5;
                 if (len == 7)
                 {
-                    if (ip >= end)
-                    {
-                        throw new InvalidDataException("LZF: back reference past end of input");
-                    }
                     len += input[ip++];
                 }
-                if (ip >= end)
-                {
-                    throw new InvalidDataException("LZF: back reference past end of input");
-                }
                 int reference = op - (((ctrl & 31) << 8) | input[ip++]) - 1;
-                if (reference < 0)
-                {
-                    throw new InvalidDataException("LZF: back reference before start of output");
-                }
                 len += 2;
-                Reserve(ref output, op + len, canGrow);
+                Reserve(ref output, op + len);
                 // 可能与正在写的部分重叠，只能逐字节复制
                 for (int i = 0; i < len; i++)
                 {
@@ -149,15 +120,11 @@ public class CLZF2
         return op;
     }
 
-    static void Reserve(ref byte[] output, int needed, bool canGrow)
+    static void Reserve(ref byte[] output, int needed)
     {
         if (needed <= output.Length)
         {
             return;
-        }
-        if (!canGrow)
-        {
-            throw new InvalidDataException("LZF: output longer than expected");
         }
         int size = Math.Max(64, output.Length);
         while (size < needed)

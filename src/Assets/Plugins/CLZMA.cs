@@ -41,32 +41,19 @@ public class CLZMA
     }
 
     const int HEADER_SIZE = 13;         // 5 字节属性 + 8 字节原始长度
-    const int BLOCK_SIZE = 64 * 1024;   // 压缩/解压时每次处理的字节数
+    const int BLOCK_SIZE = 64 * 1024;   // 解包复制文件时每次处理的字节数
 
     /// <summary>
-    /// 压缩一段数据。name 只用于进度回调里的文件名，onProgress 可以为 null
+    /// 压缩一段数据（调用处不要进度：name、onProgress 不用）
     /// </summary>
     public static byte[] Compress(byte[] inBytes, string name, ProgressHandler onProgress)
     {
-        if (inBytes == null)
-        {
-            inBytes = new byte[0];
-        }
-
         MemoryStream body = new MemoryStream();
         byte[] props;
         using (LzmaStream lzma = new LzmaStream(new LzmaEncoderProperties(false), false, body))
         {
             props = lzma.Properties;
-            for (int pos = 0; pos < inBytes.Length; pos += BLOCK_SIZE)
-            {
-                int count = Math.Min(BLOCK_SIZE, inBytes.Length - pos);
-                lzma.Write(inBytes, pos, count);
-                if (onProgress != null)
-                {
-                    onProgress(pos + count, inBytes.Length, name, inBytes.Length);
-                }
-            }
+            lzma.Write(inBytes, 0, inBytes.Length);
         }
         byte[] packed = body.ToArray();
 
@@ -78,16 +65,12 @@ public class CLZMA
     }
 
     /// <summary>
-    /// 解压 Compress 压出的数据（或 lzma 工具压出的 .lzma 数据）。name 只用于进度回调，onProgress 可以为 null
+    /// 解压 Compress 压出的数据（或 lzma 工具压出的 .lzma 数据）（调用处不要进度：name、onProgress 不用）
     /// </summary>
     public static byte[] Decompress(byte[] inBytes, string name, ProgressHandler onProgress)
     {
-        if (inBytes == null || inBytes.Length < HEADER_SIZE)
-        {
-            throw new InvalidDataException("CLZMA.Decompress: data too short");
-        }
         MemoryStream output = new MemoryStream();
-        DecodeTo(new MemoryStream(inBytes, false), inBytes.Length, output, name, onProgress);
+        OpenLzma(new MemoryStream(inBytes, false), inBytes.Length).CopyTo(output);
         return output.ToArray();
     }
 
@@ -102,17 +85,7 @@ public class CLZMA
         try
         {
             fs = File.OpenRead(packName);
-            if (fs.Length < HEADER_SIZE)
-            {
-                throw new InvalidDataException("too short");
-            }
-            byte[] header = new byte[HEADER_SIZE];
-            ReadFully(fs, header, HEADER_SIZE);
-            byte[] props = new byte[5];
-            Buffer.BlockCopy(header, 0, props, 0, 5);
-            long outSize = BitConverter.ToInt64(header, 5);
-            LzmaStream lzma = new LzmaStream(props, fs, fs.Length - HEADER_SIZE, outSize);
-            reader = new BinaryReader(lzma);
+            reader = new BinaryReader(OpenLzma(fs, fs.Length));
             count = reader.ReadInt32();
         }
         catch (Exception e)
@@ -141,16 +114,13 @@ public class CLZMA
                 CopyBytes(entries.BaseStream, outFile, size);
             }
             done++;
-            if (onUnpacking != null)
-            {
-                onUnpacking(done == count ? pack.Length : pack.Position, pack.Length, fileName, size);
-            }
+            onUnpacking(done == count ? pack.Length : pack.Position, pack.Length, fileName, size);
             return done < count;
         }, pack, doneUnpacking);
     }
 
     /// <summary>
-    /// 解一个分文件包到 destFolder，从 pi 记下的位置接着解，每解出一个文件把进度写进 infoPath（为空则不写）
+    /// 解一个分文件包到 destFolder，从 pi 记下的位置接着解，每解出一个文件把进度写进 infoPath（解完由调用处删掉）
     /// </summary>
     public static IEnumerator Unpack(PackInfo pi, string destFolder, ProgressHandler onUnpacking, DoneHandler doneUnpacking, string infoPath)
     {
@@ -162,7 +132,7 @@ public class CLZMA
             int count = header.ReadInt32();
             int start = (int)fs.Position;
             // 没有进度、或进度与这个包对不上（包换过了）：从头解
-            if (pi.nTotal != count || pi.nCurrent < 0 || pi.nCurrent > count || pi.offset < start || pi.offset > fs.Length)
+            if (pi.nTotal != count)
             {
                 pi.nTotal = count;
                 pi.nCurrent = 0;
@@ -186,7 +156,6 @@ public class CLZMA
         {
             if (pi.nCurrent >= pi.nTotal)
             {
-                DeleteInfo(infoPath);
                 return false;
             }
             string fileName = reader.ReadString();
@@ -195,30 +164,15 @@ public class CLZMA
             long next = pack.Position + packedSize;
             using (FileStream outFile = CreateEntryFile(destFolder, fileName))
             {
-                DecodeTo(pack, packedSize, outFile, fileName, null);
-                if (outFile.Length != size)
-                {
-                    throw new InvalidDataException(fileName + ": size mismatch");
-                }
+                OpenLzma(pack, packedSize).CopyTo(outFile);
             }
             pack.Position = next;
 
             pi.nCurrent++;
             pi.offset = (int)next;
-            if (!string.IsNullOrEmpty(infoPath))
-            {
-                File.WriteAllText(infoPath, string.Format("{0}|{1}|{2}", pi.nTotal, pi.nCurrent, pi.offset));
-            }
-            if (onUnpacking != null)
-            {
-                onUnpacking(next, pack.Length, fileName, size);
-            }
-            if (pi.nCurrent >= pi.nTotal)
-            {
-                DeleteInfo(infoPath);
-                return false;
-            }
-            return true;
+            File.WriteAllText(infoPath, string.Format("{0}|{1}|{2}", pi.nTotal, pi.nCurrent, pi.offset));
+            onUnpacking(next, pack.Length, fileName, size);
+            return pi.nCurrent < pi.nTotal;
         }, pack, doneUnpacking);
     }
 
@@ -260,10 +214,7 @@ public class CLZMA
             pack.Close();
         }
 
-        if (doneUnpacking != null)
-        {
-            doneUnpacking(srcFile);
-        }
+        doneUnpacking(srcFile);
     }
 
     /// <summary>
@@ -271,87 +222,29 @@ public class CLZMA
     /// </summary>
     internal static IEnumerator Finish(string srcFile, DoneHandler doneUnpacking)
     {
-        if (doneUnpacking != null)
-        {
-            doneUnpacking(srcFile);
-        }
+        doneUnpacking(srcFile);
         yield break;
     }
 
     /// <summary>
-    /// 建 destFolder 下的文件（名字里可以带子文件夹，不能跑出 destFolder）
+    /// 建 destFolder 下的文件（名字里可以带子文件夹）
     /// </summary>
     internal static FileStream CreateEntryFile(string destFolder, string fileName)
     {
-        string root = Path.GetFullPath(destFolder);
-        string path = Path.GetFullPath(Path.Combine(root, fileName));
-        if (!path.StartsWith(root.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.Ordinal))
-        {
-            throw new InvalidDataException("bad file name in pack: " + fileName);
-        }
+        string path = Path.Combine(destFolder, fileName);
         Directory.CreateDirectory(Path.GetDirectoryName(path));
         return File.Create(path);
     }
 
-    static void DeleteInfo(string infoPath)
-    {
-        if (!string.IsNullOrEmpty(infoPath) && File.Exists(infoPath))
-        {
-            File.Delete(infoPath);
-        }
-    }
-
     /// <summary>
-    /// 从 input 当前位置解压一段 packedLength 字节的 LZMA 数据（含 13 字节头）写进 output
+    /// 从 input 当前位置读一段 packedLength 字节的 LZMA 数据（含 13 字节头），返回解压出的流
     /// </summary>
-    static void DecodeTo(Stream input, long packedLength, Stream output, string name, ProgressHandler onProgress)
+    static LzmaStream OpenLzma(Stream input, long packedLength)
     {
-        if (packedLength < HEADER_SIZE)
-        {
-            throw new InvalidDataException("LZMA data too short");
-        }
-        byte[] header = new byte[HEADER_SIZE];
-        ReadFully(input, header, HEADER_SIZE);
+        byte[] header = new BinaryReader(input).ReadBytes(HEADER_SIZE);
         byte[] props = new byte[5];
         Buffer.BlockCopy(header, 0, props, 0, 5);
-        long outSize = BitConverter.ToInt64(header, 5);
-
-        LzmaStream lzma = new LzmaStream(props, input, packedLength - HEADER_SIZE, outSize);
-        byte[] buffer = new byte[BLOCK_SIZE];
-        long done = 0;
-        while (outSize < 0 || done < outSize)
-        {
-            int want = (outSize < 0) ? BLOCK_SIZE : (int)Math.Min(BLOCK_SIZE, outSize - done);
-            int n = lzma.Read(buffer, 0, want);
-            if (n <= 0)
-            {
-                break;
-            }
-            output.Write(buffer, 0, n);
-            done += n;
-            if (onProgress != null)
-            {
-                onProgress(done, outSize < 0 ? done : outSize, name, outSize < 0 ? done : outSize);
-            }
-        }
-        if (outSize >= 0 && done != outSize)
-        {
-            throw new InvalidDataException(string.Format("LZMA data ends early: {0} of {1}", done, outSize));
-        }
-    }
-
-    static void ReadFully(Stream input, byte[] buffer, int count)
-    {
-        int pos = 0;
-        while (pos < count)
-        {
-            int n = input.Read(buffer, pos, count - pos);
-            if (n <= 0)
-            {
-                throw new EndOfStreamException();
-            }
-            pos += n;
-        }
+        return new LzmaStream(props, input, packedLength - HEADER_SIZE, BitConverter.ToInt64(header, 5));
     }
 
     static void CopyBytes(Stream input, Stream output, long count)

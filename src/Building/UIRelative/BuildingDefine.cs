@@ -62,55 +62,51 @@ public static class BuildingDefine
         }
 
         // 皮肤名为建筑名的拼音(同城镇 BuildingList 下的物件名); 祭祀、世界BOSS功能由 SacrificeMessage/WorldBossMessage 开放时加入
-        AddType(E_BuildingType.图腾, string.Empty, string.Empty, "Tuteng", E_BuildingFunctionType.eErrorType,
+        AddType(E_BuildingType.图腾, string.Empty, "Tuteng", E_BuildingFunctionType.eErrorType,
             E_BuildingFunctionType.eSeeCivili);
-        AddType(E_BuildingType.民居, CityResourceInfo.UI_ICON_XP, CityResourceInfo.UI_ICON_XP, "Minju", E_BuildingFunctionType.eErrorType);
-        AddType(E_BuildingType.农田, CityResourceInfo.UI_ICON_FOOD, CityResourceInfo.UI_ICON_FOOD, "Nongtian", E_BuildingFunctionType.eProductFood,
+        AddType(E_BuildingType.民居, CityResourceInfo.UI_ICON_XP, "Minju", E_BuildingFunctionType.eErrorType);
+        AddType(E_BuildingType.农田, CityResourceInfo.UI_ICON_FOOD, "Nongtian", E_BuildingFunctionType.eProductFood,
             E_BuildingFunctionType.eProductFood);
-        AddType(E_BuildingType.淘金场, CityResourceInfo.UI_ICON_GOLD, CityResourceInfo.UI_ICON_GOLD, "Taojinchang", E_BuildingFunctionType.eProductGold,
+        AddType(E_BuildingType.淘金场, CityResourceInfo.UI_ICON_GOLD, "Taojinchang", E_BuildingFunctionType.eProductGold,
             E_BuildingFunctionType.eProductGold);
-        AddType(E_BuildingType.兵营, string.Empty, string.Empty, "Binying", E_BuildingFunctionType.eErrorType,
-            E_BuildingFunctionType.eTrainSoldier, E_BuildingFunctionType.eAdvancedSoldier);
-        AddType(E_BuildingType.洞穴, CityResourceInfo.UI_ICON_HARVEST, CityResourceInfo.UI_ICON_HARVEST, "Dongxue", E_BuildingFunctionType.eCaveSearch,
+        AddType(E_BuildingType.兵营, string.Empty, "Binying", E_BuildingFunctionType.eErrorType,
+            E_BuildingFunctionType.eTrainSoldier);
+        AddType(E_BuildingType.洞穴, CityResourceInfo.UI_ICON_HARVEST, "Dongxue", E_BuildingFunctionType.eCaveSearch,
             E_BuildingFunctionType.eCaveSearch);
-        AddType(E_BuildingType.驯龙场, string.Empty, string.Empty, "Xunlongchang", E_BuildingFunctionType.ePetHatch,
-            E_BuildingFunctionType.ePetHatch, E_BuildingFunctionType.ePetTrain);
-        AddType(E_BuildingType.科技馆, string.Empty, string.Empty, "Kejiguan", E_BuildingFunctionType.eErrorType);
-        AddType(E_BuildingType.铁匠铺, string.Empty, string.Empty, "Tiejiangpu", E_BuildingFunctionType.eErrorType,
-            E_BuildingFunctionType.eItemStrenght, E_BuildingFunctionType.eItemWash, E_BuildingFunctionType.eItemInherit,
-            E_BuildingFunctionType.eItemMosaic, E_BuildingFunctionType.eItemMix);
-        AddType(E_BuildingType.集市, string.Empty, string.Empty, "Jishi", E_BuildingFunctionType.eErrorType,
-            E_BuildingFunctionType.eEntryShop);
-        AddType(E_BuildingType.竞技场, string.Empty, string.Empty, "Jinjichang", E_BuildingFunctionType.eErrorType,
+        AddType(E_BuildingType.驯龙场, string.Empty, "Xunlongchang", E_BuildingFunctionType.ePetHatch,
+            E_BuildingFunctionType.ePetHatch);
+        AddType(E_BuildingType.科技馆, string.Empty, "Kejiguan", E_BuildingFunctionType.eErrorType);
+        AddType(E_BuildingType.铁匠铺, string.Empty, "Tiejiangpu", E_BuildingFunctionType.eErrorType,
+            E_BuildingFunctionType.eItemStrenght, E_BuildingFunctionType.eItemWash, E_BuildingFunctionType.eItemInherit);
+        AddType(E_BuildingType.集市, string.Empty, "Jishi", E_BuildingFunctionType.eErrorType);
+        AddType(E_BuildingType.竞技场, string.Empty, "Jinjichang", E_BuildingFunctionType.eErrorType,
             E_BuildingFunctionType.eFight);
-        AddType(E_BuildingType.副本, string.Empty, string.Empty, "Fuben", E_BuildingFunctionType.eErrorType,
-            E_BuildingFunctionType.eFight);
-        AddType(E_BuildingType.伐木场, CityResourceInfo.UI_ICON_WOOD, CityResourceInfo.UI_ICON_WOOD, "Famuchang", E_BuildingFunctionType.eProductWood,
+        AddType(E_BuildingType.副本, string.Empty, "Fuben", E_BuildingFunctionType.eErrorType);
+        AddType(E_BuildingType.伐木场, CityResourceInfo.UI_ICON_WOOD, "Famuchang", E_BuildingFunctionType.eProductWood,
             E_BuildingFunctionType.eProductWood);
-        AddType(E_BuildingType.采石场, CityResourceInfo.UI_ICON_STONE, CityResourceInfo.UI_ICON_STONE, "Caishichang", E_BuildingFunctionType.eProductStone,
+        AddType(E_BuildingType.采石场, CityResourceInfo.UI_ICON_STONE, "Caishichang", E_BuildingFunctionType.eProductStone,
             E_BuildingFunctionType.eProductStone);
-        AddType(E_BuildingType.采矿场, CityResourceInfo.UI_ICON_IRON, CityResourceInfo.UI_ICON_IRON, "Caikuangchang", E_BuildingFunctionType.eProductOre,
+        AddType(E_BuildingType.采矿场, CityResourceInfo.UI_ICON_IRON, "Caikuangchang", E_BuildingFunctionType.eProductOre,
             E_BuildingFunctionType.eProductOre);
         // 资源场的收获图标按产出道具取 m_ItemToProduct
-        AddType(E_BuildingType.资源场, CityResourceInfo.UI_ICON_HARVEST, CityResourceInfo.UI_ICON_HARVEST, "Ziyuanchang", E_BuildingFunctionType.eProductOre,
+        AddType(E_BuildingType.资源场, CityResourceInfo.UI_ICON_HARVEST, "Ziyuanchang", E_BuildingFunctionType.eProductOre,
             E_BuildingFunctionType.eProductOre);
-        AddType(E_BuildingType.传送门, string.Empty, string.Empty, "Chuansongmen", E_BuildingFunctionType.eErrorType);
-        AddType(E_BuildingType.元素塔, string.Empty, string.Empty, "Yuanshuzhita", E_BuildingFunctionType.eErrorType);
-        AddType(E_BuildingType.造物主遗迹, string.Empty, string.Empty, "Zaowuzhuyiji", E_BuildingFunctionType.eErrorType);
-        AddType(E_BuildingType.附魔神殿, string.Empty, string.Empty, "Fumoshendian", E_BuildingFunctionType.eErrorType,
+        AddType(E_BuildingType.传送门, string.Empty, "Chuansongmen", E_BuildingFunctionType.eErrorType);
+        AddType(E_BuildingType.元素塔, string.Empty, "Yuanshuzhita", E_BuildingFunctionType.eErrorType);
+        AddType(E_BuildingType.造物主遗迹, string.Empty, "Zaowuzhuyiji", E_BuildingFunctionType.eErrorType);
+        AddType(E_BuildingType.附魔神殿, string.Empty, "Fumoshendian", E_BuildingFunctionType.eErrorType,
             E_BuildingFunctionType.eEnchat);
     }
 
-    // 每种建筑都可查看详情和升级, 其后是它自己的功能
-    static void AddType(E_BuildingType eType, string strProductIcon, string strHarvestIcon, string strSkinName,
+    // 每种建筑都可升级, 其后是它自己的功能; 生产图标同收获图标
+    static void AddType(E_BuildingType eType, string strIcon, string strSkinName,
         E_BuildingFunctionType eProductFunType, params E_BuildingFunctionType[] funs)
     {
         List<E_BuildingFunctionType> funList = new List<E_BuildingFunctionType>();
-        funList.Add(E_BuildingFunctionType.eSeeDetails);
         funList.Add(E_BuildingFunctionType.eUpgrade);
         funList.AddRange(funs);
 
-        m_typeDefine.Add((int)eType, new BuildingTypeEx(eType.ToString(), strProductIcon, strHarvestIcon, strSkinName, eProductFunType, funList));
+        m_typeDefine.Add((int)eType, new BuildingTypeEx(eType.ToString(), strIcon, strIcon, strSkinName, eProductFunType, funList));
     }
 
     /// <summary>

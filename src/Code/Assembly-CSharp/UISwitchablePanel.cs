@@ -24,12 +24,7 @@ public class UISwitchablePanel : MonoBehaviour
 
     private float PageSize
     {
-        get
-        {
-            if (switchSize > 0f || m_panel == null)
-                return switchSize;
-            return m_panel.clipRange.z;
-        }
+        get { return switchSize > 0f ? switchSize : m_panel.clipRange.z; }
     }
 
     // 激活的子物体所占的页数 (至少一页)
@@ -162,12 +157,9 @@ public class UISwitchablePanel : MonoBehaviour
     private void MoveRelative(Vector3 offset)
     {
         transform.localPosition += offset;
-        if (m_panel != null)
-        {
-            Vector4 cr = m_panel.clipRange;
-            cr.x -= offset.x;
-            cr.y -= offset.y;
-            m_panel.clipRange = cr;
-        }
+        Vector4 cr = m_panel.clipRange;
+        cr.x -= offset.x;
+        cr.y -= offset.y;
+        m_panel.clipRange = cr;
     }
 }

@@ -11,9 +11,9 @@ public class CCSocket
     private const int HEAD_SIZE = 12;
 
     private Socket m_socket = null;
-    private Thread m_recvThread = null;
     private NetState m_ns = NetState.NSNull;
     private int m_iConnectID = 0;
+    private int m_iReceiveID = -1;
     private readonly object m_lock = new object();
     private readonly Queue<CMD_Net_Mes> m_mesQueue = new Queue<CMD_Net_Mes>();
 
@@ -52,18 +52,10 @@ public class CCSocket
             try
             {
                 if (address == null)
-                {
-                    address = Array.Find(Dns.GetHostAddresses(strHost), a => a.AddressFamily == AddressFamily.InterNetwork);
-                }
-                if (address == null)
-                {
-                    ns = NetState.NSNetInvalid;
-                }
+                    socket.Connect(strHost, iPort);
                 else
-                {
                     socket.Connect(address, iPort);
-                    ns = NetState.NSConnected;
-                }
+                ns = NetState.NSConnected;
             }
             catch (SocketException e)
             {
@@ -87,19 +79,21 @@ public class CCSocket
         });
     }
 
-    //开始接收 (接收线程)
+    //开始接收 (每个连接一个接收线程; 版本检查重发请求时会再次调用)
     public void Receive()
     {
+        Socket socket;
+        int iConnectID;
         lock (m_lock)
         {
-            if (m_ns != NetState.NSConnected || m_recvThread != null)
+            if (m_iReceiveID == m_iConnectID)
                 return;
-            Socket socket = m_socket;
-            int iConnectID = m_iConnectID;
-            m_recvThread = new Thread(delegate () { ReceiveLoop(socket, iConnectID); });
-            m_recvThread.IsBackground = true;
-            m_recvThread.Start();
+            socket = m_socket;
+            iConnectID = m_iReceiveID = m_iConnectID;
         }
+        Thread thread = new Thread(delegate () { ReceiveLoop(socket, iConnectID); });
+        thread.IsBackground = true;
+        thread.Start();
     }
 
     private static bool ReadFull(Socket socket, byte[] buffer)
@@ -167,20 +161,14 @@ public class CCSocket
         }
     }
 
+    //发送: 在当前线程立即发出
     public void Send(uint mainID, uint subID, byte[] data, uint dataSize)
-    {
-        Send(mainID, subID, data, dataSize, true, false);
-    }
-
-    //发送: bSync 在当前线程立即发出, 否则交给线程池; bEncrypt 保留 (协议数据不加密)
-    public void Send(uint mainID, uint subID, byte[] data, uint dataSize, bool bSync, bool bEncrypt)
     {
         byte[] packet = new byte[HEAD_SIZE + dataSize];
         BitConverter.GetBytes(mainID).CopyTo(packet, 0);
         BitConverter.GetBytes(subID).CopyTo(packet, 4);
         BitConverter.GetBytes(dataSize).CopyTo(packet, 8);
-        if (dataSize > 0)
-            Array.Copy(data, 0, packet, HEAD_SIZE, dataSize);
+        Array.Copy(data, 0, packet, HEAD_SIZE, dataSize);
         Socket socket;
         int iConnectID;
         lock (m_lock)
@@ -188,22 +176,9 @@ public class CCSocket
             socket = m_socket;
             iConnectID = m_iConnectID;
         }
-        if (socket == null)
-            return;
-        if (bSync)
-            SendPacket(socket, iConnectID, packet);
-        else
-            ThreadPool.QueueUserWorkItem(delegate { SendPacket(socket, iConnectID, packet); });
-    }
-
-    private void SendPacket(Socket socket, int iConnectID, byte[] packet)
-    {
         try
         {
-            lock (socket)
-            {
-                socket.Send(packet);
-            }
+            socket.Send(packet);
         }
         catch (Exception e)
         {
@@ -216,6 +191,12 @@ public class CCSocket
         }
     }
 
+    //bSync 与 bEncrypt: 调用方总是 true, false (同步发出, 协议数据不加密)
+    public void Send(uint mainID, uint subID, byte[] data, uint dataSize, bool bSync, bool bEncrypt)
+    {
+        Send(mainID, subID, data, dataSize);
+    }
+
     //关闭连接, 丢弃未取的消息
     public void Close()
     {
@@ -224,7 +205,6 @@ public class CCSocket
         {
             socket = m_socket;
             m_socket = null;
-            m_recvThread = null;
             m_iConnectID++;
             m_mesQueue.Clear();
             if (socket != null || m_ns != NetState.NSNull)

@@ -39,7 +39,7 @@ public class ValidateServer : MonoBehaviour
                     {
                         m_bStartConnect = false;
                         NetWaiting.Hide();
-                        MessageBox.Show(MessageBox.MB.OK, "请确保网络正常后再登录游戏!");
+                        MessageBox.Show(MessageBox.MB.OK, GSTR.ERR_NetError);
                     }
                 }
                 break;
@@ -65,28 +65,18 @@ public class ValidateServer : MonoBehaviour
         m_instance.ConnectServer();
     }
 
-    public static void Close()
-    {
-        m_socket.Close();
-        if (m_instance != null)
-        {
-            m_instance.m_bStartConnect = false;
-        }
-    }
-
     void ConnectServer()
     {
-        string strIP = m_strIP.Trim('\0');
-        Debug.Log("Connect to Validate >> " + strIP + ":" + m_iPort);
+        Debug.Log("Connect to Validate >> " + m_strIP + ":" + m_iPort);
 
         try
         {
-            IPAddress.Parse(strIP);
-            m_socket.ConnectIP(strIP, m_iPort);
+            IPAddress.Parse(m_strIP);
+            m_socket.ConnectIP(m_strIP, m_iPort);
         }
         catch (FormatException ioe)
         {
-            m_socket.ConnectHost(strIP, m_iPort);
+            m_socket.ConnectHost(m_strIP, m_iPort);
             Debug.Log(ioe.Message + " Try Host.");
         }
         m_bStartConnect = true;
@@ -163,12 +153,12 @@ public class ValidateServer : MonoBehaviour
                     ManageGameInfo(cMes.byteData);
                     break;
                 case CMD_Validate.SUB_V_TIME_OUT:
-                    Close();
+                    m_socket.Close();
                     break;
                 case CMD_Validate.SUB_REPEAT_LOGIN:
-                    Close();
+                    m_socket.Close();
                     StartLoginPanel.BackHere();
-                    MessageBox.Show(MessageBox.MB.OK, "账号在其他地方登陆");
+                    MessageBox.Show(MessageBox.MB.OK, GSTR.WRN_OtherClientLogin);
                     break;
                 default:
                     Debug.Log("未处理的消息：MainID =" + cMes.dwMainID + "\tSubID =" + cMes.dwSubID);
@@ -183,9 +173,9 @@ public class ValidateServer : MonoBehaviour
         CMD_V_ValidateInfo info = Converter.Bytes2Struct<CMD_V_ValidateInfo>(cData);
         if (info.cbValidatInfo == (byte)ValidateError.ValidateLost)
         {
-            Close();
+            m_socket.Close();
             StartLoginPanel.BackHere();
-            MessageBox.Show(MessageBox.MB.OK, "身份验证过期，请重新登录！");
+            MessageBox.Show(MessageBox.MB.OK, GSTR.ERR_LoginFail_ValidateFail);
             return;
         }
         PlayerInfo.m_dwGameID = info.dwGameID;
@@ -229,7 +219,7 @@ public class ValidateServer : MonoBehaviour
         SdkControl.SetServer(m_iSid.ToString());
         SdkControl.SetValidatedUser();
 
-        Close();
+        m_socket.Close();
         EnterGame.Create();
     }
 }

@@ -34,7 +34,6 @@ public class MasterChat : MasterWnd2
     public static ChatShortCutType shortCutType
     {
         get { return PopupList.curChatType; }
-        set { PopupList.curChatType = value; }
     }
 
     void Start()
@@ -43,7 +42,7 @@ public class MasterChat : MasterWnd2
     }
 
     /// <summary>
-    /// 设置显示的频道，私聊、战队频道同时切换发言类型
+    /// 设置显示的频道（调用方只给私聊、战队），同时切换发言类型
     /// </summary>
     /// <param name="name">私聊对象，空时保留上一个</param>
     public static void SetChatType(ChatChannelType type, string name = "")
@@ -52,17 +51,14 @@ public class MasterChat : MasterWnd2
         switch (type)
         {
             case ChatChannelType.PRIVATE:
-                shortCutType = ChatShortCutType.PRIVATE;
+                PopupList.curChatType = ChatShortCutType.PRIVATE;
                 if (!string.IsNullOrEmpty(name))
                 {
                     privateName = name;
                 }
                 break;
             case ChatChannelType.TEAM:
-                shortCutType = ChatShortCutType.TEAM;
-                break;
-            case ChatChannelType.WORLD:
-                shortCutType = ChatShortCutType.WORLD;
+                PopupList.curChatType = ChatShortCutType.TEAM;
                 break;
         }
 
@@ -85,10 +81,7 @@ public class MasterChat : MasterWnd2
         ChatInput.SetChatTxtToTextList(m_textList, channelType);
 
         PopupList popupList = GetComponentInChildren<PopupList>();
-        if (popupList != null)
-        {
-            PopupList.ChangeButtonSprite(popupList.chatTypeButton, shortCutType);
-            popupList.ChangeInput(shortCutType);
-        }
+        PopupList.ChangeButtonSprite(popupList.chatTypeButton, shortCutType);
+        popupList.ChangeInput(shortCutType);
     }
 }

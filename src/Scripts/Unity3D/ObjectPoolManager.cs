@@ -14,27 +14,17 @@ public static class ObjectPoolManager
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
         Stack<GameObject> pool;
-        if (mPools.TryGetValue(prefab, out pool))
+        if (mPools.TryGetValue(prefab, out pool) && pool.Count > 0)
         {
-            while (pool.Count > 0)
-            {
-                GameObject go = pool.Pop();
-                if (go == null)
-                {
-                    mPrefabs.Remove(go);    // 随池外的物体一起销毁了
-                    continue;
-                }
-
-                Transform t = go.transform;
-                t.parent = parent != null ? parent.transform : null;
-                t.localPosition = Vector3.zero;
-                t.localRotation = Quaternion.identity;
-                t.localScale = Vector3.one;
-                if (parent != null)
-                    go.layer = parent.layer;
-                go.SetActive(true);
-                return go;
-            }
+            GameObject go = pool.Pop();
+            Transform t = go.transform;
+            t.parent = parent.transform;
+            t.localPosition = Vector3.zero;
+            t.localRotation = Quaternion.identity;
+            t.localScale = Vector3.one;
+            go.layer = parent.layer;
+            go.SetActive(true);
+            return go;
         }
 
         GameObject child = NGUITools.AddChild(parent, prefab);
@@ -46,9 +36,8 @@ public static class ObjectPoolManager
     public static void DestroyPooled(GameObject go)
     {
         GameObject prefab;
-        if (!mPrefabs.TryGetValue(go, out prefab) || prefab == null)
+        if (!mPrefabs.TryGetValue(go, out prefab))
         {
-            mPrefabs.Remove(go);
             Object.Destroy(go);
             return;
         }

@@ -89,10 +89,7 @@ public class ArmyTrainWnd : ArmyWnd
     // 升级成功的特效（进阶成功另有提示）
     public void PlayAnimation()
     {
-        if (mArmy != null)
-        {
-            GlobalMethod.CreateEffectAnimation(mArmy.cachedTransform.parent.gameObject, "DynamicPrefabs/UIEffects/ui_4018", "4018_", true, 1.25f, "_UniqueAnimation");
-        }
+        GlobalMethod.CreateEffectAnimation(mArmy.cachedTransform.parent.gameObject, "DynamicPrefabs/UIEffects/ui_4018", "4018_", true, 1.25f, "_UniqueAnimation");
     }
 
     public override void ShowItemTip(object obj)
@@ -104,14 +101,7 @@ public class ArmyTrainWnd : ArmyWnd
     // 升级/进阶后的部队数据：请求是为当前选中的部队发的，就地更新它的格子
     public override void UpdateDisplay(object obj)
     {
-        if (obj is CMD_G_ArmyInfo && mArmy != null)
-        {
-            ArmySlot slot = mArmy.cachedTransform.parent.GetComponent<ArmySlot>();
-            if (slot != null)
-            {
-                slot.AddObj((CMD_G_ArmyInfo)obj, null);
-            }
-        }
+        mArmy.cachedTransform.parent.GetComponent<ArmySlot>().AddObj((CMD_G_ArmyInfo)obj, null);
         ShowArmy();
     }
 }

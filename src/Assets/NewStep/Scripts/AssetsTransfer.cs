@@ -40,7 +40,6 @@ public class AssetsTransfer
     // 清单读完: 要转存 total 个文件
     public static void Begin(int total)
     {
-        m_iCount = 0;
         m_iTotal = total;
     }
 

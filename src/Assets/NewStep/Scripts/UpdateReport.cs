@@ -1,5 +1,4 @@
 // UpdateReport: 启动器的更新报告, 把更新中的事件 (首次启动、补丁 MD5 校验失败等) 连同渠道和资源版本发给平台服务器 (MAIN_PS_CLIENT / SUB_PS_CLIENT_FAIL)
-using System;
 using System.Collections;
 using System.Net;
 using UnityEngine;
@@ -14,18 +13,11 @@ public class UpdateReport : MonoBehaviour
         Debug.Log(string.Format("[REPORT] >> {0}", log));
     }
 
-    // host 为 "地址:端口" (没写端口时用平台端口)
+    // host 为 "地址:端口"
     public void Report(string host, string info)
     {
-        string ip = host;
-        int port = (int)VersionDefine.m_dwPlatPort;
-        string[] hostPort = host.Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
-        if (hostPort.Length > 1)
-        {
-            ip = hostPort[0];
-            port = int.Parse(hostPort[1]);
-        }
-        Report(ip, port, info);
+        string[] hostPort = host.Split(':');
+        Report(hostPort[0], int.Parse(hostPort[1]), info);
     }
 
     public void Report(string host, int port, string info)

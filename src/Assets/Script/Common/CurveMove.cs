@@ -21,7 +21,7 @@ public class CurveMove : MonoBehaviour
     public void StartMove(Vector3 vEnd, float fTime, float fHeight, MoveEndMsg onEnd)
     {
         m_vStart = transform.localPosition;
-        m_vEnd = transform.parent != null ? transform.parent.InverseTransformPoint(vEnd) : vEnd;
+        m_vEnd = transform.parent.InverseTransformPoint(vEnd);
         m_fTime = fTime;
         m_fHeight = fHeight;
         m_fCurTime = 0f;
@@ -37,7 +37,7 @@ public class CurveMove : MonoBehaviour
         }
 
         m_fCurTime += Time.deltaTime;
-        float t = m_fTime > 0f ? m_fCurTime / m_fTime : 1f;
+        float t = m_fCurTime / m_fTime;
         if (t > 1f)
         {
             t = 1f;
@@ -50,10 +50,7 @@ public class CurveMove : MonoBehaviour
         if (t >= 1f)
         {
             m_bMoving = false;
-            if (m_onEnd != null)
-            {
-                m_onEnd();
-            }
+            m_onEnd();
         }
     }
 }

@@ -36,56 +36,34 @@ public static class ToolString
         + "秀娟英华慧巧美娜静淑惠珠翠雅芝玉萍红娥玲芬芳燕彩春菊兰凤洁梅琳素云莲真环雪荣爱妹霞香月莺媛艳瑞凡佳嘉琼勤珍贞莉桂娣叶璧璐娅琦晶妍茜秋珊莎锦黛青倩婷姣婉娴瑾颖露瑶怡婵雁蓓纨仪荷丹蓉眉君琴蕊薇菁梦岚苑婕馨瑗琰韵融园艺咏卿聪澜纯毓悦昭冰爽琬茗羽希宁欣飘育滢馥筠柔竹霭凝晓欢霄枫芸菲寒伊亚宜可姬舒影荔枝思丽";
 
     /// <summary>
-    /// 秒数按格式转成时间字符串，格式里可用 dd、hh、mm、ss（各至少两位）。
+    /// 秒数按格式转成时间字符串，格式里有 hh、mm，可有 dd、ss（各至少两位）。
     /// 格式里最大的单位不取余，如 "hh:mm:ss" 下 90000 秒为 "25:00:00"。
     /// </summary>
     public static string TimeToString(long seconds, string format)
     {
-        if (seconds < 0)
+        if (seconds < 0)    // 剩余时间可能已过 (ResourceInfo.GetOccupyLeftTime)
         {
             seconds = 0;
         }
-        if (string.IsNullOrEmpty(format))
-        {
-            format = "hh:mm:ss";
-        }
-
-        long rest = seconds;
         long days = 0;
-        long hours = 0;
-        long minutes = 0;
         if (format.Contains("dd"))
         {
-            days = rest / 86400;
-            rest %= 86400;
-        }
-        if (format.Contains("hh"))
-        {
-            hours = rest / 3600;
-            rest %= 3600;
-        }
-        if (format.Contains("mm"))
-        {
-            minutes = rest / 60;
-            rest %= 60;
+            days = seconds / 86400;
+            seconds %= 86400;
         }
 
         return format.Replace("dd", days.ToString("00"))
-                     .Replace("hh", hours.ToString("00"))
-                     .Replace("mm", minutes.ToString("00"))
-                     .Replace("ss", rest.ToString("00"));
+                     .Replace("hh", (seconds / 3600).ToString("00"))
+                     .Replace("mm", (seconds % 3600 / 60).ToString("00"))
+                     .Replace("ss", (seconds % 60).ToString("00"));
     }
 
     /// <summary>
-    /// 是否是手机号码：11 位数字，1 开头，第二位 3-9（前后空格不算）
+    /// 是否是手机号码：11 位数字，1 开头，第二位 3-9
     /// </summary>
     public static bool CheckTelNum(string strTel)
     {
-        if (string.IsNullOrEmpty(strTel))
-        {
-            return false;
-        }
-        return Regex.IsMatch(strTel.Trim(), @"^1[3-9][0-9]{9}$");
+        return Regex.IsMatch(strTel, @"^1[3-9][0-9]{9}$");
     }
 
     /// <summary>
@@ -93,10 +71,6 @@ public static class ToolString
     /// </summary>
     public static int CalcStringCount(this string str)
     {
-        if (str == null)
-        {
-            return 0;
-        }
         int count = 0;
         foreach (char c in str)
         {
@@ -110,10 +84,6 @@ public static class ToolString
     /// </summary>
     public static bool IsValid(ref string str)
     {
-        if (string.IsNullOrEmpty(str))
-        {
-            return false;
-        }
         return Regex.IsMatch(str, @"^[A-Za-z0-9_]+$");
     }
 
@@ -122,10 +92,6 @@ public static class ToolString
     /// </summary>
     public static bool IsHaveChinese(ref string str)
     {
-        if (string.IsNullOrEmpty(str))
-        {
-            return false;
-        }
         return Regex.IsMatch(str, @"[\u2E80-\u9FFF\uF900-\uFAFF\uFF00-\uFFEF]");
     }
 
@@ -148,10 +114,6 @@ public static class ToolString
     /// </summary>
     public static bool IsOnlyChineseLettersAndNums(string str)
     {
-        if (string.IsNullOrEmpty(str))
-        {
-            return false;
-        }
         return Regex.IsMatch(str, @"^[\u4E00-\u9FA5A-Za-z0-9]+$");
     }
 
@@ -161,15 +123,10 @@ public static class ToolString
     /// </summary>
     public static bool CheckName(string strSensitive, ref string name)
     {
-        if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(strSensitive))
-        {
-            return true;
-        }
         string[] words = strSensitive.Split(new char[] { '\n', '\t' }, StringSplitOptions.RemoveEmptyEntries);
         foreach (string w in words)
         {
-            string word = w.Trim();
-            if (word.Length > 0 && name.IndexOf(word, StringComparison.OrdinalIgnoreCase) >= 0)
+            if (name.IndexOf(w.Trim(), StringComparison.OrdinalIgnoreCase) >= 0)
             {
                 return false;
             }
@@ -178,14 +135,10 @@ public static class ToolString
     }
 
     /// <summary>
-    /// 是否全是可见字符：不能为空，不能有空白、控制字符、零宽等格式字符、私用区和未定义字符
+    /// 是否全是可见字符：不能有空白、控制字符、零宽等格式字符、私用区和未定义字符
     /// </summary>
     public static bool IsVisibleText(string str)
     {
-        if (string.IsNullOrEmpty(str))
-        {
-            return false;
-        }
         foreach (char c in str)
         {
             switch (char.GetUnicodeCategory(c))

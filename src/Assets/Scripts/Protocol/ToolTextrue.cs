@@ -9,11 +9,6 @@ public static class ToolTextrue
     /// </summary>
     public static void Reset(Texture2D tex, Color[] colors, int iWidth, int iHeight, int iOffX, int iOffY)
     {
-        if (tex == null || colors == null)
-        {
-            return;
-        }
-
         Color[] pixels = tex.GetPixels();
         for (int y = 0; y < iHeight; ++y)
         {
@@ -25,12 +20,11 @@ public static class ToolTextrue
             for (int x = 0; x < iWidth; ++x)
             {
                 int iDstX = iOffX + x;
-                int iSrc = y * iWidth + x;
-                if (iDstX < 0 || iDstX >= tex.width || iSrc >= colors.Length)
+                if (iDstX < 0 || iDstX >= tex.width)
                 {
                     continue;
                 }
-                Color src = colors[iSrc];
+                Color src = colors[y * iWidth + x];
                 Color dst = pixels[iDstY * tex.width + iDstX];
                 pixels[iDstY * tex.width + iDstX] = new Color(
                     dst.r + (src.r - dst.r) * src.a,

@@ -51,14 +51,6 @@ public class TaskPanel : MasterWnd
         ButtonGet.SetActive(bDone);
         ButtonFast.SetActive(!bDone && m_taskInfo.bCanFastDone);
 
-        AssetBundleLoader.LoadPrefab(SUBTASK_PATH, (GameObject go) =>
-        {
-            InitSubTasks();
-        });
-    }
-
-    private void InitSubTasks()
-    {
         SubTaskInfo[] subTasks = m_taskInfo.subTaskList;
         for (int i = 0; i < m_taskInfo.iSubTaskCount; i++)
         {

@@ -17,10 +17,7 @@ public class GUILooper : MonoBehaviour
             return;
         }
 
-        if (m_checker != null)
-        {
-            GUILayout.Label("Status: " + m_checker.uiStatus);
-        }
+        GUILayout.Label("Status: " + m_checker.uiStatus);
         GUILayout.Label(string.Format("Local: {0}.{1}({2}) Extra: {3} Apk: {4}",
             (GameLauncher.ResourceVer >> 16) & 0xFFFF, GameLauncher.ResourceVer & 0xFFFF, GameLauncher.ResourceVer,
             GameLauncher.ExtraVer, VersionDefine.APK_VER));

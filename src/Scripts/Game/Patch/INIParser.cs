@@ -9,38 +9,27 @@ public class INIParser
 
     public INIParser(string text)
     {
-        // 第一个段之前的键值放在空名字的段里
-        string section = string.Empty;
+        // 第一个段之前的键值不用
+        Dictionary<string, string> dict = null;
         foreach (string raw in text.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
         {
             string line = raw.Trim();
-            if (line.Length == 0 || line[0] == ';' || line[0] == '#')
+            if (line.StartsWith("[") && line.EndsWith("]"))
             {
-                continue;
-            }
-
-            if (line[0] == '[' && line[line.Length - 1] == ']')
-            {
-                section = line.Substring(1, line.Length - 2).Trim();
-                if (!m_dictSections.ContainsKey(section))
+                string section = line.Substring(1, line.Length - 2).Trim();
+                if (!m_dictSections.TryGetValue(section, out dict))
                 {
-                    m_dictSections.Add(section, new Dictionary<string, string>());
+                    dict = new Dictionary<string, string>();
+                    m_dictSections.Add(section, dict);
                 }
                 continue;
             }
 
             int idx = line.IndexOf('=');
-            if (idx < 0)
+            if (idx >= 0 && dict != null)
             {
-                continue;
+                dict[line.Substring(0, idx).Trim()] = line.Substring(idx + 1).Trim();
             }
-            Dictionary<string, string> dict;
-            if (!m_dictSections.TryGetValue(section, out dict))
-            {
-                dict = new Dictionary<string, string>();
-                m_dictSections.Add(section, dict);
-            }
-            dict[line.Substring(0, idx).Trim()] = line.Substring(idx + 1).Trim();
         }
     }
 

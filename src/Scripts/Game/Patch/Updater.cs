@@ -76,7 +76,7 @@ public class Updater
         {
             request.Abort();
         }
-        if (m_thread != null && m_thread != Thread.CurrentThread)
+        if (m_thread != null)
         {
             m_thread.Join();
         }
@@ -108,10 +108,7 @@ public class Updater
             {
                 return;
             }
-            if (m_onDone != null)
-            {
-                m_onDone(tasks[i].path, error);
-            }
+            m_onDone(tasks[i].path, error);
             if (error != null)
             {
                 bSuc = false;
@@ -119,10 +116,7 @@ public class Updater
             }
         }
 
-        if (m_onFinish != null)
-        {
-            m_onFinish(bSuc);
-        }
+        m_onFinish(bSuc);
     }
 
     private void Download(DLTask task, int nCurr, int nTotal)
@@ -131,10 +125,6 @@ public class Updater
         m_request = WebRequest.Create(task.url);
         try
         {
-            if (m_bStop)
-            {
-                return;
-            }
             using (WebResponse response = m_request.GetResponse())
             using (Stream input = response.GetResponseStream())
             using (FileStream output = new FileStream(tmpPath, FileMode.Create, FileAccess.Write))
@@ -167,11 +157,7 @@ public class Updater
         {
             return;
         }
-        if (File.Exists(task.path))
-        {
-            File.Delete(task.path);
-        }
-        File.Move(tmpPath, task.path);
+        File.Move(tmpPath, task.path, true);
     }
 
     // 读网络数据: 网络出错算下载失败 (WebException), 只有写本地文件出错才是 IOException

@@ -118,7 +118,7 @@ public class EnchantEntry : UICheckbox
 
         int[] items = new int[100];
         int n = ScriptInfo.GetItemList(ScriptInfo.ITEM_TYPE_ENCHANTITEM, ref items);
-        for (int i = 0; i < n && i < items.Length; i++)
+        for (int i = 0; i < n; i++)
         {
             G_ItemEffect itEff = new G_ItemEffect();
             if (ScriptInfo.GetItemEffect(items[i], ref itEff) == 0)
@@ -185,11 +185,6 @@ public class EnchantEntry : UICheckbox
     /// </summary>
     public static bool CalRewardCanGet(G_EnchantReward stReward)
     {
-        if (stReward.cEnchantGroup == null)
-        {
-            return false;
-        }
-
         for (int i = 0; i < stReward.cEnchantGroup.Length; ++i)
         {
             if (stReward.cEnchantGroup[i] > 0)

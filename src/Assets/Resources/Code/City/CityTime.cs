@@ -23,8 +23,6 @@ public class CityTime : MonoBehaviour
     {
         switch (eType)
         {
-            case E_TimeType.ehh_mm:
-                return ToolString.TimeToString(iTime, "hh:mm");
             case E_TimeType.ett_ss_ff:
                 return ToolString.TimeToString(iTime, "dd天hh时mm分");
             default:

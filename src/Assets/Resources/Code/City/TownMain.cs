@@ -1,5 +1,4 @@
 // 城镇中枢：领主数据(CMD_G_MasterData)的存取入口，数据来自进入游戏/城镇消息，存放在 PlayerData.MyData 中
-using UnityEngine;
 
 public static class TownMain
 {

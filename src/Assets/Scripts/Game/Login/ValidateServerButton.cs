@@ -37,7 +37,7 @@ public class ValidateServerButton : MonoBehaviour
         return m_gameServer.cbStateNum;
     }
 
-    // 服务器状态 (1: 维护, 3: 新服)
+    // 服务器状态 (1: 维护)
     public int GetValidateStateDB()
     {
         return m_gameServer.cbStateDB;

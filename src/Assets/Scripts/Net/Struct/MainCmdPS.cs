@@ -2,5 +2,5 @@
 public enum MainCmdPS
 {
     /// <summary>手机渠道 SDK 登录 (客户端主消息)</summary>
-    MDM_PS_MOBILESDK = 20001,
+    MDM_PS_MOBILESDK = CMD_PlatformServer.MAIN_PS_CLIENT,
 }

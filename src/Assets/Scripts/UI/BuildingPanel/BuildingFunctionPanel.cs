@@ -24,11 +24,6 @@ public class BuildingFunctionPanel : MasterWnd
     {
         m_iBuildingID = iBuildingID;
         BuildingDataInfo bInfo = BuildingManager.GetBuildingData(iBuildingID);
-        if (bInfo == null)
-        {
-            Debug.LogError("error building id = " + iBuildingID);
-            return;
-        }
         m_lbName.text = bInfo.strBuildingName + " LV" + bInfo.iBuildingGrade;
 
         foreach (E_BuildingFunctionType eFun in BuildingDefine.GetTypeDefine(bInfo.iBuildingType).funList)

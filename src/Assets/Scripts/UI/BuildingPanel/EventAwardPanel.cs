@@ -1,4 +1,4 @@
-// 事件奖励面板：收获建筑事件的奖励后弹出，列出所得的金币、食物、文明、经验和道具（BuildingModel.BuildingGetHarvestAward 用）
+// 事件奖励面板：收获建筑事件的奖励后弹出，列出所得的金币、食物、文明和道具（BuildingModel.BuildingGetEventAward 用）
 using UnityEngine;
 
 public class EventAwardPanel : MonoBehaviour
@@ -35,10 +35,6 @@ public class EventAwardPanel : MonoBehaviour
         if (award.iCiviliNum != 0)
         {
             ResSlot.Create(m_objReward, ScriptInfo.VALUE_TYPE_CIVILIXP, award.iCiviliNum);
-        }
-        if (award.iXp != 0)
-        {
-            ResSlot.Create(m_objReward, ScriptInfo.VALUE_TYPE_MASTERXP, award.iXp);
         }
         if (award.iProp1 != 0)
         {

@@ -32,11 +32,7 @@ public class ChargeWnd : MasterWnd
         for (int i = 0; i < count; i++)
         {
             G_ChargeData data = new G_ChargeData();
-            if (ScriptInfo.G_GetChargeData(pids[i], ref data) <= 0)
-            {
-                Debug.LogError("Erro PID = " + pids[i]);
-                continue;
-            }
+            ScriptInfo.G_GetChargeData(pids[i], ref data);
 
             GameObject go = AssetBundleLoader.AddChild("DynamicPrefabs/UIUnit/ChargeEntry", pnClip.gameObject);
             ChargeEntry entry = go.GetComponent<ChargeEntry>();

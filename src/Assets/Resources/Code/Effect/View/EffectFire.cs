@@ -13,17 +13,14 @@ public class EffectFire : MonoBehaviour
         go.name = "EffectFire";
         EffectFire fire = go.AddComponent<EffectFire>();
         fire.m_iFireCount = iFireCount;
-        if (onCreated != null)
-        {
-            onCreated(go);
-        }
+        onCreated(go);
     }
 
     void Start()
     {
         for (int i = 0; i < m_iFireCount; ++i)
         {
-            AssetBundleLoader.AddChild(gameObject, FIRE_PATH, i, null);
+            AssetBundleLoader.AddChild(gameObject, FIRE_PATH);
         }
     }
 }

@@ -20,7 +20,6 @@ public class BlackShop : ShopWnd
 	{
 		WindowName.text = "黑 市";
 		GlobalMethod.RegistObjectMessage(btnRefresh.gameObject, MasterMessage.Instance.gameObject, "SendRefreshMarket", UIButtonMessage.Trigger.OnClick, true);
-		lbRefreshTime.text = string.Empty;
 	}
 
 	protected override IEnumerator InitDisplay()
@@ -88,7 +87,7 @@ public class BlackShop : ShopWnd
 			// 钱变了：刷新各商品的可买状态
 			foreach (var slot in slotList)
 			{
-				if (slot.gameObject.activeSelf && slot.Obj)
+				if (slot.gameObject.activeSelf)
 				{
 					slot.AddObj(slot.Obj.Data);
 				}

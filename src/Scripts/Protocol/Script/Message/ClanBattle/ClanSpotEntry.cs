@@ -6,19 +6,15 @@ public class ClanSpotEntry : MonoBehaviour
 	public UILabel lbName;	// 资源点名字
 	public UILabel lbCond;	// 未开启时的开启条件
 
-	// clan 为 null: 这一格未开启; spotInfo.iSpotID 为 0 (0 不是资源点ID, 见 ResourceScenceData): 开启了但没有占领资源点
+	// spotInfo.iSpotID 为 0 (0 不是资源点ID, 见 ResourceScenceData): 没有占领资源点 (未开启时 clan 为 null, 对话框另写 lbCond)
 	public void Init(ClanData clan, CMD_G_ResSpotInfo spotInfo)
 	{
 		lbName.text = string.Empty;
 		lbCond.text = string.Empty;
 
-		if (clan != null && spotInfo.iSpotID != 0)
+		if (spotInfo.iSpotID != 0)
 		{
-			ResourceSpotData spot = ResourceSpotData.GetSpotData(spotInfo.iScenceID, spotInfo.iSpotID);
-			if (spot != null)
-			{
-				lbName.text = spot.GetSpotName();
-			}
+			lbName.text = ResourceSpotData.GetSpotData(spotInfo.iScenceID, spotInfo.iSpotID).GetSpotName();
 		}
 	}
 }

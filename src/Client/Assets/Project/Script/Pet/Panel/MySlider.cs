@@ -16,14 +16,7 @@ public class MySlider : MonoBehaviour
     {
         int iCur = bCurrent ? iValue : iTotal - iValue;
 
-        if (m_slider != null)
-        {
-            m_slider.sliderValue = iTotal != 0 ? (float)iCur / iTotal : 1f;
-        }
-
-        if (m_labelProgress != null)
-        {
-            m_labelProgress.text = iCur + "/" + iTotal;
-        }
+        m_slider.sliderValue = (float)iCur / iTotal;
+        m_labelProgress.text = iCur + "/" + iTotal;
     }
 }

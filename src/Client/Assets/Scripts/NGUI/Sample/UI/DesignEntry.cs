@@ -22,7 +22,7 @@ public class DesignEntry : Unit
     public void Init(PlayerData player, CMD_G_ItemData data)
     {
         m_data = data;
-        nTarget = CalcTarget(player);
+        nTarget = CalcTarget();
 
         G_ItemBase itBase = Item.GetBase(data.iID);
         UILabel lbName = cachedTransform.FindChild("lbName").GetComponent<UILabel>();
@@ -39,7 +39,7 @@ public class DesignEntry : Unit
     /// </summary>
     public bool CheckDesignable()
     {
-        int n = CalcTarget(PlayerData.MyData);
+        int n = CalcTarget();
         if (m_iCostGold > TownMain.MasterInfo.iGold)
         {
             Toast.Show("金币不足", null, "DynamicPrefabs/UIToast/Toast");
@@ -56,7 +56,7 @@ public class DesignEntry : Unit
     /// <summary>
     /// 玩家现有材料能合成的数量：图纸按各材料，碎片、符文按 G_ItemChip 的材料 (算法同 DesignSlot.CalcDesignable)
     /// </summary>
-    private int CalcTarget(PlayerData player)
+    private int CalcTarget()
     {
         int designable = 0;
         m_iCostGold = 0;
@@ -75,7 +75,7 @@ public class DesignEntry : Unit
                     {
                         if (design.materials[i].iMID != 0)
                         {
-                            int d = CountItem(player, design.materials[i].iMID) / design.materials[i].iCount;
+                            int d = MasterItem.GetItemCount(design.materials[i].iMID) / design.materials[i].iCount;
                             if (designable > d)
                             {
                                 designable = d;
@@ -90,25 +90,11 @@ public class DesignEntry : Unit
                 if (ScriptInfo.G_GetItemChip(m_data.iID, ref chip) != 0)
                 {
                     m_iCostGold = -chip.iCostGold;
-                    designable = CountItem(player, chip.iID) / chip.iCount;
+                    designable = MasterItem.GetItemCount(chip.iID) / chip.iCount;
                 }
             }
         }
         return designable;
-    }
-
-    private static int CountItem(PlayerData player, int iItemID)
-    {
-        int n = 0;
-        foreach (System.ValueType val in player.GetDict(PlayerData.ITEM).Values)
-        {
-            CMD_G_ItemData item = (CMD_G_ItemData)val;
-            if (item.iID == iItemID)
-            {
-                n += item.iCount;
-            }
-        }
-        return n;
     }
 
     void OnClick()

@@ -99,7 +99,7 @@ public class MasterForge : ForgeWnd
 
         // 未确认的新属性
         G_ForgeData forgeNew = PlayerData.MyData.GetData<G_ForgeData>(PlayerData.ForgeTmp, (long)mItem.Data.key);
-        bool bNew = forgeNew.key == mItem.Data.key && forgeNew.Forge != null;
+        bool bNew = forgeNew.key == mItem.Data.key;
         lbForgeNew.text = bNew ? FormatForge(mItem.Data.iID, forgeNew.Forge) : string.Empty;
         btnKeep.SetActive(bNew);
         btnReplace.SetActive(bNew);
@@ -108,7 +108,7 @@ public class MasterForge : ForgeWnd
     public override void ShowItemTip(object obj)
     {
         Item item = obj as Item;
-        if (item != null && item.Base.iTID == ScriptInfo.ITEM_TYPE_EQUIPMENT)
+        if (item != null)
         {
             mItem = item;
             slotEquip.AddObj(item.Data, null);
@@ -118,13 +118,10 @@ public class MasterForge : ForgeWnd
 
     public override void UpdateDisplay(object obj)
     {
-        if (obj is CMD_G_EquipData && mItem != null)
+        CMD_G_EquipData equip = (CMD_G_EquipData)obj;
+        if (mItem != null && equip.key == mItem.Data.key)
         {
-            CMD_G_EquipData equip = (CMD_G_EquipData)obj;
-            if (equip.key == mItem.Data.key)
-            {
-                ShowForge(equip);
-            }
+            ShowForge(equip);
         }
     }
 }

@@ -36,19 +36,12 @@ public class MasterInherit : ForgeWnd
     /// </summary>
     public static void PutItem(Item it)
     {
-        if (it == null)
-            return;
-
-        MasterInherit wnd = MasterWnd.Wnd as MasterInherit;
-        if (wnd != null)
+        MasterInherit wnd = (MasterInherit)MasterWnd.Wnd;
+        object obj = null;
+        if (wnd.dictItemEntry.TryGetValue(it.Data.iIndex, out obj))
         {
-            object obj = null;
-            if (wnd.dictItemEntry.TryGetValue(it.Data.iIndex, out obj))
-            {
-                ItemSlot entry = (ItemSlot)obj;
-                if (entry.Obj != null)
-                    entry.AddObj(entry.Obj.Data, null);
-            }
+            ItemSlot entry = (ItemSlot)obj;
+            entry.AddObj(entry.Obj.Data, null);
         }
         Destroy(it.gameObject);
     }

@@ -3,8 +3,6 @@ using UnityEngine;
 
 public class EventLogEntry : ClientEntry<CMD_G_FightTeamEventLog>
 {
-	public const string PATH = "DynamicPrefabs/UIUnit/EventLogEntry";
-
 	// 条目大小: 代码里没有定出, 取与战队成员条目 (ClanMemberEntry.Size) 相同
 	public static Vector2 Size = new Vector2(500, 50);
 
