@@ -1,6 +1,7 @@
 // The start: plays the Unity player's part (the scene table, the first scene, the frames, taps and typing) for the game's scripts, reading commands from standard input.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.Json;
@@ -19,27 +20,104 @@ public static class Program
         AddUI("Login");
         EngineLoop.AddScene("Town", "CityMain", typeof(CityMain));
         AddUI("Town");
+        // 主界面: 背包, 好友, 战队按钮是 UIMainButton (MainUI 按此转换)
+        EngineLoop.AddScene("Town", ANCHOR + "PanelUI/btnBag", typeof(UIMainButton));
+        EngineLoop.AddScene("Town", ANCHOR + "PanelUI/btnFriend", typeof(UIMainButton));
+        EngineLoop.AddScene("Town", ANCHOR + "PanelUI/btnClan", typeof(UIMainButton));
         EngineLoop.AddScene("Town", ANCHOR + "PanelUI", typeof(MainUI));
         EngineLoop.AddScene("Town", ANCHOR + "PanelUI/btnSetting", typeof(BtGameSetting));
+        // 城镇: 城中事件 (宝箱, 工人事件) 的父物体
+        EngineLoop.AddScene("Town", ANCHOR + "PanelGame/City/CityEvent");
+        // 主界面的任务列表
+        EngineLoop.AddScene("Town", ANCHOR + "PanelUI/goTask", typeof(TaskListPanel));
         EngineLoop.AddScene("Battle", "BattleMain", typeof(BattleMain));
         AddUI("Battle");
-        // 预制件表: 名字与脚本不同名的预制件带的脚本
+        // 战斗场景的 PanelUI 与 PanelGame 在 AnchorCenter 下 (BattleMain, BattleProgressSkill 按此查找)
+        EngineLoop.AddScene("Battle", CENTER + "PanelUI", typeof(UIPanel));
+        EngineLoop.AddScene("Battle", CENTER + "PanelGame", typeof(UIPanel));
+        // 预制件表: 名字与脚本不同名的预制件带的脚本, 预制件中的设置
         EngineLoop.AddPrefab("WndSetting", "", typeof(Setting));
         EngineLoop.AddPrefab("WndSetting", "m_btBindAccount", typeof(BtBindAccount));
         EngineLoop.AddPrefab("BindAccountWindow", "", typeof(BindAccount));
+        EngineLoop.AddPrefab("MessageBox", "ButtonOK", Message("OnButtonOK", ""));
+        EngineLoop.AddPrefab("MessageBox", "ButtonCancel", Message("OnButtonCancel", ""));
+        EngineLoop.AddPrefab("MessageBox", "ckPrompt", Receiver("OnActivate", ""));
     }
 
-    private const string ANCHOR = "UI Root (2D)/Camera/AnchorCenter/";
+    // 界面的锚点: 城镇的代码按 "Anchor/PanelUI", "Anchor/PanelUI 3 Toast" 查找, 战斗的按 "AnchorCenter/PanelUI"
+    private const string ANCHOR = "UI Root (2D)/Camera/Anchor/";
+    private const string CENTER = "UI Root (2D)/Camera/AnchorCenter/";
 
     private static void AddUI(string scene)
     {
         const string anchor = ANCHOR;
         EngineLoop.AddScene(scene, "UI Root (2D)", typeof(UIRoot));
-        EngineLoop.AddScene(scene, "UI Root (2D)/Camera", typeof(Camera), typeof(UICamera));
-        EngineLoop.AddScene(scene, anchor + "PanelUI", typeof(UIPanel));
+        // UI 相机带 ScreenCapture: 进入战斗前截屏 (DuplicateMessage.LoadBattle 等它渲染)
+        EngineLoop.AddScene(scene, "UI Root (2D)/Camera", typeof(Camera), typeof(UICamera), typeof(ScreenCapture));
+        if (scene != "Battle")
+            EngineLoop.AddScene(scene, anchor + "PanelUI", typeof(UIPanel));
         EngineLoop.AddScene(scene, anchor + MasterWnd.strRoot, typeof(UIPanel));
         EngineLoop.AddScene(scene, anchor + "PanelUI 2 MessageBox", typeof(UIPanel));
         EngineLoop.AddScene(scene, anchor + "PanelUI 3 Toast", typeof(UIPanel));
+    }
+
+    // ---- 表中的设置; 路径从预制件或场景物体的根起, 空为根 ----
+
+    private static GameObject Node(GameObject go, string path)
+    {
+        Transform root = go.transform.root;
+        return path.Length == 0 ? root.gameObject : root.Find(path).gameObject;
+    }
+
+    // 按钮消息: 点击时把 function 发给 target
+    public static Action<GameObject> Message(string function, string target)
+    {
+        return go =>
+        {
+            UIButtonMessage m = go.AddComponent<UIButtonMessage>();
+            m.target = Node(go, target);
+            m.functionName = function;
+        };
+    }
+
+    // 复选框的接收者
+    public static Action<GameObject> Receiver(string function, string target)
+    {
+        return go =>
+        {
+            UICheckbox cb = go.GetComponent<UICheckbox>() ?? go.AddComponent<UICheckbox>();
+            cb.eventReceiver = Node(go, target);
+            cb.functionName = function;
+        };
+    }
+
+    // 物体的名字 (代码读名字时)
+    public static Action<GameObject> Name(string name)
+    {
+        return go => go.name = name;
+    }
+
+    // 组件的字段值
+    public static Action<GameObject> Field(Type type, string field, object value)
+    {
+        return go => type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(go.GetComponent(type), value);
+    }
+
+    // 数组字段的元素: 各路径上的物体 (或其上元素类型的组件)
+    public static Action<GameObject> Elements(Type type, string field, params string[] paths)
+    {
+        return go =>
+        {
+            FieldInfo f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            Type element = f.FieldType.GetElementType();
+            Array a = Array.CreateInstance(element, paths.Length);
+            for (int i = 0; i < paths.Length; i++)
+            {
+                GameObject node = Node(go, paths[i]);
+                a.SetValue(element == typeof(GameObject) ? (object)node : node.GetComponent(element) ?? node.AddComponent(element), i);
+            }
+            f.SetValue(go.GetComponent(type), a);
+        };
     }
 
     // 应用的 Java 部分: 包信息与 manifest 的 meta-data (平台地址来自 --platform)

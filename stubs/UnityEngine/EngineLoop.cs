@@ -15,6 +15,8 @@ namespace UnityEngine
         {
             public string name;
             public Type[] scripts;
+            // 表中的设置 (字段值, 按钮消息, 名字...): 物体与脚本建好, 空字段填好之后, Awake 之前
+            public Action<GameObject> setup;
         }
 
         private class InvokeEntry
@@ -44,6 +46,8 @@ namespace UnityEngine
         private static readonly Dictionary<string, List<SceneRoot>> s_Scenes = new Dictionary<string, List<SceneRoot>>();
         private static readonly Dictionary<string, MethodInfo[]> s_Methods = new Dictionary<string, MethodInfo[]>();
         private static int s_Suspend;
+        // 建占位预制件时, 表中的脚本都加上之后再填空字段
+        private static int s_Building;
         private static string s_PendingLevel;
 
         internal static bool s_InFrame;
@@ -64,6 +68,12 @@ namespace UnityEngine
                 s_SceneNames.Add(scene);
             }
             roots.Add(new SceneRoot { name = rootName, scripts = scripts });
+        }
+
+        public static void AddScene(string scene, string path, Action<GameObject> setup)
+        {
+            AddScene(scene, path);
+            s_Scenes[scene][s_Scenes[scene].Count - 1].setup = setup;
         }
 
         public static int SceneIndex(string scene)
@@ -98,47 +108,61 @@ namespace UnityEngine
                     DestroyNow(root);
             }
             s_LoadedLevel = scene;
-            // 场景本身不写出: 根物体脚本空的序列化字段给空白子物体, 填好后再 Awake
-            foreach (SceneRoot r in s_Scenes[scene])
+            // 场景本身不写出: 先建好表中的物体与脚本, 再给根物体脚本空的序列化字段空白子物体, 再做表中的设置, 然后 Awake
+            List<SceneRoot> entries = s_Scenes[scene];
+            GameObject[] built = new GameObject[entries.Count];
+            List<Component> added = new List<Component>();
+            s_Suspend++;
+            try
             {
-                // "a/b/c": 路径上的物体按名字创建或沿用, 脚本在最后一个上
-                GameObject root = null;
-                foreach (string part in r.name.Split('/'))
+                for (int i = 0; i < entries.Count; i++)
                 {
-                    Transform found = null;
-                    if (root == null)
+                    // "a/b/c": 路径上的物体按名字创建或沿用, 脚本在最后一个上
+                    GameObject root = null;
+                    foreach (string part in entries[i].name.Split('/'))
                     {
-                        foreach (GameObject go in SceneRoots())
+                        Transform found = null;
+                        if (root == null)
                         {
-                            if (go.name == part && !go.m_KeepOnLoad)
-                                found = go.transform;
+                            foreach (GameObject go in SceneRoots())
+                            {
+                                if (go.name == part && !go.m_KeepOnLoad)
+                                    found = go.transform;
+                            }
                         }
+                        else
+                        {
+                            found = root.transform.m_Children.Find(c => c.name == part);
+                        }
+                        if (found == null)
+                        {
+                            // 场景的物体除表中所写之外是空白的, 如占位预制件
+                            GameObject created = new GameObject(part);
+                            created.m_Placeholder = true;
+                            if (root != null)
+                                created.transform.SetParentKeep(root.transform);
+                            found = created.transform;
+                        }
+                        root = found.gameObject;
                     }
-                    else
-                    {
-                        found = root.transform.m_Children.Find(c => c.name == part);
-                    }
-                    if (found == null)
-                    {
-                        GameObject created = new GameObject(part);
-                        if (root != null)
-                            created.transform.SetParentKeep(root.transform);
-                        found = created.transform;
-                    }
-                    root = found.gameObject;
+                    foreach (Type t in entries[i].scripts)
+                        added.Add(root.AddComponent(t));
+                    built[i] = root;
                 }
-                s_Suspend++;
-                try
+                foreach (Component c in added)
+                    FillFields(c, 0);
+                for (int i = 0; i < entries.Count; i++)
                 {
-                    foreach (Type t in r.scripts)
-                        FillFields(root.AddComponent(t), 0);
+                    if (entries[i].setup != null)
+                        entries[i].setup(built[i]);
                 }
-                finally
-                {
-                    s_Suspend--;
-                }
-                ActivateTree(root);
             }
+            finally
+            {
+                s_Suspend--;
+            }
+            foreach (GameObject go in built)
+                ActivateTree(go.transform.root.gameObject);
             int index = SceneIndex(scene);
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
             {
@@ -182,12 +206,32 @@ namespace UnityEngine
                     if (Runs(mb) && s_Started.Contains(mb))
                         Call(mb, "LateUpdate", null, false);
                 }
+                Render();
             }
             finally
             {
                 s_InFrame = false;
             }
             EndOfFrame();
+        }
+
+        // 相机渲染: 每个启用的相机所在物体上的脚本收到 OnPreRender, OnPostRender
+        private static void Render()
+        {
+            foreach (GameObject go in SceneObjects())
+            {
+                Camera cam = go.activeInHierarchy ? (Camera)go.m_Components.Find(c => c is Camera && !c.m_Destroyed) : null;
+                if (cam == null || !cam.enabled)
+                    continue;
+                foreach (string message in new string[] { "OnPreRender", "OnPostRender" })
+                {
+                    foreach (Component c in go.m_Components.ToArray())
+                    {
+                        if (c is MonoBehaviour && Runs((MonoBehaviour)c))
+                            Call(c, message, null, false);
+                    }
+                }
+            }
         }
 
         private static void EndOfFrame()
@@ -251,7 +295,7 @@ namespace UnityEngine
             if (mb == null)
                 return;
             s_Behaviours.Add(mb);
-            if (c.gameObject.m_Placeholder)
+            if (c.gameObject.m_Placeholder && s_Building == 0)
                 FillFields(c, 0);
             if (s_Suspend == 0 && c.gameObject.activeInHierarchy)
                 Activate(mb);
@@ -737,7 +781,8 @@ namespace UnityEngine
             }
         }
 
-        // 占位实例: 空的序列化字段 (GameObject, Transform, 组件) 给一个以字段命名的空白子物体
+        // 占位实例: 空的序列化字段 (GameObject, Transform, 组件) 给一个以字段命名的空白子物体;
+        // 如 Unity 的序列化, 数组, List<> 与字符串不为 null (数组为空, 除非表给了元素), 数组中空的物体元素也给空白子物体
         internal static void FillFields(Component c, int depth)
         {
             if (IsStandIn(c.GetType()) || depth > 2)
@@ -745,26 +790,47 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields(c.GetType()))
             {
                 Type ft = f.FieldType;
-                if (!(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) || ft.IsAbstract || IsStandIn(f.DeclaringType))
+                if (IsStandIn(f.DeclaringType))
                     continue;
                 object value = f.GetValue(c);
-                if (value != null && !((Object)value).m_Destroyed)
-                    continue;
-                // 已有同名子物体 (场景表或预制件表给的) 则用它
-                Transform named = c.transform.m_Children.Find(t => t.name == f.Name && !t.m_GameObject.m_Destroyed);
-                GameObject child = named != null ? named.m_GameObject : BlankChild(c.gameObject, f.Name);
-                if (ft == typeof(GameObject))
-                    f.SetValue(c, child);
-                else if (ft == typeof(Transform))
-                    f.SetValue(c, child.transform);
-                else
+                if (ft == typeof(string) || (ft.IsArray && ft.GetArrayRank() == 1 && !ft.GetElementType().IsArray) || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
                 {
-                    Component added = child.GetComponent(ft) ?? child.AddComponent(ft);
-                    f.SetValue(c, added);
-                    if (added is MonoBehaviour)
-                        FillFields(added, depth + 1);
+                    if (value == null)
+                        f.SetValue(c, ft == typeof(string) ? string.Empty : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+                    else if (ft.IsArray && IsObjectType(ft.GetElementType()))
+                    {
+                        Array a = (Array)value;
+                        for (int i = 0; i < a.Length; i++)
+                        {
+                            if (!Alive(a.GetValue(i) as Object))
+                                a.SetValue(Blank(c, f.Name + i, ft.GetElementType(), depth), i);
+                        }
+                    }
+                    continue;
                 }
+                if (IsObjectType(ft) && !Alive(value as Object))
+                    f.SetValue(c, Blank(c, f.Name, ft, depth));
             }
+        }
+
+        private static bool IsObjectType(Type t)
+        {
+            return (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && !t.IsAbstract;
+        }
+
+        // 以 name 命名的子物体 (已有同名子物体, 如场景表或预制件表给的, 则用它) 或其上 type 的组件
+        private static object Blank(Component c, string name, Type type, int depth)
+        {
+            Transform named = c.transform.m_Children.Find(t => t.name == name && !t.m_GameObject.m_Destroyed);
+            GameObject child = named != null ? named.m_GameObject : BlankChild(c.gameObject, name);
+            if (type == typeof(GameObject))
+                return child;
+            if (type == typeof(Transform))
+                return child.transform;
+            Component added = child.GetComponent(type) ?? child.AddComponent(type);
+            if (added is MonoBehaviour)
+                FillFields(added, depth + 1);
+            return added;
         }
 
         internal static GameObject BlankChild(GameObject parent, string name)
@@ -787,23 +853,43 @@ namespace UnityEngine
             GameObject go = new GameObject(name);
             go.m_IsAsset = true;
             go.m_Placeholder = true;
-            Type script = ScriptType(name);
-            if (script != null)
-                go.AddComponent(script);
+            List<Component> added = new List<Component>();
             List<SceneRoot> parts;
-            if (s_Prefabs.TryGetValue(name, out parts))
+            s_Prefabs.TryGetValue(name, out parts);
+            parts = parts ?? new List<SceneRoot>();
+            GameObject[] targets = new GameObject[parts.Count];
+            s_Building++;
+            try
             {
-                foreach (SceneRoot part in parts)
+                Type script = ScriptType(name);
+                if (script != null)
+                    added.Add(go.AddComponent(script));
+                for (int i = 0; i < parts.Count; i++)
                 {
                     GameObject target = go;
-                    foreach (string childName in part.name.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                    foreach (string childName in parts[i].name.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
                     {
                         Transform named = target.transform.m_Children.Find(t => t.name == childName);
                         target = named != null ? named.m_GameObject : BlankChild(target, childName);
                     }
-                    foreach (Type t in part.scripts)
-                        target.AddComponent(t);
+                    foreach (Type t in parts[i].scripts)
+                        added.Add(target.AddComponent(t));
+                    targets[i] = target;
                 }
+            }
+            finally
+            {
+                s_Building--;
+            }
+            foreach (Component c in added)
+            {
+                if (c is MonoBehaviour)
+                    FillFields(c, 0);
+            }
+            for (int i = 0; i < parts.Count; i++)
+            {
+                if (parts[i].setup != null)
+                    parts[i].setup(targets[i]);
             }
             return go;
         }
@@ -817,6 +903,12 @@ namespace UnityEngine
             if (!s_Prefabs.TryGetValue(prefab, out parts))
                 s_Prefabs[prefab] = parts = new List<SceneRoot>();
             parts.Add(new SceneRoot { name = path, scripts = scripts });
+        }
+
+        public static void AddPrefab(string prefab, string path, Action<GameObject> setup)
+        {
+            AddPrefab(prefab, path);
+            s_Prefabs[prefab][s_Prefabs[prefab].Count - 1].setup = setup;
         }
 
         private static readonly Dictionary<string, Type> s_ScriptTypes = new Dictionary<string, Type>();

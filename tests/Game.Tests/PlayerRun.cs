@@ -6,7 +6,7 @@ using System.Text;
 
 public class PlayerRun : IDisposable
 {
-    public const string ANCHOR = "\"UI Root (2D)/Camera/AnchorCenter";
+    public const string ANCHOR = "\"UI Root (2D)/Camera/Anchor";
     public const string WINDOW = ANCHOR + "/PanelUI 1 Window";
     public const string TO_ACCOUNT_LOGIN = "frames 100\ntap " + WINDOW + "/StartLoginPanel/m_btLogin\"\nframes 30\n";
 
