@@ -88,7 +88,7 @@ public class CCSocketTests
         socket.ConnectIP("127.0.0.1", port);
         WaitFor(() => socket.GetNS() == NetState.NSNetError);
         Assert.Throws<FormatException>(() => socket.ConnectIP("no-such-host.invalid", port));
-        socket.ConnectHost("no-such-host.invalid", port);
+        socket.ConnectHost(new string('x', 256), port);     // 长过 255 的主机名在查询之前就被拒绝
         WaitFor(() => socket.GetNS() == NetState.NSNetInvalid);
     }
 }

@@ -24,11 +24,11 @@ public class CoreTests
         TestWorld.NewDataFolder();
         GameObject parent = new GameObject("PanelUI 1 Window");
         GameObject added = null;
-        AssetBundleLoader.AddChild(parent, "DynamicPrefabs/Common/LoadingScene", 7, delegate(GameObject go) { added = go; });
+        AssetBundleLoader.AddChild(parent, "DynamicPrefabs/VIP/VIPItem", 7, delegate(GameObject go) { added = go; });
         TestWorld.Frames(1);
         Assert.NotNull(added);
         Assert.Same(parent.transform, added.transform.parent);
-        Assert.NotNull(added.GetComponents<LoadingScene>()[0].slider);
+        Assert.Equal(7, added.GetComponents<VIPItem>()[0].GetVipGrade());
         Object.Destroy(parent);
         TestWorld.Frames(1);
     }

@@ -43,13 +43,31 @@ public class PlayerRun : IDisposable
         psi.RedirectStandardOutput = true;
         psi.RedirectStandardError = true;
         psi.StandardOutputEncoding = Encoding.UTF8;
-        using (Process p = Process.Start(psi))
+        StringBuilder output = new StringBuilder();
+        DataReceivedEventHandler read = delegate (object sender, DataReceivedEventArgs e)
         {
+            if (e.Data != null)
+                lock (output) output.AppendLine(e.Data);
+        };
+        using (Process p = new Process())
+        {
+            p.StartInfo = psi;
+            p.OutputDataReceived += read;
+            p.ErrorDataReceived += read;
+            p.Start();
+            p.BeginOutputReadLine();
+            p.BeginErrorReadLine();
             p.StandardInput.Write(commands + "\nquit\n");
             p.StandardInput.Close();
-            string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+            // 卡住的 Player 在时限后结束, 测试失败并带上已读到的输出
+            if (!p.WaitForExit(120000))
+            {
+                p.Kill(true);
+                p.WaitForExit();
+                Xunit.Assert.Fail("the Player did not quit within 120 s; its output so far:\n" + output);
+            }
             p.WaitForExit();
-            return output;
+            return output.ToString();
         }
     }
 

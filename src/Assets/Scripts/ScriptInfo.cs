@@ -76,7 +76,6 @@ public class ScriptInfo : MonoBehaviour
     public const int VALUE_TYPE_FT_RES = 44;
     public const int VALUE_TYPE_FT_ITEM = 45;
     public const int VALUE_TYPE_VIP_UPGRADE = 46;
-    public const int VALUE_TYPE_RMB = 40;    // 充值金额(人民币): 代码里没有定出这个值, 取 39 与 41 之间空着的 40
     public const int VALUE_TYPE_EQUIPPERCENT = 47;
     public const int VALUE_TYPE_BAGSLOTS = 100;
     public const int VALUE_TYPE_ELMSLOTS = 101;

@@ -40,13 +40,8 @@ public static class BuildingDefine
         {3, 3},
     };
 
-    // 资源场产出的道具ID -> 收获图标(道具ID同 PropItem.m_costItemName)
-    public static XMap<int, string> m_ItemToProduct = new XMap<int, string>()
-    {
-        {12003, CityResourceInfo.UI_ICON_WOOD},
-        {12004, CityResourceInfo.UI_ICON_STONE},
-        {12005, CityResourceInfo.UI_ICON_IRON},
-    };
+    // 资源场产出的道具ID -> 收获图标(即 PropItem.m_costItemName)
+    public static XMap<int, string> m_ItemToProduct = PropItem.m_costItemName;
 
     // 城镇里所有建筑的ID(E_BuildingID), BuildingManager.InitAllBuilding 依此创建建筑数据
     public static List<int> m_InitList = new List<int>();

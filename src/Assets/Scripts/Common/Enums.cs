@@ -37,8 +37,8 @@ public enum NetState
     NSNetError = 2,
     NSNetClose = 3,
     NSNetInvalid = 4,
-	Break,		//断开
-	Success,    //成功
+    Break,      //断开
+    Success,    //成功
     Socket_Close,//网络已断开,需要重连
     NSNull,         //尚未连接
 }
@@ -132,7 +132,7 @@ public enum SocialType
     Team = 3,
     FriendPush = 4,
     Social = 5,
-    // 以下 6~9 的值没有在代码里定出(不发给服务器), 取 Social 之后空着的号
+    // 以下 6~9 的值是猜的: 代码里没有定出(不发给服务器), UserList、PopupButtons 的按钮表只要它们互不相同, 取 Social 之后空着的号
     WorldChat = 6,          // 世界聊天里的玩家
     WORLD = WorldChat,
     Plaza = 7,              // 广场(陌生玩家列表)

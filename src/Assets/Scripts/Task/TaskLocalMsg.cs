@@ -543,7 +543,7 @@ public class TaskLocalMsg : MonoBehaviour
         int iSmithID = 0;
         if (task.iType == TaskLocalMsg.m_iAnyOne)
         {
-            iSmithID = MasterData.HasItemOfType(ScriptInfo.ITEM_TYPE_EQUIPMENT);
+            iSmithID = MasterData.HasItemOfType(ScriptInfo.ITEM_TYPE_EQUIPMENT, (int)Item.Quality.RARE);
         }
         else
         {

@@ -419,7 +419,6 @@ public class MasterData : UnityEngine.MonoBehaviour
             {ScriptInfo.VALUE_TYPE_DIAMOND      ,0},
             {ScriptInfo.VALUE_TYPE_FOOD         ,0},
             {ScriptInfo.VALUE_TYPE_TALENTNUM    ,0},
-            {ScriptInfo.VALUE_TYPE_RMB         ,0},
             {ScriptInfo.VALUE_TYPE_VIP_UPGRADE      ,0},
             {ScriptInfo.VALUE_TYPE_STAMINA      ,0},
             {ScriptInfo.VALUE_TYPE_FT_DONATE      ,0},

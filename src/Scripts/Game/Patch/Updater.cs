@@ -157,7 +157,8 @@ public class Updater
         {
             return;
         }
-        File.Move(tmpPath, task.path, true);
+        File.Delete(task.path);
+        File.Move(tmpPath, task.path);
     }
 
     // 读网络数据: 网络出错算下载失败 (WebException), 只有写本地文件出错才是 IOException

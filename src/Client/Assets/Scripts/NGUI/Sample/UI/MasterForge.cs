@@ -5,9 +5,6 @@ using System.Text;
 
 public class MasterForge : ForgeWnd
 {
-    // CMD_G_ForgeEquip.iForgeType：src 中没有别处定下它的取值，普通洗练取平常的 0
-    const int FORGE_NORMAL = 0;
-
     public ItemSlot slotEquip;      // 选中的装备
     public UILabel lbName;          // 名称与强化等级
     public UILabel lbForgeOld;      // 现有的洗练属性
@@ -66,7 +63,7 @@ public class MasterForge : ForgeWnd
         CMD_G_ForgeEquip stForge = new CMD_G_ForgeEquip();
         stForge.dwUserID = PlayerInfo.m_dwGameID;
         stForge.index = mItem.Data.iIndex;
-        stForge.iForgeType = FORGE_NORMAL;
+        stForge.iForgeType = ScriptInfo.EQUIP_FORGE_TYPE_NORMAL;
         stForge.bLock = new int[InfoDefine.FORGE_ATTRS];
         MasterMessage.Send("SendForgeEquip", stForge);
     }
