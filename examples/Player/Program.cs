@@ -1,6 +1,7 @@
 // The start: plays the Unity player's part (the scene table, the first scene, the frames, taps and typing) for the game's scripts, reading commands from standard input.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.Json;
@@ -57,6 +58,20 @@ public static class Program
         VersionDefine.m_strTestPlatformIP = host;
     }
 
+    // 表模块的行 (--tables 的文件, 见 Payload.Tables)
+    private static byte[] s_Tables;
+
+    // 表的行写进游戏交给表模块的目录 (persistentDataPath/config/), 每帧写, 直到模块读了它 (ScriptInfo.Awake):
+    // 新装的游戏首次启动时, 启动器 (GameLauncher.Prepare) 会删掉这个目录
+    private static void WriteTables()
+    {
+        if (s_Tables == null || ScriptInfo.bInit)
+            return;
+        string config = Path.Combine(Application.persistentDataPath, "config");
+        Directory.CreateDirectory(config);
+        File.WriteAllBytes(Path.Combine(config, Payload.TABLES_FILE), s_Tables);
+    }
+
     public static int Main(string[] args)
     {
         string platform = DEFAULT_PLATFORM;
@@ -64,6 +79,8 @@ public static class Program
         {
             if (args[i] == "--platform")
                 platform = args[++i];
+            else if (args[i] == "--tables")
+                s_Tables = Payload.Tables(File.ReadAllText(args[++i]));
         }
         Console.OutputEncoding = Encoding.UTF8;
         SetPlatform(platform);
@@ -121,6 +138,7 @@ public static class Program
     {
         for (int i = 0; i < count && !EngineLoop.QuitRequested; i++)
         {
+            WriteTables();
             EngineLoop.RunFrame();
             Thread.Sleep(10);
         }

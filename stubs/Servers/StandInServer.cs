@@ -1,13 +1,8 @@
 // Stand-in for the game's platform (account) server and game server: listens on 127.0.0.1, prints what it receives and answers only from its script or a test's own calls, with payloads built from the game's own structs and Converter.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.Linq.Expressions;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
-using System.Runtime.InteropServices;
-using System.Text;
 using System.Threading;
 
 public class StandInServer : IDisposable
@@ -121,7 +116,7 @@ public class StandInServer : IDisposable
                 if (replies != null)
                 {
                     foreach (Reply r in replies)
-                        SendTo(client, r.mainID, r.subID, Build(r.payload));
+                        SendTo(client, r.mainID, r.subID, Payload.Build(r.payload));
                 }
                 lock (m_received)
                 {
@@ -145,7 +140,7 @@ public class StandInServer : IDisposable
         return side + " " + mainID + " " + subID;
     }
 
-    // 收到 side 的 mainID/subID 后回复 (payload 见 Build)
+    // 收到 side 的 mainID/subID 后回复 (payload 见 Payload.Build)
     public void On(string side, uint mainID, uint subID, uint replyMain, uint replySub, string payload)
     {
         lock (m_rules)
@@ -251,175 +246,5 @@ public class StandInServer : IDisposable
             l.Stop();
         Disconnect(PLATFORM);
         Disconnect(GAME);
-    }
-
-    // ---- payloads: "StructName {field: value, ...} + StructName {...}", "hex 0a0b..." or nothing ----
-
-    private static readonly Assembly s_Game = typeof(Converter).Assembly;
-
-    public static byte[] Build(string payload)
-    {
-        payload = payload.Trim();
-        if (payload.Length == 0)
-            return new byte[0];
-        if (payload.StartsWith("hex "))
-            return Convert.FromHexString(payload.Substring(4).Replace(" ", string.Empty));
-        List<byte> bytes = new List<byte>();
-        int pos = 0;
-        while (true)
-        {
-            string name = Word(payload, ref pos);
-            Type type = s_Game.GetType(name);
-            if (type == null || !type.IsValueType)
-                throw new FormatException("no struct named '" + name + "' in the game");
-            Skip(payload, ref pos);
-            object value = pos < payload.Length && payload[pos] == '{' ? Value(payload, ref pos, type) : Activator.CreateInstance(type);
-            bytes.AddRange(Pack(value));
-            Skip(payload, ref pos);
-            if (pos >= payload.Length)
-                break;
-            if (payload[pos] != '+')
-                throw new FormatException("expected '+' at " + pos + " in: " + payload);
-            pos++;
-        }
-        return bytes.ToArray();
-    }
-
-    // 用游戏自己的 Converter 转成字节
-    private static byte[] Pack(object value)
-    {
-        Fill(value.GetType(), ref value);
-        MethodInfo m = typeof(Converter).GetMethod("Struct2Bytes").MakeGenericMethod(value.GetType());
-        return (byte[])m.Invoke(null, new object[] { value });
-    }
-
-    // 定长数组字段补足长度, 以便封送
-    private static void Fill(Type type, ref object value)
-    {
-        foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-        {
-            MarshalAsAttribute ma = f.GetCustomAttribute<MarshalAsAttribute>();
-            if (f.FieldType.IsArray && ma != null && ma.Value == UnmanagedType.ByValArray)
-            {
-                Array a = (Array)f.GetValue(value);
-                if (a == null || a.Length < ma.SizeConst)
-                {
-                    Array full = Array.CreateInstance(f.FieldType.GetElementType(), ma.SizeConst);
-                    if (a != null)
-                        Array.Copy(a, full, a.Length);
-                    for (int i = a == null ? 0 : a.Length; i < full.Length && f.FieldType.GetElementType().IsValueType; i++)
-                        full.SetValue(Activator.CreateInstance(f.FieldType.GetElementType()), i);
-                    value = SetField(value, f, full);
-                }
-            }
-            else if (f.FieldType.IsValueType && !f.FieldType.IsPrimitive && !f.FieldType.IsEnum)
-            {
-                object inner = f.GetValue(value);
-                Fill(f.FieldType, ref inner);
-                value = SetField(value, f, inner);
-            }
-        }
-    }
-
-    // 设结构的字段: 用编译的赋值而不是 FieldInfo.SetValue (后者在 arm64 上写 Pack=4 结构中未对齐的 long 会出错)
-    private static object SetField(object boxed, FieldInfo f, object value)
-    {
-        ParameterExpression o = Expression.Parameter(typeof(object));
-        ParameterExpression v = Expression.Parameter(typeof(object));
-        ParameterExpression t = Expression.Variable(f.DeclaringType);
-        BlockExpression body = Expression.Block(new ParameterExpression[] { t },
-            Expression.Assign(t, Expression.Convert(o, f.DeclaringType)),
-            Expression.Assign(Expression.Field(t, f), Expression.Convert(v, f.FieldType)),
-            Expression.Convert(t, typeof(object)));
-        return Expression.Lambda<Func<object, object, object>>(body, o, v).Compile()(boxed, value);
-    }
-
-    private static void Skip(string s, ref int pos)
-    {
-        while (pos < s.Length && char.IsWhiteSpace(s[pos]))
-            pos++;
-    }
-
-    private static string Word(string s, ref int pos)
-    {
-        Skip(s, ref pos);
-        if (pos < s.Length && s[pos] == '"')
-        {
-            StringBuilder sb = new StringBuilder();
-            pos++;
-            while (pos < s.Length && s[pos] != '"')
-            {
-                if (s[pos] == '\\' && pos + 1 < s.Length)
-                    pos++;
-                sb.Append(s[pos++]);
-            }
-            pos++;
-            return sb.ToString();
-        }
-        int start = pos;
-        while (pos < s.Length && !char.IsWhiteSpace(s[pos]) && ",:{}[]+".IndexOf(s[pos]) < 0)
-            pos++;
-        return s.Substring(start, pos - start);
-    }
-
-    private static void Expect(string s, ref int pos, char c)
-    {
-        Skip(s, ref pos);
-        if (pos >= s.Length || s[pos] != c)
-            throw new FormatException("expected '" + c + "' at " + pos + " in: " + s);
-        pos++;
-    }
-
-    private static object Value(string s, ref int pos, Type type)
-    {
-        Skip(s, ref pos);
-        if (type.IsArray)
-        {
-            Expect(s, ref pos, '[');
-            List<object> items = new List<object>();
-            Skip(s, ref pos);
-            while (s[pos] != ']')
-            {
-                items.Add(Value(s, ref pos, type.GetElementType()));
-                Skip(s, ref pos);
-                if (s[pos] == ',')
-                    pos++;
-                Skip(s, ref pos);
-            }
-            pos++;
-            Array a = Array.CreateInstance(type.GetElementType(), items.Count);
-            for (int i = 0; i < items.Count; i++)
-                a.SetValue(items[i], i);
-            return a;
-        }
-        if (type.IsValueType && !type.IsPrimitive && !type.IsEnum)
-        {
-            object value = Activator.CreateInstance(type);
-            Expect(s, ref pos, '{');
-            Skip(s, ref pos);
-            while (s[pos] != '}')
-            {
-                string name = Word(s, ref pos);
-                FieldInfo f = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f == null)
-                    throw new FormatException(type.Name + " has no field '" + name + "'");
-                Expect(s, ref pos, ':');
-                value = SetField(value, f, Value(s, ref pos, f.FieldType));
-                Skip(s, ref pos);
-                if (s[pos] == ',')
-                    pos++;
-                Skip(s, ref pos);
-            }
-            pos++;
-            return value;
-        }
-        string word = Word(s, ref pos);
-        if (type == typeof(string))
-            return word;
-        if (type.IsEnum)
-            return Enum.Parse(type, word);
-        if (type == typeof(bool))
-            return word == "1" || word.ToLowerInvariant() == "true";
-        return Convert.ChangeType(decimal.Parse(word, NumberStyles.Float, CultureInfo.InvariantCulture), type, CultureInfo.InvariantCulture);
     }
 }

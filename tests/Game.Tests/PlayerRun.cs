@@ -1,4 +1,4 @@
-// Test helper: the stand-in servers in-process with their log-in script, and the Player (the start) run as its own process on typed commands.
+// Test helper: the stand-in servers in-process with their log-in script, and the Player (the start) run as its own process on typed commands, with the table rows of README's start.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -11,6 +11,8 @@ public class PlayerRun : IDisposable
     public const string TO_ACCOUNT_LOGIN = "frames 100\ntap " + WINDOW + "/StartLoginPanel/m_btLogin\"\nframes 30\n";
 
     public readonly StandInServer Server;
+    // 表模块的行 (Player 的 --tables), 默认是 README 的开始用的那份
+    public string Tables;
     private readonly string m_Root;
 
     public PlayerRun()
@@ -23,6 +25,7 @@ public class PlayerRun : IDisposable
         Server.Quiet = true;
         string scripts = Path.Combine(m_Root, "stubs", "Servers");
         Server.LoadScript(File.ReadAllText(Path.Combine(scripts, "login.txt")), scripts);
+        Tables = Path.Combine(m_Root, "stubs", "ScriptModule", "tables.txt");
     }
 
     // 在新的数据目录里启动 Player, 送入命令, 返回它的输出
@@ -38,6 +41,11 @@ public class PlayerRun : IDisposable
         psi.ArgumentList.Add(Path.Combine(m_Root, "examples", "Player", "bin", config, "net10.0", "Player.dll"));
         psi.ArgumentList.Add("--platform");
         psi.ArgumentList.Add("127.0.0.1:" + Server.PlatformPort);
+        if (Tables != null)
+        {
+            psi.ArgumentList.Add("--tables");
+            psi.ArgumentList.Add(Tables);
+        }
         psi.Environment["GAME_DATA"] = data;
         psi.RedirectStandardInput = true;
         psi.RedirectStandardOutput = true;

@@ -73,7 +73,7 @@ public class StartTests
     }
 
     [Fact]
-    public void EnteringTheGameReachesTheTownWithTheMastersNameAndLevel()
+    public void EnteringTheGameReachesTheTownWithTheMastersNameLevelAndStamina()
     {
         using (PlayerRun run = new PlayerRun())
         {
@@ -85,6 +85,8 @@ public class StartTests
             Assert.True(grade > 0);
             Assert.Contains("1 [1]", shown.Substring(grade));
             Assert.Contains("2 [2]", shown.Substring(grade));
+            // 体力上限来自表 (tables.txt 的 G_GetValueRange 28)
+            Assert.Contains("sldStamina \"60/100\"", shown);
         }
     }
 
