@@ -1,4 +1,4 @@
-// Stand-in for the platform server and the game server: `dotnet run --project stubs/Servers -- <script> [--platform-port N] [--game-port N]`; runs until "quit" or the end of its input.
+// Stand-in for the platform server and the game server: `dotnet run --project stubs/Servers -- <script> [--platform-port N] [--game-port N]`; runs until "quit" or the end of its input; a typed line "send <side> <main> <sub> [payload]" pushes that message.
 using System;
 using System.IO;
 
@@ -33,6 +33,16 @@ public static class Program
             string line;
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             {
+                if (line.Trim().Length == 0)
+                    continue;
+                try
+                {
+                    server.Command(line);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("error: " + e.Message);
+                }
             }
         }
         return 0;

@@ -34,6 +34,7 @@ public class StandInServer : IDisposable
     private readonly Dictionary<string, List<Socket>> m_clients = new Dictionary<string, List<Socket>>();
     private readonly Dictionary<string, List<Reply>> m_rules = new Dictionary<string, List<Reply>>();
     private readonly List<Message> m_received = new List<Message>();
+    private readonly Dictionary<string, Timer> m_timers = new Dictionary<string, Timer>();
     private bool m_bStopped;
 
     public bool Quiet;
@@ -164,7 +165,8 @@ public class StandInServer : IDisposable
             m_rules.Remove(Key(side, mainID, subID));
     }
 
-    // 脚本: "on <side> <main> <sub>" 一行, 之后缩进的每行是一条回复 "<main> <sub> [payload]"; # 开头为注释;
+    // 脚本: "on <side> <main> <sub>" 一行, 之后缩进的每行是一条回复 "<main> <sub> [payload]";
+    // "every <seconds> <side>" 一行, 之后缩进的每行是每隔 seconds 秒推送给 side 的一条消息 (如心跳); # 开头为注释;
     // $platform, $game 换成两个端口, $dir 换成脚本所在目录
     public void LoadScript(string text, string dir)
     {
@@ -181,15 +183,71 @@ public class StandInServer : IDisposable
             string[] words = trimmed.Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries);
             if (!char.IsWhiteSpace(line[0]))
             {
-                if (words.Length < 3 || words[0] != "on")
-                    throw new FormatException("line " + lineNo + ": expected 'on <side> <main> <sub>'");
+                if (words.Length < 3 || (words[0] != "on" && words[0] != "every"))
+                    throw new FormatException("line " + lineNo + ": expected 'on <side> <main> <sub>' or 'every <seconds> <side>'");
                 on = trimmed.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
                 continue;
             }
             if (on == null || words.Length < 2)
                 throw new FormatException("line " + lineNo + ": a reply needs an 'on' line above it and '<main> <sub>'");
-            On(on[1], uint.Parse(on[2]), uint.Parse(on[3]), uint.Parse(words[0]), uint.Parse(words[1]), words.Length > 2 ? words[2] : string.Empty);
+            if (on[0] == "every")
+                Every(double.Parse(on[1], CultureInfo.InvariantCulture), on[2], uint.Parse(words[0]), uint.Parse(words[1]), words.Length > 2 ? words[2] : string.Empty);
+            else
+                On(on[1], uint.Parse(on[2]), uint.Parse(on[3]), uint.Parse(words[0]), uint.Parse(words[1]), words.Length > 2 ? words[2] : string.Empty);
         }
+    }
+
+    // side 已连上的客户端
+    private Socket[] Clients(string side)
+    {
+        lock (m_clients)
+        {
+            if (!m_clients.ContainsKey(side))
+                throw new FormatException("no side '" + side + "': " + PLATFORM + " or " + GAME);
+            return m_clients[side].ToArray();
+        }
+    }
+
+    // 主动推送给 side 已连上的客户端 (payload 见 Build), 如真服务器推送聊天、邮件、活动开启
+    public void Push(string side, uint mainID, uint subID, string payload)
+    {
+        byte[] data = Build(payload);
+        foreach (Socket c in Clients(side))
+            SendTo(c, mainID, subID, data);
+    }
+
+    // 每隔 seconds 秒 (实际时间) 推送一次, 如心跳; Dispose 时停止
+    public void Every(double seconds, string side, uint mainID, uint subID, string payload)
+    {
+        // 先在这里检查, 错误不留到定时器的线程里
+        Build(payload);
+        Clients(side);
+        int ms = (int)(seconds * 1000);
+        lock (m_timers)
+        {
+            StopEvery(side, mainID, subID);
+            m_timers[Key(side, mainID, subID)] = new Timer(delegate { Push(side, mainID, subID, payload); }, null, ms, ms);
+        }
+    }
+
+    // 停止某条消息的重复推送
+    public void StopEvery(string side, uint mainID, uint subID)
+    {
+        Timer t;
+        lock (m_timers)
+        {
+            if (m_timers.Remove(Key(side, mainID, subID), out t))
+                t.Dispose();
+        }
+    }
+
+    // 控制台的一行: "send <side> <main> <sub> [payload]" 推送给 side 已连上的客户端
+    public void Command(string line)
+    {
+        string[] words = line.Trim().Split((char[])null, 5, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length < 4 || words[0] != "send")
+            throw new FormatException("expected 'send <side> <main> <sub> [Struct {...}]' or 'quit'");
+        Push(words[1], uint.Parse(words[2]), uint.Parse(words[3]), words.Length > 4 ? words[4] : string.Empty);
     }
 
     // 等待收到 side 的 mainID/subID, 返回最后一条
@@ -247,6 +305,12 @@ public class StandInServer : IDisposable
     public void Dispose()
     {
         m_bStopped = true;
+        lock (m_timers)
+        {
+            foreach (Timer t in m_timers.Values)
+                t.Dispose();
+            m_timers.Clear();
+        }
         foreach (TcpListener l in m_listeners.Values)
             l.Stop();
         Disconnect(PLATFORM);

@@ -1,6 +1,7 @@
-// Tests of the start's jobs, through the Player and the game's own code against the stand-in servers: log-in, refusal, registering, fast log-in, binding, entering the town, a wrong password.
+// Tests of the start's jobs, through the Player and the game's own code against the stand-in servers: log-in, refusal, registering, fast log-in, binding, entering the town, a wrong password, the heartbeat, a server's push.
 using System;
 using System.Text;
+using System.Threading;
 using Xunit;
 
 public class StartTests
@@ -114,6 +115,54 @@ public class StartTests
             run.Server.On(StandInServer.PLATFORM, 20001, 55, 20001, 57, "CMD_PS_LoginLost {iLoginLost: 4}");
             string shown = run.Play(LoginAs("player01", "wrong11") + "show " + PlayerRun.ANCHOR + "/PanelUI 2 MessageBox\"");
             Assert.Contains("账号若无法正常登陆请使用快速登陆", shown);
+        }
+    }
+
+    // 进城, 关掉公告, 再过 frames 帧, 看消息框
+    static string InTheTownFor(int frames)
+    {
+        return LoginAs("player01", "secret1") + CHOOSE_SERVER + "tap " + PlayerRun.ANCHOR + "/PanelUI 2 MessageBox/GameAnnouncementPanel/btnClose\"\nframes " + frames
+            + "\nshow " + PlayerRun.ANCHOR + "/PanelUI 2 MessageBox\"";
+    }
+
+    [Fact]
+    public void TheLoginScriptsHeartbeatKeepsTheTownConnected()
+    {
+        using (PlayerRun run = new PlayerRun())
+        {
+            // 城内 60 秒以上 (游戏时间), 心跳超时为 30 秒
+            string shown = run.Play(InTheTownFor(1500));
+            Assert.NotNull(run.Server.WaitFor(StandInServer.GAME, 30003, 0, 0));
+            Assert.DoesNotContain("网络连接失败", shown);
+        }
+    }
+
+    [Fact]
+    public void WithoutHeartbeatsTheTownLosesTheConnection()
+    {
+        using (PlayerRun run = new PlayerRun())
+        {
+            run.Server.StopEvery(StandInServer.GAME, 30003, 0);
+            string shown = run.Play(InTheTownFor(750));
+            Assert.Contains("lbTitle \"网络连接失败\"", shown);
+        }
+    }
+
+    [Fact]
+    public void APushSentFromTheServersConsoleReachesTheTown()
+    {
+        using (PlayerRun run = new PlayerRun())
+        {
+            // 进入游戏后, 服务器推送主公数据的同步 (MAIN_G_SYNC_DATA, SUB_G_PLAYER_DATA): 主公 5001, 资源 (类型 0) 2 钻石 = 999
+            Thread push = new Thread(delegate ()
+            {
+                if (run.Server.WaitFor(StandInServer.GAME, 30001, 0, 30000) != null)
+                    run.Server.Command("send game 30100 1000 hex 89130000 00000000 02000000 e7030000");
+            });
+            push.Start();
+            string shown = run.Play(LoginAs("player01", "secret1") + CHOOSE_SERVER + "show " + PlayerRun.ANCHOR + "/PanelUI\"");
+            push.Join();
+            Assert.Contains("m_lbDiamond \"999\"", shown);
         }
     }
 }
