@@ -9,13 +9,19 @@ public class PlayerRun : IDisposable
     public const string ANCHOR = "\"UI Root (2D)/Camera/Anchor";
     public const string WINDOW = ANCHOR + "/PanelUI 1 Window";
     public const string TO_ACCOUNT_LOGIN = "frames 100\ntap " + WINDOW + "/StartLoginPanel/m_btLogin\"\nframes 30\n";
+    public const string CHOOSE_SERVER = "tap " + WINDOW + "/ServerListPanel/m_objAllList/ValidateServerButton(Clone)\"\nframes 10\ntap " + WINDOW + "/ServerListPanel/m_btLoginGame\"\nframes 150\n";
+    public const string MESSAGE_BOX = ANCHOR + "/PanelUI 2 MessageBox";
+    // 快速登录, 选服, 进入城镇, 关掉公告
+    public const string TO_TOWN = TO_ACCOUNT_LOGIN + "tap " + WINDOW + "/AccountLoginPanel/m_btFastLogin\"\nframes 60\n" + CHOOSE_SERVER
+        + "tap " + MESSAGE_BOX + "/GameAnnouncementPanel/btnClose\"\nframes 20\n";
 
     public readonly StandInServer Server;
     // 表模块的行 (Player 的 --tables), 默认是 README 的开始用的那份
     public string Tables;
     private readonly string m_Root;
 
-    public PlayerRun()
+    // 服务器的脚本: 登录的脚本, 再加上 scripts (stubs/Servers 中的文件名)
+    public PlayerRun(params string[] scripts)
     {
         string dir = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(dir, "Game.sln")))
@@ -23,8 +29,10 @@ public class PlayerRun : IDisposable
         m_Root = dir;
         Server = new StandInServer(0, 0);
         Server.Quiet = true;
-        string scripts = Path.Combine(m_Root, "stubs", "Servers");
-        Server.LoadScript(File.ReadAllText(Path.Combine(scripts, "login.txt")), scripts);
+        dir = Path.Combine(m_Root, "stubs", "Servers");
+        Server.LoadScript(File.ReadAllText(Path.Combine(dir, "login.txt")), dir);
+        foreach (string script in scripts)
+            Server.LoadScript(File.ReadAllText(Path.Combine(dir, script)), dir);
         Tables = Path.Combine(m_Root, "stubs", "ScriptModule", "tables.txt");
     }
 

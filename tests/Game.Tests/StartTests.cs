@@ -8,7 +8,7 @@ public class StartTests
 {
     const string W = PlayerRun.WINDOW;
     const string LOGIN = PlayerRun.TO_ACCOUNT_LOGIN;
-    const string CHOOSE_SERVER = "tap " + W + "/ServerListPanel/m_objAllList/ValidateServerButton(Clone)\"\nframes 10\ntap " + W + "/ServerListPanel/m_btLoginGame\"\nframes 150\n";
+    const string CHOOSE_SERVER = PlayerRun.CHOOSE_SERVER;
 
     static string LoginAs(string account, string password)
     {
