@@ -9,7 +9,7 @@ using System.Text.Json;
 using System.Threading;
 using UnityEngine;
 
-public static class Program
+public static partial class Program
 {
     public const string DEFAULT_PLATFORM = "127.0.0.1:9001";
 
@@ -43,6 +43,14 @@ public static class Program
         EngineLoop.AddPrefab("MessageBox", "ButtonOK", Message("OnButtonOK", ""));
         EngineLoop.AddPrefab("MessageBox", "ButtonCancel", Message("OnButtonCancel", ""));
         EngineLoop.AddPrefab("MessageBox", "ckPrompt", Receiver("OnActivate", ""));
+        // 各类玩法的场景与预制件 (各在其文件中)
+        FillTown();
+        FillMaster();
+        FillShop();
+        FillClan();
+        FillActivities();
+        FillDaily();
+        FillLaunch();
     }
 
     // 界面的锚点: 城镇的代码按 "Anchor/PanelUI", "Anchor/PanelUI 3 Toast" 查找, 战斗的按 "AnchorCenter/PanelUI"
