@@ -193,13 +193,17 @@ public static partial class Program
                 case "type":
                     Type(path, text);
                     break;
+                case "drag":
+                    string ignored;
+                    Drag(path, PathArg(text, out ignored));
+                    break;
                 case "show":
                     Show(path);
                     break;
                 case "quit":
                     return 0;
                 default:
-                    Console.WriteLine("commands: frames N, tap PATH, type PATH TEXT, show [PATH], quit (a PATH with spaces in quotes)");
+                    Console.WriteLine("commands: frames N, tap PATH, type PATH TEXT, drag PATH PATH, show [PATH], quit (a PATH with spaces in quotes)");
                     break;
             }
         }
@@ -276,6 +280,38 @@ public static partial class Program
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        });
+        Frames(1);
+        return true;
+    }
+
+    // 拖放, 如 NGUI 的相机: 在 FROM 上按下, 按住拖动 0.6 秒 (长按在 0.5 秒), 在 TO 上放开: 射线打中 TO,
+    // FROM 收到 OnPress(false), TO 收到 OnDrop(FROM)
+    public static bool Drag(string from, string to)
+    {
+        GameObject src = Find(from);
+        GameObject dst = Find(to);
+        if (src == null || !src.activeInHierarchy || dst == null || !dst.activeInHierarchy)
+        {
+            Console.WriteLine("no active objects at " + from + " and " + to);
+            return false;
+        }
+        EngineLoop.Post(delegate
+        {
+            src.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
+            src.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        });
+        for (int i = 0; i < 15; i++)
+        {
+            Frames(1);
+            EngineLoop.Post(delegate { src.SendMessage("OnDrag", new Vector2(1f, 0f), SendMessageOptions.DontRequireReceiver); });
+        }
+        Frames(1);
+        EngineLoop.Post(delegate
+        {
+            UICamera.lastHit = new RaycastHit { collider = dst.collider };
+            src.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            dst.SendMessage("OnDrop", src, SendMessageOptions.DontRequireReceiver);
         });
         Frames(1);
         return true;

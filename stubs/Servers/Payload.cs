@@ -130,6 +130,9 @@ public static class Payload
     private static object Value(string s, ref int pos, Type type)
     {
         Skip(s, ref pos);
+        // 字节数组的字段 (表中的名字, 描述) 可写成字符串: 游戏按 UTF-8 读它
+        if (type == typeof(byte[]) && pos < s.Length && s[pos] == '"')
+            return Encoding.UTF8.GetBytes(Word(s, ref pos));
         if (type.IsArray)
         {
             Expect(s, ref pos, '[');

@@ -404,10 +404,9 @@ namespace UnityEngine
             c.m_Destroyed = true;
         }
 
+        // 如 Unity, 物体自身先收到 OnDestroy, 其时子物体还在 (可被移出, 如回收池), 再到余下的子物体
         private static void DestroyTree(GameObject go)
         {
-            foreach (Transform child in go.transform.m_Children.ToArray())
-                DestroyTree(child.m_GameObject);
             foreach (Component c in go.m_Components.ToArray())
             {
                 if (c is MonoBehaviour)
@@ -416,6 +415,8 @@ namespace UnityEngine
             }
             go.m_Destroyed = true;
             s_Objects.Remove(go);
+            foreach (Transform child in go.transform.m_Children.ToArray())
+                DestroyTree(child.m_GameObject);
         }
 
         private static void ForgetBehaviour(MonoBehaviour mb)
@@ -646,7 +647,7 @@ namespace UnityEngine
 
         // ---- 复制与占位预制件 ----
 
-        private static bool IsStandIn(Type t)
+        internal static bool IsStandIn(Type t)
         {
             string asm = t.Assembly.GetName().Name;
             return asm == "UnityEngine" || asm == "NGUI";

@@ -115,9 +115,25 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(c) && !c.m_Destroyed)
                     return c;
             }
-            if (m_Placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+            if (m_Placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !HasSibling(type))
                 return AddComponent(type);
             return null;
+        }
+
+        // 占位物体代表一种预制件: 已带 T 这一类的另一种脚本 (与 T 有同一游戏基类, 如 BagSlot 之于 ShopSlot, 或是 T 的基类) 时, 不再添加 T
+        private bool HasSibling(Type type)
+        {
+            foreach (Component c in m_Components)
+            {
+                if (c.m_Destroyed)
+                    continue;
+                for (Type b = type.BaseType; b != null && !EngineLoop.IsStandIn(b); b = b.BaseType)
+                {
+                    if (b.IsInstanceOfType(c))
+                        return true;
+                }
+            }
+            return false;
         }
 
         public Component GetComponent(string type)
@@ -151,11 +167,12 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T));
         }
 
-        // 占位物体下找不到时, 如 GetComponent, 在自身添加一个
+        // 占位物体下找不到时, 如 GetComponent, 在自身添加一个; 但带游戏脚本的物体下的游戏脚本是代码自己放的 (如格子里的物品), 不添加
         public Component GetComponentInChildren(Type type)
         {
             Component c = FindInChildren(type);
-            if (c == null && m_Placeholder && activeInHierarchy && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+            if (c == null && m_Placeholder && activeInHierarchy && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !HasSibling(type)
+                && (EngineLoop.IsStandIn(type) || !m_Components.Exists(o => !o.m_Destroyed && !EngineLoop.IsStandIn(o.GetType()))))
                 return AddComponent(type);
             return c;
         }
