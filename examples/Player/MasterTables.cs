@@ -14,14 +14,20 @@ public static partial class Program
             EngineLoop.AddScene("Town", ANCHOR + "PanelUI/" + bt, Message("OnButtonPrefabWindow", "Camera/Anchor/PanelUI"));
         // 头像: MainUI.ShowOverview 开天赋窗口 (引导按此路径点)
         EngineLoop.AddScene("Town", ANCHOR + "PanelUI/TOPLEFT/GOPortrait/FullInfo/GOIcon/Icon - Master", Message("ShowOverview", "Camera/Anchor/PanelUI"));
-        // 格子的预制件不带格子脚本: 代码按用处加上 (背包格 BagSlot, 商店格 ShopSlot...), 回收池再销毁其全部脚本 (Slot.DestroyPooled)
-        EngineLoop.AddPrefab("ItemSlot", "", go => UnityEngine.Object.DestroyImmediate(go.GetComponent<ItemSlot>()));
+        // 格子的预制件不带格子脚本: 代码放好格子后按用处加上 (背包格 BagSlot, 商店格 ShopSlot; Slot.Create 取不到才加), 回收池再销毁其全部脚本
+        NoScript("ItemSlot", typeof(ItemSlot));
+        NoScript("ArmySlot", typeof(ArmySlot));
+        NoScript("ItemEntrySlot", typeof(ItemEntrySlot));
         // 格子的底图 (Unit 按图名取其选中与禁用的皮肤): 背包格
         EngineLoop.AddPrefab("ItemSlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
         EngineLoop.AddPrefab("SkillSlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_dikuang"));
+        EngineLoop.AddPrefab("ArmySlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_wenzhangdi1"));
         EngineLoop.AddPrefab("DlgNewSkill", "SkillSlot/Bg", Field(typeof(UISprite), "mSpriteName", "win_dikuang"));
         EngineLoop.AddPrefab("WndTalent", "skillLearn/Bg", Field(typeof(UISprite), "mSpriteName", "win_dikuang"));
         EngineLoop.AddPrefab("ItemTip", "slotItem/Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
+        EngineLoop.AddPrefab("ItemEntrySlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_xiaokuang"));
+        foreach (string wnd in new string[] { "WndSmithing", "WndEmbed", "WndForge" })
+            EngineLoop.AddPrefab(wnd, "slotEquip/Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
         // 领主的窗口: 预制件名与脚本名不同
         EngineLoop.AddPrefab("WndItem", "", typeof(MasterItem));
         // 背包的格子在 "Panel - Slots" 下 (引导按 "WndItem/Panel - Slots/<格>" 点)
@@ -42,11 +48,33 @@ public static partial class Program
         EngineLoop.AddPrefab("WndMasterUpgrade", "", typeof(MasterUpgradeWnd));
         // 技能窗口的三行 (技能的 iSkillPos)
         EngineLoop.AddPrefab("WndSkill", "", Elements(typeof(MasterSkill), "goSkillRow", "goSkillRow0", "goSkillRow1", "goSkillRow2"));
+        // 阵型窗口: 部队在 "Panel - Entries" 下, 五个阵位在 GOArray 下 (引导从 "WndArray/Panel - Entries/<部队>" 拖到 "WndArray/GOArray/0")
+        EngineLoop.AddPrefab("WndArray", "pnClip", Name("Panel - Entries"));
+        EngineLoop.AddPrefab("WndArray", "", Elements(typeof(MasterArray), "slotArray", "GOArray/0", "GOArray/1", "GOArray/2", "GOArray/3", "GOArray/4"));
+        // 各阵位是前军, 中军或后军 (ArraySlot.ArrayIndexMap: 第 1..5 位)
+        for (int i = 0; i < 5; i++)
+            EngineLoop.AddPrefab("WndArray", "GOArray/" + i, Field(typeof(ArraySlot), "pos", (ArraySlot.ArrayPos)ArraySlot.ArrayIndexMap[i + 1]));
+        // 镶嵌窗口的六个宝石孔: "GOGemSlots/Slot <i>" (MasterEventSender.SendEmbedEquip 按此查找), 各带其序号
+        EngineLoop.AddPrefab("WndEmbed", "", Elements(typeof(MasterEmbed), "slotGem", "GOGemSlots/Slot 0", "GOGemSlots/Slot 1", "GOGemSlots/Slot 2", "GOGemSlots/Slot 3", "GOGemSlots/Slot 4", "GOGemSlots/Slot 5"));
+        for (int i = 0; i < 6; i++)
+        {
+            EngineLoop.AddPrefab("WndEmbed", "GOGemSlots/Slot " + i, Field(typeof(GemSlot), "slotIndex", i));
+            EngineLoop.AddPrefab("WndEmbed", "GOGemSlots/Slot " + i + "/Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
+        }
         // 天赋窗口的学习按钮: 其图片是按钮上的精灵 (MasterTalent.Awake 就设它)
         EngineLoop.AddPrefab("WndTalent", "btnLearn", go => go.GetComponent<UIImageButton>().target = go.GetComponent<UISprite>());
         // 窗口的页签 (ButtonWnd, 点未选中的一页开其窗口; 本窗口的一页开始时选中): 领主 (MasterWnd.CheckMasterFunc 的次序) 与铁匠铺 (CheckSmithyFunc)
         Tabs("MasterFrame", "WndItem", "WndDetail", "WndRank", "WndTalent", "WndEnchant");
         Tabs("SmithyFrame", "WndSmithing", "WndEmbed", "WndDesign", "WndForge");
+        // 铁匠铺窗口的装备列表 (ForgeWnd.pnChip) 在 "Panel - Entries" 下 (引导按 "WndSmithing/Panel - Entries/<格>" 点)
+        foreach (string wnd in new string[] { "WndSmithing", "WndEmbed", "WndDesign", "WndForge" })
+            EngineLoop.AddPrefab(wnd, "pnChip", Name("Panel - Entries"));
+    }
+
+    // 预制件不带与其同名的脚本
+    private static void NoScript(string prefab, Type script)
+    {
+        EngineLoop.AddPrefab(prefab, "", go => UnityEngine.Object.DestroyImmediate(go.GetComponent(script)));
     }
 
     private static void Tabs(string frame, params string[] windows)

@@ -13,6 +13,12 @@ public class UIImageButton : MonoBehaviour
     public string hoverSprite;
     public string pressedSprite;
 
+    // 预制件中设好的目标精灵: 唤醒时就有 (窗口的 Start 会换它的图)
+    void Awake()
+    {
+        Start();
+    }
+
     void Start()
     {
         if (target == null)

@@ -453,7 +453,7 @@ namespace UnityEngine
             return found;
         }
 
-        // 有参数时先找参数类型相符的方法, 否则先找无参数的方法
+        // 有参数时先找参数类型相符的方法 (ref 参数按其类型), 否则先找无参数的方法
         private static MethodInfo Pick(MethodInfo[] methods, object value, bool hasValue)
         {
             MethodInfo none = null;
@@ -461,9 +461,10 @@ namespace UnityEngine
             foreach (MethodInfo m in methods)
             {
                 ParameterInfo[] ps = m.GetParameters();
+                Type pt = ps.Length == 0 ? null : ps[0].ParameterType.IsByRef ? ps[0].ParameterType.GetElementType() : ps[0].ParameterType;
                 if (ps.Length == 0)
                     none = m;
-                else if (hasValue && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value)))
+                else if (hasValue && (value == null ? !pt.IsValueType : pt.IsInstanceOfType(value)))
                     one = m;
             }
             if (value != null)
