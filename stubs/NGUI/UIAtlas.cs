@@ -30,9 +30,10 @@ public class UIAtlas : MonoBehaviour
         set { sprites = value; }
     }
 
+    // 空白图集的贴图也是空白的 (1x1)
     public Texture texture
     {
-        get { return mTexture; }
+        get { return mTexture != null ? mTexture : (mTexture = new Texture2D(1, 1)); }
     }
 
     // 图集没有美术内容 (空白) 时, 任何名字都给一个空白精灵并记入列表

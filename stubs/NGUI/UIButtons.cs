@@ -13,7 +13,8 @@ public class UIImageButton : MonoBehaviour
     public string hoverSprite;
     public string pressedSprite;
 
-    void Start()
+    // 如 NGUI: 醒来时找目标 (别的脚本的 Start 可能先用到它)
+    void Awake()
     {
         if (target == null)
             target = GetComponentInChildren<UISprite>();
@@ -35,7 +36,7 @@ public class UIImageButton : MonoBehaviour
         if (!enabled)
             return;
         if (target == null)
-            Start();
+            Awake();
         if (target != null && !string.IsNullOrEmpty(sprite))
         {
             target.spriteName = sprite;

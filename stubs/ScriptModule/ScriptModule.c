@@ -273,7 +273,7 @@ LOOKUP1(G_GetTurntableReward)
 LOOKUP1(G_GetDragonBall)
 LOOKUP1(G_GetWorshipType)
 LOOKUP2(G_GetWorshipReward)
-HAS2(G_CheckItemForWorship)
+VALUE2(G_CheckItemForWorship)
 /* 资源场, 塔, 功能开放 */
 LOOKUP1(G_GetResourceArea)
 LOOKUP1(G_GetResourceScene)

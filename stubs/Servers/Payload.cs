@@ -130,6 +130,9 @@ public static class Payload
     private static object Value(string s, ref int pos, Type type)
     {
         Skip(s, ref pos);
+        // 定长的文字字段 (byte[]) 可写成 "文字": 其 UTF-8 字节, 如游戏的 Converter 读它
+        if (type == typeof(byte[]) && pos < s.Length && s[pos] == '"')
+            return Encoding.UTF8.GetBytes(Word(s, ref pos));
         if (type.IsArray)
         {
             Expect(s, ref pos, '[');
