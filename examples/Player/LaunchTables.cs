@@ -6,5 +6,21 @@ public static partial class Program
 {
     private static void FillLaunch()
     {
+        // 设置窗口: 换服与注销按钮带的脚本 (Setting 不注册它们); 音乐、音效、花费提示的复选框通知 Setting
+        EngineLoop.AddPrefab("WndSetting", "m_btChangeServer", typeof(BtChangeServer));
+        EngineLoop.AddPrefab("WndSetting", "m_btLogout", typeof(BtLogOut));
+        EngineLoop.AddPrefab("WndSetting", "cbBgm", Receiver("OnActiveBgm", ""));
+        EngineLoop.AddPrefab("WndSetting", "cbSfx", Receiver("OnActiveSfx", ""));
+        EngineLoop.AddPrefab("WndSetting", "cbCostAlert", Receiver("OnActiveCostAlert", ""));
+        // 充值窗口 (MainUI.OnButtonCharge 按预制件名 WndCharge 打开)
+        EngineLoop.AddPrefab("WndCharge", "", typeof(ChargeWnd));
+        // 物品格 (首充窗口的奖励) 的底图: Unit.Toggle 按它的图名找换肤
+        EngineLoop.AddPrefab("ItemSlot", "Bg", go => go.AddComponent<UISprite>().spriteName = "win_beibaoge");
+        // 子任务的 "前往" 按钮: 引导按名字 btFind 指向它, 点击交给子任务 (SubTaskItem.OnClick 前往目的地)
+        EngineLoop.AddPrefab("SubTaskItem", "m_btFind", Message("OnClick", ""));
+        EngineLoop.AddPrefab("SubTaskItem", "m_btFind", Name("btFind"));
+        // 战斗场景的十个战斗单位 (BattleMain.Start 按名字 BattleUnit1..10 查找): 开场剧情的战斗也用它们
+        for (int i = 1; i <= 10; i++)
+            EngineLoop.AddScene("Battle", CENTER + "PanelGame/BattleUnit" + i, typeof(BattleUnit));
     }
 }

@@ -129,19 +129,42 @@ public static partial class Program
         };
     }
 
-    // 应用的 Java 部分: 包信息与 manifest 的 meta-data (平台地址来自 --platform)
-    public static void SetPlatform(string platform)
+    // 应用的 Java 部分: 包信息与 manifest 的 meta-data (平台地址来自 --platform, 渠道来自 --channel)
+    public static void SetPlatform(string platform, string channel)
     {
         string[] hostPort = platform.Split(':');
         string host = hostPort[0];
         int port = int.Parse(hostPort[1]);
         AndroidJavaObject.Answer("com.calriren.game.util.SetupApk", "getAppInfo", args => "{\"versionCode\":" + VersionDefine.APK_VER + "}");
-        // 没有渠道 SDK、用游戏自己的账号 (可绑定快速登录账号) 的包: ZH
-        AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getString", args => (string)args[1] == "HostPlatform" ? host : (string)args[1] == "SDKAPP" ? "ZH" : args[2]);
+        // 渠道 (ENUM_SDKAPP 的名字): 默认 ZH, 没有渠道 SDK、用游戏自己的账号 (可绑定快速登录账号) 的包
+        AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getString", args => (string)args[1] == "HostPlatform" ? host : (string)args[1] == "SDKAPP" ? channel : args[2]);
+        // 百度渠道的 Java 部分: 没有百度的登录服务, 登录被拒 (结果码不是 "1"), 如 Java 端在下一帧回调渠道的回调物体
+        if (channel == "DU")
+            AndroidJavaObject.Answer("com.unity3d.player.UnityPlayer.currentActivity", "StartLogin", args => Refuse("{\"code\":\"0\"}"));
         AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getInt", args => (string)args[1] == "PlatPort" ? port : args[2]);
         // 设备信息: 本机的系统
         AndroidJavaObject.Answer("com.calriren.game.util.GetDevInfo", "GetOSInfo", args => JsonSerializer.Serialize(new Dictionary<string, string> { { "OS", RuntimeInformation.OSDescription } }));
+        // 应用的确认框 (Dialog.Alert, 如退出游戏): 游戏建的 AndroidDialog 物体下的 Positive/Negative 两个按钮, 点击时如 Java 端回调
+        AndroidJavaObject.Answer("com.calriren.game.util.Dialog", "Alert", args => DialogButtons(GameObject.Find("AndroidDialog")));
         VersionDefine.m_strTestPlatformIP = host;
+    }
+
+    private static object DialogButtons(GameObject dialog)
+    {
+        foreach (string button in new string[] { "Positive", "Negative" })
+        {
+            string function = button == "Positive" ? "OnPosivite" : "OnNegative";
+            GameObject go = NGUITools.AddChild(dialog);
+            go.name = button;
+            UIEventListener.Get(go).onClick = delegate { dialog.SendMessage(function, button); };
+        }
+        return null;
+    }
+
+    private static object Refuse(string info)
+    {
+        EngineLoop.Post(() => GameObject.Find("UCCallbackMessage").SendMessage("ParseLogin", info));
+        return null;
     }
 
     // 表模块的行 (--tables 的文件, 见 Payload.Tables)
@@ -161,15 +184,18 @@ public static partial class Program
     public static int Main(string[] args)
     {
         string platform = DEFAULT_PLATFORM;
+        string channel = "ZH";
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--platform")
                 platform = args[++i];
+            else if (args[i] == "--channel")
+                channel = args[++i];
             else if (args[i] == "--tables")
                 s_Tables = Payload.Tables(File.ReadAllText(args[++i]));
         }
         Console.OutputEncoding = Encoding.UTF8;
-        SetPlatform(platform);
+        SetPlatform(platform, channel);
         FillScenes();
         Application.LoadLevel("UpdateScene");
         string line;

@@ -162,7 +162,8 @@ public class StandInServer : IDisposable
     }
 
     // 脚本: "on <side> <main> <sub>" 一行, 之后缩进的每行是一条回复 "<main> <sub> [payload]";
-    // "every <seconds> <side>" 一行, 之后缩进的每行是每隔 seconds 秒推送给 side 的一条消息 (如心跳); # 开头为注释;
+    // "every <seconds> <side>" 一行, 之后缩进的每行是每隔 seconds 秒推送给 side 的一条消息 (如心跳);
+    // "forget <side> <main> <sub>" 一行去掉之前的脚本给这条消息的回复 (之后的 on 换上自己的); # 开头为注释;
     // $platform, $game 换成两个端口, $dir 换成脚本所在目录
     public void LoadScript(string text, string dir)
     {
@@ -179,9 +180,14 @@ public class StandInServer : IDisposable
             string[] words = trimmed.Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries);
             if (!char.IsWhiteSpace(line[0]))
             {
-                if (words.Length < 3 || (words[0] != "on" && words[0] != "every"))
-                    throw new FormatException("line " + lineNo + ": expected 'on <side> <main> <sub>' or 'every <seconds> <side>'");
+                if (words.Length < 3 || (words[0] != "on" && words[0] != "every" && words[0] != "forget"))
+                    throw new FormatException("line " + lineNo + ": expected 'on <side> <main> <sub>', 'every <seconds> <side>' or 'forget <side> <main> <sub>'");
                 on = trimmed.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                if (on[0] == "forget")
+                {
+                    Forget(on[1], uint.Parse(on[2]), uint.Parse(on[3]));
+                    on = null;
+                }
                 continue;
             }
             if (on == null || words.Length < 2)

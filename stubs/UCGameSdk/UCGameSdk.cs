@@ -1,4 +1,6 @@
-// Stand-in for the UC game SDK's Unity wrapper (sign-in and payment on the UC platform): no UC platform here, so no call ever signs in or pays, and no session id is given.
+// Stand-in for the UC game SDK's Unity wrapper (sign-in and payment on the UC platform): no UC platform here, so no call ever signs in or pays, and no session id is given; a log-in is answered refused through the SDK's callback object.
+using UnityEngine;
+
 public static class UCGameSdk
 {
     public static void setOrientation(int orientation)
@@ -9,8 +11,15 @@ public static class UCGameSdk
     {
     }
 
+    // 没有 UC 平台: 登录失败, 如 SDK 在下一帧以 UnitySendMessage 回调名为 UCCallbackMessage 的物体
     public static void login(bool enableGuest, string guestAccount)
     {
+        EngineLoop.Post(delegate
+        {
+            GameObject receiver = GameObject.Find("UCCallbackMessage");
+            if (receiver != null)
+                receiver.SendMessage("OnUCGameSdkCallback", "{\"callbackType\":\"Login\",\"code\":-2,\"data\":\"无法连接UC平台\"}");
+        });
     }
 
     public static string getSid()

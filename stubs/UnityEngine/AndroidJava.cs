@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: AndroidJavaObject/AndroidJavaClass with no Java behind them: calls do nothing and give plain values (null, 0, false), so no SDK signs in and no payment is made; the host may answer a static method of the app's own Java part (its package info, manifest meta-data).
+// Stand-in for the Unity engine: AndroidJavaObject/AndroidJavaClass with no Java behind them: calls do nothing and give plain values (null, 0, false), so no SDK signs in and no payment is made; the host may answer a method of the app's own Java part (its package info, manifest meta-data, a channel's sign-in refused).
 using System;
 using System.Collections.Generic;
 
@@ -22,6 +22,9 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args)
         {
+            Func<object[], object> answer;
+            if (s_Answers.TryGetValue(m_ClassName + "." + methodName, out answer))
+                answer(args);
         }
 
         public T Call<T>(string methodName, params object[] args)
@@ -31,6 +34,7 @@ namespace UnityEngine
 
         public void CallStatic(string methodName, params object[] args)
         {
+            Call(methodName, args);
         }
 
         public T CallStatic<T>(string methodName, params object[] args)
@@ -41,8 +45,11 @@ namespace UnityEngine
             return Plain<T>();
         }
 
+        // 静态字段的 Java 对象 (如 UnityPlayer.currentActivity) 以 "类名.字段名" 为类名, 启动程序可回答它的方法
         public T GetStatic<T>(string fieldName)
         {
+            if (typeof(T) == typeof(AndroidJavaObject))
+                return (T)(object)new AndroidJavaObject(m_ClassName + "." + fieldName);
             return Plain<T>();
         }
 

@@ -18,6 +18,10 @@ public class PlayerRun : IDisposable
     public readonly StandInServer Server;
     // 表模块的行 (Player 的 --tables), 默认是 README 的开始用的那份
     public string Tables;
+    // 包的渠道 (Player 的 --channel), 默认 ZH
+    public string Channel;
+    // 数据目录: 第一次 Play 时新建, 再 Play 时接着用 (同一台设备再启动一次)
+    public string Data;
     private readonly string m_Root;
 
     // 服务器的脚本: 登录的脚本, 再加上 scripts (stubs/Servers 中的文件名)
@@ -36,19 +40,30 @@ public class PlayerRun : IDisposable
         Tables = Path.Combine(m_Root, "stubs", "ScriptModule", "tables.txt");
     }
 
-    // 在新的数据目录里启动 Player, 送入命令, 返回它的输出
+    // 在数据目录里启动 Player, 送入命令, 返回它的输出
     public string Play(string commands)
     {
-        string data = TestWorld.NewDataFolder();
-        string assets = Path.Combine(data, "StreamingAssets");
-        Directory.CreateDirectory(assets);
-        foreach (string f in Directory.GetFiles(Path.Combine(m_Root, "StreamingAssets")))
-            File.Copy(f, Path.Combine(assets, Path.GetFileName(f)));
+        string data = Data = Data ?? TestWorld.NewDataFolder();
+        // 安装包带的文件 (StreamingAssets/ 与 Data/ 下的)
+        foreach (string dir in new string[] { "StreamingAssets", "Data" })
+        {
+            foreach (string f in Directory.GetFiles(Path.Combine(m_Root, dir), "*", SearchOption.AllDirectories))
+            {
+                string dest = Path.Combine(data, Path.GetRelativePath(m_Root, f));
+                Directory.CreateDirectory(Path.GetDirectoryName(dest));
+                File.Copy(f, dest, true);
+            }
+        }
         string config = AppContext.BaseDirectory.Contains("/Release/") ? "Release" : "Debug";
         ProcessStartInfo psi = new ProcessStartInfo("dotnet");
         psi.ArgumentList.Add(Path.Combine(m_Root, "examples", "Player", "bin", config, "net10.0", "Player.dll"));
         psi.ArgumentList.Add("--platform");
         psi.ArgumentList.Add("127.0.0.1:" + Server.PlatformPort);
+        if (Channel != null)
+        {
+            psi.ArgumentList.Add("--channel");
+            psi.ArgumentList.Add(Channel);
+        }
         if (Tables != null)
         {
             psi.ArgumentList.Add("--tables");

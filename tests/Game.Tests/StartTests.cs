@@ -1,4 +1,4 @@
-// Tests of the start's jobs, through the Player and the game's own code against the stand-in servers: log-in, refusal, registering, fast log-in, binding, entering the town, a wrong password, the heartbeat, a server's push.
+// Tests of the start's jobs, through the Player and the game's own code against the stand-in servers: log-in, refusal, registering, fast log-in, binding, entering the town, a wrong password, the heartbeat and the network-lost box, a server's push.
 using System;
 using System.Text;
 using System.Threading;
@@ -140,13 +140,18 @@ public class StartTests
     }
 
     [Fact]
-    public void WithoutHeartbeatsTheTownLosesTheConnection()
+    public void WithoutHeartbeatsTheTownLosesTheConnectionAndItsBoxReconnectsOrLeaves()
     {
         using (PlayerRun run = new PlayerRun())
         {
             run.Server.StopEvery(StandInServer.GAME, 30003, 0);
-            string shown = run.Play(InTheTownFor(750));
+            string box = PlayerRun.MESSAGE_BOX + "/MessageBox/";
+            string shown = run.Play(InTheTownFor(750) + "\ntap " + box + "ButtonOK\"\nframes 800\nshow " + PlayerRun.MESSAGE_BOX + "\"\ntap " + box + "ButtonCancel\"\nframes 60\nshow " + W + "\"");
             Assert.Contains("lbTitle \"网络连接失败\"", shown);
+            // 重连: 再次进入游戏; 又断开后退出: 回到登录
+            Assert.Equal(3, shown.Split(">>> MAIN_G_ENTER_ENV, 0").Length);
+            Assert.Equal(3, shown.Split("lbTitle \"网络连接失败\"").Length);
+            Assert.Contains("StartLoginPanel", shown);
         }
     }
 

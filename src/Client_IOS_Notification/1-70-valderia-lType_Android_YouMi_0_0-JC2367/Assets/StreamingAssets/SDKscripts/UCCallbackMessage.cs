@@ -39,6 +39,12 @@ public class UCCallbackMessage : MonoBehaviour
         }
     }
 
+    // 其他渠道 (Java 端) 的登录结果: 交给渠道的 SdkControl
+    void ParseLogin(string info)
+    {
+        SdkControl.ParseLogin(info);
+    }
+
     // UC SDK 的回调: {"callbackType": 类型, "code": 结果码, "data": 内容}
     void OnUCGameSdkCallback(string jsonstr)
     {
