@@ -71,8 +71,6 @@ public static partial class Program
         EngineLoop.AddScene("Town", ANCHOR + "PanelUI/m_lbVipGrade", typeof(ButtonVIP));
         EngineLoop.AddPrefab("WndRewardVIP", "", typeof(RewardVipWnd));
         EngineLoop.AddPrefab("WndRewardRank", "", typeof(RewardRankWnd));
-        // 物品格的底图 (奖励窗口选中礼包格时 Unit.Toggle 按它换样子)
-        EngineLoop.AddPrefab("ItemSlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
     }
 
     // 页签: 打开的窗口, 是否为本页

@@ -12,10 +12,10 @@ public static partial class Program
         EngineLoop.AddPrefab("WndSetting", "cbBgm", Receiver("OnActiveBgm", ""));
         EngineLoop.AddPrefab("WndSetting", "cbSfx", Receiver("OnActiveSfx", ""));
         EngineLoop.AddPrefab("WndSetting", "cbCostAlert", Receiver("OnActiveCostAlert", ""));
+        // 选服窗口的公告: 列表的宽度 (UITextListEx 按它折行, 预制件中由碰撞框量出)
+        EngineLoop.AddPrefab("ServerListPanel", "m_lbNotice", Field(typeof(UITextListEx), "maxWidth", 400f));
         // 充值窗口 (MainUI.OnButtonCharge 按预制件名 WndCharge 打开)
         EngineLoop.AddPrefab("WndCharge", "", typeof(ChargeWnd));
-        // 物品格 (首充窗口的奖励) 的底图: Unit.Toggle 按它的图名找换肤
-        EngineLoop.AddPrefab("ItemSlot", "Bg", go => go.AddComponent<UISprite>().spriteName = "win_beibaoge");
         // 子任务的 "前往" 按钮: 引导按名字 btFind 指向它, 点击交给子任务 (SubTaskItem.OnClick 前往目的地)
         EngineLoop.AddPrefab("SubTaskItem", "m_btFind", Message("OnClick", ""));
         EngineLoop.AddPrefab("SubTaskItem", "m_btFind", Name("btFind"));

@@ -43,6 +43,8 @@ public static partial class Program
         EngineLoop.AddPrefab("MessageBox", "ButtonOK", Message("OnButtonOK", ""));
         EngineLoop.AddPrefab("MessageBox", "ButtonCancel", Message("OnButtonCancel", ""));
         EngineLoop.AddPrefab("MessageBox", "ckPrompt", Receiver("OnActivate", ""));
+        // 物品格的底图: 选中时 Unit.Toggle 按它的图名换样子 (奖励窗口, 首充窗口...)
+        EngineLoop.AddPrefab("ItemSlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
         // 各类玩法的场景与预制件 (各在其文件中)
         FillTown();
         FillMaster();
