@@ -13,13 +13,8 @@ public class UIImageButton : MonoBehaviour
     public string hoverSprite;
     public string pressedSprite;
 
-    // 预制件中设好的目标精灵: 唤醒时就有 (窗口的 Start 会换它的图)
+    // 如 NGUI: 醒来时找目标 (别的脚本的 Start 可能先用到它)
     void Awake()
-    {
-        Start();
-    }
-
-    void Start()
     {
         if (target == null)
             target = GetComponentInChildren<UISprite>();
@@ -41,7 +36,7 @@ public class UIImageButton : MonoBehaviour
         if (!enabled)
             return;
         if (target == null)
-            Start();
+            Awake();
         if (target != null && !string.IsNullOrEmpty(sprite))
         {
             target.spriteName = sprite;

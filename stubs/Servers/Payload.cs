@@ -130,7 +130,7 @@ public static class Payload
     private static object Value(string s, ref int pos, Type type)
     {
         Skip(s, ref pos);
-        // 字节数组的字段 (表中的名字, 描述) 可写成字符串: 游戏按 UTF-8 读它
+        // 定长的文字字段 (byte[]) 可写成 "文字": 其 UTF-8 字节, 如游戏的 Converter 读它
         if (type == typeof(byte[]) && pos < s.Length && s[pos] == '"')
             return Encoding.UTF8.GetBytes(Word(s, ref pos));
         if (type.IsArray)
