@@ -67,16 +67,16 @@ public class DailyTests
         using (PlayerRun run = new PlayerRun("daily.txt"))
         {
             string tasks = A + "/PanelUI/goTask/m_taskListObj";
-            string shown = run.Play(IN_TOWN + "tap " + tasks + "/0101\"\nframes 20\nshow " + W + "\"\ntap " + W + "/TaskPanel/ButtonGet\"\nframes 20\n"
-                + "tap " + tasks + "/X102\"\nframes 20\ntap " + W + "/TaskPanel/ButtonFast\"\nframes 20\nshow " + A + "/PanelUI\"\nshow " + W + "\"");
-            Assert.Equal(101, Converter.Bytes2Struct<CMD_G_TaskRequest>(run.Server.WaitFor(StandInServer.GAME, 31000, 81005, 0).data).iTaskID);
-            Assert.Equal(102, Converter.Bytes2Struct<CMD_G_TaskRequest>(run.Server.WaitFor(StandInServer.GAME, 31000, 81006, 0).data).iTaskID);
+            string shown = run.Play(IN_TOWN + "tap " + tasks + "/0103\"\nframes 20\nshow " + W + "\"\ntap " + W + "/TaskPanel/ButtonGet\"\nframes 20\n"
+                + "tap " + tasks + "/X104\"\nframes 20\ntap " + W + "/TaskPanel/ButtonFast\"\nframes 20\nshow " + A + "/PanelUI\"\nshow " + W + "\"");
+            Assert.Equal(103, Converter.Bytes2Struct<CMD_G_TaskRequest>(run.Server.WaitFor(StandInServer.GAME, 31000, 81005, 0).data).iTaskID);
+            Assert.Equal(104, Converter.Bytes2Struct<CMD_G_TaskRequest>(run.Server.WaitFor(StandInServer.GAME, 31000, 81006, 0).data).iTaskID);
             Assert.Contains("lbName \"初试身手\"", shown);
             Assert.Contains("m_describe \"挑战竞技场(1/1)\"", shown);
             Assert.Contains("m_describe \"收集物品(5/5)\"", shown);
             Assert.Contains("m_lbGold \"5500\"", shown);
             Assert.Contains("m_lbDiamond \"70\"", shown);
-            Assert.DoesNotContain("0101", shown.Substring(shown.LastIndexOf("goTask")));
+            Assert.DoesNotContain("0103", shown.Substring(shown.LastIndexOf("goTask")));
         }
     }
 
