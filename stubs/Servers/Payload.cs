@@ -130,6 +130,9 @@ public static class Payload
     private static object Value(string s, ref int pos, Type type)
     {
         Skip(s, ref pos);
+        // 字节数组中的文字 (游戏按 UTF-8 读, 如 G_ItemBase.szName): "..."
+        if (type == typeof(byte[]) && pos < s.Length && s[pos] == '"')
+            return Encoding.UTF8.GetBytes(Word(s, ref pos));
         if (type.IsArray)
         {
             Expect(s, ref pos, '[');

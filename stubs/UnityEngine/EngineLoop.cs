@@ -861,8 +861,9 @@ namespace UnityEngine
             s_Building++;
             try
             {
+                // 表给了根上的脚本时, 预制件带的是它, 不是同名的脚本
                 Type script = ScriptType(name);
-                if (script != null)
+                if (script != null && !parts.Exists(p => p.name.Length == 0 && p.scripts.Length > 0))
                     added.Add(go.AddComponent(script));
                 for (int i = 0; i < parts.Count; i++)
                 {

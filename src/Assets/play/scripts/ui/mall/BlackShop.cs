@@ -80,7 +80,8 @@ public class BlackShop : ShopWnd
 		}
 		else if (obj != null)
 		{
-			base.UpdateDisplay(obj);
+			// 一格的更新 (iID 为位置, 已记入黑市的数据): 按位置重新显示
+			UpdateDisplay(PlayerData.MyData.GetDict(PlayerData.BlackShop));
 		}
 		else
 		{
