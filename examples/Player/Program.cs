@@ -112,20 +112,20 @@ public static partial class Program
         return go => type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(go.GetComponent(type), value);
     }
 
-    // 数组字段的元素: 各路径上的物体 (或其上元素类型的组件)
+    // 数组 (或 List<>) 字段的元素: 各路径上的物体 (或其上元素类型的组件)
     public static Action<GameObject> Elements(Type type, string field, params string[] paths)
     {
         return go =>
         {
             FieldInfo f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            Type element = f.FieldType.GetElementType();
+            Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
             Array a = Array.CreateInstance(element, paths.Length);
             for (int i = 0; i < paths.Length; i++)
             {
                 GameObject node = Node(go, paths[i]);
                 a.SetValue(element == typeof(GameObject) ? (object)node : node.GetComponent(element) ?? node.AddComponent(element), i);
             }
-            f.SetValue(go.GetComponent(type), a);
+            f.SetValue(go.GetComponent(type), f.FieldType.IsArray ? a : Activator.CreateInstance(f.FieldType, a));
         };
     }
 

@@ -1,5 +1,6 @@
 // The Player's scene and prefab tables for the shop, battle and dungeons: mall, black market, dungeon map, the Battle scene, team dungeon.
 using System;
+using System.Reflection;
 using UnityEngine;
 
 public static partial class Program
@@ -25,5 +26,36 @@ public static partial class Program
         EngineLoop.AddPrefab("ShopSlot", "", typeof(MSlot));
         // 购买按钮的图 (ShopSlot.AddObj 用它的图集与换肤)
         EngineLoop.AddPrefab("ShopSlot", "btnBuy", go => go.AddComponent<UIImageButton>().target = go.AddComponent<UISprite>());
+        // 主界面的副本按钮带 BtEntryDuplicate (点击打开副本地图)
+        EngineLoop.AddScene("Town", ANCHOR + "PanelUI/btnDungeon", typeof(BtEntryDuplicate));
+        // 副本地图 (PanelScenario 带 DuplicateScenario), 世界地图 (PanelWorldMap 带 DuplicateWorldMap)
+        EngineLoop.AddPrefab("PanelScenario", "", typeof(DuplicateScenario));
+        // 副本地图的背景层 (DuplicateScenario 按 "PanelScenario/Panel - BG" 查找, 敌人地图 EnemyMap 放在其下)
+        EngineLoop.AddPrefab("PanelScenario", "Panel - BG");
+        EngineLoop.AddPrefab("PanelWorldMap", "", typeof(DuplicateWorldMap));
+        // 世界地图上的十个世界 (DuplicateWorldMap 按 "WorldScene/" + ID 查找, 点击以名字为世界 ID)
+        for (int i = 0; i < 10; i++) EngineLoop.AddPrefab("PanelWorldMap", "WorldScene/" + i);
+        // 关卡情报窗口的难度选择: 普通与精英两个按钮 (ChangeDifficulty 按按钮名选择), 其图与选中框, 刷新的是窗口本身
+        EngineLoop.AddPrefab("WndEnemyInfo", "Difficulty", typeof(ChangeDifficulty));
+        EngineLoop.AddPrefab("WndEnemyInfo", "Difficulty", Elements(typeof(ChangeDifficulty), "sprite", "Difficulty/Normal/Sprite", "Difficulty/Hard/Sprite"));
+        EngineLoop.AddPrefab("WndEnemyInfo", "Difficulty", Elements(typeof(ChangeDifficulty), "selectFrame", "Difficulty/Normal/Frame", "Difficulty/Hard/Frame"));
+        EngineLoop.AddPrefab("WndEnemyInfo", "Difficulty", Ref(typeof(ChangeDifficulty), "enemyInfo", ""));
+        EngineLoop.AddPrefab("WndEnemyInfo", "", Ref(typeof(WndEnemyInfo), "difficultyHard", "Difficulty/Hard"));
+        // 掉落的种类: 五个格子 (DropType 用第 2 个起的三个显示掉落物品的种类)
+        EngineLoop.AddPrefab("WndEnemyInfo", "DropItem/DropType", Elements(typeof(DropType), "mGoItemType", "DropItem/DropType/0", "DropItem/DropType/1", "DropItem/DropType/2", "DropItem/DropType/3", "DropItem/DropType/4"));
+    }
+
+    // 指向预制件中另一物体 (或其上的脚本) 的字段, path 从根起, 空为根 (不用填字段时给的空白子物体)
+    private static Action<GameObject> Ref(Type type, string field, string path)
+    {
+        return go =>
+        {
+            Component c = go.GetComponent(type);
+            FieldInfo f = type.GetField(field);
+            UnityEngine.Object blank = (UnityEngine.Object)f.GetValue(c);
+            UnityEngine.Object.DestroyImmediate(blank is Component ? ((Component)blank).gameObject : blank);
+            GameObject target = Node(go, path);
+            f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
+        };
     }
 }
