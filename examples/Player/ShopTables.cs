@@ -43,9 +43,25 @@ public static partial class Program
         EngineLoop.AddPrefab("WndEnemyInfo", "", Ref(typeof(WndEnemyInfo), "difficultyHard", "Difficulty/Hard"));
         // 掉落的种类: 五个格子 (DropType 用第 2 个起的三个显示掉落物品的种类)
         EngineLoop.AddPrefab("WndEnemyInfo", "DropItem/DropType", Elements(typeof(DropType), "mGoItemType", "DropItem/DropType/0", "DropItem/DropType/1", "DropItem/DropType/2", "DropItem/DropType/3", "DropItem/DropType/4"));
+        // 战斗场景: 十个战斗单位 (BattleMain 按名字 "BattleUnit1".."BattleUnit10" 查找, 位置 1-5 为左方, 6-10 为右方)
+        for (int i = 1; i <= 10; i++)
+            EngineLoop.AddScene("Battle", CENTER + "PanelGame/BattleUnit" + i, typeof(BattleUnit));
+        for (int i = 1; i <= 10; i++)
+            EngineLoop.AddScene("Battle", CENTER + "PanelGame/BattleUnit" + i, Field(typeof(BattleUnit), "m_iPosition", i));
+        // 领主的能量条 (BattleUnit 按名字 "PlayerMpBar" 查找, 用其前景)
+        EngineLoop.AddScene("Battle", CENTER + "PanelUI/PlayerMpBar", typeof(UISlider));
+        EngineLoop.AddScene("Battle", CENTER + "PanelUI/PlayerMpBar", Ref(typeof(UISlider), "foreground", "Camera/AnchorCenter/PanelUI/PlayerMpBar/Foreground"));
+        // 回合数 (BattleProgressStart 按名字 "RoundCount" 查找)
+        EngineLoop.AddScene("Battle", CENTER + "PanelUI/RoundCount", typeof(ArtDigits));
+        // 战斗结果窗口 (WndBattleResult 带 WndBattleResultNew): 打怪胜利的一页带 WndBrMobWin, 其两个奖励物品格与底图; 返回副本的按钮
+        EngineLoop.AddPrefab("WndBattleResult", "", typeof(WndBattleResultNew));
+        EngineLoop.AddPrefab("WndBattleResult", "m_WndMobWin", typeof(WndBrMobWin));
+        EngineLoop.AddPrefab("WndBattleResult", "m_WndMobWin", Elements(typeof(WndBrMobWin), "itemReward", "m_WndMobWin/Item0", "m_WndMobWin/Item1"));
+        EngineLoop.AddPrefab("WndBattleResult", "m_WndMobWin", Elements(typeof(WndBrMobWin), "m_ItemBg", "m_WndMobWin/ItemBg0", "m_WndMobWin/ItemBg1"));
+        EngineLoop.AddPrefab("WndBattleResult", "btBack", typeof(BtBackToDuplicate));
     }
 
-    // 指向预制件中另一物体 (或其上的脚本) 的字段, path 从根起, 空为根 (不用填字段时给的空白子物体)
+    // 指向预制件或场景中另一物体 (或其上的组件) 的字段, path 从根起, 空为根 (不用填字段时给的空白子物体)
     private static Action<GameObject> Ref(Type type, string field, string path)
     {
         return go =>
@@ -53,7 +69,8 @@ public static partial class Program
             Component c = go.GetComponent(type);
             FieldInfo f = type.GetField(field);
             UnityEngine.Object blank = (UnityEngine.Object)f.GetValue(c);
-            UnityEngine.Object.DestroyImmediate(blank is Component ? ((Component)blank).gameObject : blank);
+            if (blank != null)
+                UnityEngine.Object.DestroyImmediate(blank is Component ? ((Component)blank).gameObject : blank);
             GameObject target = Node(go, path);
             f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
         };
