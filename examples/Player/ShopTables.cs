@@ -59,6 +59,10 @@ public static partial class Program
         EngineLoop.AddPrefab("WndBattleResult", "m_WndMobWin", Elements(typeof(WndBrMobWin), "itemReward", "m_WndMobWin/Item0", "m_WndMobWin/Item1"));
         EngineLoop.AddPrefab("WndBattleResult", "m_WndMobWin", Elements(typeof(WndBrMobWin), "m_ItemBg", "m_WndMobWin/ItemBg0", "m_WndMobWin/ItemBg1"));
         EngineLoop.AddPrefab("WndBattleResult", "btBack", typeof(BtBackToDuplicate));
+        // 扫荡窗口: 次数的输入框带其文字, 奖励列表是 "Left - Tips/Frame" (DuplicateMessage 按此路径更新)
+        EngineLoop.AddPrefab("WndTrusteeship", "mInputNum", Ref(typeof(UIInput), "label", "mInputNum/Label"));
+        EngineLoop.AddPrefab("WndTrusteeship", "Left - Tips/Frame", typeof(RewardList));
+        EngineLoop.AddPrefab("WndTrusteeship", "", Ref(typeof(WndTrusteeship), "mRewardList", "Left - Tips/Frame"));
     }
 
     // 指向预制件或场景中另一物体 (或其上的组件) 的字段, path 从根起, 空为根 (不用填字段时给的空白子物体)
