@@ -63,6 +63,17 @@ public static partial class Program
         EngineLoop.AddPrefab("WndTrusteeship", "mInputNum", Ref(typeof(UIInput), "label", "mInputNum/Label"));
         EngineLoop.AddPrefab("WndTrusteeship", "Left - Tips/Frame", typeof(RewardList));
         EngineLoop.AddPrefab("WndTrusteeship", "", Ref(typeof(WndTrusteeship), "mRewardList", "Left - Tips/Frame"));
+        // 主界面的组队副本按钮带 btTeamDuplicate (点击打开组队副本)
+        EngineLoop.AddScene("Town", ANCHOR + "PanelUI/btnTeamDuplicate", typeof(btTeamDuplicate));
+        // 创建房间选场景的窗口 PanelTeamMap 带 WndTeamMap (TeamDuplicateMessage 按此类找它), 场景列表在 SceneList 下
+        EngineLoop.AddPrefab("PanelTeamMap", "", typeof(WndTeamMap));
+        EngineLoop.AddPrefab("PanelTeamMap", "", Ref(typeof(WndTeamMap), "mGoSceneList", "SceneList"));
+        // 一个组队场景 (SceneList 带 TeamSceneList): 普通与精英两个难度按钮, 名字是难度 (ButtonDifficulty 读名字)
+        EngineLoop.AddPrefab("SceneList", "", typeof(TeamSceneList));
+        EngineLoop.AddPrefab("SceneList", "", Elements(typeof(TeamSceneList), "mButtonDifficulty", "Difficulty/0", "Difficulty/1"));
+        // 组队房间: 掉落种类的五个格子, 三个队员格 (TeamUserSlot)
+        EngineLoop.AddPrefab("WndTeamRoom", "mRoomInfo/mDropList", Elements(typeof(DropType), "mGoItemType", "mRoomInfo/mDropList/0", "mRoomInfo/mDropList/1", "mRoomInfo/mDropList/2", "mRoomInfo/mDropList/3", "mRoomInfo/mDropList/4"));
+        EngineLoop.AddPrefab("WndTeamRoom", "", Elements(typeof(WndTeamRoom), "mUserInfoList", "User0", "User1", "User2"));
     }
 
     // 指向预制件或场景中另一物体 (或其上的组件) 的字段, path 从根起, 空为根 (不用填字段时给的空白子物体)

@@ -50,7 +50,7 @@ public static class Payload
         return (byte[])m.Invoke(null, new object[] { value });
     }
 
-    // 定长数组字段补足长度, 以便封送
+    // 定长数组字段补足长度 (结构数组的各元素也是), 以便封送
     private static void Fill(Type type, ref object value)
     {
         foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
@@ -68,14 +68,26 @@ public static class Payload
                         full.SetValue(Activator.CreateInstance(f.FieldType.GetElementType()), i);
                     value = SetField(value, f, full);
                 }
+                Array elements = (Array)f.GetValue(value);
+                for (int i = 0; i < elements.Length && IsStruct(elements.GetType().GetElementType()); i++)
+                {
+                    object element = elements.GetValue(i);
+                    Fill(element.GetType(), ref element);
+                    elements.SetValue(element, i);
+                }
             }
-            else if (f.FieldType.IsValueType && !f.FieldType.IsPrimitive && !f.FieldType.IsEnum)
+            else if (IsStruct(f.FieldType))
             {
                 object inner = f.GetValue(value);
                 Fill(f.FieldType, ref inner);
                 value = SetField(value, f, inner);
             }
         }
+    }
+
+    private static bool IsStruct(Type t)
+    {
+        return t.IsValueType && !t.IsPrimitive && !t.IsEnum;
     }
 
     // 设结构的字段: 用编译的赋值而不是 FieldInfo.SetValue (后者在 arm64 上写 Pack=4 结构中未对齐的 long 会出错)

@@ -66,7 +66,7 @@ public class TeamSceneList : TeamScene
 
     public void OnClick()
     {
-        if (TeamDuplicateData.mRoomState == TeamRoomEnum.NULL)
+        if (TeamDuplicateData.mRoomState == TeamRoomEnum.CREATE)
         {
             if (TeamDuplicateData.mRewardCount > 0)
             {
