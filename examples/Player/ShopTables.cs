@@ -74,6 +74,16 @@ public static partial class Program
         // 组队房间: 掉落种类的五个格子, 三个队员格 (TeamUserSlot)
         EngineLoop.AddPrefab("WndTeamRoom", "mRoomInfo/mDropList", Elements(typeof(DropType), "mGoItemType", "mRoomInfo/mDropList/0", "mRoomInfo/mDropList/1", "mRoomInfo/mDropList/2", "mRoomInfo/mDropList/3", "mRoomInfo/mDropList/4"));
         EngineLoop.AddPrefab("WndTeamRoom", "", Elements(typeof(WndTeamRoom), "mUserInfoList", "User0", "User1", "User2"));
+        // 城中的战斗事件: 三个格子带 BattleEventUnit (BattleEventManager 按 "BattleEventManager/Slot1".."Slot3" 查找)
+        for (int i = 1; i <= 3; i++)
+            EngineLoop.AddScene("Town", ANCHOR + "PanelGame/City/BattleEventManager/Slot" + i, typeof(BattleEventUnit));
+        // 城镇的区域锁: MapLock 与三块锁住的区域 (LockItem 带区域 ID); 解锁的选择框 BuyRegion 带 SelectBox
+        EngineLoop.AddScene("Town", ANCHOR + "PanelGame/City/MapLock", typeof(MapLock));
+        for (int i = 1; i <= 3; i++)
+            EngineLoop.AddScene("Town", ANCHOR + "PanelGame/City/MapLock/Lock" + i, typeof(LockItem));
+        for (int i = 1; i <= 3; i++)
+            EngineLoop.AddScene("Town", ANCHOR + "PanelGame/City/MapLock/Lock" + i, Field(typeof(LockItem), "m_iLockID", i));
+        EngineLoop.AddPrefab("BuyRegion", "", typeof(SelectBox));
     }
 
     // 指向预制件或场景中另一物体 (或其上的组件) 的字段, path 从根起, 空为根 (不用填字段时给的空白子物体)
