@@ -1,4 +1,5 @@
-// Tests of the shop, battle and dungeon jobs, through the Player and the game's own code against the stand-in servers (login.txt with shop.txt or blackmarket.txt): buying stamina, the mall, the black market, the dungeon map, a stage's fight, the refusals.
+// Tests of the shop, battle and dungeon jobs, through the Player and the game's own code against the stand-in servers (login.txt with shop.txt or blackmarket.txt): buying stamina, the mall, the black market, the dungeon map, a stage's fight, a replay, a sweep, the team dungeon, the town's fight events and region locks, the refusals.
+using System.Threading;
 using Xunit;
 
 public class ShopTests
@@ -9,6 +10,22 @@ public class ShopTests
     const string CENTER = "\"UI Root (2D)/Camera/AnchorCenter";
     const string TO_MAP = PlayerRun.TO_TOWN + "tap " + A + "/PanelUI/btnDungeon\"\nframes 40\n";
     const string TO_STAGE_2 = TO_MAP + "tap " + W + "/PanelScenario/Panel - BG/EnemyMap/1/m_ButtonIcon\"\nframes 40\n";
+    const string RESULT = CENTER + "/PanelUI/WndBattleResult(Clone)";
+    const string CITY = A + "/PanelGame/City";
+
+    // 城中的推送: 进入游戏 (游戏问询战队邀请列表) 一秒后, 服务器推送 line
+    static Thread PushInTheTown(PlayerRun run, string line)
+    {
+        Thread push = new Thread(delegate ()
+        {
+            if (run.Server.WaitFor(StandInServer.GAME, 32300, 120044, 30000) == null)
+                return;
+            Thread.Sleep(1000);
+            run.Server.Command(line);
+        });
+        push.Start();
+        return push;
+    }
 
     [Fact]
     public void BuyingStaminaAsksWithThePriceAndTheReplyChangesTheDiamonds()
@@ -122,6 +139,113 @@ public class ShopTests
             string shown = run.Play(TO_STAGE_2 + "tap " + W + "/PanelScenario/WndEnemyInfo/buttonBattle\"\nframes 30\nshow " + BOX + "\"");
             Assert.Contains("体力不足，是否花费20个钻石购买60点体力？", shown);
             Assert.DoesNotContain("Battle Type", shown);
+        }
+    }
+
+    [Fact]
+    public void AStagesSavedFightIsReplayedInTheBattleScene()
+    {
+        using (PlayerRun run = new PlayerRun("shop.txt"))
+        {
+            string shown = run.Play(TO_STAGE_2 + "tap " + W + "/PanelScenario/WndEnemyInfo/buttonStrategy\"\nframes 60\nshow BattleMain\nframes 150\nshow " + RESULT + "\"");
+            CMD_G_LookFighting sent = Converter.Bytes2Struct<CMD_G_LookFighting>(run.Server.WaitFor(StandInServer.GAME, 30800, 61009, 0).data);
+            Assert.Equal(1, sent.iSceneID);
+            Assert.Contains("Battle Type: Replay", shown);
+            Assert.Contains("m_lbPlayerName \"攻略者\"", shown);
+            Assert.Contains("dead:6", shown);
+            Assert.Contains("m_WndMobWin", shown);
+        }
+    }
+
+    [Fact]
+    public void SweepingAPassedStageShowsTheRaidsRewards()
+    {
+        using (PlayerRun run = new PlayerRun("shop.txt"))
+        {
+            string t = W + "/WndTrusteeship/";
+            string shown = run.Play(TO_MAP + "tap " + W + "/PanelScenario/Panel - BG/EnemyMap/0/m_ButtonIcon\"\nframes 40\ntap " + W + "/PanelScenario/WndEnemyInfo/Difficulty/Normal\"\nframes 20\n"
+                + "tap " + W + "/PanelScenario/WndEnemyInfo/buttonTrusteeship\"\nframes 30\nshow " + W + "\"\ntap " + t + "mButtonMinus\"\ntap " + t + "mButtonMinus\"\ntap " + t + "mButtonMinus\"\n"
+                + "tap " + t + "mButtonTrusteeship\"\nframes 30\nshow " + W + "\"");
+            Assert.Contains("mLabelStamina \"30\"", shown);
+            Assert.Contains("mLabelEnemyInfo \"野狼X1[-]\"", shown);
+            CMD_G_DuplicateRaids sent = Converter.Bytes2Struct<CMD_G_DuplicateRaids>(run.Server.WaitFor(StandInServer.GAME, 30800, 108002, 0).data);
+            Assert.Equal(2, sent.iRaidsCount);
+            Assert.Equal(0, sent.iDifficulty);
+            Assert.Contains("第2次扫荡完成", shown);
+            Assert.Contains("【[FFF2C5]铁矿石[-]】", shown);
+            Assert.Contains("mLabelGold \"[FF9625]累计金钱： 200\"", shown);
+        }
+    }
+
+    [Fact]
+    public void TheTeamDungeonsRoomsInvitationAndFight()
+    {
+        using (PlayerRun run = new PlayerRun("shop.txt"))
+        {
+            // 离开自己建的房间后, 服务器推送 6001 的邀请
+            Thread push = new Thread(delegate ()
+            {
+                if (run.Server.WaitFor(StandInServer.GAME, 32200, 111011, 60000) != null)
+                    run.Server.Command("send game 32200 111020 CMD_G_TeamDuplicateInvitePlayer {dwUserID: 6001, dwFirendID: 5001, iRoomID: 7, iSceneID: 1, iDifficulty: 0}");
+            });
+            push.Start();
+            string room = W + "/WndTeamRoom/";
+            string shown = run.Play(PlayerRun.TO_TOWN + "tap " + A + "/PanelUI/btnTeamDuplicate\"\nframes 40\nshow " + W + "\"\ntap " + W + "/WndTeamDuplicate/mButtonCreate\"\nframes 40\n"
+                + "tap " + W + "/WndTeamDuplicate/PanelTeamMap/SceneList/1\"\nframes 40\nshow " + room + "mRoomInfo\"\ntap " + room + "mButtonExitRoom\"\nframes 60\n"
+                + "show " + BOX + "\"\ntap " + BOX + "/MessageBox/ButtonOK\"\nframes 40\nshow " + room + "\"\ntap " + room + "mButtonBattle\"\nframes 260\n"
+                + "tap " + RESULT + "/btBack\"\nframes 150\nshow " + W + "\"\ntap " + room + "mButtonExitRoom\"\nframes 40\ntap " + W + "/WndTeamDuplicate/mButtonQuickJoin\"\nframes 40\nshow " + W + "\"");
+            push.Join();
+            Assert.Contains("mLabelName \"[692A00]NO.7  [692A00]巨魔营地[-][-]\"", shown);
+            Assert.Contains("mLabelName \"NO.8  [692A00]巨魔营地[-]\"", shown);
+            Assert.Contains("lbTitle \"邀请您打巨魔营地副本\"", shown);
+            Assert.Equal(7, Converter.Bytes2Struct<CMD_G_TeamDuplicateAddRoom>(run.Server.WaitFor(StandInServer.GAME, 32200, 111002, 0).data).iRoomID);
+            Assert.Contains("mLabelName \"[FFECAC]林中法师[-]\"", shown);
+            Assert.NotNull(run.Server.WaitFor(StandInServer.GAME, 32200, 111005, 0));
+            Assert.Contains("Battle Type: TeamPVE", shown);
+            Assert.Contains("dead:6", shown);
+            // 战后回到房间, 奖励次数少了一次; 离开后快速加入
+            Assert.Contains("mLabelRewardNum \"剩余奖励次数：4\"", shown);
+            Assert.NotNull(run.Server.WaitFor(StandInServer.GAME, 32200, 111003, 0));
+            Assert.Contains("mLabelName \"NO.7  [692A00]巨魔营地[-]\"", shown.Substring(shown.IndexOf("SUB_G_TEAMDUPLICATE_FASTADDROOM")));
+        }
+    }
+
+    [Fact]
+    public void AFightEventInTheTownIsFoughtInTheBattleScene()
+    {
+        using (PlayerRun run = new PlayerRun("shop.txt"))
+        {
+            Thread push = PushInTheTown(run, "send game 30600 41200 CMD_G_Event {dwUserID: 5001, iIndex: 21, et: EVENT_FIGHT}");
+            string shown = run.Play(PlayerRun.TO_TOWN + "frames 60\nshow " + CITY + "/BattleEventManager\"\ntap " + CITY + "/BattleEventManager/Slot2/m_headState\"\nframes 260\n"
+                + "tap " + RESULT + "/btBack\"\nframes 150\nshow " + A + "/PanelUI\"");
+            push.Join();
+            Assert.Contains("SetEventIdSlot2:21", shown);
+            Assert.Contains("moster", shown);
+            CMD_G_ApplyAwardEvent sent = Converter.Bytes2Struct<CMD_G_ApplyAwardEvent>(run.Server.WaitFor(StandInServer.GAME, 30600, 41220, 0).data);
+            Assert.Equal(21, sent.iIndex);
+            Assert.Contains("Battle Type: Event", shown);
+            Assert.Contains("dead:6", shown);
+            Assert.Contains("m_lbGold \"5080\"", shown);
+        }
+    }
+
+    [Fact]
+    public void TheTownsRegionsOpenFromTheRegionInfoAndUnlockWithGold()
+    {
+        using (PlayerRun run = new PlayerRun("shop.txt"))
+        {
+            Thread push = PushInTheTown(run, "send game 30001 101 hex 01000000");
+            string shown = run.Play(PlayerRun.TO_TOWN + "frames 60\nshow " + CITY + "/MapLock\"\ntap " + CITY + "/MapLock/Lock3\"\nframes 20\nshow " + BOX + "\"\ntap " + BOX + "/MessageBox/ButtonOK\"\nframes 10\n"
+                + "tap " + CITY + "/MapLock/Lock2\"\nframes 20\nshow " + BOX + "\"\ntap " + BOX + "/SelectBox/m_btA\"\nframes 30\nshow " + A + "/PanelUI\"\nshow " + CITY + "/MapLock\"");
+            push.Join();
+            Assert.DoesNotContain("Lock1", shown);
+            Assert.Contains("lbTitle \"请先解锁邻接区域\"", shown);
+            Assert.Contains("m_selectA \"1000\"", shown);
+            CMD_G_RegionUnlock sent = Converter.Bytes2Struct<CMD_G_RegionUnlock>(run.Server.WaitFor(StandInServer.GAME, 30900, 71001, 0).data);
+            Assert.Equal(2, sent.iRegionID);
+            Assert.Equal(1, sent.iReType);
+            Assert.Contains("m_lbGold \"4000\"", shown);
+            Assert.EndsWith("MapLock\n  Lock3", shown.TrimEnd().Replace("\r", ""));
         }
     }
 }
