@@ -1,4 +1,4 @@
-// The Player's scene and prefab tables for the shop, battle and dungeons: mall, black market, dungeon map, the Battle scene, team dungeon.
+// The Player's scene and prefab tables for the shop, battle and dungeons: mall, black market, dungeon map, the Battle scene, sweep, team dungeon, the town's fight events and region locks.
 using System;
 using System.Reflection;
 using UnityEngine;
