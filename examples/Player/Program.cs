@@ -36,6 +36,16 @@ public static partial class Program
         // 战斗场景的 PanelUI 与 PanelGame 在 AnchorCenter 下 (BattleMain, BattleProgressSkill 按此查找)
         EngineLoop.AddScene("Battle", CENTER + "PanelUI", typeof(UIPanel));
         EngineLoop.AddScene("Battle", CENTER + "PanelGame", typeof(UIPanel));
+        // 十个战斗单位 (BattleMain 按名字 "BattleUnit1".."BattleUnit10" 查找, 位置 1-5 为左方, 6-10 为右方)
+        for (int i = 1; i <= 10; i++)
+            EngineLoop.AddScene("Battle", CENTER + "PanelGame/BattleUnit" + i, typeof(BattleUnit));
+        for (int i = 1; i <= 10; i++)
+            EngineLoop.AddScene("Battle", CENTER + "PanelGame/BattleUnit" + i, Field(typeof(BattleUnit), "m_iPosition", i));
+        // 领主的能量条 (BattleUnit 按名字 "PlayerMpBar" 查找, 用其前景)
+        EngineLoop.AddScene("Battle", CENTER + "PanelUI/PlayerMpBar", typeof(UISlider));
+        EngineLoop.AddScene("Battle", CENTER + "PanelUI/PlayerMpBar", Ref(typeof(UISlider), "foreground", "Camera/AnchorCenter/PanelUI/PlayerMpBar/Foreground"));
+        // 回合数 (BattleProgressStart 按名字 "RoundCount" 查找)
+        EngineLoop.AddScene("Battle", CENTER + "PanelUI/RoundCount", typeof(ArtDigits));
         // 预制件表: 名字与脚本不同名的预制件带的脚本, 预制件中的设置
         EngineLoop.AddPrefab("WndSetting", "", typeof(Setting));
         EngineLoop.AddPrefab("WndSetting", "m_btBindAccount", typeof(BtBindAccount));
@@ -112,6 +122,21 @@ public static partial class Program
     public static Action<GameObject> Field(Type type, string field, object value)
     {
         return go => type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(go.GetComponent(type), value);
+    }
+
+    // 指向预制件或场景中另一物体 (或其上的组件) 的字段, path 从根起, 空为根 (不用填字段时给的空白子物体)
+    public static Action<GameObject> Ref(Type type, string field, string path)
+    {
+        return go =>
+        {
+            Component c = go.GetComponent(type);
+            FieldInfo f = type.GetField(field);
+            UnityEngine.Object blank = (UnityEngine.Object)f.GetValue(c);
+            if (blank != null)
+                UnityEngine.Object.DestroyImmediate(blank is Component ? ((Component)blank).gameObject : blank);
+            GameObject target = Node(go, path);
+            f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
+        };
     }
 
     // 数组 (或 List<>) 字段的元素: 各路径上的物体 (或其上元素类型的组件)
