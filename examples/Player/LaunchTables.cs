@@ -19,8 +19,5 @@ public static partial class Program
         // 子任务的 "前往" 按钮: 引导按名字 btFind 指向它, 点击交给子任务 (SubTaskItem.OnClick 前往目的地)
         EngineLoop.AddPrefab("SubTaskItem", "m_btFind", Message("OnClick", ""));
         EngineLoop.AddPrefab("SubTaskItem", "m_btFind", Name("btFind"));
-        // 战斗场景的十个战斗单位 (BattleMain.Start 按名字 BattleUnit1..10 查找): 开场剧情的战斗也用它们
-        for (int i = 1; i <= 10; i++)
-            EngineLoop.AddScene("Battle", CENTER + "PanelGame/BattleUnit" + i, typeof(BattleUnit));
     }
 }
