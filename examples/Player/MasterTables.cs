@@ -18,8 +18,7 @@ public static partial class Program
         NoScript("ItemSlot", typeof(ItemSlot));
         NoScript("ArmySlot", typeof(ArmySlot));
         NoScript("ItemEntrySlot", typeof(ItemEntrySlot));
-        // 格子的底图 (Unit 按图名取其选中与禁用的皮肤): 背包格
-        EngineLoop.AddPrefab("ItemSlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
+        // 格子的底图 (Unit 按图名取其选中与禁用的皮肤; 物品格的在 Program.cs)
         EngineLoop.AddPrefab("SkillSlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_dikuang"));
         EngineLoop.AddPrefab("ArmySlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_wenzhangdi1"));
         EngineLoop.AddPrefab("DlgNewSkill", "SkillSlot/Bg", Field(typeof(UISprite), "mSpriteName", "win_dikuang"));
@@ -62,7 +61,7 @@ public static partial class Program
             EngineLoop.AddPrefab("WndEmbed", "GOGemSlots/Slot " + i + "/Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
         }
         // 天赋窗口的学习按钮: 其图片是按钮上的精灵 (MasterTalent.Awake 就设它)
-        EngineLoop.AddPrefab("WndTalent", "btnLearn", go => go.GetComponent<UIImageButton>().target = go.GetComponent<UISprite>());
+        EngineLoop.AddPrefab("WndTalent", "btnLearn", Ref(typeof(UIImageButton), "target", "btnLearn"));
         // 窗口的页签 (ButtonWnd, 点未选中的一页开其窗口; 本窗口的一页开始时选中): 领主 (MasterWnd.CheckMasterFunc 的次序) 与铁匠铺 (CheckSmithyFunc)
         Tabs("MasterFrame", "WndItem", "WndDetail", "WndRank", "WndTalent", "WndEnchant");
         Tabs("SmithyFrame", "WndSmithing", "WndEmbed", "WndDesign", "WndForge");
