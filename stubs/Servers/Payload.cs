@@ -130,6 +130,9 @@ public static class Payload
     private static object Value(string s, ref int pos, Type type)
     {
         Skip(s, ref pos);
+        // 字节数组的文字 (名字, 描述) 可写成 "..." (UTF-8)
+        if (type == typeof(byte[]) && s[pos] == '"')
+            return Encoding.UTF8.GetBytes(Word(s, ref pos));
         if (type.IsArray)
         {
             Expect(s, ref pos, '[');

@@ -69,11 +69,12 @@ public static class BuildingDefine
         AddType(E_BuildingType.洞穴, CityResourceInfo.UI_ICON_HARVEST, "Dongxue", E_BuildingFunctionType.eCaveSearch,
             E_BuildingFunctionType.eCaveSearch);
         AddType(E_BuildingType.驯龙场, string.Empty, "Xunlongchang", E_BuildingFunctionType.ePetHatch,
-            E_BuildingFunctionType.ePetHatch);
+            E_BuildingFunctionType.ePetHatch, E_BuildingFunctionType.ePetTrain);
         AddType(E_BuildingType.科技馆, string.Empty, "Kejiguan", E_BuildingFunctionType.eErrorType);
         AddType(E_BuildingType.铁匠铺, string.Empty, "Tiejiangpu", E_BuildingFunctionType.eErrorType,
             E_BuildingFunctionType.eItemStrenght, E_BuildingFunctionType.eItemWash, E_BuildingFunctionType.eItemInherit);
-        AddType(E_BuildingType.集市, string.Empty, "Jishi", E_BuildingFunctionType.eErrorType);
+        AddType(E_BuildingType.集市, string.Empty, "Jishi", E_BuildingFunctionType.eErrorType,
+            E_BuildingFunctionType.eEntryShop);
         AddType(E_BuildingType.竞技场, string.Empty, "Jinjichang", E_BuildingFunctionType.eErrorType,
             E_BuildingFunctionType.eFight);
         AddType(E_BuildingType.副本, string.Empty, "Fuben", E_BuildingFunctionType.eErrorType);

@@ -1,4 +1,4 @@
-// 建筑功能面板：点击建好的空闲建筑时弹出，按建筑类型的功能表（BuildingDefine.GetTypeDefine().funList）列出功能按钮，点按钮打开对应界面
+// 建筑功能面板：点击建好的空闲建筑时弹出，按建筑类型的功能表（BuildingDefine.GetTypeDefine().funList）列出功能按钮，点按钮打开对应界面（元素塔、传送门、造物主遗迹直接打开其界面）
 using UnityEngine;
 
 public class BuildingFunctionPanel : MasterWnd
@@ -13,6 +13,19 @@ public class BuildingFunctionPanel : MasterWnd
 
     public static void Create(int iBuildingID)
     {
+        // 元素塔、传送门、造物主遗迹点击即进入其界面 (引导: 点 106Yuanshuzhita 之后即是 TowerMainPanel, 点 107Zaowuzhuyiji 进入幻境)
+        switch ((E_BuildingType)BuildingManager.GetBuildingData(iBuildingID).iBuildingType)
+        {
+            case E_BuildingType.元素塔:
+                TowerMainPanel.Create();
+                return;
+            case E_BuildingType.传送门:
+                ResourceScencePanel.Create();
+                return;
+            case E_BuildingType.造物主遗迹:
+                ClanRelicView.ClickRelic();
+                return;
+        }
         CreateNew(WIN_PATH, null, delegate(GameObject go)
         {
             BuildingFunctionPanel wnd = go.GetComponent<BuildingFunctionPanel>();
@@ -50,7 +63,23 @@ public class BuildingFunctionPanel : MasterWnd
             case E_BuildingFunctionType.eProductOre:
             case E_BuildingFunctionType.eProductStone:
             case E_BuildingFunctionType.eProductGold:
+            case E_BuildingFunctionType.ePetTrain:          // 驯龙场的生产即训练宠物 (工人状态 eTrainPet)
                 BuildingProductPanel.Create(m_iBuildingID);
+                break;
+            case E_BuildingFunctionType.ePetHatch:          // 引导：BtList/<驯龙场的生产功能> 之后点宠物蛋与孵化
+                PetHatchPanel.Create();
+                break;
+            case E_BuildingFunctionType.eCaveSearch:
+                PetCavePanel.Create();
+                break;
+            case E_BuildingFunctionType.eSacrifice:         // 引导：BtList/19 之后点 Sacrifice/<祭祀>/...
+                MasterWnd.Create("WndSacrificeMain");
+                break;
+            case E_BuildingFunctionType.eFight:             // 竞技场: BtPvp (在 NetControl 上) 打开 WndPvp
+                HandleGameNetMessage.HInstance.SendMessage("ClickPvp");
+                break;
+            case E_BuildingFunctionType.eEntryShop:
+                MasterWnd.Create("WndShop");
                 break;
             case E_BuildingFunctionType.eTrainSoldier:      // 引导 GuideArmyTrain 直接开窗时开 WndArmyTrain
                 MasterWnd.Create("WndArmyTrain");
