@@ -153,13 +153,13 @@ public class DailyTests
         }
     }
 
-    [Fact(Skip = "the field is opened from the dragon-taming building's function button (the town's buildings, issue 8)")]
+    [Fact]
     public void APetIsHatchedAndFedInTheField()
     {
-        using (PlayerRun run = new PlayerRun("daily.txt"))
+        using (PlayerRun run = new PlayerRun("town.txt", "daily.txt"))
         {
             Thread push = PushAfter(run, 31400, 103001, "send game 31400 103009 CMD_G_PetBornOver {dwUserID: 5001, iIndex: 2}");
-            string field = IN_TOWN + "tap " + A + "/PanelGame/City/BuildingList/11Xunlongchang\"\nframes 20\ntap " + W + "/BuildingFunctionPanel/BtList/30\"\nframes 20\n";
+            string field = IN_TOWN + "tap " + A + "/PanelGame/City/BuildingList/11Xunlongchang\"\nframes 20\ntap " + W + "/BuildingFunctionPanel/BtList/11\"\nframes 20\n";
             string shown = run.Play(field + "tap " + W + "/BuildingUpgradePanel/m_btHatch\"\nframes 20\nshow " + W + "\"\ntap " + W + "/PetHatchPanel/m_btHatch\"\nframes 40\n"
                 + field + "tap " + W + "/BuildingUpgradePanel/m_btFeed\"\nframes 20\ntap " + W + "/PetTrainPanelMain/m_PetList/PetItemButton2\"\nframes 10\n"
                 + "tap " + W + "/PetTrainPanelMain/m_petTrainInfoPanel/m_btFeed\"\nframes 20\nshow " + A + "/PanelUI\"\nshow " + W + "\"");
@@ -173,10 +173,10 @@ public class DailyTests
         }
     }
 
-    [Fact(Skip = "the cave's panel is opened from the cave's function button (the town's buildings, issue 8)")]
+    [Fact]
     public void TheCaveIsSearchedAndItsFindShown()
     {
-        using (PlayerRun run = new PlayerRun("daily.txt"))
+        using (PlayerRun run = new PlayerRun("town.txt", "daily.txt"))
         {
             Thread push = PushAfter(run, 30300, 13023, "send game 30300 13035 CMD_GCaveProductFinish {dwUserID: 5001, iBuildID: 10, iWorker: 4, iGold: 4800, iFood: 3000, iGoods: 14001, iCount: 1}");
             string shown = run.Play(IN_TOWN + "tap " + A + "/PanelGame/City/BuildingList/10Dongxue\"\nframes 20\ntap " + W + "/BuildingFunctionPanel/BtList/20\"\nframes 20\nshow " + W + "\"\n"
@@ -190,10 +190,10 @@ public class DailyTests
         }
     }
 
-    [Fact(Skip = "the sacrifice is opened from the totem's eSacrifice function button (the town's buildings, issue 8)")]
+    [Fact]
     public void AGoddessIsOfferedIncenseAndWorshipped()
     {
-        using (PlayerRun run = new PlayerRun("daily.txt"))
+        using (PlayerRun run = new PlayerRun("town.txt", "daily.txt"))
         {
             string sub = W + "/WndSacrificeMain/WndSacrificeSub";
             string shown = run.Play(IN_TOWN + "tap " + A + "/PanelGame/City/BuildingList/1Tuteng\"\nframes 20\ntap " + W + "/BuildingFunctionPanel/BtList/19\"\nframes 20\nshow " + W + "\"\n"

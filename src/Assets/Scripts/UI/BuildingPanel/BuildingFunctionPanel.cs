@@ -55,8 +55,11 @@ public class BuildingFunctionPanel : MasterWnd
         E_BuildingFunctionType eType = (E_BuildingFunctionType)int.Parse(go.name);
         switch (eType)
         {
-            case E_BuildingFunctionType.eUpgrade:           // 引导：BtList/11 之后点 BuildingUpgradePanel/btUpgrade
-                BuildingUpgradePanel.Create(m_iBuildingID);
+            case E_BuildingFunctionType.eUpgrade:           // 引导：BtList/11 之后点 BuildingUpgradePanel/btUpgrade; 驯龙场的是宠物场 (PetFieldPanel: 升级, 孵化, 训练, 喂养, 洗练)
+                if ((E_BuildingType)BuildingManager.GetBuildingData(m_iBuildingID).iBuildingType == E_BuildingType.驯龙场)
+                    BuildingUpgradePanel.Create(m_iBuildingID, "BuildingPanel/PetFieldPanel");
+                else
+                    BuildingUpgradePanel.Create(m_iBuildingID);
                 break;
             case E_BuildingFunctionType.eProductFood:       // 引导：BtList/<生产功能> 之后点 ProductList/<生产项>
             case E_BuildingFunctionType.eProductWood:
