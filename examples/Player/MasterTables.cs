@@ -18,15 +18,19 @@ public static partial class Program
         NoScript("ItemSlot", typeof(ItemSlot));
         NoScript("ArmySlot", typeof(ArmySlot));
         NoScript("ItemEntrySlot", typeof(ItemEntrySlot));
+        NoScript("ElmSlot", typeof(ElmSlot));
         // 格子的底图 (Unit 按图名取其选中与禁用的皮肤; 物品格的在 Program.cs)
         EngineLoop.AddPrefab("SkillSlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_dikuang"));
         EngineLoop.AddPrefab("ArmySlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_wenzhangdi1"));
         EngineLoop.AddPrefab("DlgNewSkill", "SkillSlot/Bg", Field(typeof(UISprite), "mSpriteName", "win_dikuang"));
         EngineLoop.AddPrefab("WndTalent", "skillLearn/Bg", Field(typeof(UISprite), "mSpriteName", "win_dikuang"));
         EngineLoop.AddPrefab("ItemTip", "slotItem/Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
+        EngineLoop.AddPrefab("ElmSlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
         EngineLoop.AddPrefab("ItemEntrySlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_xiaokuang"));
         foreach (string wnd in new string[] { "WndSmithing", "WndEmbed", "WndForge" })
             EngineLoop.AddPrefab(wnd, "slotEquip/Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
+        EngineLoop.AddPrefab("WndInherit", "slotSrc/Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
+        EngineLoop.AddPrefab("WndInherit", "slotDst/Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
         // 领主的窗口: 预制件名与脚本名不同
         EngineLoop.AddPrefab("WndItem", "", typeof(MasterItem));
         // 背包的格子在 "Panel - Slots" 下 (引导按 "WndItem/Panel - Slots/<格>" 点)
@@ -60,14 +64,37 @@ public static partial class Program
             EngineLoop.AddPrefab("WndEmbed", "GOGemSlots/Slot " + i, Field(typeof(GemSlot), "slotIndex", i));
             EngineLoop.AddPrefab("WndEmbed", "GOGemSlots/Slot " + i + "/Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
         }
+        // 附魔窗口: 六个身体 ("small/GOBody/<身体>", MasterEnchant 按此点第一个可附魔的), 一个身体的三条属性 (单选, 同在 Attrs 下,
+        // 选中时转动其选中图, 选中通知窗口的 OnActivate)
+        EngineLoop.AddPrefab("WndEnchant", "", Elements(typeof(MasterEnchant), "unitEnchants", "small/GOBody/1", "small/GOBody/2", "small/GOBody/3", "small/GOBody/4", "small/GOBody/5", "small/GOBody/6"));
+        for (int i = 1; i <= 6; i++)
+            EngineLoop.AddPrefab("WndEnchant", "small/GOBody/" + i + "/Bg", Field(typeof(UISprite), "mSpriteName", "win_dikuang"));
+        EngineLoop.AddPrefab("WndEnchant", "", Elements(typeof(MasterEnchant), "Attrs", "Attrs/1", "Attrs/2", "Attrs/3"));
+        for (int i = 1; i <= 3; i++)
+        {
+            string attr = "Attrs/" + i;
+            EngineLoop.AddPrefab("WndEnchant", attr, Ref(typeof(EnchantEntry), "radioButtonRoot", "Attrs"));
+            EngineLoop.AddPrefab("WndEnchant", attr, Ref(typeof(EnchantEntry), "checkSprite", attr + "/Check"));
+            EngineLoop.AddPrefab("WndEnchant", attr, Field(typeof(EnchantEntry), "startsChecked", false));
+            EngineLoop.AddPrefab("WndEnchant", attr, Receiver("OnActivate", ""));
+        }
+        // 纹章窗口: 吞噬的确定与取消只在吞噬模式中出现 (ElmWndPower.EnterEatMode)
+        EngineLoop.AddPrefab("WndElmPower", "btnConfirm", go => go.SetActive(false));
+        EngineLoop.AddPrefab("WndElmPower", "btnCancel", go => go.SetActive(false));
+        // 吞噬结果: 暴击数在其一组之下 (没有暴击时 DlgElmEatResult 隐藏这一组)
+        EngineLoop.AddPrefab("DlgElmEatResult", "", Ref(typeof(DlgElmEatResult), "numCrit", "GOCrit/numCrit"));
         // 天赋窗口的学习按钮: 其图片是按钮上的精灵 (MasterTalent.Awake 就设它)
         EngineLoop.AddPrefab("WndTalent", "btnLearn", Ref(typeof(UIImageButton), "target", "btnLearn"));
         // 窗口的页签 (ButtonWnd, 点未选中的一页开其窗口; 本窗口的一页开始时选中): 领主 (MasterWnd.CheckMasterFunc 的次序) 与铁匠铺 (CheckSmithyFunc)
         Tabs("MasterFrame", "WndItem", "WndDetail", "WndRank", "WndTalent", "WndEnchant");
         Tabs("SmithyFrame", "WndSmithing", "WndEmbed", "WndDesign", "WndForge");
         // 铁匠铺窗口的装备列表 (ForgeWnd.pnChip) 在 "Panel - Entries" 下 (引导按 "WndSmithing/Panel - Entries/<格>" 点)
-        foreach (string wnd in new string[] { "WndSmithing", "WndEmbed", "WndDesign", "WndForge" })
+        foreach (string wnd in new string[] { "WndSmithing", "WndEmbed", "WndDesign", "WndForge", "WndInherit" })
             EngineLoop.AddPrefab(wnd, "pnChip", Name("Panel - Entries"));
+        // 继承窗口: 两个继承格与继承按钮 (引导按这些名字拖放与点击)
+        EngineLoop.AddPrefab("WndInherit", "slotSrc", Name("SlotParent"));
+        EngineLoop.AddPrefab("WndInherit", "slotDst", Name("SlotChild"));
+        EngineLoop.AddPrefab("WndInherit", "btnInherit", Name("Button - Inherit"));
     }
 
     // 预制件不带与其同名的脚本

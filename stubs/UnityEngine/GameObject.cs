@@ -167,14 +167,26 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T));
         }
 
-        // 占位物体下找不到时, 如 GetComponent, 在自身添加一个; 但带游戏脚本的物体下的游戏脚本是代码自己放的 (如格子里的物品), 不添加
+        // 占位物体下找不到时, 如 GetComponent, 在自身添加一个; 但容器 (如 Slot<Item, ...>) 装的东西是代码放进去的, 不添加
         public Component GetComponentInChildren(Type type)
         {
             Component c = FindInChildren(type);
-            if (c == null && m_Placeholder && activeInHierarchy && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !HasSibling(type)
-                && (EngineLoop.IsStandIn(type) || !m_Components.Exists(o => !o.m_Destroyed && !EngineLoop.IsStandIn(o.GetType()))))
+            if (c == null && m_Placeholder && activeInHierarchy && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !HasSibling(type) && !Holds(type))
                 return AddComponent(type);
             return c;
+        }
+
+        private bool Holds(Type type)
+        {
+            foreach (Component c in m_Components)
+            {
+                for (Type b = c.GetType(); b != null && !c.m_Destroyed; b = b.BaseType)
+                {
+                    if (b.IsGenericType && Array.IndexOf(b.GetGenericArguments(), type) >= 0)
+                        return true;
+                }
+            }
+            return false;
         }
 
         private Component FindInChildren(Type type)
