@@ -6,10 +6,13 @@ public static class Loading
     // 正在去的 (载入完之后即当前的) 场景
     public static string NextLevelName = string.Empty;
 
-    // 场景在本帧结束时载入 (同一帧里又要求了别的场景时以最后一次为准)
+    // 场景在本帧结束时载入 (同一帧里又要求了别的场景时以最后一次为准); 载入前暂停取网络数据,
+    // 新场景的处理者 (如城镇的 PetMain) 注册之后再继续 (HandleGameNetMessage.OnLevelWasLoaded)
     public static void LoadLevel(string levelName)
     {
         NextLevelName = levelName;
+        if (HandleGameNetMessage.HInstance != null)
+            HandleGameNetMessage.HInstance.SendMessage("Pause");
         Application.LoadLevel(levelName);
     }
 

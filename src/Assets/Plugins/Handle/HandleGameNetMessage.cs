@@ -73,6 +73,7 @@ public class HandleGameNetMessage : MonoBehaviour
     // 回到登录页时删除自身
     void OnLevelWasLoaded(int level)
     {
+        Continue();
         if (Loading.NextLevelName == "Login")
             Destroy(gameObject);
     }
