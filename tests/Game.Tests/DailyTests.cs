@@ -168,6 +168,8 @@ public class DailyTests
             Assert.Equal(2, Converter.Bytes2Struct<CMD_G_PetHungerRequest>(run.Server.WaitFor(StandInServer.GAME, 31400, 103026, 0).data).iIndex);
             Assert.Contains("m_lbName \"火龙蛋\"", shown);
             Assert.Contains("m_labelName \"火龙<1>在休息0\"", shown);
+            // 登录时的宠物 (30001 113, 城镇载入后由 PetMain 收到)
+            Assert.Contains("m_labelName \"小火\"", shown);
             Assert.Contains("m_lbGold \"4000\"", shown);
             Assert.Contains("m_lbFood \"2800\"", shown);
         }
