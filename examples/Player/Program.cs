@@ -247,10 +247,14 @@ public static partial class Program
             }
             else
             {
+                // "名字#N": 同名子物体中的第 N 个 (从 0 起), 如代码建出的同名菜单项
+                int hash = part.LastIndexOf('#');
+                int nth = -1;
+                string name = hash > 0 && int.TryParse(part.Substring(hash + 1), out nth) ? part.Substring(0, hash) : part;
                 for (int i = 0; i < found.childCount; i++)
                 {
                     Transform child = found.GetChild(i);
-                    if (child.name == part && (next == null || child.gameObject.activeInHierarchy))
+                    if (child.name == name && (name != part ? nth-- == 0 : next == null || child.gameObject.activeInHierarchy))
                         next = child;
                 }
             }
