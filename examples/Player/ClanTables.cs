@@ -14,8 +14,55 @@ public static partial class Program
             EngineLoop.AddPrefab("WndLeaderboard", "Bt" + tab, Field(typeof(LBTabButton), "m_Tab", tab));
             EngineLoop.AddPrefab("WndLeaderboard", "Bt" + tab, Link(typeof(LBTabButton), "m_Window", "", typeof(WndLeaderboard)));
         }
+        // 战队的窗口: 预制件名与脚本不同名 (MainUI.OnButtonClan, ClanViewInfo 等按预制件名打开)
+        EngineLoop.AddPrefab("WndClanRecruit", "", typeof(ClanSeekRecruit));
+        EngineLoop.AddPrefab("WndClanList", "", typeof(ClanSeekList));
+        EngineLoop.AddPrefab("WndClanInvitation", "", typeof(ClanSeekInvitation));
+        EngineLoop.AddPrefab("WndClanInfo", "", typeof(ClanViewInfo));
+        EngineLoop.AddPrefab("WndClanScience", "", typeof(ClanViewScience));
+        EngineLoop.AddPrefab("WndClanManage", "", typeof(ClanViewManage));
+        EngineLoop.AddPrefab("WndClanEventLog", "", typeof(ClanViewEventLog));
+        EngineLoop.AddPrefab("WndClanCrusade", "", typeof(ClanViewCrusade));
+        EngineLoop.AddPrefab("WndClanRelicView", "", typeof(ClanRelicView));
+        EngineLoop.AddPrefab("WndClanRelicFight", "", typeof(ClanRelicFight));
+        EngineLoop.AddPrefab("WndClanRelicReward", "", typeof(ClanRelicReward));
+        EngineLoop.AddPrefab("FightTeamUpgrade", "", typeof(ClanDlgFightTeamUpgrade));
+        // 战队窗口的导航: ButtonWnd 打开 StrWnd 的窗口, 本窗口的那个按钮 startsChecked; 没有战队时 ClanFrame/Button2 是邀请
+        // (ClanWndSeek 在它上面显示邀请数), 有战队时 ClanViewFrame/Button1 是科技, Button3 是事件 (GuideConfig 按此点击)
+        NavigationButtons("ClanFrame/Button", 1, "WndClanRecruit", "WndClanInvitation", "WndClanList");
+        NavigationButtons("ClanViewFrame/Button", 0, "WndClanInfo", "WndClanScience", "WndClanManage", "WndClanEventLog", "WndClanCrusade");
+        // 图片按钮的图 (UIImageButton.target): 窗口在按钮 Start 之前换它的皮肤 (申请, 创建; 非队长时变灰的管理, 出征, 公告按钮)
+        ButtonImages("ClanRecruitEntry", "btnJoin");
+        ButtonImages("WndClanList", "btnCreate");
+        ButtonImages("WndClanInfo", "btnAnnounce");
+        ButtonImages("WndClanManage", "btnInvite", "btnRecruit", "btnRequests", "btnAnnounce", "btnDismiss");
+        ButtonImages("WndClanCrusade", "btnSave", "btnReset");
+        ButtonImages("FightTeamUpgrade", "btnUpgrade", "btnPrev", "btnNext");
+        // 战队升级的需求: 每项是 goNeed 下的一格 (图标 Icon 与文字), 第一格是要击败的 BOSS (lbBoss 所在格, 复制它得到其余各格)
+        EngineLoop.AddPrefab("FightTeamUpgrade", "", Link(typeof(ClanDlgFightTeamUpgrade), "lbBoss", "goNeed/Need/lbBoss", typeof(UILabel)));
         // 查看玩家: 六个装备格, 格名是装备位 (11~16, 同 MasterItem.slotEquip), ViewPlayerBaseInfo 按格名放装备
         EngineLoop.AddPrefab("WndMasterInfo", "ViewBase", Elements(typeof(ViewPlayerBaseInfo), "mSlotEquip", "ViewBase/11", "ViewBase/12", "ViewBase/13", "ViewBase/14", "ViewBase/15", "ViewBase/16"));
+    }
+
+    // 各窗口的导航按钮 path<first>, path<first + 1>, ...: 依次打开 windows 的窗口
+    private static void NavigationButtons(string path, int first, params string[] windows)
+    {
+        foreach (string window in windows)
+        {
+            for (int i = 0; i < windows.Length; i++)
+            {
+                EngineLoop.AddPrefab(window, path + (first + i), typeof(ButtonWnd));
+                EngineLoop.AddPrefab(window, path + (first + i), Field(typeof(ButtonWnd), "StrWnd", windows[i]));
+                EngineLoop.AddPrefab(window, path + (first + i), Field(typeof(ButtonWnd), "startsChecked", window == windows[i]));
+            }
+        }
+    }
+
+    // 图片按钮的图是按钮下的 Background
+    private static void ButtonImages(string prefab, params string[] buttons)
+    {
+        foreach (string button in buttons)
+            EngineLoop.AddPrefab(prefab, button, Link(typeof(UIImageButton), "target", button + "/Background", typeof(UISprite)));
     }
 
     // 组件的字段指向预制件中另一物体 (targetPath, 空为根) 上的组件; 预制件设了它, 就没有为它补的空白子物体

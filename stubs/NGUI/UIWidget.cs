@@ -95,7 +95,7 @@ public abstract class UIWidget : MonoBehaviour
 public class UISprite : UIWidget
 {
     [SerializeField] UIAtlas mAtlas;
-    [SerializeField] string mSpriteName;
+    [SerializeField] string mSpriteName = string.Empty;
 
     public UIAtlas atlas
     {
