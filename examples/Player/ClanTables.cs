@@ -38,6 +38,13 @@ public static partial class Program
         ButtonImages("WndClanManage", "btnInvite", "btnRecruit", "btnRequests", "btnAnnounce", "btnDismiss");
         ButtonImages("WndClanCrusade", "btnSave", "btnReset");
         ButtonImages("FightTeamUpgrade", "btnUpgrade", "btnPrev", "btnNext");
+        ButtonImages("ClanScience", "btnUp");
+        ButtonImages("ClanMemberInviteEntry", "btnCtrl");
+        // 页签 (单选组, 接收者是窗口的 OnActivate, 按名字分页): 邀请的好友/随机玩家, 事件的战队事件/成员事件
+        RadioGroup("ClanDlgInvite", typeof(ClanDlgInvite), "cks", "ckFriend", "ckRandom");
+        RadioGroup("WndClanEventLog", typeof(ClanViewEventLog), "cks", "ckClanEvent", "ckMemberEvent");
+        // 科技升级对话框的升级按钮是 upGrade (GuideConfig 按此点击)
+        EngineLoop.AddPrefab("ClanDlgBless", "", Link(typeof(ClanDlgBless), "btnUpGrade", "upGrade", typeof(UIImageButton)));
         // 战队升级的需求: 每项是 goNeed 下的一格 (图标 Icon 与文字), 第一格是要击败的 BOSS (lbBoss 所在格, 复制它得到其余各格)
         EngineLoop.AddPrefab("FightTeamUpgrade", "", Link(typeof(ClanDlgFightTeamUpgrade), "lbBoss", "goNeed/Need/lbBoss", typeof(UILabel)));
         // 查看玩家: 六个装备格, 格名是装备位 (11~16, 同 MasterItem.slotEquip), ViewPlayerBaseInfo 按格名放装备
@@ -55,6 +62,18 @@ public static partial class Program
                 EngineLoop.AddPrefab(window, path + (first + i), Field(typeof(ButtonWnd), "StrWnd", windows[i]));
                 EngineLoop.AddPrefab(window, path + (first + i), Field(typeof(ButtonWnd), "startsChecked", window == windows[i]));
             }
+        }
+    }
+
+    // 单选组: owner 的数组 field 的各项, 第一项开始时选中
+    private static void RadioGroup(string prefab, Type owner, string field, params string[] boxes)
+    {
+        EngineLoop.AddPrefab(prefab, "", Elements(owner, field, boxes));
+        foreach (string box in boxes)
+        {
+            EngineLoop.AddPrefab(prefab, box, Receiver("OnActivate", ""));
+            EngineLoop.AddPrefab(prefab, box, Link(typeof(UICheckbox), "radioButtonRoot", "", typeof(Transform)));
+            EngineLoop.AddPrefab(prefab, box, Field(typeof(UICheckbox), "startsChecked", box == boxes[0]));
         }
     }
 
