@@ -7,6 +7,31 @@ public static partial class Program
 {
     private static void FillClan()
     {
+        // 竞技场: 八个对手 (WndPvp 按 PnTbChallenge/ChallengePlayers/CP<i> 找其 BtInfo 与 BtFight, 引导点 CP<i>/BtFight), 挑战页是
+        // m_PnChallenge; 宝箱按钮 BtGetChest 与刷新按钮 BtRefresh (引导按此点击); 两条简短战报与五条战报 (各有查看玩家与观看录像按钮)
+        for (int i = 0; i < 8; i++)
+        {
+            EngineLoop.AddPrefab("WndPvp", "PnTbChallenge/ChallengePlayers/CP" + i + "/BtInfo", typeof(BtChallengePlayer));
+            EngineLoop.AddPrefab("WndPvp", "PnTbChallenge/ChallengePlayers/CP" + i + "/BtFight", typeof(BtChallengePlayerFight));
+            EngineLoop.AddPrefab("WndPvp", "PnTbChallenge/ChallengePlayers/CP" + i + "/BtFight", Link(typeof(BtChallengePlayerFight), "m_ChestButton", "BtGetChest", typeof(BtChallengeChest)));
+        }
+        EngineLoop.AddPrefab("WndPvp", "", Link(typeof(WndPvp), "m_PnChallenge", "PnTbChallenge", typeof(GameObject)));
+        EngineLoop.AddPrefab("WndPvp", "BtGetChest", typeof(BtChallengeChest));
+        EngineLoop.AddPrefab("WndPvp", "", Link(typeof(WndPvp), "m_BtChallengeChest", "BtGetChest", typeof(BtChallengeChest)));
+        EngineLoop.AddPrefab("WndPvp", "BtRefresh", typeof(BtChallengeRefresh));
+        EngineLoop.AddPrefab("WndPvp", "", Link(typeof(WndPvp), "m_btChallengeRefresh", "BtRefresh", typeof(BtChallengeRefresh)));
+        EngineLoop.AddPrefab("WndPvp", "", Elements(typeof(WndPvp), "m_FightSaveListShort", "PnTbChallenge/Save0", "PnTbChallenge/Save1"));
+        for (int i = 0; i < 5; i++)
+        {
+            EngineLoop.AddPrefab("WndPvp", "m_tFightSaveListGrid/Save" + i + "/ButtonPlayerInfo", typeof(BtBattleSavePlayerInfo));
+            EngineLoop.AddPrefab("WndPvp", "m_tFightSaveListGrid/Save" + i + "/ButtonWatchBattle", typeof(BtWatchBattle));
+        }
+        // 挑战与排行页签在 WndPvp 的孙辈 (按 transform.parent.parent 找窗口), 各自记着另一个
+        EngineLoop.AddPrefab("WndPvp", "PnTabs/BtTabChallenge", typeof(BtTabChallenge));
+        EngineLoop.AddPrefab("WndPvp", "PnTabs/BtTabRank", typeof(BtTabRank));
+        EngineLoop.AddPrefab("WndPvp", "PnTabs/BtTabChallenge", Link(typeof(BtTabChallenge), "m_BtOther", "PnTabs/BtTabRank", typeof(UIImageButton)));
+        EngineLoop.AddPrefab("WndPvp", "PnTabs/BtTabRank", Link(typeof(BtTabRank), "m_BtOther", "PnTabs/BtTabChallenge", typeof(UIImageButton)));
+        ButtonImages("WndPvp", "PnTabs/BtTabChallenge", "PnTabs/BtTabRank");
         // 排行榜的页签: LBTabButton 按名字 BtLevel 认出初始页, 点击时让所在窗口 (m_Window) 换到它的页 (m_Tab)
         foreach (WndLeaderboard.EActiveLeaderboard tab in Enum.GetValues(typeof(WndLeaderboard.EActiveLeaderboard)))
         {
@@ -90,10 +115,12 @@ public static partial class Program
         return go =>
         {
             FieldInfo f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            Component blank = f.GetValue(go.GetComponent(type)) as Component;
-            f.SetValue(go.GetComponent(type), Node(go, targetPath).GetComponent(target));
+            UnityEngine.Object value = f.GetValue(go.GetComponent(type)) as UnityEngine.Object;
+            GameObject blank = value is Component ? ((Component)value).gameObject : value as GameObject;
+            GameObject node = Node(go, targetPath);
+            f.SetValue(go.GetComponent(type), target == typeof(GameObject) ? (object)node : node.GetComponent(target));
             if (blank != null && blank.name == field)
-                UnityEngine.Object.DestroyImmediate(blank.gameObject);
+                UnityEngine.Object.DestroyImmediate(blank);
         };
     }
 }

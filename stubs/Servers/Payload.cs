@@ -10,7 +10,7 @@ using System.Text;
 
 public static class Payload
 {
-    // ---- payloads: "StructName {field: value, ...} + StructName {...}", "hex 0a0b..." or nothing ----
+    // ---- payloads: "StructName {field: value, ...} + StructName {...}", "hex 0a0b...", "lzf <payload>" or nothing ----
 
     private static readonly Assembly s_Game = typeof(Converter).Assembly;
 
@@ -21,6 +21,8 @@ public static class Payload
             return new byte[0];
         if (payload.StartsWith("hex "))
             return Convert.FromHexString(payload.Substring(4).Replace(" ", string.Empty));
+        if (payload.StartsWith("lzf "))
+            return Lzf(Build(payload.Substring(4)));
         List<byte> bytes = new List<byte>();
         int pos = 0;
         while (true)
@@ -40,6 +42,19 @@ public static class Payload
             pos++;
         }
         return bytes.ToArray();
+    }
+
+    // LZF 压缩 (服务器这样打包的数据由 CLZF2.DllDecompress 解开): 全用原样段, 每段一个控制字节 (长度 - 1) 加至多 32 个字节
+    private static byte[] Lzf(byte[] data)
+    {
+        List<byte> packed = new List<byte>();
+        for (int i = 0; i < data.Length; i += 32)
+        {
+            int n = Math.Min(32, data.Length - i);
+            packed.Add((byte)(n - 1));
+            packed.AddRange(new ArraySegment<byte>(data, i, n));
+        }
+        return packed.ToArray();
     }
 
     // 用游戏自己的 Converter 转成字节

@@ -243,6 +243,7 @@ public class EnterGame : GameMsgHandler
             gameControl.AddComponent<TeamDuplicateMessage>();
             gameControl.AddComponent<DataApplyNetMsg>();
             gameControl.AddComponent<BtPvp>();
+            gameControl.AddComponent<WndPvpMsg>();
             gameControl.AddComponent<TowerNetMsg>();
             gameControl.AddComponent<WorldBossMessage>();
             gameControl.AddComponent<ServerClanPvPMessage>();
