@@ -72,6 +72,30 @@ public static partial class Program
         EngineLoop.AddPrefab("ClanDlgBless", "", Link(typeof(ClanDlgBless), "btnUpGrade", "upGrade", typeof(UIImageButton)));
         // 战队升级的需求: 每项是 goNeed 下的一格 (图标 Icon 与文字), 第一格是要击败的 BOSS (lbBoss 所在格, 复制它得到其余各格)
         EngineLoop.AddPrefab("FightTeamUpgrade", "", Link(typeof(ClanDlgFightTeamUpgrade), "lbBoss", "goNeed/Need/lbBoss", typeof(UILabel)));
+        // 跨服战队战: 预制件名与脚本不同名的窗口; 席位战的八个席位 (席位号 1~8), 八强赛的八个战队格, 七场比赛的连线与观看战报按钮
+        // (按钮名是比赛序号, WndSCPvPFinalEight.ButtonRecordLook 按名字取战报)
+        EngineLoop.AddPrefab("WndSCPvPActivity", "", typeof(WndServerClanPvPActivity));
+        EngineLoop.AddPrefab("WndSCPvPClanInfo", "", typeof(WndSCClanInfo));
+        EngineLoop.AddPrefab("WndSCPvPSupport", "", typeof(WndSCPVPSupport));
+        EngineLoop.AddPrefab("WndSCPvPSeat", "", Elements(typeof(WndSCPvPSeat), "SeatSlots", "Seat1", "Seat2", "Seat3", "Seat4", "Seat5", "Seat6", "Seat7", "Seat8"));
+        for (int i = 1; i <= 8; i++)
+        {
+            EngineLoop.AddPrefab("WndSCPvPSeat", "Seat" + i, Field(typeof(SeatSlot), "seatID", i));
+            EngineLoop.AddPrefab("WndSCPvPFinalEight", "Clan" + i, Field(typeof(FinalEightSlot), "seatID", i));
+        }
+        // 每场比赛的连线: 通向两边的两段
+        for (int i = 1; i <= 7; i++)
+            EngineLoop.AddPrefab("WndSCPvPFinalEight", "Line" + i, Elements(typeof(SCPvPLine), "lines", "Line" + i + "/Left", "Line" + i + "/Right"));
+        EngineLoop.AddPrefab("WndSCPvPFinalEight", "", Elements(typeof(WndSCPvPFinalEight), "finalEightSlots", "Clan1", "Clan2", "Clan3", "Clan4", "Clan5", "Clan6", "Clan7", "Clan8"));
+        EngineLoop.AddPrefab("WndSCPvPFinalEight", "", Elements(typeof(WndSCPvPFinalEight), "pvpLines", "Line1", "Line2", "Line3", "Line4", "Line5", "Line6", "Line7"));
+        EngineLoop.AddPrefab("WndSCPvPFinalEight", "", Elements(typeof(WndSCPvPFinalEight), "btRecordLookList", "Look/1", "Look/2", "Look/3", "Look/4", "Look/5", "Look/6", "Look/7"));
+        // 支持战队的投注方式 (名字是投注序号, SelectResSlot 按名字在兄弟中找已选的), 战前准备的两队各三名队员
+        EngineLoop.AddPrefab("WndSCPvPSupport", "", Elements(typeof(WndSCPVPSupport), "selectRes", "Bets/1", "Bets/2"));
+        EngineLoop.AddPrefab("WndSCPvPSupport", "Bets/1", Field(typeof(SelectResSlot), "resID", 1));
+        EngineLoop.AddPrefab("WndSCPvPSupport", "Bets/2", Field(typeof(SelectResSlot), "resID", 2));
+        EngineLoop.AddPrefab("WndSCPvPBattleReady", "", Elements(typeof(WndSCPvPBattleReady), "battleClan", "Clan1", "Clan2"));
+        EngineLoop.AddPrefab("WndSCPvPBattleReady", "Clan1", Elements(typeof(SCPvPBattleClan), "memberPower", "Clan1/Member1", "Clan1/Member2", "Clan1/Member3"));
+        EngineLoop.AddPrefab("WndSCPvPBattleReady", "Clan2", Elements(typeof(SCPvPBattleClan), "memberPower", "Clan2/Member1", "Clan2/Member2", "Clan2/Member3"));
         // 查看玩家: 六个装备格, 格名是装备位 (11~16, 同 MasterItem.slotEquip), ViewPlayerBaseInfo 按格名放装备
         EngineLoop.AddPrefab("WndMasterInfo", "ViewBase", Elements(typeof(ViewPlayerBaseInfo), "mSlotEquip", "ViewBase/11", "ViewBase/12", "ViewBase/13", "ViewBase/14", "ViewBase/15", "ViewBase/16"));
     }
