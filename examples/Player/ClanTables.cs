@@ -70,6 +70,8 @@ public static partial class Program
         RadioGroup("WndClanEventLog", typeof(ClanViewEventLog), "cks", "ckClanEvent", "ckMemberEvent");
         // 科技升级对话框的升级按钮是 upGrade (GuideConfig 按此点击)
         EngineLoop.AddPrefab("ClanDlgBless", "", Link(typeof(ClanDlgBless), "btnUpGrade", "upGrade", typeof(UIImageButton)));
+        // 战队的资源点 (引导按 GOSpots/Spot1/btnCtrl 点击)
+        EngineLoop.AddPrefab("ClanDlgSpot", "", Elements(typeof(ClanDlgSpot), "ClanSpots", "GOSpots/Spot1", "GOSpots/Spot2", "GOSpots/Spot3"));
         // 战队升级的需求: 每项是 goNeed 下的一格 (图标 Icon 与文字), 第一格是要击败的 BOSS (lbBoss 所在格, 复制它得到其余各格)
         EngineLoop.AddPrefab("FightTeamUpgrade", "", Link(typeof(ClanDlgFightTeamUpgrade), "lbBoss", "goNeed/Need/lbBoss", typeof(UILabel)));
         // 跨服战队战: 预制件名与脚本不同名的窗口; 席位战的八个席位 (席位号 1~8), 八强赛的八个战队格, 七场比赛的连线与观看战报按钮
