@@ -163,8 +163,8 @@ public class ClanTests
             const string FE = W + "/WndSCPvPFinalEight";
             string eight = "32900 160007 CMD_G_CSFinalEight {fe: [{iPos: 1, iGameServerID: 2, FightTeamInfo: {dwFTID: 901, cFightTeamName: \"远方之狼\"}}, {iPos: 2, iGameServerID: 3, FightTeamInfo: {dwFTID: 902, cFightTeamName: \"北境守卫\"}}";
             Thread seats = PushAfter(run, 32300, 120036, "32900 160001 CMD_G_CrossBaseInfo {iStatus: 4}", "32900 160005 CMD_G_CSSeatFightInfo {iPos: [0, 2, 0, 0, 0, 0, 0, 0], iQualification: 1}");
-            // 更新了参战数据后八强赛开始; 支持了一个战队后, 八强里有了自己的战队
-            Thread final = PushAfter(run, 32900, 160025, "32900 160001 CMD_G_CrossBaseInfo {iStatus: 0}", eight + "]}");
+            // 更新了参战数据后八强赛开始 (席位窗口向服务器要八强); 支持了一个战队后, 八强里有了自己的战队
+            Thread final = PushAfter(run, 32900, 160025, "32900 160001 CMD_G_CrossBaseInfo {iStatus: 0}");
             Thread mine = PushAfter(run, 32900, 160018, eight + ", {iPos: 3, iGameServerID: 1, FightTeamInfo: {dwFTID: 801, cFightTeamName: \"新星队\"}}]}");
             // 玩家在战队的事件窗口里时, 服务器开始了席位争夺战
             string shown = run.Play(PlayerRun.TO_TOWN + Tap(A + "/PanelUI/btnClan", 30) + Tap(W + "/WndClanInfo/ClanViewFrame/Button3", 60) + Show(W + "/WndSCPvPSeat")
