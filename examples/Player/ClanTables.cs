@@ -13,13 +13,13 @@ public static partial class Program
         {
             EngineLoop.AddPrefab("WndPvp", "PnTbChallenge/ChallengePlayers/CP" + i + "/BtInfo", typeof(BtChallengePlayer));
             EngineLoop.AddPrefab("WndPvp", "PnTbChallenge/ChallengePlayers/CP" + i + "/BtFight", typeof(BtChallengePlayerFight));
-            EngineLoop.AddPrefab("WndPvp", "PnTbChallenge/ChallengePlayers/CP" + i + "/BtFight", Link(typeof(BtChallengePlayerFight), "m_ChestButton", "BtGetChest", typeof(BtChallengeChest)));
+            EngineLoop.AddPrefab("WndPvp", "PnTbChallenge/ChallengePlayers/CP" + i + "/BtFight", Ref(typeof(BtChallengePlayerFight), "m_ChestButton", "BtGetChest", typeof(BtChallengeChest)));
         }
-        EngineLoop.AddPrefab("WndPvp", "", Link(typeof(WndPvp), "m_PnChallenge", "PnTbChallenge", typeof(GameObject)));
+        EngineLoop.AddPrefab("WndPvp", "", Ref(typeof(WndPvp), "m_PnChallenge", "PnTbChallenge", typeof(GameObject)));
         EngineLoop.AddPrefab("WndPvp", "BtGetChest", typeof(BtChallengeChest));
-        EngineLoop.AddPrefab("WndPvp", "", Link(typeof(WndPvp), "m_BtChallengeChest", "BtGetChest", typeof(BtChallengeChest)));
+        EngineLoop.AddPrefab("WndPvp", "", Ref(typeof(WndPvp), "m_BtChallengeChest", "BtGetChest", typeof(BtChallengeChest)));
         EngineLoop.AddPrefab("WndPvp", "BtRefresh", typeof(BtChallengeRefresh));
-        EngineLoop.AddPrefab("WndPvp", "", Link(typeof(WndPvp), "m_btChallengeRefresh", "BtRefresh", typeof(BtChallengeRefresh)));
+        EngineLoop.AddPrefab("WndPvp", "", Ref(typeof(WndPvp), "m_btChallengeRefresh", "BtRefresh", typeof(BtChallengeRefresh)));
         EngineLoop.AddPrefab("WndPvp", "", Elements(typeof(WndPvp), "m_FightSaveListShort", "PnTbChallenge/Save0", "PnTbChallenge/Save1"));
         for (int i = 0; i < 5; i++)
         {
@@ -29,15 +29,15 @@ public static partial class Program
         // 挑战与排行页签在 WndPvp 的孙辈 (按 transform.parent.parent 找窗口), 各自记着另一个
         EngineLoop.AddPrefab("WndPvp", "PnTabs/BtTabChallenge", typeof(BtTabChallenge));
         EngineLoop.AddPrefab("WndPvp", "PnTabs/BtTabRank", typeof(BtTabRank));
-        EngineLoop.AddPrefab("WndPvp", "PnTabs/BtTabChallenge", Link(typeof(BtTabChallenge), "m_BtOther", "PnTabs/BtTabRank", typeof(UIImageButton)));
-        EngineLoop.AddPrefab("WndPvp", "PnTabs/BtTabRank", Link(typeof(BtTabRank), "m_BtOther", "PnTabs/BtTabChallenge", typeof(UIImageButton)));
+        EngineLoop.AddPrefab("WndPvp", "PnTabs/BtTabChallenge", Ref(typeof(BtTabChallenge), "m_BtOther", "PnTabs/BtTabRank", typeof(UIImageButton)));
+        EngineLoop.AddPrefab("WndPvp", "PnTabs/BtTabRank", Ref(typeof(BtTabRank), "m_BtOther", "PnTabs/BtTabChallenge", typeof(UIImageButton)));
         ButtonImages("WndPvp", "PnTabs/BtTabChallenge", "PnTabs/BtTabRank");
         // 排行榜的页签: LBTabButton 按名字 BtLevel 认出初始页, 点击时让所在窗口 (m_Window) 换到它的页 (m_Tab)
         foreach (WndLeaderboard.EActiveLeaderboard tab in Enum.GetValues(typeof(WndLeaderboard.EActiveLeaderboard)))
         {
             EngineLoop.AddPrefab("WndLeaderboard", "Bt" + tab, typeof(LBTabButton));
             EngineLoop.AddPrefab("WndLeaderboard", "Bt" + tab, Field(typeof(LBTabButton), "m_Tab", tab));
-            EngineLoop.AddPrefab("WndLeaderboard", "Bt" + tab, Link(typeof(LBTabButton), "m_Window", "", typeof(WndLeaderboard)));
+            EngineLoop.AddPrefab("WndLeaderboard", "Bt" + tab, Ref(typeof(LBTabButton), "m_Window", "", typeof(WndLeaderboard)));
         }
         // 战队的窗口: 预制件名与脚本不同名 (MainUI.OnButtonClan, ClanViewInfo 等按预制件名打开)
         EngineLoop.AddPrefab("WndClanRecruit", "", typeof(ClanSeekRecruit));
@@ -69,11 +69,11 @@ public static partial class Program
         RadioGroup("ClanDlgInvite", typeof(ClanDlgInvite), "cks", "ckFriend", "ckRandom");
         RadioGroup("WndClanEventLog", typeof(ClanViewEventLog), "cks", "ckClanEvent", "ckMemberEvent");
         // 科技升级对话框的升级按钮是 upGrade (GuideConfig 按此点击)
-        EngineLoop.AddPrefab("ClanDlgBless", "", Link(typeof(ClanDlgBless), "btnUpGrade", "upGrade", typeof(UIImageButton)));
+        EngineLoop.AddPrefab("ClanDlgBless", "", Ref(typeof(ClanDlgBless), "btnUpGrade", "upGrade", typeof(UIImageButton)));
         // 战队的资源点 (引导按 GOSpots/Spot1/btnCtrl 点击)
         EngineLoop.AddPrefab("ClanDlgSpot", "", Elements(typeof(ClanDlgSpot), "ClanSpots", "GOSpots/Spot1", "GOSpots/Spot2", "GOSpots/Spot3"));
         // 战队升级的需求: 每项是 goNeed 下的一格 (图标 Icon 与文字), 第一格是要击败的 BOSS (lbBoss 所在格, 复制它得到其余各格)
-        EngineLoop.AddPrefab("FightTeamUpgrade", "", Link(typeof(ClanDlgFightTeamUpgrade), "lbBoss", "goNeed/Need/lbBoss", typeof(UILabel)));
+        EngineLoop.AddPrefab("FightTeamUpgrade", "", Ref(typeof(ClanDlgFightTeamUpgrade), "lbBoss", "goNeed/Need/lbBoss", typeof(UILabel)));
         // 跨服战队战: 预制件名与脚本不同名的窗口; 席位战的八个席位 (席位号 1~8), 八强赛的八个战队格, 七场比赛的连线与观看战报按钮
         // (按钮名是比赛序号, WndSCPvPFinalEight.ButtonRecordLook 按名字取战报)
         EngineLoop.AddPrefab("WndSCPvPActivity", "", typeof(WndServerClanPvPActivity));
@@ -123,7 +123,7 @@ public static partial class Program
         foreach (string box in boxes)
         {
             EngineLoop.AddPrefab(prefab, box, Receiver("OnActivate", ""));
-            EngineLoop.AddPrefab(prefab, box, Link(typeof(UICheckbox), "radioButtonRoot", "", typeof(Transform)));
+            EngineLoop.AddPrefab(prefab, box, Ref(typeof(UICheckbox), "radioButtonRoot", "", typeof(Transform)));
             EngineLoop.AddPrefab(prefab, box, Field(typeof(UICheckbox), "startsChecked", box == boxes[0]));
         }
     }
@@ -132,21 +132,6 @@ public static partial class Program
     private static void ButtonImages(string prefab, params string[] buttons)
     {
         foreach (string button in buttons)
-            EngineLoop.AddPrefab(prefab, button, Link(typeof(UIImageButton), "target", button + "/Background", typeof(UISprite)));
-    }
-
-    // 组件的字段指向预制件中另一物体 (targetPath, 空为根) 上的组件; 预制件设了它, 就没有为它补的空白子物体
-    private static Action<GameObject> Link(Type type, string field, string targetPath, Type target)
-    {
-        return go =>
-        {
-            FieldInfo f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            UnityEngine.Object value = f.GetValue(go.GetComponent(type)) as UnityEngine.Object;
-            GameObject blank = value is Component ? ((Component)value).gameObject : value as GameObject;
-            GameObject node = Node(go, targetPath);
-            f.SetValue(go.GetComponent(type), target == typeof(GameObject) ? (object)node : node.GetComponent(target));
-            if (blank != null && blank.name == field)
-                UnityEngine.Object.DestroyImmediate(blank);
-        };
+            EngineLoop.AddPrefab(prefab, button, Ref(typeof(UIImageButton), "target", button + "/Background", typeof(UISprite)));
     }
 }

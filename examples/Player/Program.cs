@@ -124,18 +124,21 @@ public static partial class Program
         return go => type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(go.GetComponent(type), value);
     }
 
-    // 指向预制件或场景中另一物体 (或其上的组件) 的字段, path 从根起, 空为根 (不用填字段时给的空白子物体)
-    public static Action<GameObject> Ref(Type type, string field, string path)
+    // 指向预制件或场景中另一物体 (或其上 target 类型的组件, 默认为字段的类型) 的字段, path 从根起, 空为根;
+    // 不用为字段给的空白子物体
+    public static Action<GameObject> Ref(Type type, string field, string path, Type target = null)
     {
         return go =>
         {
             Component c = go.GetComponent(type);
-            FieldInfo f = type.GetField(field);
-            UnityEngine.Object blank = (UnityEngine.Object)f.GetValue(c);
-            if (blank != null)
-                UnityEngine.Object.DestroyImmediate(blank is Component ? ((Component)blank).gameObject : blank);
-            GameObject target = Node(go, path);
-            f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
+            FieldInfo f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            UnityEngine.Object value = (UnityEngine.Object)f.GetValue(c);
+            GameObject blank = value is Component ? ((Component)value).gameObject : value as GameObject;
+            if (blank != null && blank.name == field)
+                UnityEngine.Object.DestroyImmediate(blank);
+            GameObject node = Node(go, path);
+            Type t = target ?? f.FieldType;
+            f.SetValue(c, t == typeof(GameObject) ? (object)node : node.GetComponent(t));
         };
     }
 

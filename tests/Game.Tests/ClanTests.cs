@@ -40,14 +40,14 @@ public class ClanTests
         return t;
     }
 
-    [Fact(Skip = "the arena opens from building 13Jinjichang's eFight function (BuildingFunctionPanel BtList/26 -> BtPvp.ClickPvp): the town's buildings come with issue 8")]
+    [Fact]
     public void TheArenaShowsItsOpponentsAndAChallengeLoadsTheFight()
     {
-        using (PlayerRun run = new PlayerRun("clan.txt"))
+        using (PlayerRun run = new PlayerRun("town.txt", "clan.txt"))
         {
             const string PVP = W + "/WndPvp";
             string shown = run.Play(PlayerRun.TO_TOWN + Tap(A + "/PanelGame/City/BuildingList/13Jinjichang", 20) + Tap(W + "/BuildingFunctionPanel/BtList/26", 30)
-                + Show(PVP) + Tap(PVP + "/BtGetChest", 20) + Tap(PVP + "/BtRefresh", 20) + Show(PVP + "/PnTbChallenge/ChallengePlayers/CP0")
+                + Show(PVP) + Tap(PVP + "/BtGetChest", 20) + Show(A + "/PanelUI/m_lbGold") + Tap(PVP + "/BtRefresh", 20) + Show(PVP + "/PnTbChallenge/ChallengePlayers/CP0")
                 + Tap(PVP + "/PnTbChallenge/ChallengePlayers/CP1/BtFight", 60) + "show");
             Assert.Contains("LabelName \"赤焰\"", shown);
             Assert.Contains("m_txtChances \"今天可挑战次数\n[A75301]5[-]\"", shown);
@@ -56,7 +56,7 @@ public class ClanTests
             Assert.Contains("m_lbGold \"5500\"", shown);
             Assert.Contains("LabelName \"赤焰二\"", shown);
             CMD_G_PVPFighting fight = Converter.Bytes2Struct<CMD_G_PVPFighting>(run.Server.WaitFor(StandInServer.GAME, 31200, 101004, 0).data);
-            Assert.Equal(7002u, fight.dwDstUserID);
+            Assert.Equal(7102u, fight.dwDstUserID);
             Assert.Contains("Battle Type: PVP", shown);
             Assert.Contains("BattleMain", shown);
         }
