@@ -6,5 +6,24 @@ public static partial class Program
 {
     private static void FillActivities()
     {
+        // 活动: 主界面的活动按钮 (MainUI.ClickActivity 在 Start 中没有注册, 由按钮的消息调用) 打开活动列表
+        EngineLoop.AddScene("Town", ANCHOR + "PanelUI/btnActivity", Message("ClickActivity", "Camera/Anchor/PanelUI"));
+        // 主界面上的活动按钮条: 点击时展开各类活动的按钮 (ActivityButton), MainUI 收起主界面时收起它
+        EngineLoop.AddScene("Town", ANCHOR + "PanelUI/ActivityButtonList", typeof(ActivityButtonList));
+        // 转盘: 奖品格依次闪动 (PrizesTurntable 的格子, 一格一件奖品)
+        string[] plaids = new string[LotteryActivitiesPanel.SLOT_SIZE];
+        for (int i = 0; i < plaids.Length; i++)
+            plaids[i] = "m_turntable/" + i;
+        EngineLoop.AddPrefab("LotteryActivitiesPanel", "m_turntable", Elements(typeof(PrizesTurntable), "m_plaids", plaids));
+        // 龙珠: 集齐七颗后可许的两种愿 (各带其龙珠表的编号, 同 PanelDragonBallInfo 列出的 101, 102)
+        EngineLoop.AddPrefab("WndDragonBall", "", Elements(typeof(WndDragonBall), "wishingBallSlots", "Wish1", "Wish2"));
+        EngineLoop.AddPrefab("WndDragonBall", "Wish1", Field(typeof(WishingBallSlot), "index", 101));
+        EngineLoop.AddPrefab("WndDragonBall", "Wish2", Field(typeof(WishingBallSlot), "index", 102));
+        // 城中的年夜饭 (FamilyReunionDinner 放在城镇的 City/TownItem 下)
+        EngineLoop.AddScene("Town", ANCHOR + "PanelGame/City/TownItem");
+        // 奖励窗口: 推送的礼物 (补偿) 一页 (MainUI.OnButtonReward 打开 WndRewardPush)
+        EngineLoop.AddPrefab("WndRewardPush", "", typeof(RewardPushWnd));
+        // 礼物格的底图 (Unit.Enable 按它的精灵名找领取前后的样子)
+        EngineLoop.AddPrefab("WndRewardPush", "slotReward/Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
     }
 }

@@ -15,16 +15,18 @@ public enum ENUM_ActiveType
     ACTIVE_CLAN_PVP         = 39,   // 跨服战队战时间：WndServerClanPvPActivity 按 39 取，ActivitiesNetMsg 对 39 刷新八强
     ACTIVE_WISHING          = 40,   // 龙珠许愿：GetCompeleteState 对 40 查 DragonBallData
 
-    // 以下类型值代码里没有出处（代码已用到的类型值最大为 41），从 42 起顺延，待服务器活动表核对
-    ACTIVE_CDKEY            = 42,   // 兑换码
-    ACTIVE_PHONEV,                  // 手机验证
-    ACTIVE_TYPE_MOBILE_CHECK = ACTIVE_PHONEV,   // 同上，都打开 PhoneVerficationPanel
-    ACTIVE_CHARGE,                  // 累计充值（AccumulateChargePanel）
+    // 以下类型值由代码推出: ActivityAwardItem 的说明 (1 累计充值, 2 单笔充值, 3 累计[消费]), ActivitiesData.ACTIVITY_ICON_NAME
+    // 给 1, 3, 23, 24 各自的图标 (ActivityButton 按类型取图标), ActivitiesMainPanel 列出 1..35, MasterMall 的特卖页查 25
+    ACTIVE_CHARGE           = 1,    // 累计充值（AccumulateChargePanel）
     ACTIVE_TYPE_CHARGE      = ACTIVE_CHARGE,
-    ACTIVE_SINGLECHARGE,            // 单笔充值（AccumulateChargePanel）
-    ACTIVE_TYPE_CONSUME,            // 累计消费（AccumulateChargePanel）
-    ACTIVE_DISCOUNT,                // 特卖
+    ACTIVE_SINGLECHARGE     = 2,    // 单笔充值
+    ACTIVE_TYPE_CONSUME     = 3,    // 累计消费（AccumulateChargePanel）
+    ACTIVE_CDKEY            = 23,   // 兑换码
+    ACTIVE_PHONEV           = 24,   // 手机验证
+    ACTIVE_TYPE_MOBILE_CHECK = ACTIVE_PHONEV,   // 同上，都打开 PhoneVerficationPanel
+    ACTIVE_DISCOUNT         = 25,   // 特卖
     ACTIVE_TYPE_TEMAI       = ACTIVE_DISCOUNT,
-    ACTIVE_CITY_LIGHT,              // 城市灯光（CityDayAndLight）
-    ACTIVE_YUANXIAO,                // 元宵城市装扮（CityActivityFace）
+    // 城镇的装扮只由 CityMain 按类型查（任何值都能到达），代码里没有出处，待服务器活动表核对
+    ACTIVE_CITY_LIGHT       = 48,   // 城市灯光（CityDayAndLight）
+    ACTIVE_YUANXIAO         = 49,   // 元宵城市装扮（CityActivityFace）
 }
