@@ -36,6 +36,16 @@ public static partial class Program
         // 战斗场景的 PanelUI 与 PanelGame 在 AnchorCenter 下 (BattleMain, BattleProgressSkill 按此查找)
         EngineLoop.AddScene("Battle", CENTER + "PanelUI", typeof(UIPanel));
         EngineLoop.AddScene("Battle", CENTER + "PanelGame", typeof(UIPanel));
+        // 十个战斗单位 (BattleMain 按名字 "BattleUnit1".."BattleUnit10" 查找, 位置 1-5 为左方, 6-10 为右方)
+        for (int i = 1; i <= 10; i++)
+            EngineLoop.AddScene("Battle", CENTER + "PanelGame/BattleUnit" + i, typeof(BattleUnit));
+        for (int i = 1; i <= 10; i++)
+            EngineLoop.AddScene("Battle", CENTER + "PanelGame/BattleUnit" + i, Field(typeof(BattleUnit), "m_iPosition", i));
+        // 领主的能量条 (BattleUnit 按名字 "PlayerMpBar" 查找, 用其前景)
+        EngineLoop.AddScene("Battle", CENTER + "PanelUI/PlayerMpBar", typeof(UISlider));
+        EngineLoop.AddScene("Battle", CENTER + "PanelUI/PlayerMpBar", Ref(typeof(UISlider), "foreground", "Camera/AnchorCenter/PanelUI/PlayerMpBar/Foreground"));
+        // 回合数 (BattleProgressStart 按名字 "RoundCount" 查找)
+        EngineLoop.AddScene("Battle", CENTER + "PanelUI/RoundCount", typeof(ArtDigits));
         // 预制件表: 名字与脚本不同名的预制件带的脚本, 预制件中的设置
         EngineLoop.AddPrefab("WndSetting", "", typeof(Setting));
         EngineLoop.AddPrefab("WndSetting", "m_btBindAccount", typeof(BtBindAccount));
@@ -43,6 +53,8 @@ public static partial class Program
         EngineLoop.AddPrefab("MessageBox", "ButtonOK", Message("OnButtonOK", ""));
         EngineLoop.AddPrefab("MessageBox", "ButtonCancel", Message("OnButtonCancel", ""));
         EngineLoop.AddPrefab("MessageBox", "ckPrompt", Receiver("OnActivate", ""));
+        // 物品格的底图: 选中时 Unit.Toggle 按它的图名换样子 (奖励窗口, 首充窗口...)
+        EngineLoop.AddPrefab("ItemSlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
         // 各类玩法的场景与预制件 (各在其文件中)
         FillTown();
         FillMaster();
@@ -112,6 +124,21 @@ public static partial class Program
         return go => type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(go.GetComponent(type), value);
     }
 
+    // 指向预制件或场景中另一物体 (或其上的组件) 的字段, path 从根起, 空为根 (不用填字段时给的空白子物体)
+    public static Action<GameObject> Ref(Type type, string field, string path)
+    {
+        return go =>
+        {
+            Component c = go.GetComponent(type);
+            FieldInfo f = type.GetField(field);
+            UnityEngine.Object blank = (UnityEngine.Object)f.GetValue(c);
+            if (blank != null)
+                UnityEngine.Object.DestroyImmediate(blank is Component ? ((Component)blank).gameObject : blank);
+            GameObject target = Node(go, path);
+            f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
+        };
+    }
+
     // 数组 (或 List<>) 字段的元素: 各路径上的物体 (或其上元素类型的组件)
     public static Action<GameObject> Elements(Type type, string field, params string[] paths)
     {
@@ -129,19 +156,42 @@ public static partial class Program
         };
     }
 
-    // 应用的 Java 部分: 包信息与 manifest 的 meta-data (平台地址来自 --platform)
-    public static void SetPlatform(string platform)
+    // 应用的 Java 部分: 包信息与 manifest 的 meta-data (平台地址来自 --platform, 渠道来自 --channel)
+    public static void SetPlatform(string platform, string channel)
     {
         string[] hostPort = platform.Split(':');
         string host = hostPort[0];
         int port = int.Parse(hostPort[1]);
         AndroidJavaObject.Answer("com.calriren.game.util.SetupApk", "getAppInfo", args => "{\"versionCode\":" + VersionDefine.APK_VER + "}");
-        // 没有渠道 SDK、用游戏自己的账号 (可绑定快速登录账号) 的包: ZH
-        AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getString", args => (string)args[1] == "HostPlatform" ? host : (string)args[1] == "SDKAPP" ? "ZH" : args[2]);
+        // 渠道 (ENUM_SDKAPP 的名字): 默认 ZH, 没有渠道 SDK、用游戏自己的账号 (可绑定快速登录账号) 的包
+        AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getString", args => (string)args[1] == "HostPlatform" ? host : (string)args[1] == "SDKAPP" ? channel : args[2]);
+        // 百度渠道的 Java 部分: 没有百度的登录服务, 登录被拒 (结果码不是 "1"), 如 Java 端在下一帧回调渠道的回调物体
+        if (channel == "DU")
+            AndroidJavaObject.Answer("com.unity3d.player.UnityPlayer.currentActivity", "StartLogin", args => Refuse("{\"code\":\"0\"}"));
         AndroidJavaObject.Answer("com.calriren.game.util.MetaData", "getInt", args => (string)args[1] == "PlatPort" ? port : args[2]);
         // 设备信息: 本机的系统
         AndroidJavaObject.Answer("com.calriren.game.util.GetDevInfo", "GetOSInfo", args => JsonSerializer.Serialize(new Dictionary<string, string> { { "OS", RuntimeInformation.OSDescription } }));
+        // 应用的确认框 (Dialog.Alert, 如退出游戏): 游戏建的 AndroidDialog 物体下的 Positive/Negative 两个按钮, 点击时如 Java 端回调
+        AndroidJavaObject.Answer("com.calriren.game.util.Dialog", "Alert", args => DialogButtons(GameObject.Find("AndroidDialog")));
         VersionDefine.m_strTestPlatformIP = host;
+    }
+
+    private static object DialogButtons(GameObject dialog)
+    {
+        foreach (string button in new string[] { "Positive", "Negative" })
+        {
+            string function = button == "Positive" ? "OnPosivite" : "OnNegative";
+            GameObject go = NGUITools.AddChild(dialog);
+            go.name = button;
+            UIEventListener.Get(go).onClick = delegate { dialog.SendMessage(function, button); };
+        }
+        return null;
+    }
+
+    private static object Refuse(string info)
+    {
+        EngineLoop.Post(() => GameObject.Find("UCCallbackMessage").SendMessage("ParseLogin", info));
+        return null;
     }
 
     // 表模块的行 (--tables 的文件, 见 Payload.Tables)
@@ -161,15 +211,18 @@ public static partial class Program
     public static int Main(string[] args)
     {
         string platform = DEFAULT_PLATFORM;
+        string channel = "ZH";
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--platform")
                 platform = args[++i];
+            else if (args[i] == "--channel")
+                channel = args[++i];
             else if (args[i] == "--tables")
                 s_Tables = Payload.Tables(File.ReadAllText(args[++i]));
         }
         Console.OutputEncoding = Encoding.UTF8;
-        SetPlatform(platform);
+        SetPlatform(platform, channel);
         FillScenes();
         Application.LoadLevel("UpdateScene");
         string line;
