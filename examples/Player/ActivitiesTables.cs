@@ -19,6 +19,10 @@ public static partial class Program
         EngineLoop.AddPrefab("WndDragonBall", "", Elements(typeof(WndDragonBall), "wishingBallSlots", "Wish1", "Wish2"));
         EngineLoop.AddPrefab("WndDragonBall", "Wish1", Field(typeof(WishingBallSlot), "index", 101));
         EngineLoop.AddPrefab("WndDragonBall", "Wish2", Field(typeof(WishingBallSlot), "index", 102));
+        // 世界 BOSS: 三种激励 (普通, 钻石, 道具) 各自的花费图标
+        EngineLoop.AddPrefab("WndWorldBossBattle", "", Elements(typeof(WndWorldBossBattle), "encourageIcon", "btEncourageNormal/Cost", "btEncourageDiamond/Cost", "btEncourageProp/Cost"));
+        // 世界 BOSS 的战斗结果: 返回城镇的按钮 (BtBackToDuplicate 对此类战斗回城)
+        EngineLoop.AddPrefab("WndBossBattleResult", "btBack", typeof(BtBackToDuplicate));
         // 城中的年夜饭 (FamilyReunionDinner 放在城镇的 City/TownItem 下)
         EngineLoop.AddScene("Town", ANCHOR + "PanelGame/City/TownItem");
         // 奖励窗口: 推送的礼物 (补偿) 一页 (MainUI.OnButtonReward 打开 WndRewardPush)
