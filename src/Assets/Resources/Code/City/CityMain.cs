@@ -100,6 +100,7 @@ public class CityMain : MonoBehaviour
         if (!m_bCityInit)
         {
             m_bCityInit = true;
+            MasterData.Status = MasterData.MasterStatus.STAT_TOWN;  // 从战斗回城
 
             BuildingDataInfo.UpdateAllBuildingSkin(); 
             foreach (BuildingDataInfo bInfo in BuildingManager.buildingDataList.Values)
