@@ -19,6 +19,15 @@ public static partial class Program
         EngineLoop.AddPrefab("WndDragonBall", "", Elements(typeof(WndDragonBall), "wishingBallSlots", "Wish1", "Wish2"));
         EngineLoop.AddPrefab("WndDragonBall", "Wish1", Field(typeof(WishingBallSlot), "index", 101));
         EngineLoop.AddPrefab("WndDragonBall", "Wish2", Field(typeof(WishingBallSlot), "index", 102));
+        // 资源区的场景: 十个资源点, 各自的产量条与战队名在其子物体中 (SpotItem 按需隐藏它们的父物体)
+        for (int i = 0; i < 10; i++)
+        {
+            EngineLoop.AddPrefab("ResourceScencePanel", "m_spotItemList" + i, Ref(typeof(SpotItem), "m_goldSlider", "m_spotItemList" + i + "/Product/m_goldSlider"));
+            EngineLoop.AddPrefab("ResourceScencePanel", "m_spotItemList" + i, Ref(typeof(SpotItem), "m_lbTeamName", "m_spotItemList" + i + "/Team/m_lbTeamName"));
+        }
+        // 资源点的窗口: 占领时间在生产信息中, 保护时间有自己的父物体 (ResourceSpotPanel 按需隐藏它们的父物体)
+        EngineLoop.AddPrefab("ResourceSpotPanel", "", Ref(typeof(ResourceSpotPanel), "m_occupyTime", "Product/m_occupyTime"));
+        EngineLoop.AddPrefab("ResourceSpotPanel", "", Ref(typeof(ResourceSpotPanel), "m_protectTime", "Protect/m_protectTime"));
         // 世界 BOSS: 三种激励 (普通, 钻石, 道具) 各自的花费图标
         EngineLoop.AddPrefab("WndWorldBossBattle", "", Elements(typeof(WndWorldBossBattle), "encourageIcon", "btEncourageNormal/Cost", "btEncourageDiamond/Cost", "btEncourageProp/Cost"));
         // 世界 BOSS 的战斗结果: 返回城镇的按钮 (BtBackToDuplicate 对此类战斗回城)
