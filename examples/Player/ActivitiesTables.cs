@@ -36,8 +36,6 @@ public static partial class Program
         EngineLoop.AddPrefab("WndBattleResult", "m_WndTowerWin", typeof(WndBrMobWin));
         EngineLoop.AddPrefab("WndBattleResult", "m_WndTowerWin", Elements(typeof(WndBrMobWin), "itemReward", "m_WndTowerWin/Item0", "m_WndTowerWin/Item1"));
         EngineLoop.AddPrefab("WndBattleResult", "m_WndTowerWin", Elements(typeof(WndBrMobWin), "m_ItemBg", "m_WndTowerWin/ItemBg0", "m_WndTowerWin/ItemBg1"));
-        // 城中的年夜饭 (FamilyReunionDinner 放在城镇的 City/TownItem 下)
-        EngineLoop.AddScene("Town", ANCHOR + "PanelGame/City/TownItem");
         // 奖励窗口: 推送的礼物 (补偿) 一页 (MainUI.OnButtonReward 打开 WndRewardPush)
         EngineLoop.AddPrefab("WndRewardPush", "", typeof(RewardPushWnd));
         // 礼物格的底图 (Unit.Enable 按它的精灵名找领取前后的样子)
