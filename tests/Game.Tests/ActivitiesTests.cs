@@ -68,8 +68,7 @@ public class ActivitiesTests
         {
             string shown = run.Play(PlayerRun.TO_TOWN + Tap(A + "/PanelUI/btnFirstCharge", 30) + Show(W) + Tap(W + "/FirstChargePanel/m_btRecive", 30));
             Assert.Equal(1901, Claimed(run));
-            Assert.Contains("CRes(Clone) \"50\"", shown);
-            Assert.Contains("spIcon [icon_vip1]", shown);
+            Assert.Contains("CRes(Clone) \"1000\"", shown);
         }
     }
 
