@@ -13,7 +13,6 @@ public class ActivitiesTests
     const string BUTTONS = A + "/PanelUI/ActivityButtonList/m_objDragItem/";
     const string GAME = StandInServer.GAME;
     const string CITY = A + "/PanelGame/City/BuildingList/";
-    const string BUILDINGS = "needs the town's buildings (issue 8)";
 
     static string Tap(string path, int frames)
     {
@@ -181,7 +180,7 @@ public class ActivitiesTests
 
     // ---- the world boss, the element tower and resource grab: from the town's enchant temple, tower and portal ----
 
-    [Fact(Skip = BUILDINGS)]
+    [Fact]
     public void TheWorldBossIsJoinedInspiredFoughtAndItsRewardClaimed()
     {
         using (PlayerRun run = new PlayerRun("town.txt", "activities.txt"))
@@ -208,7 +207,7 @@ public class ActivitiesTests
         }
     }
 
-    [Fact(Skip = BUILDINGS)]
+    [Fact]
     public void ATowerCheckpointIsFoughtAndItsFirstPassShown()
     {
         using (PlayerRun run = new PlayerRun("town.txt", "activities.txt"))
@@ -227,7 +226,7 @@ public class ActivitiesTests
         }
     }
 
-    [Fact(Skip = BUILDINGS)]
+    [Fact]
     public void TheTowersFightRecordAndFastestPassAreWatched()
     {
         using (PlayerRun run = new PlayerRun("town.txt", "activities.txt"))
@@ -248,7 +247,7 @@ public class ActivitiesTests
         }
     }
 
-    [Fact(Skip = BUILDINGS)]
+    [Fact]
     public void TowerCheckpointsAreRaidedASlotsAwardTakenAndASlotOccupied()
     {
         using (PlayerRun run = new PlayerRun("town.txt", "activities.txt"))
@@ -275,7 +274,7 @@ public class ActivitiesTests
         }
     }
 
-    [Fact(Skip = BUILDINGS)]
+    [Fact]
     public void AResourceRegionsSceneIsEnteredAndAMonstersSpotOccupiedByAFight()
     {
         using (PlayerRun run = new PlayerRun("town.txt", "activities.txt"))
@@ -297,7 +296,7 @@ public class ActivitiesTests
         }
     }
 
-    [Fact(Skip = BUILDINGS)]
+    [Fact]
     public void TheClansSpotsAreHarvestedProducedDefendedAndGivenUp()
     {
         using (PlayerRun run = new PlayerRun("town.txt", "activities.txt"))
