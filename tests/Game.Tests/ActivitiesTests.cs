@@ -1,4 +1,4 @@
-// Tests of the activities, the world boss, the element tower and resource grab, through the Player and the game's own code against the stand-in servers (login.txt and activities.txt).
+// Tests of the activities, the world boss, the element tower and resource grab, through the Player and the game's own code against the stand-in servers (login.txt and activities.txt; town.txt too for the buildings that open the last three).
 using System.Threading;
 using Xunit;
 
@@ -8,7 +8,7 @@ public class ActivitiesTests
     const string W = PlayerRun.WINDOW;
     const string BOX = PlayerRun.MESSAGE_BOX;
     const string CENTER = "\"UI Root (2D)/Camera/AnchorCenter/PanelUI";
-    const string TOAST = A + "/PanelUI 3 Toast\"";
+    const string TOAST = A + "/PanelUI 3 Toast";
     // 主界面上的活动按钮条中的各个活动 (按活动类型的排序号命名)
     const string BUTTONS = A + "/PanelUI/ActivityButtonList/m_objDragItem/";
     const string GAME = StandInServer.GAME;
