@@ -70,6 +70,12 @@ public static partial class Program
         RadioGroup("WndClanEventLog", typeof(ClanViewEventLog), "cks", "ckClanEvent", "ckMemberEvent");
         // 科技升级对话框的升级按钮是 upGrade (GuideConfig 按此点击)
         EngineLoop.AddPrefab("ClanDlgBless", "", Ref(typeof(ClanDlgBless), "btnUpGrade", "upGrade", typeof(UIImageButton)));
+        // 成员格的预制件不带格子脚本: 出征窗口建好格子后加上 ClanMemberSlot, 资源点的驻守设置加上 TeamMemberSlot (Slot.Create 取不到才加);
+        // 出征窗口的三个出战格 (CMD_G_FightTeam_Crusade 的三人)
+        NoScript("ClanMemberSlot", typeof(ClanMemberSlot));
+        EngineLoop.AddPrefab("WndClanCrusade", "", Elements(typeof(ClanViewCrusade), "slotCrusade", "Crusade0", "Crusade1", "Crusade2"));
+        // 召唤法阵的成员格: 加入按钮是格下的图片按钮 (ClanRelicSlot 按 GetComponentInChildren 找它, 开始时隐藏)
+        EngineLoop.AddPrefab("ClanRelicSlot", "btnJoin", typeof(UIImageButton));
         // 战队的资源点 (引导按 GOSpots/Spot1/btnCtrl 点击)
         EngineLoop.AddPrefab("ClanDlgSpot", "", Elements(typeof(ClanDlgSpot), "ClanSpots", "GOSpots/Spot1", "GOSpots/Spot2", "GOSpots/Spot3"));
         // 战队升级的需求: 每项是 goNeed 下的一格 (图标 Icon 与文字), 第一格是要击败的 BOSS (lbBoss 所在格, 复制它得到其余各格)

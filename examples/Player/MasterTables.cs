@@ -1,5 +1,4 @@
 // The Player's scene and prefab tables for the master's windows: details, bag, equipment, smithing, skills, talents, battle array, element power.
-using System;
 using UnityEngine;
 
 public static partial class Program
@@ -95,12 +94,6 @@ public static partial class Program
         EngineLoop.AddPrefab("WndInherit", "slotSrc", Name("SlotParent"));
         EngineLoop.AddPrefab("WndInherit", "slotDst", Name("SlotChild"));
         EngineLoop.AddPrefab("WndInherit", "btnInherit", Name("Button - Inherit"));
-    }
-
-    // 预制件不带与其同名的脚本
-    private static void NoScript(string prefab, Type script)
-    {
-        EngineLoop.AddPrefab(prefab, "", go => UnityEngine.Object.DestroyImmediate(go.GetComponent(script)));
     }
 
     private static void Tabs(string frame, params string[] windows)

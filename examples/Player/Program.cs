@@ -159,6 +159,12 @@ public static partial class Program
         };
     }
 
+    // 预制件不带与其同名的脚本 (代码放好物体后才加上它)
+    public static void NoScript(string prefab, Type script)
+    {
+        EngineLoop.AddPrefab(prefab, "", go => UnityEngine.Object.DestroyImmediate(go.GetComponent(script)));
+    }
+
     // 应用的 Java 部分: 包信息与 manifest 的 meta-data (平台地址来自 --platform, 渠道来自 --channel)
     public static void SetPlatform(string platform, string channel)
     {

@@ -115,10 +115,11 @@ public class ClanTests
     }
 
     [Fact]
-    public void ACreatedClanShowsItsMembersApprovesARequestInvitesDonatesUpgradesAScienceAndLogsEvents()
+    public void ACreatedClanShowsItsMembersApprovesARequestInvitesDonatesUpgradesAScienceLogsEventsSendsACrusadeAndFightsTheRelic()
     {
-        using (PlayerRun run = new PlayerRun("clan.txt"))
+        using (PlayerRun run = new PlayerRun("town.txt", "clan.txt"))
         {
+            const string CRUSADE = W + "/WndClanCrusade";
             string shown = run.Play(PlayerRun.TO_TOWN + CreateClan("新星队") + Show(W + "/WndClanInfo")
                 + Tap(W + "/WndClanInfo/btnDonate", 20) + Tap(W + "/WndClanInfo/pnDialog/ClanDlgDonate(Clone)/btnDonateFood", 20) + Show(TOAST)
                 + Tap(W + "/WndClanInfo/ClanViewFrame/Button2", 30) + Tap(W + "/WndClanManage/btnRequests", 30)
@@ -128,7 +129,11 @@ public class ClanTests
                 + Tap(W + "/WndClanManage/pnDialog/ClanDlgInvite(Clone)/pnClip/ClanMemberInviteEntry(Clone)/btnCtrl", 20) + Show(W + "/WndClanManage/pnDialog")
                 + Tap(W + "/WndClanManage/ClanViewFrame/Button1", 30) + Tap(W + "/WndClanScience/pnSci/1/btnUp", 20)
                 + Tap(W + "/WndClanScience/pnUnit/ClanDlgBless(Clone)/upGrade", 20) + Show(W + "/WndClanScience/pnSci")
-                + Tap(W + "/WndClanScience/ClanViewFrame/Button3", 30) + Show(W + "/WndClanEventLog/pnClip"));
+                + Tap(W + "/WndClanScience/ClanViewFrame/Button3", 30) + Show(W + "/WndClanEventLog/pnClip")
+                + Tap(W + "/WndClanEventLog/ClanViewFrame/Button4", 30) + "drag " + CRUSADE + "/pnClip/ClanMemberSlot(Clone)#1\" " + CRUSADE + "/Crusade1\"\nframes 10\n"
+                + Tap(CRUSADE + "/btnSave", 20) + Show(CRUSADE) + Show(TOAST) + Tap(CRUSADE + "/btnExit", 20)
+                + Tap(A + "/PanelGame/City/BuildingList/107Zaowuzhuyiji", 30) + Show(W + "/WndClanRelicView") + Tap(W + "/WndClanRelicView/btnSummon", 30)
+                + Show(W + "/WndClanRelicFight/goMember") + Tap(W + "/WndClanRelicFight/btnFight", 100) + "show");
             Assert.Equal("新星队", Converter.Bytes2Struct<CMD_G_FightTeam_Create>(run.Server.WaitFor(StandInServer.GAME, 32300, 120001, 0).data).cFightTeamName);
             Assert.Contains("lbName \"林中猎手\"", shown);
             Assert.Equal(20000, Converter.Bytes2Struct<CMD_G_FightTeam_Donate>(run.Server.WaitFor(StandInServer.GAME, 32300, 120020, 0).data).iFood);
@@ -139,6 +144,17 @@ public class ClanTests
             Assert.Equal(1, Converter.Bytes2Struct<CMD_G_FightTeamScienceUpGrade>(run.Server.WaitFor(StandInServer.GAME, 32300, 120059, 0).data).iScienceID);
             Assert.Contains("lbValue \"[692a00]LV1[-](1)\n+10\"", shown);
             Assert.Contains("lbEvent \"风之领主创建了战队\"", shown);
+            // 出征: 林中猎手放进第二个出战格, 保存
+            Assert.Contains("Crusade1\n    lbName \"[FFEEAC]林中猎手[-]\"", shown.Replace("\r", ""));
+            Assert.Equal(new uint[] { 0, 6003, 0 }, Converter.Bytes2Struct<CMD_G_FightTeam_Crusade>(run.Server.WaitFor(StandInServer.GAME, 32300, 120026, 0).data).dwPlayerID);
+            Assert.Contains("Label \"出战设置成功\"", shown);
+            // 遗迹: 召唤魔神, 三名成员入阵, 挑战在战斗场景中
+            Assert.Contains("lbBossName \"遗迹魔神\"", shown);
+            Assert.Equal(1, Converter.Bytes2Struct<CMD_G_FightTeamSummonBoss>(run.Server.WaitFor(StandInServer.GAME, 32300, 120061, 0).data).iBossIndex);
+            Assert.Contains("Label \"山谷游侠 lv.12", shown);
+            Assert.NotNull(run.Server.WaitFor(StandInServer.GAME, 32300, 120069, 0));
+            Assert.Contains("Battle Type: TeamBossPVE", shown);
+            Assert.Contains("BattleMain", shown);
         }
     }
 
@@ -166,8 +182,9 @@ public class ClanTests
             // 更新了参战数据后八强赛开始 (席位窗口向服务器要八强); 支持了一个战队后, 八强里有了自己的战队
             Thread final = PushAfter(run, 32900, 160025, "32900 160001 CMD_G_CrossBaseInfo {iStatus: 0}");
             Thread mine = PushAfter(run, 32900, 160018, eight + ", {iPos: 3, iGameServerID: 1, FightTeamInfo: {dwFTID: 801, cFightTeamName: \"新星队\"}}]}");
-            // 玩家在战队的事件窗口里时, 服务器开始了席位争夺战
-            string shown = run.Play(PlayerRun.TO_TOWN + Tap(A + "/PanelUI/btnClan", 30) + Tap(W + "/WndClanInfo/ClanViewFrame/Button3", 60) + Show(W + "/WndSCPvPSeat")
+            // 先从主界面的活动按钮条打开跨服战的活动 (类型 38 的按钮按排序号命名); 玩家在战队的事件窗口里时, 服务器开始了席位争夺战
+            string shown = run.Play(PlayerRun.TO_TOWN + Tap(A + "/PanelUI/ActivityButtonList/m_objDragItem/000003", 30) + Show(W + "/WndSCPvPActivity")
+                + Tap(W + "/WndSCPvPActivity/btnExit", 20) + Tap(A + "/PanelUI/btnClan", 30) + Tap(W + "/WndClanInfo/ClanViewFrame/Button3", 60) + Show(W + "/WndSCPvPSeat")
                 + Tap(W + "/WndSCPvPSeat/buttonRaceClan", 30) + Show(W + "/WndSCPvPSeat/pnUnit") + Tap(W + "/WndSCPvPSeat/buttonUpdateUser", 60)
                 + Tap(FE + "/Clan1/buttonSupport", 20) + Tap(FE + "/pnUnit/WndSCPvPSupport(Clone)/Bets/2", 1) + Tap(FE + "/pnUnit/WndSCPvPSupport(Clone)/buttonSupport", 40) + Show(TOAST)
                 + Tap(FE + "/buttonPopularRanking", 30) + Show(FE + "/pnUnit") + Tap(FE + "/buttonBattleReady", 20)
@@ -175,6 +192,7 @@ public class ClanTests
             seats.Join();
             final.Join();
             mine.Join();
+            Assert.Contains("Label - 1 \"[FFFF00]席位争夺赛\"", shown);
             Assert.Contains("Seat1\n    spIcon [om_txdyduiqi_3]\n  Seat2\n    spIcon [om_txdyduiqi_1]", shown.Replace("\r", ""));
             Assert.Contains("labelLeft \"远方之狼（2服）\n\"", shown);
             CMD_G_CSSupportApply support = Converter.Bytes2Struct<CMD_G_CSSupportApply>(run.Server.WaitFor(StandInServer.GAME, 32900, 160018, 0).data);
