@@ -15,6 +15,12 @@ public static partial class Program
         for (int i = 0; i < plaids.Length; i++)
             plaids[i] = "m_turntable/" + i;
         EngineLoop.AddPrefab("LotteryActivitiesPanel", "m_turntable", Elements(typeof(PrizesTurntable), "m_plaids", plaids));
+        // 转盘的摇杆: 球 (Rocker/Ball) 上的按钮 BtRocker 被拖动时带着球 (NGUI 的 UIDragObject, 只在竖直方向), 放开时球已过摇杆的中间
+        // (BtRocker 的 m_midPosition, 在球的静止处之下 125) 就抽奖; 摇杆的底端在中间之下同样远 (BtRocker 让摇杆以中间翻转)
+        EngineLoop.AddPrefab("LotteryActivitiesPanel", "Rocker/Ball/BtRocker", typeof(BtRocker), typeof(UIDragObject));
+        EngineLoop.AddPrefab("LotteryActivitiesPanel", "Rocker/Ball/BtRocker", Ref(typeof(UIDragObject), "target", "Rocker/Ball"));
+        EngineLoop.AddPrefab("LotteryActivitiesPanel", "Rocker/Ball/BtRocker", Field(typeof(UIDragObject), "scale", new Vector3(0f, 1f, 0f)));
+        EngineLoop.AddPrefab("LotteryActivitiesPanel", "Rocker/Foot", Field(typeof(Transform), "localPosition", new Vector3(0f, -250f, 0f)));
         // 龙珠: 集齐七颗后可许的两种愿 (各带其龙珠表的编号, 同 PanelDragonBallInfo 列出的 101, 102)
         EngineLoop.AddPrefab("WndDragonBall", "", Elements(typeof(WndDragonBall), "wishingBallSlots", "Wish1", "Wish2"));
         EngineLoop.AddPrefab("WndDragonBall", "Wish1", Field(typeof(WishingBallSlot), "index", 101));

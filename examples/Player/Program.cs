@@ -349,8 +349,8 @@ public static partial class Program
         return true;
     }
 
-    // 拖放, 如 NGUI 的相机: 在 FROM 上按下, 按住拖动 0.6 秒 (长按在 0.5 秒), 在 TO 上放开: 射线打中 TO,
-    // FROM 收到 OnPress(false), TO 收到 OnDrop(FROM)
+    // 拖放, 如 NGUI 的相机: 在 FROM 上按下, 按住 (微微移动) 拖动 0.6 秒 (长按在 0.5 秒), 触点再移到 TO 在屏幕上的位置,
+    // 在 TO 上放开: 射线打中 TO, FROM 收到 OnPress(false), TO 收到 OnDrop(FROM)
     public static bool Drag(string from, string to)
     {
         GameObject src = Find(from);
@@ -360,15 +360,28 @@ public static partial class Program
             Console.WriteLine("no active objects at " + from + " and " + to);
             return false;
         }
+        UICamera ui = UICamera.FindCameraForLayer(src.layer);
+        Camera cam = ui != null ? ui.cachedCamera : null;
+        Vector2 start = cam != null ? (Vector2)cam.WorldToScreenPoint(src.transform.position) : Vector2.zero;
+        Vector2 end = cam != null ? (Vector2)cam.WorldToScreenPoint(dst.transform.position) : Vector2.zero;
+        UICamera.MouseOrTouch touch = new UICamera.MouseOrTouch { pressed = src, current = src, pos = start };
         EngineLoop.Post(delegate
         {
+            UICamera.currentCamera = cam;
+            UICamera.currentTouch = touch;
             src.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
             src.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         });
-        for (int i = 0; i < 15; i++)
+        for (int i = 0; i <= 15; i++)
         {
             Frames(1);
-            EngineLoop.Post(delegate { src.SendMessage("OnDrag", new Vector2(1f, 0f), SendMessageOptions.DontRequireReceiver); });
+            bool held = i < 15;
+            EngineLoop.Post(delegate
+            {
+                touch.delta = held ? new Vector2(1f, 0f) : end - touch.pos;
+                touch.pos += touch.delta;
+                src.SendMessage("OnDrag", touch.delta, SendMessageOptions.DontRequireReceiver);
+            });
         }
         Frames(1);
         EngineLoop.Post(delegate

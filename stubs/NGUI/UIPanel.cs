@@ -1,4 +1,4 @@
-// Stand-in for NGUI: UIPanel, UIDraggablePanel, UIDragPanelContents, UIDragObject and SpringPanel as plain state (dragging is not simulated; SpringPanel moves on game time).
+// Stand-in for NGUI: UIPanel, UIDraggablePanel, UIDragPanelContents, UIDragObject and SpringPanel as plain state (a panel's dragging is not simulated; UIDragObject moves its target with the touch; SpringPanel moves on game time).
 using UnityEngine;
 
 public class UIPanel : MonoBehaviour
@@ -78,6 +78,36 @@ public class UIDragObject : MonoBehaviour
     public float momentumAmount = 35f;
     public bool restrictWithinPanel = false;
     public DragEffect dragEffect = DragEffect.MomentumAndSpring;
+
+    bool mPressed;
+    Vector3 mLastPos;
+
+    // 如 NGUI: 按下时记下触点的世界位置, 拖动时目标随触点移动 (在目标自身的轴上乘以 scale); 没有惯性
+    void OnPress(bool pressed)
+    {
+        if (enabled && target != null)
+        {
+            mPressed = pressed;
+            mLastPos = TouchPoint();
+        }
+    }
+
+    void OnDrag(Vector2 delta)
+    {
+        if (!mPressed || !enabled || target == null)
+            return;
+        Vector3 pos = TouchPoint();
+        Vector3 offset = Vector3.Scale(Quaternion.Inverse(target.rotation) * (pos - mLastPos), scale);
+        mLastPos = pos;
+        target.position += target.rotation * offset;
+    }
+
+    // 触点 (UICamera.currentTouch) 在世界中的位置
+    static Vector3 TouchPoint()
+    {
+        Camera cam = UICamera.currentCamera;
+        return cam == null || UICamera.currentTouch == null ? Vector3.zero : cam.ScreenToWorldPoint(UICamera.currentTouch.pos);
+    }
 }
 
 // 把物体 (面板) 弹簧般移向 target; 面板的裁剪范围随之反向移动, 内容看上去留在原处

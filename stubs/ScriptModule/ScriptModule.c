@@ -3,8 +3,9 @@
    that a run or a test wrote there (tables.bin, written from rows in the server script's form by the Player's --tables,
    see stubs/Servers/Payload.cs): each row a function's name, its key arguments and the row's bytes, made with the game's
    own structs. A lookup finds the row of its function and keys and copies it into the caller's struct (1), else leaves
-   the struct alone (0); a list copies its ints into the caller's buffer and gives how many; formulas have no rows and
-   give 0. Built into libScriptModule.so by Game.csproj. */
+   the struct alone (0); a list copies its ints into the caller's buffer and gives how many (a list of a table's structs
+   copies all the rows of its lookup, one after another); formulas have no rows and give 0. Built into libScriptModule.so
+   by Game.csproj. */
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -104,6 +105,23 @@ static int List(const Row* r, int** pBuffer, int buffLen)
     return n;
 }
 
+/* 一张表的全部行 (任何键, 按其次序) 一个接一个复制到调用者的缓冲 (不超过其字节数), 给复制的行数 */
+static int All(const char* name, char** pBuffer, int buffLen)
+{
+    int n = 0, used = 0;
+    for (int i = 0; i < s_count; i++)
+    {
+        if (strcmp(s_rows[i].name, name) != 0)
+            continue;
+        if (used + s_rows[i].size > buffLen)
+            break;
+        memcpy(*pBuffer + used, s_rows[i].data, s_rows[i].size);
+        used += s_rows[i].size;
+        n++;
+    }
+    return n;
+}
+
 static int Int(const Row* r)
 {
     int v = 0;
@@ -112,7 +130,8 @@ static int Int(const Row* r)
     return v;
 }
 
-/* 查一行: 键在前, 输出的结构 (或 int) 在后; 填: 同样但无返回; 列表: 键, 缓冲, 其字节数; 值: 行里的一个 int; 有没有这一行 */
+/* 查一行: 键在前, 输出的结构 (或 int) 在后; 填: 同样但无返回; 列表: 键, 缓冲, 其字节数; 全部: 查找函数 T 的各行 (结构) 进缓冲;
+   值: 行里的一个 int; 有没有这一行 */
 #define LOOKUP1(F) int F(int a, void* out) { return Copy(Find(#F, 1, a, 0, 0), out); }
 #define LOOKUP2(F) int F(int a, int b, void* out) { return Copy(Find(#F, 2, a, b, 0), out); }
 #define LOOKUP3(F) int F(int a, int b, int c, void* out) { return Copy(Find(#F, 3, a, b, c), out); }
@@ -120,6 +139,7 @@ static int Int(const Row* r)
 #define FILL1(F) void F(int a, void* out) { Copy(Find(#F, 1, a, 0, 0), out); }
 #define LIST0(F) int F(int** pBuffer, int buffLen) { return List(Find(#F, 0, 0, 0, 0), pBuffer, buffLen); }
 #define LIST1(F) int F(int a, int** pBuffer, int buffLen) { return List(Find(#F, 1, a, 0, 0), pBuffer, buffLen); }
+#define ALL0(F, T) int F(char** pBuffer, int buffLen) { return All(#T, pBuffer, buffLen); }
 #define VALUE0(F) int F(void) { return Int(Find(#F, 0, 0, 0, 0)); }
 #define VALUE1(F) int F(int a) { return Int(Find(#F, 1, a, 0, 0)); }
 #define VALUE2(F) int F(int a, int b) { return Int(Find(#F, 2, a, b, 0)); }
@@ -186,7 +206,7 @@ LOOKUP2(G_GetEquipForge)
 LOOKUP2(G_GetEnchantData)
 LOOKUP2(G_GetEnchantUpgrade)
 LOOKUP1(G_GetEnchantReward)
-LIST0(G_GetALLEnchantReward)
+ALL0(G_GetALLEnchantReward, G_GetEnchantReward)
 LOOKUP1(G_GetElmMarrow)
 LOOKUP1(G_GetElmRubble)
 LOOKUP2(G_GetElmUpgrade)

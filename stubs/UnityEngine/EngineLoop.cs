@@ -404,15 +404,16 @@ namespace UnityEngine
             c.m_Destroyed = true;
         }
 
-        // 如 Unity, 物体自身先收到 OnDestroy, 其时子物体还在 (可被移出, 如回收池), 再到余下的子物体
+        // 如 Unity, 物体自身先收到 OnDestroy, 其时它与它的组件 (transform) 和子物体都还在 (子物体可被移出, 如回收池), 再到余下的子物体
         private static void DestroyTree(GameObject go)
         {
             foreach (Component c in go.m_Components.ToArray())
             {
                 if (c is MonoBehaviour)
                     ForgetBehaviour((MonoBehaviour)c);
-                c.m_Destroyed = true;
             }
+            foreach (Component c in go.m_Components.ToArray())
+                c.m_Destroyed = true;
             go.m_Destroyed = true;
             s_Objects.Remove(go);
             foreach (Transform child in go.transform.m_Children.ToArray())

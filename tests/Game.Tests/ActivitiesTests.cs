@@ -108,6 +108,22 @@ public class ActivitiesTests
         }
     }
 
+    [Fact]
+    public void PullingTheTurntablesLeverDrawsAPrize()
+    {
+        using (PlayerRun run = new PlayerRun("activities.txt"))
+        {
+            // 摇杆的球拖到底端 (过了中间), 放开时抽奖; 转盘转完 (15 秒) 显示奖品
+            string lever = W + "/LotteryActivitiesPanel/Rocker/";
+            string shown = run.Play(PlayerRun.TO_TOWN + Tap(BUTTONS + "000005", 30) + "drag " + lever + "Ball/BtRocker\" " + lever + "Foot\"\nframes 400\n"
+                + Show(W + "/LotteryActivitiesPanel/m_lbTime") + Show(TOAST) + Show(A + "/PanelUI/m_lbGold"));
+            Assert.Equal(1, Converter.Bytes2Struct<CMD_G_TurntableDrawRequest>(run.Server.WaitFor(GAME, 31700, 105009, 0).data).iTurntableID);
+            Assert.Contains("m_lbTime \"今日剩余次数：0\"", shown);
+            Assert.Contains("Label \"[00FF00]+1000[-]\"", shown);
+            Assert.Contains("m_lbGold \"6000\"", shown);
+        }
+    }
+
     const string CDKEY = PlayerRun.TO_TOWN + "tap " + BUTTONS + "000002\"\nframes 30\n";
 
     [Fact]

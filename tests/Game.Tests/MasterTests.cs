@@ -171,7 +171,7 @@ public class MasterTests
     }
 
     [Fact]
-    public void TheWeaponsLevelIsInheritedAndTheTempleEnchantsAtTheTablesCost()
+    public void TheWeaponsLevelIsInheritedAndTheTempleEnchantsAtTheTablesCostAndGivesItsFirstChest()
     {
         using (PlayerRun run = new PlayerRun("master.txt"))
         {
@@ -180,7 +180,8 @@ public class MasterTests
                 + Drag(inherit + "/Panel - Entries/101", inherit + "/SlotParent") + Drag(inherit + "/Panel - Entries/105", inherit + "/SlotChild")
                 + Tap(inherit + "/Button - Inherit", 30) + Show(inherit + "/SlotChild/Label") + Tap(inherit + "/btnExit", 20)
                 + Tap(A + "/PanelGame/City/BuildingList/108Fumoshendian", 20) + Tap(W + "/BuildingFunctionPanel/BtList/32", 40) + Show(W + "/WndEnchant/goCost")
-                + Tap(W + "/WndEnchant/btnEnchant", 30) + Show(A + "/PanelUI 3 Toast") + Show(A + "/PanelUI/m_lbGold"));
+                + Tap(W + "/WndEnchant/btnEnchant", 30) + Show(A + "/PanelUI 3 Toast") + Show(A + "/PanelUI/m_lbGold")
+                + Tap(W + "/WndEnchant/btItemReward", 30) + Tap(W + "/MasterEnchantReward/m_objRewardList/00001/m_btGet", 30) + Show(W + "/MasterEnchantReward"));
             CMD_G_InheritEquip sent = Sent<CMD_G_InheritEquip>(run, 30400, 21280);
             Assert.Equal(101, sent.idxSrc);
             Assert.Equal(105, sent.idxDst);
@@ -191,6 +192,11 @@ public class MasterTests
             Assert.Equal(1, enchant.iIDX);
             Assert.Contains("新的附魔位激活！[00FF00]【宙斯】[-]", shown);
             Assert.Contains("m_lbGold \"4500\"", shown);
+            // 附魔的宝箱: 第一个 (攻击已激活) 领取, 第二个还没达成
+            Assert.Equal(1u, Sent<CMD_G_EnchantReward>(run, 30400, 17221).iIndex);
+            Assert.Contains("m_lbDesc \"激活宙斯的攻击\"", shown);
+            Assert.Contains("m_btGet \"已领取\"", shown);
+            Assert.Contains("m_btGet \"未达成\"", shown);
         }
     }
 
