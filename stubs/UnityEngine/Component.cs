@@ -144,6 +144,8 @@ namespace UnityEngine
         internal object m_Waiting;
         internal double m_WaitUntil;
         internal bool m_Done;
+        // 上一步所在帧的游戏时间: 本帧开始 (或已走过一步) 的协程下一帧才继续, 如 Unity
+        internal double m_SteppedAt = -1;
     }
 
     public class MonoBehaviour : Behaviour

@@ -234,15 +234,14 @@ namespace UnityEngine
             }
         }
 
+        // 帧末销毁到期的物体; 其 OnDestroy 中又要销毁的 (如回收池拿走的格子上的脚本) 同在本帧销毁
         private static void EndOfFrame()
         {
-            foreach (DestroyEntry d in s_Destroys.ToArray())
+            DestroyEntry due;
+            while ((due = s_Destroys.Find(d => d.time <= s_Time)) != null)
             {
-                if (d.time <= s_Time)
-                {
-                    s_Destroys.Remove(d);
-                    DestroyNow(d.obj);
-                }
+                s_Destroys.Remove(due);
+                DestroyNow(due.obj);
             }
             if (s_PendingLevel != null)
                 LoadPendingLevel();
@@ -616,7 +615,7 @@ namespace UnityEngine
         {
             foreach (Coroutine co in s_Coroutines.ToArray())
             {
-                if (co.m_Done || Waiting(co))
+                if (co.m_Done || co.m_SteppedAt == s_Time || Waiting(co))
                     continue;
                 Step(co);
             }
@@ -624,6 +623,7 @@ namespace UnityEngine
 
         private static void Step(Coroutine co)
         {
+            co.m_SteppedAt = s_Time;
             bool more;
             try
             {
