@@ -60,6 +60,8 @@ public static partial class Program
         // 宠物场 (驯龙场的面板): 升级花费的六格在 Cost 下 (没有升级时 BuildingUpgradePanel 隐藏它们的父物体)
         EngineLoop.AddPrefab("PetFieldPanel", "", Elements(typeof(BuildingUpgradePanel), "m_cost", "Cost/0", "Cost/1", "Cost/2", "Cost/3", "Cost/4", "Cost/5"));
 
+        // 宠物场的训练: 预制件 BuildingPanel/ProductPanel 是只有生产项的面板 ProductOnlyPanel (PetFieldPanel.ClickTrain 向它发 InitBaseInfo)
+        EngineLoop.AddPrefab("ProductPanel", "", typeof(ProductOnlyPanel));
         // 洞穴的探索项 (PetCavePanel 按 ProductItemNew 用它)
         EngineLoop.AddPrefab("ProductItemCave", "", typeof(ProductItemNew));
 

@@ -162,10 +162,15 @@ public class DailyTests
             string field = IN_TOWN + "tap " + A + "/PanelGame/City/BuildingList/11Xunlongchang\"\nframes 20\ntap " + W + "/BuildingFunctionPanel/BtList/11\"\nframes 20\n";
             string shown = run.Play(field + "tap " + W + "/BuildingUpgradePanel/m_btHatch\"\nframes 20\nshow " + W + "\"\ntap " + W + "/PetHatchPanel/m_btHatch\"\nframes 40\n"
                 + field + "tap " + W + "/BuildingUpgradePanel/m_btFeed\"\nframes 20\ntap " + W + "/PetTrainPanelMain/m_PetList/PetItemButton2\"\nframes 10\n"
-                + "tap " + W + "/PetTrainPanelMain/m_petTrainInfoPanel/m_btFeed\"\nframes 20\nshow " + A + "/PanelUI\"\nshow " + W + "\"");
+                + "tap " + W + "/PetTrainPanelMain/m_petTrainInfoPanel/m_btFeed\"\nframes 20\nshow " + A + "/PanelUI\"\nshow " + W + "\"\n"
+                + field + "tap " + W + "/BuildingUpgradePanel/m_btTrain\"\nframes 20\ntap " + W + "/ProductPanel/601/m_btProduct\"\nframes 20");
             push.Join();
             Assert.Equal(14001, Converter.Bytes2Struct<CMD_G_PetBornRequest>(run.Server.WaitFor(StandInServer.GAME, 31400, 103001, 0).data).iEggID);
             Assert.Equal(2, Converter.Bytes2Struct<CMD_G_PetHungerRequest>(run.Server.WaitFor(StandInServer.GAME, 31400, 103026, 0).data).iIndex);
+            // 训练: 宠物场的生产项
+            CMD_G_Product train = Converter.Bytes2Struct<CMD_G_Product>(run.Server.WaitFor(StandInServer.GAME, 30300, 13023, 0).data);
+            Assert.Equal(11, train.iBID);
+            Assert.Equal(601, train.iType);
             Assert.Contains("m_lbName \"火龙蛋\"", shown);
             Assert.Contains("m_labelName \"火龙<1>在休息0\"", shown);
             // 登录时的宠物 (30001 113, 城镇载入后由 PetMain 收到)

@@ -23,6 +23,7 @@ public class ProductOnlyPanel : BaseBuildingPanel
             for (int i = 0; i < productlist.iNum; i++)
             {
                 ProductItemNew.CreateNomal(productlist.iProductList[i], m_Bulding, gameObject, delegate(GameObject go) {
+                    GlobalMethod.RegistObjectMessage(go, gameObject, "ClickProduct", UIButtonMessage.Trigger.OnClick, true);
                 });
             }
         }
