@@ -178,14 +178,16 @@ public class ClanTests
             run.Server.On(StandInServer.GAME, 30001, 0, 32300, 120030, "CMD_G_FightTeamBase {dwFTID: 801, cFightTeamName: \"新星队\", dwBossUID: 5001, cBossName: \"风之领主\", iGrade: 1, nMember: 1}");
             const string FE = W + "/WndSCPvPFinalEight";
             string eight = "32900 160007 CMD_G_CSFinalEight {fe: [{iPos: 1, iGameServerID: 2, FightTeamInfo: {dwFTID: 901, cFightTeamName: \"远方之狼\"}}, {iPos: 2, iGameServerID: 3, FightTeamInfo: {dwFTID: 902, cFightTeamName: \"北境守卫\"}}";
-            Thread seats = PushAfter(run, 32300, 120036, "32900 160001 CMD_G_CrossBaseInfo {iStatus: 4}", "32900 160005 CMD_G_CSSeatFightInfo {iPos: [0, 2, 0, 0, 0, 0, 0, 0], iQualification: 1}");
+            Thread seats = PushAfter(run, 32300, 120036, "32900 160001 CMD_G_CrossBaseInfo {iStatus: 4}", "32900 160005 CMD_G_CSSeatFightInfo {iPos: [0, 2, 0, 0, 0, 0, 0, 0], iQualification: 1, "
+                + "csfr: [{index: \"1\", cLeftFightTeamName: \"远方之狼\", cRightFightTeamName: \"新星队\", iWiner: 1, iLeftGameServerID: 2, iRightGameServerID: 1, iLeftPos: 1, iRightPos: 2}]}");
             // 更新了参战数据后八强赛开始 (席位窗口向服务器要八强); 支持了一个战队后, 八强里有了自己的战队
             Thread final = PushAfter(run, 32900, 160025, "32900 160001 CMD_G_CrossBaseInfo {iStatus: 0}");
             Thread mine = PushAfter(run, 32900, 160018, eight + ", {iPos: 3, iGameServerID: 1, FightTeamInfo: {dwFTID: 801, cFightTeamName: \"新星队\"}}]}");
             // 先从主界面的活动按钮条打开跨服战的活动 (类型 38 的按钮按排序号命名); 玩家在战队的事件窗口里时, 服务器开始了席位争夺战
             string shown = run.Play(PlayerRun.TO_TOWN + Tap(A + "/PanelUI/ActivityButtonList/m_objDragItem/000003", 30) + Show(W + "/WndSCPvPActivity")
                 + Tap(W + "/WndSCPvPActivity/btnExit", 20) + Tap(A + "/PanelUI/btnClan", 30) + Tap(W + "/WndClanInfo/ClanViewFrame/Button3", 60) + Show(W + "/WndSCPvPSeat")
-                + Tap(W + "/WndSCPvPSeat/buttonRaceClan", 30) + Show(W + "/WndSCPvPSeat/pnUnit") + Tap(W + "/WndSCPvPSeat/buttonUpdateUser", 60)
+                + Tap(W + "/WndSCPvPSeat/buttonRaceClan", 30) + Show(W + "/WndSCPvPSeat/pnUnit") + Tap(W + "/WndSCPvPSeat/buttonMyRace", 30) + Show(W + "/WndSCPvPSeat")
+                + Tap(W + "/WndSCPvPSeat/buttonUpdateUser", 60)
                 + Tap(FE + "/Clan1/buttonSupport", 20) + Tap(FE + "/pnUnit/WndSCPvPSupport(Clone)/Bets/2", 1) + Tap(FE + "/pnUnit/WndSCPvPSupport(Clone)/buttonSupport", 40) + Show(TOAST)
                 + Tap(FE + "/buttonPopularRanking", 30) + Show(FE + "/pnUnit") + Tap(FE + "/buttonBattleReady", 20)
                 + Tap(FE + "/pnUnit/WndSCPvPBattleReady(Clone)/buttonPowerUpgrade", 20) + Show(FE + "/pnUnit/WndSCPvPBattleReady(Clone)"));
@@ -195,6 +197,8 @@ public class ClanTests
             Assert.Contains("Label - 1 \"[FFFF00]席位争夺赛\"", shown);
             Assert.Contains("Seat1\n    spIcon [om_txdyduiqi_3]\n  Seat2\n    spIcon [om_txdyduiqi_1]", shown.Replace("\r", ""));
             Assert.Contains("labelLeft \"远方之狼（2服）\n\"", shown);
+            // 席位战的战报
+            Assert.Contains("labelLeftClan \"远方之狼（2服）\"\n        labelRightClan \"新星队（1服）\"", shown.Replace("\r", ""));
             CMD_G_CSSupportApply support = Converter.Bytes2Struct<CMD_G_CSSupportApply>(run.Server.WaitFor(StandInServer.GAME, 32900, 160018, 0).data);
             Assert.Equal(901u, support.iFightTeamID);
             Assert.Equal(2, support.iIndex);
