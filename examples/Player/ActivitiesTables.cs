@@ -1,5 +1,4 @@
 // The Player's scene and prefab tables for resource grab, element tower, world boss and the activities.
-using System;
 using UnityEngine;
 
 public static partial class Program
@@ -38,10 +37,6 @@ public static partial class Program
         EngineLoop.AddPrefab("WndWorldBossBattle", "", Elements(typeof(WndWorldBossBattle), "encourageIcon", "btEncourageNormal/Cost", "btEncourageDiamond/Cost", "btEncourageProp/Cost"));
         // 世界 BOSS 的战斗结果: 返回城镇的按钮 (BtBackToDuplicate 对此类战斗回城)
         EngineLoop.AddPrefab("WndBossBattleResult", "btBack", typeof(BtBackToDuplicate));
-        // 元素之塔的战斗结果: 通关胜利的一页也带 WndBrMobWin (BattleMain 对塔的胜利在其子物体中找它), 其两个奖励物品格与底图
-        EngineLoop.AddPrefab("WndBattleResult", "m_WndTowerWin", typeof(WndBrMobWin));
-        EngineLoop.AddPrefab("WndBattleResult", "m_WndTowerWin", Elements(typeof(WndBrMobWin), "itemReward", "m_WndTowerWin/Item0", "m_WndTowerWin/Item1"));
-        EngineLoop.AddPrefab("WndBattleResult", "m_WndTowerWin", Elements(typeof(WndBrMobWin), "m_ItemBg", "m_WndTowerWin/ItemBg0", "m_WndTowerWin/ItemBg1"));
         // 奖励窗口: 推送的礼物 (补偿) 一页 (MainUI.OnButtonReward 打开 WndRewardPush)
         EngineLoop.AddPrefab("WndRewardPush", "", typeof(RewardPushWnd));
         // 礼物格的底图 (Unit.Enable 按它的精灵名找领取前后的样子)

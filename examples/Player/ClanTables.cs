@@ -1,6 +1,5 @@
 // The Player's scene and prefab tables for arena, leaderboards, clan and the cross-server clan fight.
 using System;
-using System.Reflection;
 using UnityEngine;
 
 public static partial class Program
@@ -106,32 +105,6 @@ public static partial class Program
         EngineLoop.AddPrefab("WndSCPvPBattleReady", "Clan2", Elements(typeof(SCPvPBattleClan), "memberPower", "Clan2/Member1", "Clan2/Member2", "Clan2/Member3"));
         // 查看玩家: 六个装备格, 格名是装备位 (11~16, 同 MasterItem.slotEquip), ViewPlayerBaseInfo 按格名放装备
         EngineLoop.AddPrefab("WndMasterInfo", "ViewBase", Elements(typeof(ViewPlayerBaseInfo), "mSlotEquip", "ViewBase/11", "ViewBase/12", "ViewBase/13", "ViewBase/14", "ViewBase/15", "ViewBase/16"));
-    }
-
-    // 各窗口的导航按钮 path<first>, path<first + 1>, ...: 依次打开 windows 的窗口
-    private static void NavigationButtons(string path, int first, params string[] windows)
-    {
-        foreach (string window in windows)
-        {
-            for (int i = 0; i < windows.Length; i++)
-            {
-                EngineLoop.AddPrefab(window, path + (first + i), typeof(ButtonWnd));
-                EngineLoop.AddPrefab(window, path + (first + i), Field(typeof(ButtonWnd), "StrWnd", windows[i]));
-                EngineLoop.AddPrefab(window, path + (first + i), Field(typeof(ButtonWnd), "startsChecked", window == windows[i]));
-            }
-        }
-    }
-
-    // 单选组: owner 的数组 field 的各项, 第一项开始时选中
-    private static void RadioGroup(string prefab, Type owner, string field, params string[] boxes)
-    {
-        EngineLoop.AddPrefab(prefab, "", Elements(owner, field, boxes));
-        foreach (string box in boxes)
-        {
-            EngineLoop.AddPrefab(prefab, box, Receiver("OnActivate", ""));
-            EngineLoop.AddPrefab(prefab, box, Ref(typeof(UICheckbox), "radioButtonRoot", "", typeof(Transform)));
-            EngineLoop.AddPrefab(prefab, box, Field(typeof(UICheckbox), "startsChecked", box == boxes[0]));
-        }
     }
 
     // 图片按钮的图是按钮下的 Background

@@ -1,5 +1,4 @@
 // The Player's scene and prefab tables for daily sign-in and quests, tasks, chat, friends, feedback, pets, sacrifice, VIP.
-using System;
 using UnityEngine;
 
 public static partial class Program
@@ -15,10 +14,7 @@ public static partial class Program
             EngineLoop.AddPrefab("WndDaily", "SignIn" + day, Field(typeof(SignInEntry), "Day", day));
         }
         // 签到与活跃度两页的切换 (CheckDailyFunc 找 GOCheck/Button0, Button1): 未选中的一页打开它的窗口
-        DailyTab("WndDaily", "GOCheck/Button0", "WndDaily", true);
-        DailyTab("WndDaily", "GOCheck/Button1", "WndActive", false);
-        DailyTab("WndActive", "GOCheck/Button0", "WndDaily", false);
-        DailyTab("WndActive", "GOCheck/Button1", "WndActive", true);
+        NavigationButtons("GOCheck/Button", 0, "WndDaily", "WndActive");
         // 活跃度: 五级奖励各有其格, 领取按钮与已领取的标记
         EngineLoop.AddPrefab("WndActive", "", typeof(MasterActive));
         EngineLoop.AddPrefab("WndActive", "", Elements(typeof(MasterActive), "goLevels", "Level1", "Level2", "Level3", "Level4", "Level5"));
@@ -57,8 +53,6 @@ public static partial class Program
 
         // 宠物: 城镇里的 PetMain (宠物消息的处理者, 城里走动的宠物的容器, PetModel 按名字找它)
         EngineLoop.AddScene("Town", "PetMain", typeof(PetMain));
-        // 宠物场 (驯龙场的面板): 升级花费的六格在 Cost 下 (没有升级时 BuildingUpgradePanel 隐藏它们的父物体)
-        EngineLoop.AddPrefab("PetFieldPanel", "", Elements(typeof(BuildingUpgradePanel), "m_cost", "Cost/0", "Cost/1", "Cost/2", "Cost/3", "Cost/4", "Cost/5"));
 
         // 宠物场的训练: 预制件 BuildingPanel/ProductPanel 是只有生产项的面板 ProductOnlyPanel (PetFieldPanel.ClickTrain 向它发 InitBaseInfo)
         EngineLoop.AddPrefab("ProductPanel", "", typeof(ProductOnlyPanel));
@@ -73,13 +67,5 @@ public static partial class Program
         EngineLoop.AddScene("Town", ANCHOR + "PanelUI/m_lbVipGrade", typeof(ButtonVIP));
         EngineLoop.AddPrefab("WndRewardVIP", "", typeof(RewardVipWnd));
         EngineLoop.AddPrefab("WndRewardRank", "", typeof(RewardRankWnd));
-    }
-
-    // 页签: 打开的窗口, 是否为本页
-    private static void DailyTab(string prefab, string path, string wnd, bool current)
-    {
-        EngineLoop.AddPrefab(prefab, path, typeof(ButtonWnd));
-        EngineLoop.AddPrefab(prefab, path, Field(typeof(ButtonWnd), "StrWnd", wnd));
-        EngineLoop.AddPrefab(prefab, path, Field(typeof(ButtonWnd), "startsChecked", current));
     }
 }

@@ -85,8 +85,8 @@ public static partial class Program
         // 天赋窗口的学习按钮: 其图片是按钮上的精灵 (MasterTalent.Awake 就设它)
         EngineLoop.AddPrefab("WndTalent", "btnLearn", Ref(typeof(UIImageButton), "target", "btnLearn"));
         // 窗口的页签 (ButtonWnd, 点未选中的一页开其窗口; 本窗口的一页开始时选中): 领主 (MasterWnd.CheckMasterFunc 的次序) 与铁匠铺 (CheckSmithyFunc)
-        Tabs("MasterFrame", "WndItem", "WndDetail", "WndRank", "WndTalent", "WndEnchant");
-        Tabs("SmithyFrame", "WndSmithing", "WndEmbed", "WndDesign", "WndForge");
+        NavigationButtons("MasterFrame/Button", 0, "WndItem", "WndDetail", "WndRank", "WndTalent", "WndEnchant");
+        NavigationButtons("SmithyFrame/Button", 0, "WndSmithing", "WndEmbed", "WndDesign", "WndForge");
         // 铁匠铺窗口的装备列表 (ForgeWnd.pnChip) 在 "Panel - Entries" 下 (引导按 "WndSmithing/Panel - Entries/<格>" 点)
         foreach (string wnd in new string[] { "WndSmithing", "WndEmbed", "WndDesign", "WndForge", "WndInherit" })
             EngineLoop.AddPrefab(wnd, "pnChip", Name("Panel - Entries"));
@@ -94,18 +94,5 @@ public static partial class Program
         EngineLoop.AddPrefab("WndInherit", "slotSrc", Name("SlotParent"));
         EngineLoop.AddPrefab("WndInherit", "slotDst", Name("SlotChild"));
         EngineLoop.AddPrefab("WndInherit", "btnInherit", Name("Button - Inherit"));
-    }
-
-    private static void Tabs(string frame, params string[] windows)
-    {
-        foreach (string wnd in windows)
-        {
-            for (int i = 0; i < windows.Length; i++)
-            {
-                EngineLoop.AddPrefab(wnd, frame + "/Button" + i, typeof(ButtonWnd));
-                EngineLoop.AddPrefab(wnd, frame + "/Button" + i, Field(typeof(ButtonWnd), "StrWnd", windows[i]));
-                EngineLoop.AddPrefab(wnd, frame + "/Button" + i, Field(typeof(ButtonWnd), "startsChecked", windows[i] == wnd));
-            }
-        }
     }
 }

@@ -55,6 +55,16 @@ public static partial class Program
         EngineLoop.AddPrefab("MessageBox", "ckPrompt", Receiver("OnActivate", ""));
         // 物品格的底图: 选中时 Unit.Toggle 按它的图名换样子 (奖励窗口, 首充窗口...)
         EngineLoop.AddPrefab("ItemSlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
+        // 战斗结果窗口 (各种战斗共用, WndBattleResult 带 WndBattleResultNew): 打怪胜利与元素之塔通关胜利的两页带 WndBrMobWin
+        // (BattleMain 对塔的胜利在其子物体中找它), 各有两个奖励物品格与底图; 返回的按钮
+        EngineLoop.AddPrefab("WndBattleResult", "", typeof(WndBattleResultNew));
+        foreach (string page in new string[] { "m_WndMobWin", "m_WndTowerWin" })
+        {
+            EngineLoop.AddPrefab("WndBattleResult", page, typeof(WndBrMobWin));
+            EngineLoop.AddPrefab("WndBattleResult", page, Elements(typeof(WndBrMobWin), "itemReward", page + "/Item0", page + "/Item1"));
+            EngineLoop.AddPrefab("WndBattleResult", page, Elements(typeof(WndBrMobWin), "m_ItemBg", page + "/ItemBg0", page + "/ItemBg1"));
+        }
+        EngineLoop.AddPrefab("WndBattleResult", "btBack", typeof(BtBackToDuplicate));
         // 各类玩法的场景与预制件 (各在其文件中)
         FillTown();
         FillMaster();
@@ -157,6 +167,32 @@ public static partial class Program
             }
             f.SetValue(go.GetComponent(type), f.FieldType.IsArray ? a : Activator.CreateInstance(f.FieldType, a));
         };
+    }
+
+    // 窗口的导航按钮 (ButtonWnd) path<first>, path<first + 1>, ...: 依次打开 windows 的窗口, 本窗口的那个开始时选中
+    private static void NavigationButtons(string path, int first, params string[] windows)
+    {
+        foreach (string window in windows)
+        {
+            for (int i = 0; i < windows.Length; i++)
+            {
+                EngineLoop.AddPrefab(window, path + (first + i), typeof(ButtonWnd));
+                EngineLoop.AddPrefab(window, path + (first + i), Field(typeof(ButtonWnd), "StrWnd", windows[i]));
+                EngineLoop.AddPrefab(window, path + (first + i), Field(typeof(ButtonWnd), "startsChecked", window == windows[i]));
+            }
+        }
+    }
+
+    // 单选组: owner 的数组 field 的各项, 接收者是窗口的 OnActivate, 第一项开始时选中
+    private static void RadioGroup(string prefab, Type owner, string field, params string[] boxes)
+    {
+        EngineLoop.AddPrefab(prefab, "", Elements(owner, field, boxes));
+        foreach (string box in boxes)
+        {
+            EngineLoop.AddPrefab(prefab, box, Receiver("OnActivate", ""));
+            EngineLoop.AddPrefab(prefab, box, Ref(typeof(UICheckbox), "radioButtonRoot", "", typeof(Transform)));
+            EngineLoop.AddPrefab(prefab, box, Field(typeof(UICheckbox), "startsChecked", box == boxes[0]));
+        }
     }
 
     // 预制件不带与其同名的脚本 (代码放好物体后才加上它)

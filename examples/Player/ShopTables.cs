@@ -1,6 +1,4 @@
-// The Player's scene and prefab tables for the shop, battle and dungeons: mall, black market, dungeon map, the Battle scene, sweep, team dungeon, the town's fight events and region locks.
-using System;
-using System.Reflection;
+// The Player's scene and prefab tables for the shop, battle and dungeons: mall, black market, dungeon map, sweep, team dungeon, the town's fight events and region locks.
 using UnityEngine;
 
 public static partial class Program
@@ -10,22 +8,17 @@ public static partial class Program
         // 主界面的商城按钮: OnButtonPrefabWindow 按名字 "Button - Mall" 打开 WndMall
         EngineLoop.AddScene("Town", ANCHOR + "PanelUI/btnMall", Name("Button - Mall"));
         EngineLoop.AddScene("Town", ANCHOR + "PanelUI/btnMall", Message("OnButtonPrefabWindow", "Camera/Anchor/PanelUI"));
-        // 商城 (WndMall 带 MasterMall): 分页的复选框 (MasterMall.OnActivate 按名字分类), 普通商品页先选中
+        // 商城 (WndMall 带 MasterMall): 分页的单选框 (MasterMall.OnActivate 按名字分类), 普通商品页先选中
         EngineLoop.AddPrefab("WndMall", "", typeof(MasterMall));
-        EngineLoop.AddPrefab("WndMall", "", Elements(typeof(MasterMall), "ckTab", "ckNormal", "ckLimited", "ckSpecial"));
-        EngineLoop.AddPrefab("WndMall", "ckNormal", Receiver("OnActivate", ""));
-        EngineLoop.AddPrefab("WndMall", "ckLimited", Receiver("OnActivate", ""));
-        EngineLoop.AddPrefab("WndMall", "ckLimited", Field(typeof(UICheckbox), "startsChecked", false));
-        EngineLoop.AddPrefab("WndMall", "ckSpecial", Receiver("OnActivate", ""));
-        EngineLoop.AddPrefab("WndMall", "ckSpecial", Field(typeof(UICheckbox), "startsChecked", false));
+        RadioGroup("WndMall", typeof(MasterMall), "ckTab", "ckNormal", "ckLimited", "ckSpecial");
         // 城中 NPC 的父物体 (NPCRole.Born 找 "City/TownItem"): 黑市商人 ProfiteerModel 在此
         EngineLoop.AddScene("Town", ANCHOR + "PanelGame/City/TownItem");
         // 黑市 (WndBlack 带 BlackShop)
         EngineLoop.AddPrefab("WndBlack", "", typeof(BlackShop));
         // 商品格的预制件带普通的 MSlot: 放进窗口后 CreatePooled 才换上 ShopSlot (ShopSlot.Awake 要读父物体)
         EngineLoop.AddPrefab("ShopSlot", "", typeof(MSlot));
-        // 购买按钮的图 (ShopSlot.AddObj 用它的图集与换肤)
-        EngineLoop.AddPrefab("ShopSlot", "btnBuy", go => go.AddComponent<UIImageButton>().target = go.AddComponent<UISprite>());
+        // 购买按钮是图片按钮 (ShopSlot 按 GetComponentInChildren 找它, AddObj 用其图的图集与换肤)
+        EngineLoop.AddPrefab("ShopSlot", "btnBuy", typeof(UIImageButton));
         // 主界面的副本按钮带 BtEntryDuplicate (点击打开副本地图)
         EngineLoop.AddScene("Town", ANCHOR + "PanelUI/btnDungeon", typeof(BtEntryDuplicate));
         // 副本地图 (PanelScenario 带 DuplicateScenario), 世界地图 (PanelWorldMap 带 DuplicateWorldMap)
@@ -43,12 +36,6 @@ public static partial class Program
         EngineLoop.AddPrefab("WndEnemyInfo", "", Ref(typeof(WndEnemyInfo), "difficultyHard", "Difficulty/Hard"));
         // 掉落的种类: 五个格子 (DropType 用第 2 个起的三个显示掉落物品的种类)
         EngineLoop.AddPrefab("WndEnemyInfo", "DropItem/DropType", Elements(typeof(DropType), "mGoItemType", "DropItem/DropType/0", "DropItem/DropType/1", "DropItem/DropType/2", "DropItem/DropType/3", "DropItem/DropType/4"));
-        // 战斗结果窗口 (WndBattleResult 带 WndBattleResultNew): 打怪胜利的一页带 WndBrMobWin, 其两个奖励物品格与底图; 返回副本的按钮
-        EngineLoop.AddPrefab("WndBattleResult", "", typeof(WndBattleResultNew));
-        EngineLoop.AddPrefab("WndBattleResult", "m_WndMobWin", typeof(WndBrMobWin));
-        EngineLoop.AddPrefab("WndBattleResult", "m_WndMobWin", Elements(typeof(WndBrMobWin), "itemReward", "m_WndMobWin/Item0", "m_WndMobWin/Item1"));
-        EngineLoop.AddPrefab("WndBattleResult", "m_WndMobWin", Elements(typeof(WndBrMobWin), "m_ItemBg", "m_WndMobWin/ItemBg0", "m_WndMobWin/ItemBg1"));
-        EngineLoop.AddPrefab("WndBattleResult", "btBack", typeof(BtBackToDuplicate));
         // 扫荡窗口: 次数的输入框带其文字, 奖励列表是 "Left - Tips/Frame" (DuplicateMessage 按此路径更新)
         EngineLoop.AddPrefab("WndTrusteeship", "mInputNum", Ref(typeof(UIInput), "label", "mInputNum/Label"));
         EngineLoop.AddPrefab("WndTrusteeship", "Left - Tips/Frame", typeof(RewardList));

@@ -37,8 +37,9 @@ public static partial class Program
         EngineLoop.AddPrefab("WorkerModel", "", typeof(Worker));
         // 集市的商店 (BuildingFunctionPanel 的 eEntryShop 打开 WndShop): 城中商店 MasterShop, 同 WndMall 之于 MasterMall
         EngineLoop.AddPrefab("WndShop", "", typeof(MasterShop));
-        // 升级界面的花费在一个父物体下 (无下一级时 BuildingUpgradePanel 隐藏按钮与花费的父物体)
-        EngineLoop.AddPrefab("BuildingUpgradePanel", "", Under(typeof(BuildingUpgradePanel), "m_cost", "Cost"));
+        // 升级界面的花费在一个父物体下 (无下一级时 BuildingUpgradePanel 隐藏按钮与花费的父物体), 驯龙场的升级界面宠物场的也是
+        foreach (string panel in new string[] { "BuildingUpgradePanel", "PetFieldPanel" })
+            EngineLoop.AddPrefab(panel, "", Under(typeof(BuildingUpgradePanel), "m_cost", "Cost"));
     }
 
     // 一座建筑: 带 BuildingModel, 其 m_iBuildingID 由场景设定

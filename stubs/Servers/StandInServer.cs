@@ -210,7 +210,7 @@ public class StandInServer : IDisposable
         }
     }
 
-    // 主动推送给 side 已连上的客户端 (payload 见 Build), 如真服务器推送聊天、邮件、活动开启
+    // 主动推送给 side 已连上的客户端 (payload 见 Payload.Build), 如真服务器推送聊天、邮件、活动开启
     public void Push(string side, uint mainID, uint subID, string payload)
     {
         byte[] data = Payload.Build(payload);

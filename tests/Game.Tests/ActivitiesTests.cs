@@ -1,6 +1,7 @@
 // Tests of the activities, the world boss, the element tower and resource grab, through the Player and the game's own code against the stand-in servers (login.txt and activities.txt; town.txt too for the buildings that open the last three).
 using System.Threading;
 using Xunit;
+using static PlayerRun;
 
 public class ActivitiesTests
 {
@@ -14,32 +15,10 @@ public class ActivitiesTests
     const string GAME = StandInServer.GAME;
     const string CITY = A + "/PanelGame/City/BuildingList/";
 
-    static string Tap(string path, int frames)
-    {
-        return "tap " + path + "\"\nframes " + frames + "\n";
-    }
-
-    static string Show(string path)
-    {
-        return "show " + path + "\"\n";
-    }
-
     // 请求的活动编号 (CMD_G_ActiveEventRewardRequest)
     static int Claimed(PlayerRun run)
     {
         return Converter.Bytes2Struct<CMD_G_ActiveEventRewardRequest>(run.Server.WaitFor(GAME, 31700, 105003, 0).data).iActiveID;
-    }
-
-    // 服务器收到 game 的 main/sub 之后推送一条消息
-    static Thread PushAfter(PlayerRun run, uint main, uint sub, string command)
-    {
-        Thread push = new Thread(delegate ()
-        {
-            if (run.Server.WaitFor(GAME, main, sub, 60000) != null)
-                run.Server.Command(command);
-        });
-        push.Start();
-        return push;
     }
 
     [Fact]
@@ -202,7 +181,7 @@ public class ActivitiesTests
         using (PlayerRun run = new PlayerRun("town.txt", "activities.txt"))
         {
             // 神明倒下时 (此时还在战斗中) 推送本次活动的奖励, 回城后弹出
-            Thread push = PushAfter(run, 32700, 150008, "send game 32700 150011 CMD_G_WorldBossActiveReward {reward: [{iType: 1, iPropID: 13001, iPropNum: 1}], dwLastUID: 6001, cLastNickName: \"雷之领主\", iHurtValue: 8000, fHurtPercent: 0.08}");
+            Thread push = run.PushAfter(32700, 150008, "send game 32700 150011 CMD_G_WorldBossActiveReward {reward: [{iType: 1, iPropID: 13001, iPropNum: 1}], dwLastUID: 6001, cLastNickName: \"雷之领主\", iHurtValue: 8000, fHurtPercent: 0.08}");
             string boss = W + "/WndWorldBossBattle/";
             string shown = run.Play(PlayerRun.TO_TOWN + Tap(CITY + "108Fumoshendian", 20) + Tap(W + "/BuildingFunctionPanel/BtList/33", 30) + Show(W)
                 + Tap(W + "/WndWorldBossInfo/buttonBattle", 30) + Tap(boss + "btEncourageNormal", 30) + Show(W) + Tap(boss + "buttonBattle", 200) + Show(CENTER)

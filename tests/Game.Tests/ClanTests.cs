@@ -1,6 +1,7 @@
 // Tests of the arena, leaderboard, clan and cross-server clan fight jobs, through the Player and the game's own code against the stand-in servers (login.txt and clan.txt).
 using System.Threading;
 using Xunit;
+using static PlayerRun;
 
 public class ClanTests
 {
@@ -8,36 +9,11 @@ public class ClanTests
     const string W = PlayerRun.WINDOW;
     const string TOAST = A + "/PanelUI 3 Toast\"";
 
-    static string Tap(string path, int frames)
-    {
-        return "tap " + path + "\"\nframes " + frames + "\n";
-    }
-
-    static string Show(string path)
-    {
-        return "show " + path + "\"\n";
-    }
-
     // 没有战队时点战队按钮, 从招募列表切到战队列表, 创建名为 name 的战队
     static string CreateClan(string name)
     {
         return Tap(A + "/PanelUI/btnClan", 30) + Tap(W + "/WndClanRecruit/ClanFrame/Button3", 30) + Tap(W + "/WndClanList/btnCreate", 20)
             + "type " + W + "/WndClanList/pnUnit/ClanDlgCreate(Clone)/inputName\" " + name + "\n" + Tap(W + "/WndClanList/pnUnit/ClanDlgCreate(Clone)/btnCreate", 40);
-    }
-
-    // 等游戏发出 main/sub 后, 服务器推送 pushes ("main sub payload" 各一条)
-    static Thread PushAfter(PlayerRun run, uint main, uint sub, params string[] pushes)
-    {
-        Thread t = new Thread(delegate ()
-        {
-            if (run.Server.WaitFor(StandInServer.GAME, main, sub, 60000) != null)
-            {
-                foreach (string push in pushes)
-                    run.Server.Command("send game " + push);
-            }
-        });
-        t.Start();
-        return t;
     }
 
     [Fact]
@@ -95,8 +71,8 @@ public class ClanTests
     {
         using (PlayerRun run = new PlayerRun("clan.txt"))
         {
-            Thread push = PushAfter(run, 32300, 120042,
-                "32300 120012 CMD_G_FightTeamInfo {dwFTID: 702, cFightTeamName: \"风之团\", iCount: 8, iTop: 2, iGrade: 2, cMember: [{cName: \"团长\"}]}");
+            Thread push = run.PushAfter(32300, 120042,
+                "send game 32300 120012 CMD_G_FightTeamInfo {dwFTID: 702, cFightTeamName: \"风之团\", iCount: 8, iTop: 2, iGrade: 2, cMember: [{cName: \"团长\"}]}");
             string shown = run.Play(PlayerRun.TO_TOWN + Tap(A + "/PanelUI/btnClan", 30) + Show(W + "/WndClanRecruit/pnClip")
                 + Tap(W + "/WndClanRecruit/pnClip/ClanRecruitEntry(Clone)/btnJoin", 20) + Show(TOAST)
                 + Tap(W + "/WndClanRecruit/ClanFrame/Button3", 30) + Show(W + "/WndClanList/pnClip")
@@ -177,12 +153,12 @@ public class ClanTests
             // 玩家带领着战队进入游戏
             run.Server.On(StandInServer.GAME, 30001, 0, 32300, 120030, "CMD_G_FightTeamBase {dwFTID: 801, cFightTeamName: \"新星队\", dwBossUID: 5001, cBossName: \"风之领主\", iGrade: 1, nMember: 1}");
             const string FE = W + "/WndSCPvPFinalEight";
-            string eight = "32900 160007 CMD_G_CSFinalEight {fe: [{iPos: 1, iGameServerID: 2, FightTeamInfo: {dwFTID: 901, cFightTeamName: \"远方之狼\"}}, {iPos: 2, iGameServerID: 3, FightTeamInfo: {dwFTID: 902, cFightTeamName: \"北境守卫\"}}";
-            Thread seats = PushAfter(run, 32300, 120036, "32900 160001 CMD_G_CrossBaseInfo {iStatus: 4}", "32900 160005 CMD_G_CSSeatFightInfo {iPos: [0, 2, 0, 0, 0, 0, 0, 0], iQualification: 1, "
+            string eight = "send game 32900 160007 CMD_G_CSFinalEight {fe: [{iPos: 1, iGameServerID: 2, FightTeamInfo: {dwFTID: 901, cFightTeamName: \"远方之狼\"}}, {iPos: 2, iGameServerID: 3, FightTeamInfo: {dwFTID: 902, cFightTeamName: \"北境守卫\"}}";
+            Thread seats = run.PushAfter(32300, 120036, "send game 32900 160001 CMD_G_CrossBaseInfo {iStatus: 4}", "send game 32900 160005 CMD_G_CSSeatFightInfo {iPos: [0, 2, 0, 0, 0, 0, 0, 0], iQualification: 1, "
                 + "csfr: [{index: \"1\", cLeftFightTeamName: \"远方之狼\", cRightFightTeamName: \"新星队\", iWiner: 1, iLeftGameServerID: 2, iRightGameServerID: 1, iLeftPos: 1, iRightPos: 2}]}");
             // 更新了参战数据后八强赛开始 (席位窗口向服务器要八强); 支持了一个战队后, 八强里有了自己的战队
-            Thread final = PushAfter(run, 32900, 160025, "32900 160001 CMD_G_CrossBaseInfo {iStatus: 0}");
-            Thread mine = PushAfter(run, 32900, 160018, eight + ", {iPos: 3, iGameServerID: 1, FightTeamInfo: {dwFTID: 801, cFightTeamName: \"新星队\"}}]}");
+            Thread final = run.PushAfter(32900, 160025, "send game 32900 160001 CMD_G_CrossBaseInfo {iStatus: 0}");
+            Thread mine = run.PushAfter(32900, 160018, eight + ", {iPos: 3, iGameServerID: 1, FightTeamInfo: {dwFTID: 801, cFightTeamName: \"新星队\"}}]}");
             // 先从主界面的活动按钮条打开跨服战的活动 (类型 38 的按钮按排序号命名); 玩家在战队的事件窗口里时, 服务器开始了席位争夺战
             string shown = run.Play(PlayerRun.TO_TOWN + Tap(A + "/PanelUI/ActivityButtonList/m_objDragItem/000003", 30) + Show(W + "/WndSCPvPActivity")
                 + Tap(W + "/WndSCPvPActivity/btnExit", 20) + Tap(A + "/PanelUI/btnClan", 30) + Tap(W + "/WndClanInfo/ClanViewFrame/Button3", 60) + Show(W + "/WndSCPvPSeat")

@@ -1,7 +1,7 @@
 // Tests of the daily sign-in and quests, tasks, chat, friends, feedback, pets, sacrifice and VIP jobs, through the Player and the game's own code against the stand-in servers (login.txt and daily.txt).
-using System.Text;
 using System.Threading;
 using Xunit;
+using static PlayerRun;
 
 public class DailyTests
 {
@@ -10,23 +10,6 @@ public class DailyTests
     const string BOX = PlayerRun.MESSAGE_BOX;
     // 进城后关掉公告打开的签到窗口
     const string IN_TOWN = PlayerRun.TO_TOWN + "tap " + W + "/WndDaily/btnExit\"\nframes 10\n";
-
-    static string Text(byte[] data, int offset, int size)
-    {
-        return Converter.RealTrim(Encoding.UTF8.GetString(data, offset, size));
-    }
-
-    // 服务器收到 game 的 main/sub 之后推送一条消息
-    static Thread PushAfter(PlayerRun run, uint main, uint sub, string command)
-    {
-        Thread push = new Thread(delegate ()
-        {
-            if (run.Server.WaitFor(StandInServer.GAME, main, sub, 60000) != null)
-                run.Server.Command(command);
-        });
-        push.Start();
-        return push;
-    }
 
     [Fact]
     public void ClosingTheAnnouncementOpensTheSignInAndSigningInShowsTheReward()
@@ -47,7 +30,7 @@ public class DailyTests
     {
         using (PlayerRun run = new PlayerRun("daily.txt"))
         {
-            Thread push = PushAfter(run, 31100, 21310, "send game 31100 100000 CMD_G_DailyQuest {dwUserID: 5001, iQuestID: 2, iCurrent: 2, iFinish: 2}");
+            Thread push = run.PushAfter(31100, 21310, "send game 31100 100000 CMD_G_DailyQuest {dwUserID: 5001, iQuestID: 2, iCurrent: 2, iFinish: 2}");
             string shown = run.Play(PlayerRun.TO_TOWN + "tap " + W + "/WndDaily/GOCheck/Button1\"\nframes 20\ntap " + W + "/WndActive/Level2/btnGet\"\nframes 40\nshow " + A + "/PanelUI/m_lbGold\"\nshow " + W + "\"");
             push.Join();
             Assert.Equal(2, Converter.Bytes2Struct<CMD_G_ActiveReward>(run.Server.WaitFor(StandInServer.GAME, 31100, 21310, 0).data).iLevel);
@@ -85,7 +68,7 @@ public class DailyTests
     {
         using (PlayerRun run = new PlayerRun("daily.txt"))
         {
-            Thread push = PushAfter(run, 30700, 51001, "send game 30700 51001 CMD_G_WorldChat {dwUserID: 6002, cUserNickName: \"火之领主\", cChat: \"有人组队吗\"}");
+            Thread push = run.PushAfter(30700, 51001, "send game 30700 51001 CMD_G_WorldChat {dwUserID: 6002, cUserNickName: \"火之领主\", cChat: \"有人组队吗\"}");
             string chat = W + "/WndChat/PopupList";
             string shown = run.Play(IN_TOWN + "tap " + A + "/PanelUI/btnChat\"\nframes 20\ntype " + chat + "/wholeInput\" 大家好\nframes 40\nshow " + W + "/WndChat/m_textList\"\nshow " + A + "/PanelUI/TownChat\"\n"
                 + "tap " + chat + "\"\nframes 10\ntap " + chat + "/go/Button1\"\nframes 10\ntype " + chat + "/wholeInput\" 战队集合\nframes 10\n"
@@ -109,7 +92,7 @@ public class DailyTests
     {
         using (PlayerRun run = new PlayerRun("daily.txt"))
         {
-            Thread push = PushAfter(run, 32000, 109001, "send game 32000 109001 CMD_G_FriendData {dwUserID: 5001, dwF_UID: 6003, cF_NickName: \"水之领主\", iF_Occupation: 2, iF_Grade: 9, iF_Status: 1}");
+            Thread push = run.PushAfter(32000, 109001, "send game 32000 109001 CMD_G_FriendData {dwUserID: 5001, dwF_UID: 6003, cF_NickName: \"水之领主\", iF_Occupation: 2, iF_Grade: 9, iF_Status: 1}");
             string social = W + "/WndSocial";
             string shown = run.Play(IN_TOWN + "tap " + A + "/PanelUI/btnFriend\"\nframes 30\nshow " + social + "/mUserList\"\n"
                 + "tap " + social + "/mButtonsDown1\"\nframes 10\ntype " + social + "/Panel/WndFindFriend/mInput\" 火之领主\ntap " + social + "/Panel/WndFindFriend/mButtonLeft\"\nframes 30\nshow " + A + "/PanelUI 3 Toast\"\n"
@@ -158,7 +141,7 @@ public class DailyTests
     {
         using (PlayerRun run = new PlayerRun("town.txt", "daily.txt"))
         {
-            Thread push = PushAfter(run, 31400, 103001, "send game 31400 103009 CMD_G_PetBornOver {dwUserID: 5001, iIndex: 2}");
+            Thread push = run.PushAfter(31400, 103001, "send game 31400 103009 CMD_G_PetBornOver {dwUserID: 5001, iIndex: 2}");
             string field = IN_TOWN + "tap " + A + "/PanelGame/City/BuildingList/11Xunlongchang\"\nframes 20\ntap " + W + "/BuildingFunctionPanel/BtList/11\"\nframes 20\n";
             string shown = run.Play(field + "tap " + W + "/BuildingUpgradePanel/m_btHatch\"\nframes 20\nshow " + W + "\"\ntap " + W + "/PetHatchPanel/m_btHatch\"\nframes 40\n"
                 + field + "tap " + W + "/BuildingUpgradePanel/m_btFeed\"\nframes 20\ntap " + W + "/PetTrainPanelMain/m_PetList/PetItemButton2\"\nframes 10\n"
@@ -185,7 +168,7 @@ public class DailyTests
     {
         using (PlayerRun run = new PlayerRun("town.txt", "daily.txt"))
         {
-            Thread push = PushAfter(run, 30300, 13023, "send game 30300 13035 CMD_GCaveProductFinish {dwUserID: 5001, iBuildID: 10, iWorker: 4, iGold: 4800, iFood: 3000, iGoods: 14001, iCount: 1}");
+            Thread push = run.PushAfter(30300, 13023, "send game 30300 13035 CMD_GCaveProductFinish {dwUserID: 5001, iBuildID: 10, iWorker: 4, iGold: 4800, iFood: 3000, iGoods: 14001, iCount: 1}");
             string shown = run.Play(IN_TOWN + "tap " + A + "/PanelGame/City/BuildingList/10Dongxue\"\nframes 20\ntap " + W + "/BuildingFunctionPanel/BtList/20\"\nframes 20\nshow " + W + "\"\n"
                 + "tap " + W + "/PetCavePanel/m_objProductList/01/m_btProduct\"\nframes 40\nshow " + A + "/PanelUI\"");
             push.Join();
@@ -222,7 +205,7 @@ public class DailyTests
     {
         using (PlayerRun run = new PlayerRun("daily.txt"))
         {
-            Thread push = PushAfter(run, 31600, 104005, "send game 31600 104011 CMD_G_VipInfo {dwUserID: 5001, iGrade: 2, iTime: 86400, iGift: 1}");
+            Thread push = run.PushAfter(31600, 104005, "send game 31600 104011 CMD_G_VipInfo {dwUserID: 5001, iGrade: 2, iTime: 86400, iGift: 1}");
             string shown = run.Play(IN_TOWN + "tap " + A + "/PanelUI/m_lbVipGrade\"\nframes 20\ntap " + W + "/VIPBuyPanel/m_btOpen\"\nframes 20\nshow " + W + "\"\n"
                 + "tap " + W + "/VIPPayPanel/m_btPay\"\nframes 30\nshow " + A + "/PanelUI\"\ntap " + A + "/PanelUI/btnVIP\"\nframes 20\n"
                 + "tap " + W + "/WndRewardVIP/btnGet\"\nframes 40\nshow " + W + "\"\nshow " + A + "/PanelUI/m_lbVipGrade\"");

@@ -1,6 +1,7 @@
 // Tests of the master's windows, through the Player and the game's own code against the stand-in servers (login.txt and master.txt): details and level, bag, equipment, smithing, skills, talents, battle array, element power, a refused talent.
 using System.Threading;
 using Xunit;
+using static PlayerRun;
 
 public class MasterTests
 {
@@ -11,11 +12,6 @@ public class MasterTests
     const string PORTRAIT = A + "/PanelUI/TOPLEFT/GOPortrait/FullInfo/GOIcon/Icon - Master";
     const string ELM = W + "/WndElmPower";
 
-    static string Tap(string path, int frames)
-    {
-        return "tap " + path + "\"\nframes " + frames + "\n";
-    }
-
     // 两次点击 (在双击的间隔内)
     static string DoubleTap(string path, int frames)
     {
@@ -25,11 +21,6 @@ public class MasterTests
     static string Drag(string from, string to)
     {
         return "drag " + from + "\" " + to + "\"\nframes 20\n";
-    }
-
-    static string Show(string path)
-    {
-        return "show " + path + "\"\n";
     }
 
     // show 打印的第 n 棵 (从 0 起) 以 root 为根的树: root 这一行和其后缩进的各行
@@ -58,29 +49,13 @@ public class MasterTests
         return Converter.Bytes2Struct<T>(m.data);
     }
 
-    // 服务器收到 game 的 main/sub 之后做 action (推送, 换掉回复)
-    static Thread After(PlayerRun run, uint main, uint sub, ThreadStart action)
-    {
-        Thread t = new Thread(delegate ()
-        {
-            if (run.Server.WaitFor(GAME, main, sub, 60000) != null)
-                action();
-        });
-        t.Start();
-        return t;
-    }
-
     [Fact]
     public void TheDetailsShowTheMasterAndALevelUpShowsItsWindowAndTheNewGrade()
     {
         using (PlayerRun run = new PlayerRun("master.txt"))
         {
-            // 进入城镇 (游戏问询战队邀请列表) 一秒后, 服务器推送升级
-            Thread push = After(run, 32300, 120044, delegate
-            {
-                Thread.Sleep(1000);
-                run.Server.Command("send game 30400 14152 CMD_G_LevelUpgradeSuc {dwUser: 5001, iLevel: 13, iXp: 0}");
-            });
+            // 进入城镇一秒后, 服务器推送升级
+            Thread push = run.PushInTheTown("send game 30400 14152 CMD_G_LevelUpgradeSuc {dwUser: 5001, iLevel: 13, iXp: 0}");
             string shown = run.Play(PlayerRun.TO_TOWN + Tap(PORTRAIT, 30) + Tap(W + "/WndTalent/MasterFrame/Button1", 30) + Show(W + "/WndDetail")
                 + "frames 200\n" + Show(BOX) + Show(A + "/PanelUI/m_numGrade"));
             push.Join();
@@ -280,7 +255,7 @@ public class MasterTests
         using (PlayerRun run = new PlayerRun("master.txt"))
         {
             // 装上之后, 服务器对卸下的回复
-            Thread takeOff = After(run, 32600, 21370, delegate
+            Thread takeOff = run.AfterTheGameSends(32600, 21370, delegate
             {
                 run.Server.Forget(GAME, 32600, 21370);
                 run.Server.On(GAME, 32600, 21370, 32600, 21372, "CMD_G_ItemData {key: 11, iIndex: 1001, iID: 9001, iCount: 1} + CMD_G_ItemData {iIndex: 65537}");

@@ -3,6 +3,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Threading;
 
 public class PlayerRun : IDisposable
 {
@@ -100,6 +101,56 @@ public class PlayerRun : IDisposable
             p.WaitForExit();
             return output.ToString();
         }
+    }
+
+    // 命令: 点 path (以引号开头, 如 ANCHOR), 再走 frames 帧
+    public static string Tap(string path, int frames)
+    {
+        return "tap " + path + "\"\nframes " + frames + "\n";
+    }
+
+    // 命令: 显示 path 下激活的物体
+    public static string Show(string path)
+    {
+        return "show " + path + "\"\n";
+    }
+
+    // 消息 data 中 offset 起 size 字节的文字
+    public static string Text(byte[] data, int offset, int size)
+    {
+        return Converter.RealTrim(Encoding.UTF8.GetString(data, offset, size));
+    }
+
+    // 服务器收到游戏的 main/sub 之后 (至多等 60 秒), 在另一线程做 action (推送, 换掉回复)
+    public Thread AfterTheGameSends(uint main, uint sub, ThreadStart action)
+    {
+        Thread t = new Thread(delegate ()
+        {
+            if (Server.WaitFor(StandInServer.GAME, main, sub, 60000) != null)
+                action();
+        });
+        t.Start();
+        return t;
+    }
+
+    // 服务器收到游戏的 main/sub 之后推送 commands (服务器控制台的 "send ..." 各一行)
+    public Thread PushAfter(uint main, uint sub, params string[] commands)
+    {
+        return AfterTheGameSends(main, sub, delegate
+        {
+            foreach (string command in commands)
+                Server.Command(command);
+        });
+    }
+
+    // 城中的推送: 进入游戏 (游戏问询战队邀请列表) 一秒后, 服务器推送 command
+    public Thread PushInTheTown(string command)
+    {
+        return AfterTheGameSends(32300, 120044, delegate
+        {
+            Thread.Sleep(1000);
+            Server.Command(command);
+        });
     }
 
     public void Dispose()

@@ -13,20 +13,6 @@ public class ShopTests
     const string RESULT = CENTER + "/PanelUI/WndBattleResult(Clone)";
     const string CITY = A + "/PanelGame/City";
 
-    // 城中的推送: 进入游戏 (游戏问询战队邀请列表) 一秒后, 服务器推送 line
-    static Thread PushInTheTown(PlayerRun run, string line)
-    {
-        Thread push = new Thread(delegate ()
-        {
-            if (run.Server.WaitFor(StandInServer.GAME, 32300, 120044, 30000) == null)
-                return;
-            Thread.Sleep(1000);
-            run.Server.Command(line);
-        });
-        push.Start();
-        return push;
-    }
-
     [Fact]
     public void BuyingStaminaAsksWithThePriceAndTheReplyChangesTheDiamonds()
     {
@@ -183,12 +169,7 @@ public class ShopTests
         using (PlayerRun run = new PlayerRun("shop.txt"))
         {
             // 离开自己建的房间后, 服务器推送 6001 的邀请
-            Thread push = new Thread(delegate ()
-            {
-                if (run.Server.WaitFor(StandInServer.GAME, 32200, 111011, 60000) != null)
-                    run.Server.Command("send game 32200 111020 CMD_G_TeamDuplicateInvitePlayer {dwUserID: 6001, dwFirendID: 5001, iRoomID: 7, iSceneID: 1, iDifficulty: 0}");
-            });
-            push.Start();
+            Thread push = run.PushAfter(32200, 111011, "send game 32200 111020 CMD_G_TeamDuplicateInvitePlayer {dwUserID: 6001, dwFirendID: 5001, iRoomID: 7, iSceneID: 1, iDifficulty: 0}");
             string room = W + "/WndTeamRoom/";
             string shown = run.Play(PlayerRun.TO_TOWN + "tap " + A + "/PanelUI/btnTeamDuplicate\"\nframes 40\nshow " + W + "\"\ntap " + W + "/WndTeamDuplicate/mButtonCreate\"\nframes 40\n"
                 + "tap " + W + "/WndTeamDuplicate/PanelTeamMap/SceneList/1\"\nframes 40\nshow " + room + "mRoomInfo\"\ntap " + room + "mButtonExitRoom\"\nframes 60\n"
@@ -215,7 +196,7 @@ public class ShopTests
     {
         using (PlayerRun run = new PlayerRun("shop.txt"))
         {
-            Thread push = PushInTheTown(run, "send game 30600 41200 CMD_G_Event {dwUserID: 5001, iIndex: 21, et: EVENT_FIGHT}");
+            Thread push = run.PushInTheTown("send game 30600 41200 CMD_G_Event {dwUserID: 5001, iIndex: 21, et: EVENT_FIGHT}");
             string shown = run.Play(PlayerRun.TO_TOWN + "frames 60\nshow " + CITY + "/BattleEventManager\"\ntap " + CITY + "/BattleEventManager/Slot2/m_headState\"\nframes 260\n"
                 + "tap " + RESULT + "/btBack\"\nframes 150\nshow " + A + "/PanelUI\"");
             push.Join();
@@ -234,7 +215,7 @@ public class ShopTests
     {
         using (PlayerRun run = new PlayerRun("shop.txt"))
         {
-            Thread push = PushInTheTown(run, "send game 30001 101 hex 01000000");
+            Thread push = run.PushInTheTown("send game 30001 101 hex 01000000");
             string shown = run.Play(PlayerRun.TO_TOWN + "frames 60\nshow " + CITY + "/MapLock\"\ntap " + CITY + "/MapLock/Lock3\"\nframes 20\nshow " + BOX + "\"\ntap " + BOX + "/MessageBox/ButtonOK\"\nframes 10\n"
                 + "tap " + CITY + "/MapLock/Lock2\"\nframes 20\nshow " + BOX + "\"\ntap " + BOX + "/SelectBox/m_btA\"\nframes 30\nshow " + A + "/PanelUI\"\nshow " + CITY + "/MapLock\"");
             push.Join();

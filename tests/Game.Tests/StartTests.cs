@@ -1,6 +1,5 @@
 // Tests of the start's jobs, through the Player and the game's own code against the stand-in servers: log-in, refusal, registering, fast log-in, binding, entering the town, a wrong password, the heartbeat and the network-lost box, a server's push.
 using System;
-using System.Text;
 using System.Threading;
 using Xunit;
 
@@ -14,11 +13,6 @@ public class StartTests
     {
         return LOGIN + "type " + W + "/AccountLoginPanel/m_inputAccount\" " + account + "\ntype " + W + "/AccountLoginPanel/m_inputPassword\" " + password
             + "\ntap " + W + "/AccountLoginPanel/m_btLogin\"\nframes 60\n";
-    }
-
-    static string Field(byte[] data, int offset, int size)
-    {
-        return Converter.RealTrim(Encoding.UTF8.GetString(data, offset, size));
     }
 
     [Fact]
@@ -161,12 +155,7 @@ public class StartTests
         using (PlayerRun run = new PlayerRun())
         {
             // 进入游戏后, 服务器推送主公数据的同步 (MAIN_G_SYNC_DATA, SUB_G_PLAYER_DATA): 主公 5001, 资源 (类型 0) 2 钻石 = 999
-            Thread push = new Thread(delegate ()
-            {
-                if (run.Server.WaitFor(StandInServer.GAME, 30001, 0, 30000) != null)
-                    run.Server.Command("send game 30100 1000 hex 89130000 00000000 02000000 e7030000");
-            });
-            push.Start();
+            Thread push = run.PushAfter(30001, 0, "send game 30100 1000 hex 89130000 00000000 02000000 e7030000");
             string shown = run.Play(LoginAs("player01", "secret1") + CHOOSE_SERVER + "show " + PlayerRun.ANCHOR + "/PanelUI\"");
             push.Join();
             Assert.Contains("m_lbDiamond \"999\"", shown);

@@ -1,6 +1,7 @@
 // Tests of the town's buildings, through the Player and the game's own code against the stand-in servers (login.txt and town.txt): a building's functions, build, upgrade, speed-ups, production, harvest, town grade, workers, treasure, city events, a refused build.
 using System;
 using Xunit;
+using static PlayerRun;
 
 public class TownTests
 {
@@ -8,16 +9,6 @@ public class TownTests
     const string BOX = PlayerRun.MESSAGE_BOX;
     const string CITY = PlayerRun.ANCHOR + "/PanelGame/City";
     const string GAME = StandInServer.GAME;
-
-    static string Tap(string path, int frames)
-    {
-        return "tap " + path + "\"\nframes " + frames + "\n";
-    }
-
-    static string Show(string path)
-    {
-        return "show " + path + "\"\n";
-    }
 
     static string TapBuilding(string name)
     {
