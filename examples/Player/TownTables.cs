@@ -35,8 +35,9 @@ public static partial class Program
         Building("108Fumoshendian", E_BuildingID.附魔神殿);
         // 工人的预制件 (Worker.CreateWorker 载入 WorkerModel, 按 Worker 取用)
         EngineLoop.AddPrefab("WorkerModel", "", typeof(Worker));
-        // 集市的商店 (BuildingFunctionPanel 的 eEntryShop 打开 WndShop): 城中商店 MasterShop, 同 WndMall 之于 MasterMall
+        // 集市的商店 (BuildingFunctionPanel 的 eEntryShop 打开 WndShop): 城中商店 MasterShop, 同 WndMall 之于 MasterMall; 预制件设其类型为普通商店
         EngineLoop.AddPrefab("WndShop", "", typeof(MasterShop));
+        EngineLoop.AddPrefab("WndShop", "", Field(typeof(ShopWnd), "Type", ShopWnd.ShopType.Normal));
         // 升级界面的花费在一个父物体下 (无下一级时 BuildingUpgradePanel 隐藏按钮与花费的父物体), 驯龙场的升级界面宠物场的也是
         foreach (string panel in new string[] { "BuildingUpgradePanel", "PetFieldPanel" })
             EngineLoop.AddPrefab(panel, "", Under(typeof(BuildingUpgradePanel), "m_cost", "Cost"));

@@ -51,6 +51,23 @@ public class TownTests
     }
 
     [Fact]
+    public void TheMarketsShopSellsItsGoodsForGoldThroughTheBuyDialog()
+    {
+        using (PlayerRun run = new PlayerRun("town.txt"))
+        {
+            string shop = W + "/WndShop";
+            string shown = run.Play(PlayerRun.TO_TOWN + TapBuilding("14Jishi") + Tap(W + "/BuildingFunctionPanel/BtList/27", 30) + Show(shop + "/pnClip")
+                + Tap(shop + "/pnClip/301/btnBuy", 10) + Tap(shop + "/pnUnit/BuyDialog(Clone)/btnBuy", 20) + Show(shop));
+            Assert.Contains("lbPrice \"200\"", shown);
+            CMD_G_MarketShoppingInfo sent = Converter.Bytes2Struct<CMD_G_MarketShoppingInfo>(run.Server.WaitFor(GAME, 31300, 102001, 0).data);
+            Assert.Equal(301, sent.iGoodsID);
+            Assert.Equal(1, sent.iMarketType);
+            Assert.Contains("lbCnt \"9\"", shown);
+            Assert.Contains("lbValue \"4800\"", shown);
+        }
+    }
+
+    [Fact]
     public void BuildingTheSecondFarmTakesItsGoldAndWorkers()
     {
         using (PlayerRun run = new PlayerRun("town.txt"))
