@@ -35,6 +35,8 @@ public static partial class Program
         Building("108Fumoshendian", E_BuildingID.附魔神殿);
         // 工人的预制件 (Worker.CreateWorker 载入 WorkerModel, 按 Worker 取用)
         EngineLoop.AddPrefab("WorkerModel", "", typeof(Worker));
+        // 兵营的训练 (BuildingFunctionPanel 的 eTrainSoldier 打开 WndArmyTrain): ArmyTrainWnd
+        EngineLoop.AddPrefab("WndArmyTrain", "", typeof(ArmyTrainWnd));
         // 集市的商店 (BuildingFunctionPanel 的 eEntryShop 打开 WndShop): 城中商店 MasterShop, 同 WndMall 之于 MasterMall; 预制件设其类型为普通商店
         EngineLoop.AddPrefab("WndShop", "", typeof(MasterShop));
         EngineLoop.AddPrefab("WndShop", "", Field(typeof(ShopWnd), "Type", ShopWnd.ShopType.Normal));

@@ -1,5 +1,6 @@
 // Tests of the town's buildings, through the Player and the game's own code against the stand-in servers (login.txt and town.txt): a building's functions, build, upgrade, speed-ups, production, harvest, town grade, workers, treasure, city events, a refused build.
 using System;
+using System.Threading;
 using Xunit;
 using static PlayerRun;
 
@@ -64,6 +65,24 @@ public class TownTests
             Assert.Equal(1, sent.iMarketType);
             Assert.Contains("lbCnt \"9\"", shown);
             Assert.Contains("lbValue \"4800\"", shown);
+        }
+    }
+
+    [Fact]
+    public void TheBarracksTrainsASoldier()
+    {
+        using (PlayerRun run = new PlayerRun("town.txt", "master.txt"))
+        {
+            // 兵营的升级在城中完成
+            Thread push = run.PushInTheTown("send game 30200 11112 CMD_G_UpgradeBuildingFinish {dwUserID: 5001, iBID: 8, iGrade: 2, iMaxWorker: 6, iWorker: 5}");
+            string army = W + "/WndArmyTrain";
+            string shown = run.Play(PlayerRun.TO_TOWN + "frames 150\n" + TapBuilding("8Binying") + Tap(W + "/BuildingFunctionPanel/BtList/17", 30) + Show(army + "/pnClip")
+                + Tap(army + "/pnClip/1", 10) + Tap(army + "/btnTrain", 30) + Show(army + "/lbInfo") + Show(PlayerRun.ANCHOR + "/PanelUI/m_lbGold"));
+            push.Join();
+            Assert.Contains("Army(Clone) \"[692A00]弓箭手[-]\"", shown);
+            Assert.Equal(21, Converter.Bytes2Struct<CMD_G_ArmyUpGrade>(run.Server.WaitFor(GAME, 30400, 21290, 0).data).iArmyTypeID);
+            Assert.Contains("lbInfo \"[692A00]长枪兵[-]  [0E7300]LV.6[-]\"", shown);
+            Assert.Contains("m_lbGold \"4600\"", shown);
         }
     }
 
