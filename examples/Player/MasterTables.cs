@@ -38,6 +38,9 @@ public static partial class Program
         EngineLoop.AddPrefab("WndItem", "", Elements(typeof(MasterItem), "slotEquip", "Panel - Back/11", "Panel - Back/12", "Panel - Back/13", "Panel - Back/14", "Panel - Back/15", "Panel - Back/16"));
         EngineLoop.AddPrefab("WndDetail", "", typeof(MasterDetail));
         EngineLoop.AddPrefab("WndArray", "", typeof(MasterArray));
+        // 军阶 (WndRank 带 MasterRank): 升级按钮在下一军阶的 GONext 下 (没有下一军阶时 InitRankStatus 隐藏其父物体)
+        EngineLoop.AddPrefab("WndRank", "", typeof(MasterRank));
+        EngineLoop.AddPrefab("WndRank", "", Ref(typeof(MasterRank), "btnUpgrade", "GONext/btnUpgrade"));
         EngineLoop.AddPrefab("WndSkill", "", typeof(MasterSkill));
         EngineLoop.AddPrefab("WndTalent", "", typeof(MasterTalent));
         EngineLoop.AddPrefab("WndEnchant", "", typeof(MasterEnchant));

@@ -67,6 +67,24 @@ public class MasterTests
     }
 
     [Fact]
+    public void TheRankIsRaisedWithItsPointsAndPaysItsSalary()
+    {
+        using (PlayerRun run = new PlayerRun("master.txt"))
+        {
+            string rank = W + "/WndRank";
+            string shown = run.Play(PlayerRun.TO_TOWN + Tap(PORTRAIT, 30) + Tap(W + "/WndTalent/MasterFrame/Button2", 30) + Show(rank)
+                + Tap(rank + "/GONext/btnUpgrade", 20) + Show(rank) + Tap(rank + "/btnSalary", 20) + Show(A + "/PanelUI/m_lbGold"));
+            Assert.Contains("lbNameNext \"LV.2\n队长\"", shown.Replace("\r", ""));
+            Assert.Contains("sliderRankXp \"100/100\"", shown);
+            Assert.NotNull(run.Server.WaitFor(GAME, 30400, 15170, 0));
+            Assert.Contains("获得新的称号：[[00FF00]队长[-]]", shown);
+            Assert.Contains("lbRankAttr \"[692A00]领主和士兵力量：[0E7300]+10[-]\"", shown);
+            Assert.NotNull(run.Server.WaitFor(GAME, 30400, 15174, 0));
+            Assert.Contains("m_lbGold \"5300\"", shown);
+        }
+    }
+
+    [Fact]
     public void TheBagSellsUsesSortsAndExpands()
     {
         using (PlayerRun run = new PlayerRun("master.txt"))
