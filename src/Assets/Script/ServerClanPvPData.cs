@@ -84,7 +84,7 @@ public class ServerClanPvPData
             }
 
             CMD_G_FightTeamBase data = GetFightTeamBase();
-            foreach (KeyValuePair<int, FinalEight> item in finalEightInfo)
+            foreach (var item in finalEightInfo)
             {
                 if (item.Value.iGameServerID == 0 || item.Value.FightTeamInfo.dwFTID == 0) continue;
                 if (item.Value.iGameServerID == TownMain.GameServerID && item.Value.FightTeamInfo.dwFTID == data.dwFTID)
@@ -353,7 +353,7 @@ public class ServerClanPvPData
     public string GetClanName(uint iFTID, int iGameServerID)
     {
         if (finalEightInfo == null) { return string.Empty; }
-        foreach (KeyValuePair<int, FinalEight> item in finalEightInfo)
+        foreach (var item in finalEightInfo)
         {
             if (item.Value.FightTeamInfo.dwFTID == iFTID && item.Value.iGameServerID == iGameServerID)
             {
@@ -371,7 +371,7 @@ public class ServerClanPvPData
     /// <returns>若返回-1未查询到战队位置</returns>
     int GetClanPosition(uint dwFTID, int iGameServerID)
     {
-        foreach (KeyValuePair<int, FinalEight> item in finalEightInfo)
+        foreach (var item in finalEightInfo)
         {
             if (item.Value.FightTeamInfo.dwFTID == dwFTID && item.Value.iGameServerID == iGameServerID)
             {
@@ -423,7 +423,7 @@ public class ServerClanPvPData
     /// <returns></returns>
     public FinalEight GetClanData(string name, int iGameServerID)
     {
-        foreach (KeyValuePair<int, FinalEight> item in finalEightInfo)
+        foreach (var item in finalEightInfo)
         {
             var fe = item.Value;
             if (fe.FightTeamInfo.cFightTeamName == name && fe.iGameServerID == iGameServerID)
@@ -560,7 +560,7 @@ public class ServerClanPvPData
     {
         var data = GetFightTeamBase();
         if (data.dwFTID == 0) return false;
-        foreach (KeyValuePair<int, FinalEight> item in finalEightInfo)
+        foreach (var item in finalEightInfo)
         {
             if (item.Value.iGameServerID == TownMain.GameServerID && item.Value.FightTeamInfo.dwFTID == data.dwFTID)
             {
@@ -724,7 +724,7 @@ public class ServerClanPvPData
 
     public static int GetPos(ServerClanPvPData scPvPData, uint dwFTID, int iGSID)
     {
-        foreach (KeyValuePair<int, FinalEight> item in scPvPData.finalEightInfo)
+        foreach (var item in scPvPData.finalEightInfo)
         {
             if (dwFTID == item.Value.FightTeamInfo.dwFTID && iGSID == item.Value.iGameServerID)
             {
@@ -774,7 +774,7 @@ public class ServerClanPvPData
     public int GetPos(uint dwFTID, int iGSID)
     {
         if (dwFTID == 0 || iGSID == 0) { return 0; }
-        foreach (KeyValuePair<int, FinalEight> item in finalEightInfo)
+        foreach (var item in finalEightInfo)
         {
             if (dwFTID == item.Value.FightTeamInfo.dwFTID && iGSID == item.Value.iGameServerID)
             {

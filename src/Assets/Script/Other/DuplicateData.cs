@@ -122,7 +122,7 @@ public class DuplicateData : MonoBehaviour {
     /// <returns></returns>
     public static bool IsLawful(int worldID, int sceneID, int difficulty) {
         if (mSceneData.ContainsKey(worldID) && sceneID < CMD_BATTLE.SCENE_COUNT &&
-            difficulty < CMD_BATTLE.SCENE_DIFFICULTY) {
+            difficulty < (int)ScensEnterDifficult.SCENE_DIFFICULT_MAX) {
             return true;
         }
         Debug.LogError("指定场景不合法: worldID=" + worldID + ", sceneID" + sceneID + ", difficulty" + difficulty);
@@ -132,8 +132,8 @@ public class DuplicateData : MonoBehaviour {
     public static SceneInfoEx[][] SceneInfoInit() {
         SceneInfoEx[][] scene = new SceneInfoEx[CMD_BATTLE.SCENE_COUNT][];
         for (int i = 0; i < CMD_BATTLE.SCENE_COUNT; i++) {
-            scene[i] = new SceneInfoEx[CMD_BATTLE.SCENE_DIFFICULTY];
-            for (int j = 0; j < CMD_BATTLE.SCENE_DIFFICULTY; j++) {
+            scene[i] = new SceneInfoEx[(int)ScensEnterDifficult.SCENE_DIFFICULT_MAX];
+            for (int j = 0; j < (int)ScensEnterDifficult.SCENE_DIFFICULT_MAX; j++) {
                 scene[i][j].isOpen = false;
             }
         }

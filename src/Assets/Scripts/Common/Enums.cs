@@ -102,6 +102,7 @@ public enum ScensEnterDifficult
 {
     SCENE_DIFFICULT_NORMAL = 0,     // 普通
     SCENE_DIFFICULT_HARD = 1,       // 精英
+    SCENE_DIFFICULT_MAX = CMD_BATTLE.SCENE_DIFFICULTY,  // 难度数，同服务端
 }
 
 public enum SeatState

@@ -50,7 +50,7 @@ public class ShopSlot : ItemSlot {
 	{
 		get
 		{
-			if( Type == ShopWnd.ShopType.Black ) //ID为位置
+			if( MasterWnd.Wnd is BlackShop ) //ID为位置
 				return int.Parse( name );
 			else //ID为商品ID
 				return Obj.Data.iID;
@@ -95,7 +95,7 @@ public class ShopSlot : ItemSlot {
 	{
 		if( Obj.Data.iCount != 0 ) { //有商品出售
 			
-			if( Type == ShopWnd.ShopType.Black ) { //黑市直接让服务端处理
+			if( MasterWnd.Wnd is BlackShop ) { //黑市直接让服务端处理
 				if( priceDiamond != 0 ) {
 					MessageBox.Show( MessageBox.MB.YN, "购买商品\0是否要消耗" + priceDiamond + "钻石购买 " + Item.ColorName( Obj.Data.iID ) + " X " + Obj.Data.iCount, gameObject, "SendBuyGood", Obj.Data.iCount );
 				}

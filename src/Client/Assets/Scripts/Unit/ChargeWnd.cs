@@ -13,6 +13,11 @@ public class ChargeWnd : MasterWnd
 
     List<ChargeEntry> listEntry = new List<ChargeEntry>();
 
+    public static void Create()
+    {
+        MasterWnd.Create("WndCharge");
+    }
+
     void Awake()
     {
         WindowName.text = "充 值";

@@ -47,7 +47,7 @@ public class FirstChargePanel : MasterWnd
 
     void ClickCharge()
     {
-        MasterWnd.Create("WndCharge");
+        ChargeWnd.Create();
     }
     void ClickRecive()
     {

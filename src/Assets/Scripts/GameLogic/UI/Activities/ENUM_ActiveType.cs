@@ -26,7 +26,6 @@ public enum ENUM_ActiveType
     ACTIVE_TYPE_MOBILE_CHECK = ACTIVE_PHONEV,   // 同上，都打开 PhoneVerficationPanel
     ACTIVE_DISCOUNT         = 25,   // 特卖
     ACTIVE_TYPE_TEMAI       = ACTIVE_DISCOUNT,
-    // 城镇的装扮只由 CityMain 按类型查（任何值都能到达），代码里没有出处，待服务器活动表核对
-    ACTIVE_CITY_LIGHT       = 48,   // 城市灯光（CityDayAndLight）
-    ACTIVE_YUANXIAO         = 49,   // 元宵城市装扮（CityActivityFace）
+    ACTIVE_CITY_LIGHT       = ScriptInfo.ACTIVE_CITY_LIGHT,   // 城市灯光（CityDayAndLight）
+    ACTIVE_YUANXIAO         = ScriptInfo.ACTIVE_NEW_YEAR,     // 元宵城市装扮（CityActivityFace）
 }

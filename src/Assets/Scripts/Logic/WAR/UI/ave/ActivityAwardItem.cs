@@ -324,22 +324,22 @@ public class ActivityAwardItem : MonoBehaviour
         {
             case 1:
                 {
-                    MasterWnd.Create("WndCharge");
+                    ChargeWnd.Create();
                 }
                 break;
             case 2:
                 {
-                    MasterWnd.Create("WndCharge");
+                    ChargeWnd.Create();
                 }
                 break;
             case 3:
                 {
-                    MasterWnd.Create("WndCharge");
+                    ChargeWnd.Create();
                 }
                 break;
             case 4:
                 {
-                    MasterWnd.Create("WndCharge");
+                    ChargeWnd.Create();
                 }
                 break;
             case 5:
