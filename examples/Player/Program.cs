@@ -52,9 +52,12 @@ public static partial class Program
         EngineLoop.AddPrefab("BindAccountWindow", "", typeof(BindAccount));
         EngineLoop.AddPrefab("MessageBox", "ButtonOK", Message("OnButtonOK", ""));
         EngineLoop.AddPrefab("MessageBox", "ButtonCancel", Message("OnButtonCancel", ""));
+        EngineLoop.AddPrefab("MessageBox", "ButtonClose", Message("OnClose", ""));
         EngineLoop.AddPrefab("MessageBox", "ckPrompt", Receiver("OnActivate", ""));
         // 物品格的底图: 选中时 Unit.Toggle 按它的图名换样子 (奖励窗口, 首充窗口...)
         EngineLoop.AddPrefab("ItemSlot", "Bg", Field(typeof(UISprite), "mSpriteName", "win_beibaoge"));
+        // 买卖对话框不是商品格 (Item.Init 只查物品的父物体是不是 ShopSlot)
+        EngineLoop.AddPrefab("BuyDialog", "", go => EngineLoop.Lacks(go, typeof(ShopSlot)));
         // 战斗结果窗口 (各种战斗共用, WndBattleResult 带 WndBattleResultNew): 打怪胜利与元素之塔通关胜利的两页带 WndBrMobWin
         // (BattleMain 对塔的胜利在其子物体中找它), 各有两个奖励物品格与底图; 返回的按钮
         EngineLoop.AddPrefab("WndBattleResult", "", typeof(WndBattleResultNew));
@@ -386,6 +389,7 @@ public static partial class Program
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            UICamera.currentTouch = null;
         });
         Frames(1);
         return true;
@@ -413,6 +417,7 @@ public static partial class Program
             UICamera.currentTouch = touch;
             src.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
             src.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            UICamera.currentTouch = null;
         });
         for (int i = 0; i <= 15; i++)
         {
@@ -422,15 +427,19 @@ public static partial class Program
             {
                 touch.delta = held ? new Vector2(1f, 0f) : end - touch.pos;
                 touch.pos += touch.delta;
+                UICamera.currentTouch = touch;
                 src.SendMessage("OnDrag", touch.delta, SendMessageOptions.DontRequireReceiver);
+                UICamera.currentTouch = null;
             });
         }
         Frames(1);
         EngineLoop.Post(delegate
         {
             UICamera.lastHit = new RaycastHit { collider = dst.collider };
+            UICamera.currentTouch = touch;
             src.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             dst.SendMessage("OnDrop", src, SendMessageOptions.DontRequireReceiver);
+            UICamera.currentTouch = null;
         });
         Frames(1);
         return true;

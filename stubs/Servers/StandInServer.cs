@@ -24,6 +24,8 @@ public class StandInServer : IDisposable
         public uint mainID;
         public uint subID;
         public string payload;
+        // 只回复内容与它相同的消息 (null: 都回复)
+        public byte[] match;
     }
 
     private readonly Dictionary<string, TcpListener> m_listeners = new Dictionary<string, TcpListener>();
@@ -117,7 +119,7 @@ public class StandInServer : IDisposable
                     m_rules.TryGetValue(Key(side, m.mainID, m.subID), out replies);
                 if (replies != null)
                 {
-                    foreach (Reply r in replies)
+                    foreach (Reply r in replies.FindAll(x => x.match == null || x.match.AsSpan().SequenceEqual(m.data)))
                         SendTo(client, r.mainID, r.subID, Payload.Build(r.payload));
                 }
                 lock (m_received)
@@ -142,15 +144,15 @@ public class StandInServer : IDisposable
         return side + " " + mainID + " " + subID;
     }
 
-    // 收到 side 的 mainID/subID 后回复 (payload 见 Payload.Build)
-    public void On(string side, uint mainID, uint subID, uint replyMain, uint replySub, string payload)
+    // 收到 side 的 mainID/subID (给了 match 时, 只是内容与它相同的) 后回复 (payload, match 见 Payload.Build)
+    public void On(string side, uint mainID, uint subID, uint replyMain, uint replySub, string payload, string match = null)
     {
         lock (m_rules)
         {
             List<Reply> list;
             if (!m_rules.TryGetValue(Key(side, mainID, subID), out list))
                 m_rules[Key(side, mainID, subID)] = list = new List<Reply>();
-            list.Add(new Reply { mainID = replyMain, subID = replySub, payload = payload });
+            list.Add(new Reply { mainID = replyMain, subID = replySub, payload = payload, match = match == null ? null : Payload.Build(match) });
         }
     }
 
@@ -161,7 +163,7 @@ public class StandInServer : IDisposable
             m_rules.Remove(Key(side, mainID, subID));
     }
 
-    // 脚本: "on <side> <main> <sub>" 一行, 之后缩进的每行是一条回复 "<main> <sub> [payload]";
+    // 脚本: "on <side> <main> <sub> [payload]" 一行 (给了 payload 时只对内容相同的消息), 之后缩进的每行是一条回复 "<main> <sub> [payload]";
     // "every <seconds> <side>" 一行, 之后缩进的每行是每隔 seconds 秒推送给 side 的一条消息 (如心跳);
     // "forget <side> <main> <sub>" 一行去掉之前的脚本给这条消息的回复 (之后的 on 换上自己的); # 开头为注释;
     // $platform, $game 换成两个端口, $dir 换成脚本所在目录
@@ -182,7 +184,7 @@ public class StandInServer : IDisposable
             {
                 if (words.Length < 3 || (words[0] != "on" && words[0] != "every" && words[0] != "forget"))
                     throw new FormatException("line " + lineNo + ": expected 'on <side> <main> <sub>', 'every <seconds> <side>' or 'forget <side> <main> <sub>'");
-                on = trimmed.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                on = trimmed.Split((char[])null, 5, StringSplitOptions.RemoveEmptyEntries);
                 if (on[0] == "forget")
                 {
                     Forget(on[1], uint.Parse(on[2]), uint.Parse(on[3]));
@@ -195,7 +197,7 @@ public class StandInServer : IDisposable
             if (on[0] == "every")
                 Every(double.Parse(on[1], CultureInfo.InvariantCulture), on[2], uint.Parse(words[0]), uint.Parse(words[1]), words.Length > 2 ? words[2] : string.Empty);
             else
-                On(on[1], uint.Parse(on[2]), uint.Parse(on[3]), uint.Parse(words[0]), uint.Parse(words[1]), words.Length > 2 ? words[2] : string.Empty);
+                On(on[1], uint.Parse(on[2]), uint.Parse(on[3]), uint.Parse(words[0]), uint.Parse(words[1]), words.Length > 2 ? words[2] : string.Empty, on.Length > 4 ? on[4] : null);
         }
     }
 

@@ -718,6 +718,7 @@ namespace UnityEngine
             GameObject go = new GameObject(source.name);
             go.m_ActiveSelf = source.m_ActiveSelf;
             go.m_Placeholder = source.m_Placeholder;
+            go.m_Lacking = source.m_Lacking;
             go.layer = source.layer;
             go.tag = source.tag;
             map[source] = go;
@@ -913,6 +914,12 @@ namespace UnityEngine
         {
             AddPrefab(prefab, path);
             s_Prefabs[prefab][s_Prefabs[prefab].Count - 1].setup = setup;
+        }
+
+        // 预制件表: 物体不带 script (代码只查它带不带), 占位物体的 GetComponent 不添加它
+        public static void Lacks(GameObject go, Type script)
+        {
+            go.m_Lacking.Add(script);
         }
 
         private static readonly Dictionary<string, Type> s_ScriptTypes = new Dictionary<string, Type>();

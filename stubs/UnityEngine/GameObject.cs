@@ -19,6 +19,8 @@ namespace UnityEngine
         internal bool m_IsAsset;
         // 空白占位预制件及其实例: Find 给空白子物体, GetComponent 缺则添加
         internal bool m_Placeholder;
+        // 预制件表说这个物体不带的脚本 (代码只查它带不带): 占位物体也不添加
+        internal List<Type> m_Lacking = new List<Type>();
         private Transform m_Transform;
 
         public int layer;
@@ -115,7 +117,7 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(c) && !c.m_Destroyed)
                     return c;
             }
-            if (m_Placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !HasSibling(type))
+            if (m_Placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !HasSibling(type) && !m_Lacking.Contains(type))
                 return AddComponent(type);
             return null;
         }

@@ -157,6 +157,8 @@ public class ActivitiesTests
             Assert.Contains("labelInfo \"幸运的您获得了一颗[FFFF00]7[-]星龙珠，及\"", shown);
             Assert.Contains("m_lbDiamond \"180\"", shown);
             Assert.Contains("goDragon", shown);
+            // 点击之后触点不留下 (WishingBallSlot 每帧查它)
+            Assert.DoesNotContain("..goItems0", shown);
         }
     }
 
@@ -284,6 +286,8 @@ public class ActivitiesTests
             Assert.Equal(1, occupy.iSpotID);
             Assert.Equal(801u, occupy.dwTeamID);
             Assert.Contains("m_lbNameGrade \"北境矿区\n(LV.10--30)\"", shown);
+            // 进入游戏时的资源点活动时间: 一小时后开始
+            Assert.Contains("m_lbTimeTip \"下次活动时间 00:59", shown);
             Assert.Contains("m_lbTeamName \"[ffc001]雷之队[-]\"", shown);
             Assert.Contains("m_lbVictorySign \"我是野怪我怕谁!\"", shown);
             Assert.Contains("m_lbName \"火焰精灵\"", shown);

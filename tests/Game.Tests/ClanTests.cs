@@ -164,7 +164,8 @@ public class ClanTests
                 + Tap(W + "/WndSCPvPActivity/btnExit", 20) + Tap(A + "/PanelUI/btnClan", 30) + Tap(W + "/WndClanInfo/ClanViewFrame/Button3", 60) + Show(W + "/WndSCPvPSeat")
                 + Tap(W + "/WndSCPvPSeat/buttonRaceClan", 30) + Show(W + "/WndSCPvPSeat/pnUnit") + Tap(W + "/WndSCPvPSeat/buttonMyRace", 30) + Show(W + "/WndSCPvPSeat")
                 + Tap(W + "/WndSCPvPSeat/buttonUpdateUser", 60)
-                + Tap(FE + "/Clan1/buttonSupport", 20) + Tap(FE + "/pnUnit/WndSCPvPSupport(Clone)/Bets/2", 1) + Tap(FE + "/pnUnit/WndSCPvPSupport(Clone)/buttonSupport", 40) + Show(TOAST)
+                + Tap(FE + "/Clan1/buttonSupport", 20) + Show(FE + "/pnUnit/WndSCPvPSupport(Clone)/Bets") + Tap(FE + "/pnUnit/WndSCPvPSupport(Clone)/Bets/1", 1)
+                + Tap(FE + "/pnUnit/WndSCPvPSupport(Clone)/buttonSupport", 40) + Show(TOAST) + Show(A + "/PanelUI/m_lbGold")
                 + Tap(FE + "/buttonPopularRanking", 30) + Show(FE + "/pnUnit") + Tap(FE + "/buttonBattleReady", 20)
                 + Tap(FE + "/pnUnit/WndSCPvPBattleReady(Clone)/buttonPowerUpgrade", 20) + Show(FE + "/pnUnit/WndSCPvPBattleReady(Clone)"));
             seats.Join();
@@ -177,8 +178,11 @@ public class ClanTests
             Assert.Contains("labelLeftClan \"远方之狼（2服）\"\n        labelRightClan \"新星队（1服）\"", shown.Replace("\r", ""));
             CMD_G_CSSupportApply support = Converter.Bytes2Struct<CMD_G_CSSupportApply>(run.Server.WaitFor(StandInServer.GAME, 32900, 160018, 0).data);
             Assert.Equal(901u, support.iFightTeamID);
-            Assert.Equal(2, support.iIndex);
+            Assert.Equal(1, support.iIndex);
             Assert.Contains("Label \"支持成功!\"", shown);
+            // 押金币: 押注的图标与支持后的金币
+            Assert.Contains("icon_jinbi", shown.Substring(shown.IndexOf("Bets")));
+            Assert.Contains("m_lbGold \"4000\"", shown);
             Assert.Contains("labelNum \"30\"", shown);
             Assert.NotNull(run.Server.WaitFor(StandInServer.GAME, 32900, 160020, 0));
             Assert.NotNull(run.Server.WaitFor(StandInServer.GAME, 32900, 160021, 0));

@@ -103,6 +103,7 @@ public class DailyTests
             Assert.Equal(6003u, Converter.Bytes2Struct<CMD_G_Friend_ARG>(run.Server.WaitFor(StandInServer.GAME, 32000, 109003, 0).data).dwF_UID);
             Assert.Equal(6001u, Converter.Bytes2Struct<CMD_G_Friend_ARG>(run.Server.WaitFor(StandInServer.GAME, 32000, 109006, 0).data).dwF_UID);
             Assert.Contains("mLabelName \"[692A00]雷之领主[-]\"", shown);
+            Assert.Contains("mLabelOccupation \"[692A00]战士[-]\"", shown);
             Assert.Contains("Label \"火之领主:好友请求成功\"", shown);
             string after = shown.Substring(shown.LastIndexOf("mUserList"));
             Assert.Contains("mLabelName \"[692A00]水之领主[-]\"", after);
@@ -146,7 +147,8 @@ public class DailyTests
             string shown = run.Play(field + "tap " + W + "/BuildingUpgradePanel/m_btHatch\"\nframes 20\nshow " + W + "\"\ntap " + W + "/PetHatchPanel/m_btHatch\"\nframes 40\n"
                 + field + "tap " + W + "/BuildingUpgradePanel/m_btFeed\"\nframes 20\ntap " + W + "/PetTrainPanelMain/m_PetList/PetItemButton2\"\nframes 10\n"
                 + "tap " + W + "/PetTrainPanelMain/m_petTrainInfoPanel/m_btFeed\"\nframes 20\nshow " + A + "/PanelUI\"\nshow " + W + "\"\n"
-                + field + "tap " + W + "/BuildingUpgradePanel/m_btTrain\"\nframes 20\ntap " + W + "/ProductPanel/601/m_btProduct\"\nframes 20");
+                + field + "tap " + W + "/BuildingUpgradePanel/m_btTrain\"\nframes 20\ntap " + W + "/ProductPanel/601/m_btProduct\"\nframes 20\n"
+                + "show " + A + "/PanelGame/City/PanelUI Building/11Xunlongchang\"\nshow " + A + "/PanelGame/City/PanelUI Building/10Dongxue\"");
             push.Join();
             Assert.Equal(14001, Converter.Bytes2Struct<CMD_G_PetBornRequest>(run.Server.WaitFor(StandInServer.GAME, 31400, 103001, 0).data).iEggID);
             Assert.Equal(2, Converter.Bytes2Struct<CMD_G_PetHungerRequest>(run.Server.WaitFor(StandInServer.GAME, 31400, 103026, 0).data).iIndex);
@@ -154,6 +156,9 @@ public class DailyTests
             CMD_G_Product train = Converter.Bytes2Struct<CMD_G_Product>(run.Server.WaitFor(StandInServer.GAME, 30300, 13023, 0).data);
             Assert.Equal(11, train.iBID);
             Assert.Equal(601, train.iType);
+            // 训练只得到宠物场的回复: 宠物场在训练, 洞穴空闲
+            Assert.Contains("11Xunlongchang\n  Centor\n  Head\n  Time\n    TimeSlider(Clone)", shown.Replace("\r", ""));
+            Assert.Contains("10Dongxue\n  Centor\n  Head\n    BuildingHeadState(Clone)\n      m_spIcon [bt_kongxian]", shown.Replace("\r", ""));
             Assert.Contains("m_lbName \"火龙蛋\"", shown);
             Assert.Contains("m_labelName \"火龙<1>在休息0\"", shown);
             // 登录时的宠物 (30001 113, 城镇载入后由 PetMain 收到)

@@ -90,13 +90,14 @@ public class LaunchTests
         using (PlayerRun run = new PlayerRun("launch.txt"))
         {
             string shown = run.Play(PlayerRun.TO_TOWN + "show " + BOX + "\"\ntap " + BOX + "/GuideDialog\"\nframes 20\nshow " + BOX + "\"\n"
-                + "tap " + A + "/PanelUI/goTask/m_taskListObj/101\"\nframes 30\ntap " + W + "/TaskPanel/Destination/SubTaskItem0/btFind\"\nframes 30\nshow " + BOX + "\"");
+                + "tap " + A + "/PanelUI/goTask/m_taskListObj/101\"\nframes 30\nshow " + W + "/TaskPanel\"\ntap " + W + "/TaskPanel/Destination/SubTaskItem0/btFind\"\nframes 30\nshow " + BOX + "\"");
             // 章节的台词 (%player 换成主公的名字)
             Assert.Contains("lbSpeaker \"村长\"", shown);
             Assert.Contains("Words \"风之领主，部落需要你，先让自己变得更强吧。\"", shown);
             Assert.Contains("GuideMark(Clone)", shown);
             Assert.Contains("Launch: 0/2:UI Root (2D)/Camera/Anchor/PanelUI/goTask/m_taskListObj/101(True)", shown);
             Assert.Contains("Next: Success -> 1/2:TaskPanel/Destination/SubTaskItem0/btFind(True)", shown);
+            Assert.Contains("lbName \"领主成长\"", shown);
             // 子任务 (升级主公) 的去处: 提示怎样获得经验
             Assert.Contains("完成任务、升级建筑、副本征战可以获得大量经验值。", shown);
         }

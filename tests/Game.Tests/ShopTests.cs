@@ -52,9 +52,11 @@ public class ShopTests
         using (PlayerRun run = new PlayerRun("shop.txt"))
         {
             string shown = run.Play(PlayerRun.TO_TOWN + "tap " + A + "/PanelUI/Button - Mall\"\nframes 30\ntap " + W + "/WndMall/pnClip/302/btnBuy\"\nframes 10\n"
-                + "tap " + BOX + "/MessageBox/ButtonOK\"\nframes 20\nshow " + BOX + "\"");
+                + "tap " + BOX + "/MessageBox/ButtonOK\"\nframes 20\nshow " + BOX + "\"\ntap " + BOX + "/MessageBox/ButtonClose\"\nframes 20\nshow " + BOX + "\"");
             Assert.Contains("缺少 20 钻石", shown);
             Assert.Null(run.Server.WaitFor(StandInServer.GAME, 31300, 102001, 0));
+            // 缺钻石的框由它的关闭按钮关上
+            Assert.DoesNotContain("ButtonClose", shown.Substring(shown.LastIndexOf("PanelUI 2 MessageBox")));
         }
     }
 
@@ -112,6 +114,9 @@ public class ShopTests
             // 战斗中领主的状态为 STAT_BATTLE, 回到副本地图时恢复
             Assert.True(shown.LastIndexOf("MASTER STAT: STAT_TOWN") > shown.IndexOf("MASTER STAT: STAT_BATTLE"));
             Assert.Contains("m_lbGold \"5150\"", shown);
+            // 战斗之后服务器发来的领主数据: 花掉的体力与食物
+            Assert.Contains("sldStamina \"54/100\"", shown);
+            Assert.Contains("m_lbFood \"2990\"", shown);
         }
     }
 

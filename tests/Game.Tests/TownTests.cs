@@ -65,6 +65,8 @@ public class TownTests
             Assert.Equal(1, sent.iMarketType);
             Assert.Contains("lbCnt \"9\"", shown);
             Assert.Contains("lbValue \"4800\"", shown);
+            // 对话框不是商品格: 它的购买只由 BuyDialog 处理
+            Assert.DoesNotContain("NullReferenceException", shown);
         }
     }
 

@@ -300,10 +300,10 @@ public class PatchChecker : MonoBehaviour
             string local_v = Path.Combine(launcher.PathLocalPatches, V_FILE);
             if (!File.Exists(local_v))
             {
+                uiStatus = UIStatus.UPDATE_INTRO;
                 updater.DLReset();
                 updater.DLEnqueue(local_v, urlInfo);
                 updater.DLStart(null, bg_DoneV, bg_FinishAll);
-                uiStatus = UIStatus.UPDATE_INTRO;
             }
             else
             {
