@@ -24,7 +24,7 @@ public static partial class Program
         // 聊天: 主界面的聊天按钮, 小镇聊天条 (找 Label 子物体, 私聊与战队的快捷按钮)
         EngineLoop.AddScene("Town", ANCHOR + "PanelUI/btnChat", typeof(ButtonChat));
         EngineLoop.AddScene("Town", ANCHOR + "PanelUI/TownChat", typeof(TownChat));
-        EngineLoop.AddScene("Town", ANCHOR + "PanelUI/TownChat", Elements(typeof(TownChat), "buttonChannel", "ButtonChannel0", "ButtonChannel1"));
+        EngineLoop.AddScene("Town", ANCHOR + "PanelUI/TownChat", Elements(typeof(TownChat), "buttonChannel", "Camera/Anchor/PanelUI/TownChat/ButtonChannel0", "Camera/Anchor/PanelUI/TownChat/ButtonChannel1"));
         EngineLoop.AddScene("Town", ANCHOR + "PanelUI/TownChat/Label", typeof(UILabel));
         EngineLoop.AddScene("Town", ANCHOR + "PanelUI/TownChat/Label", Field(typeof(UILabel), "mLineWidth", 400));
         // 聊天窗口: 内容列表 (有宽度才折行), 发言类型的下拉 (两个可选的类型按钮), 世界/战队与私聊的输入框 (提交即发言)
