@@ -199,7 +199,7 @@ public class WndPvp : MasterWnd {
         {
             return;
         }
-        m_iChestDiamondCost = WndPvpMsg.m_ViewRefresh.iDiamond;
+        m_iRefreshDiamondCost = WndPvpMsg.m_ViewRefresh.iDiamond;
         BtPvp.m_lRefreshTimeStamp = GlobalMethod.CalcTotalSeconds(System.DateTime.Now) + WndPvpMsg.m_ViewRefresh.lCoolTime;
         //refresh time stamp
     }
