@@ -435,8 +435,8 @@ public enum ENUM_ElementOperateFail
 {
 
 	EEO_SUCCESS = 0,             //成功
-	EEO_DATA_ERROR    ,
-	EEO_NO_EXIST, //物品不存在
+	EEO_DATA_ERROR = -1,
+	EEO_NO_EXIST = 1, //物品不存在
 	EEO_ERR_INFO, //信息错误
 	EEO_UNUSABLE, //不可用的物品
 	EEO_NO_SLOT, //无摆放位置
