@@ -21,7 +21,7 @@ public class FireEffect : MonoBehaviour {
 	}
 	
 	void FireAnimation(){
-		mSpriteFire.transform.localPosition = new Vector3(0, -mCurFrame * 7 - Time.deltaTime * 7 / mFireDelay, 0 );		
+		mSpriteFire.transform.localPosition = new Vector3(0, -mCurFrame * 7 - mTimeDelay * 7 / mFireDelay, 0 );		
 		mSpriteFire.color = new Color(Color.white.r ,Color.white.g ,Color.white.b ,Color.white.a * ( 1 - mTimeCount / mFireDelay*0.2f));
 		mTimeCount += Time.deltaTime;
 		mTimeDelay += Time.deltaTime;
