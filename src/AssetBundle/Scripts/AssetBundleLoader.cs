@@ -90,7 +90,12 @@ public class AssetBundleLoader : MonoBehaviour
                     WWW www = new WWW("file://" + file);
                     yield return www;
 
-                    if (string.IsNullOrEmpty(www.error))
+                    AssetBundle opened;
+                    if (m_Bundles.TryGetValue(loader.name, out opened) && opened != null)
+                    {
+                        ab = opened;
+                    }
+                    else if (string.IsNullOrEmpty(www.error))
                     {
                         ab = www.assetBundle;
                         m_Bundles[loader.name] = ab;
