@@ -371,9 +371,12 @@ public class Toast : MonoBehaviour
         Toast[] toasts = root.GetComponentsInChildren<Toast>();
         foreach (Toast toast in toasts)
         {
-            if (toast.label.text == content)
+            foreach (UILabel lbl in toast.GetComponentsInChildren<UILabel>())
             {
-                return true;
+                if (lbl.text == content)
+                {
+                    return true;
+                }
             }
         }
         return false;
