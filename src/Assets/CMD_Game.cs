@@ -348,9 +348,9 @@ public struct CMD_G_BattleResult
 	public uint		dwUserID;			//用户ID
 	public int		iGuessSceneID;		//场景ID
 	public int		iSpotID;			//关卡ID
-	[MarshalAs(UnmanagedType.ByValArray, SizeConst = (short)Define.MAX_INDEX)]
+	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = (short)Define.MAX_INDEX)]
 	public string	cIndex;				//阵法数据
-	[MarshalAs(UnmanagedType.ByValArray, SizeConst = (short)Define.MAX_INDEX)]
+	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = (short)Define.MAX_INDEX)]
 	public string	cFlag;				//阵法标记
 };
 [StructLayout(LayoutKind.Sequential, Pack = 4)]
