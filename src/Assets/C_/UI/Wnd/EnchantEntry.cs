@@ -215,7 +215,7 @@ public class EnchantEntry : UICheckbox
                 continue;
             }
 
-            if (GetData(iBID, idx).iGrade >= iLimit)
+            if (GetData(iBID, idx).iGrade + 1 >= iLimit)
             {
                 nReach++;
             }
