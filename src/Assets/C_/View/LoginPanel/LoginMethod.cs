@@ -151,7 +151,7 @@ public class PlayerInfo
             if (m_saveAccountInfo.Count >= MAX_ACCOUNT_NUM)
             {
                 //new
-                SaveAccountPassword saveAccountPassword = new SaveAccountPassword(name, password, iRemember, iMaxIndex);
+                SaveAccountPassword saveAccountPassword = new SaveAccountPassword(name, strTemp, iRemember, iMaxIndex);
                 //delete
                 m_saveAccountInfo.RemoveAt(iMinIndexPos);
                 //insert
@@ -159,13 +159,13 @@ public class PlayerInfo
             }
             else
             {
-                SaveAccountPassword saveAccountPassword = new SaveAccountPassword(name, password, iRemember, iMaxIndex);
+                SaveAccountPassword saveAccountPassword = new SaveAccountPassword(name, strTemp, iRemember, iMaxIndex);
                 m_saveAccountInfo.Insert(0, saveAccountPassword);
             }
         }
         else
         {
-            SaveAccountPassword saveAccountPassword = new SaveAccountPassword(name, password, iRemember, iMaxIndex);
+            SaveAccountPassword saveAccountPassword = new SaveAccountPassword(name, strTemp, iRemember, iMaxIndex);
             //delete
             m_saveAccountInfo.RemoveAt(iFindIndex);
             //insert
