@@ -124,7 +124,7 @@ public class ClanEventSender : MonoBehaviour
         HandleGameNetMessage.SendNetData(temp_bytes, CMD_GAME.MAIN_G_FIGHTTEAM_EVENT, CMD_GAME.SUB_G_FIGHTTEAM_AGREE);
 
         XMap<long, ValueType> dict = ClanData.MyData.GetDict(9);
-        dict.Remove(stEmploy.dwUserID);
+        dict.Remove(stEmploy.dwPlayerID);
         MasterWnd.UpdateDisplay<ClanSeekInvitation>(dict);
         Debug.Log("Send Req: Clan Employ " + stEmploy.dwPlayerID);
     }
@@ -136,7 +136,7 @@ public class ClanEventSender : MonoBehaviour
         HandleGameNetMessage.SendNetData(temp_bytes, CMD_GAME.MAIN_G_FIGHTTEAM_EVENT, CMD_GAME.SUB_G_FIGHTTEAM_DISAGREE);
 
         XMap<long, ValueType> dict = ClanData.MyData.GetDict(9);
-        dict.Remove(stDisagree.dwUserID);
+        dict.Remove(stDisagree.dwPlayerID);
         MasterWnd.UpdateDisplay<ClanSeekInvitation>(dict);
         Debug.Log("Send Req: Clan Disagree " + stDisagree.dwPlayerID);
     }
