@@ -95,6 +95,7 @@ public class TeamRoomData
 	public void ClearUserData(uint userID)
 	{
 		int order = GetPositionOrder(userID);
+		if (order < 0) return;
 		mRoomInfo.UserInfo[order] = new PVPUserInfo();
 		mRoomInfo.iStatus[order] = (int)ENUM_TeamDuplicate.TEAMDUPLICATE_STATUS_FREE;
 		mRoomInfo.iFightingTime[order] = 0;
