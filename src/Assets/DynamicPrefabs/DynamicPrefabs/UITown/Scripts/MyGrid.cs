@@ -74,7 +74,7 @@ public class MyGrid : MonoBehaviour {
 	/// </summary>
 	public void ToRight()
 	{
-		if(m_iCurPage<m_iTotalPage)
+		if(m_iCurPage<m_iTotalPage-1)
 		{
 			m_iCurPage++;
 			Move();
@@ -87,7 +87,7 @@ public class MyGrid : MonoBehaviour {
 	public void ToLeft()
 	{
 		if( m_iCurPage>0 &&
-			m_iCurPage<m_iTotalPage-1)
+			m_iCurPage<=m_iTotalPage)
 		{
 			m_iCurPage--;
 			Move();
