@@ -113,6 +113,7 @@ public class OpeningMagicBox : PopupWnd
 		for (int i = 0; i < nShow; i++)	
 		{
 			LackRes lack = reses[i];
+			int idx = i;
 			
 			if (lack.iType == 3)
 			{
@@ -126,7 +127,7 @@ public class OpeningMagicBox : PopupWnd
 					    s.spriteName = Converter.Bytes2String(itBase.szIcon);
 					    s.MakePixelPerfect();
 					    s.cachedTransform.localPosition = new Vector3(0, 0, -1);
-					    TweenPosition.Begin(s.gameObject, OpenDuration, new Vector3((i - (nShow - 1) / 2.0f) * 80, 60, -1));
+					    TweenPosition.Begin(s.gameObject, OpenDuration, new Vector3((idx - (nShow - 1) / 2.0f) * 80, 60, -1));
 						});
 			}
 		}
