@@ -97,6 +97,7 @@ public class UITextListEx : MonoBehaviour
         }
 
         para.text = text;
+        para.line = new List<LineKeyword>();
 		if (textLabel != null && textLabel.font != null)
         {
             UITextListEx.KeywordWrapText(ref para, maxWidth / textLabel.transform.localScale.y, textLabel, true, true).Split(mSeparator);
