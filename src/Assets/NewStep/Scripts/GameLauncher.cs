@@ -147,6 +147,9 @@ public class GameLauncher : MonoBehaviour
             if (Directory.Exists(PathStory))
                 Directory.Delete(PathStory, true);
 
+            if (Directory.Exists(PathLocalize))
+                Directory.Delete(PathLocalize, true);
+
             if (Directory.Exists(AssetBundleLoader.bundleRootPath))
                 Directory.Delete(AssetBundleLoader.bundleRootPath, true);
 
@@ -254,6 +257,12 @@ public class GameLauncher : MonoBehaviour
                 Directory.Delete(PathStory, true);
         }
 		
+        if (fileName == "Localize.unity3d")
+        {
+            if (Directory.Exists(PathLocalize))
+                Directory.Delete(PathLocalize, true);
+        }
+
 		uiPatch.nextProgress = (float)current / (float)total;
     }
 
