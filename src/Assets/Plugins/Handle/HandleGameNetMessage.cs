@@ -51,6 +51,7 @@ public class HandleGameNetMessage : MonoBehaviour
         {
             ClearRegisteredMessages();
             Destroy(gameObject);
+            return;
         }
 
         m_hInstance = this;
@@ -115,6 +116,8 @@ public class HandleGameNetMessage : MonoBehaviour
     // 删除自身时执行
     void OnDestroy()
     {
+        if (m_hInstance != this)
+            return;
         //设定 loaded 为 false 表明尚未加载
         m_bLoaded = false;
         m_bStartedReceive = false;
