@@ -16,6 +16,8 @@ public class MasterMall : ShopWnd
 
 	UISwitchablePanel switchablePanel;
 	List<ShopSlot> listPersonal = new List<ShopSlot>();
+	private int slotUsedCount = int.MaxValue;
+	private int personalUsedCount = int.MaxValue;
 	protected override List<ShopSlot> listGoods
 	{
 		get {
@@ -80,7 +82,7 @@ public class MasterMall : ShopWnd
 							}
 							int personalIdx = 0;
 							foreach (var slot in listPersonal) {
-								if (slot.Obj) {
+								if (slot.Obj && personalIdx < personalUsedCount) {
 									slot.gameObject.SetActive(true);
 									AsignSlot(slot, personalIdx++);
 								}
@@ -99,11 +101,16 @@ public class MasterMall : ShopWnd
 	void Filter(int type)
 	{
 		int slotIdx = 0;
+		int poolIdx = 0;
 		foreach(var slot in slotList)
 		{
-			slot.gameObject.SetActive(true);
-			
+			bool used = poolIdx++ < slotUsedCount;
 			if (!slot.Obj) {
+				used = false;
+			}
+			slot.gameObject.SetActive(used);
+			
+			if (!used) {
 				continue;
 			}
 			if (type >= 0)
@@ -215,6 +222,7 @@ public class MasterMall : ShopWnd
 					
 					calc++;
 				}
+				if (dlist.Count > 0) slotUsedCount = calc;
 				for (int i = calc; i < slotList.Count; i++ )
 				{
 					slotList[i].gameObject.SetActive(false);
@@ -247,6 +255,7 @@ public class MasterMall : ShopWnd
 					
 					calc++;
 				}
+				if (dlist.Count > 0) personalUsedCount = calc;
 				for (int i = calc; i < listPersonal.Count; i++)
 				{
 					listPersonal[i].gameObject.SetActive(false);
