@@ -187,7 +187,7 @@ public class MasterSkill : MasterWnd
 			}
 		}
 
-		SkillSlot[] slotList = new SkillSlot[slots.Count];
+		SkillSlot[] slotList = new SkillSlot[nPos];
 		foreach (var slot in slots)
 		{
 			Skill skill = slot.Obj as Skill;
@@ -207,8 +207,7 @@ public class MasterSkill : MasterWnd
 		SkillSlot[] slots = getSelectedSlots();
 		for (int i=0; i<slots.Length; i++)
 		{
-			Skill skill = slots[i].Obj as Skill;
-			skills[i] = skill.Data.iID;
+			skills[i] = slots[i] != null ? (slots[i].Obj as Skill).Data.iID : 0;
 			if (!dirty && skills[i] != equip[i])
 			{
 				dirty = true;
@@ -228,6 +227,7 @@ public class MasterSkill : MasterWnd
 		SkillSlot[] slots = getSelectedSlots();
 		foreach (var slot in slots)
 		{
+			if (slot == null) continue;
 			Skill skill = slot.Obj as Skill;
 			var skillbase = skill.getBase();
 			mpCost += -skillbase.iMpCost;
