@@ -26,6 +26,7 @@ public class CheckboxControl : MonoBehaviour {
 			Transform obj = null;
 			UICheckbox cb = null;
 			if( m_boxList.Count == 0 ){
+				m_checkbox.gameObject.SetActive(true);
 				other.name = m_boxList.Count.ToString().PadLeft(3, '0');
 				m_boxList.Add(m_checkbox);
 			}
@@ -50,7 +51,8 @@ public class CheckboxControl : MonoBehaviour {
 			int maxCount = m_boxList.Count;
 			for(int ii=maxCount; ii>iCount; ii--){
 				cb = m_boxList[ii-1];
-				Destroy(cb.gameObject);
+				if (cb == m_checkbox) cb.gameObject.SetActive(false);
+				else Destroy(cb.gameObject);
 			}
 			m_boxList.RemoveRange(iCount, m_boxList.Count-iCount);
 			foreach (UICheckbox ii in m_boxList) {
