@@ -195,7 +195,7 @@ public class ResourceScencePanel : BaseResourceGrabPanel {
     }
     public static void ReCreate(ResourceScenceData scenceData)
     {
-        if (null != MasterWnd.Wnd)
+        if (null != MasterWnd.Wnd && MasterWnd.Wnd is ResourceScencePanel)
         {
             ResourceScencePanel scencePanel = MasterWnd.Wnd as ResourceScencePanel;
             if (scencePanel.m_scenceData != scenceData)
