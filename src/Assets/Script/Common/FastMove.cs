@@ -150,6 +150,8 @@ public class FastMove : MonoBehaviour {
         m_speed = dis / fTime;
         m_fCurTime = fTime;
         m_a = Vector3.zero;
+
+        m_bMoving = true;
     }
 
     public void SetMoveEndFun(FastMoveEnd fun)
