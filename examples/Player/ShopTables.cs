@@ -34,8 +34,8 @@ public static partial class Program
         EngineLoop.AddPrefab("WndEnemyInfo", "Difficulty", Elements(typeof(ChangeDifficulty), "selectFrame", "Difficulty/Normal/Frame", "Difficulty/Hard/Frame"));
         EngineLoop.AddPrefab("WndEnemyInfo", "Difficulty", Ref(typeof(ChangeDifficulty), "enemyInfo", ""));
         EngineLoop.AddPrefab("WndEnemyInfo", "", Ref(typeof(WndEnemyInfo), "difficultyHard", "Difficulty/Hard"));
-        // 掉落的种类: 五个格子 (DropType 用第 2 个起的三个显示掉落物品的种类)
-        EngineLoop.AddPrefab("WndEnemyInfo", "DropItem/DropType", Elements(typeof(DropType), "mGoItemType", "DropItem/DropType/0", "DropItem/DropType/1", "DropItem/DropType/2", "DropItem/DropType/3", "DropItem/DropType/4"));
+        // 掉落的种类: 四个格子 (DropType 用第 2 个起的两个显示掉落物品的种类)
+        EngineLoop.AddPrefab("WndEnemyInfo", "DropItem/DropType", Elements(typeof(DropType), "mGoItemType", "DropItem/DropType/0", "DropItem/DropType/1", "DropItem/DropType/2", "DropItem/DropType/3"));
         // 扫荡窗口: 次数的输入框带其文字, 奖励列表是 "Left - Tips/Frame" (DuplicateMessage 按此路径更新)
         EngineLoop.AddPrefab("WndTrusteeship", "mInputNum", Ref(typeof(UIInput), "label", "mInputNum/Label"));
         EngineLoop.AddPrefab("WndTrusteeship", "Left - Tips/Frame", typeof(RewardList));
@@ -48,8 +48,8 @@ public static partial class Program
         // 一个组队场景 (SceneList 带 TeamSceneList): 普通与精英两个难度按钮, 名字是难度 (ButtonDifficulty 读名字)
         EngineLoop.AddPrefab("SceneList", "", typeof(TeamSceneList));
         EngineLoop.AddPrefab("SceneList", "", Elements(typeof(TeamSceneList), "mButtonDifficulty", "Difficulty/0", "Difficulty/1"));
-        // 组队房间: 掉落种类的五个格子, 三个队员格 (TeamUserSlot)
-        EngineLoop.AddPrefab("WndTeamRoom", "mRoomInfo/mDropList", Elements(typeof(DropType), "mGoItemType", "mRoomInfo/mDropList/0", "mRoomInfo/mDropList/1", "mRoomInfo/mDropList/2", "mRoomInfo/mDropList/3", "mRoomInfo/mDropList/4"));
+        // 组队房间: 掉落种类的四个格子, 三个队员格 (TeamUserSlot)
+        EngineLoop.AddPrefab("WndTeamRoom", "mRoomInfo/mDropList", Elements(typeof(DropType), "mGoItemType", "mRoomInfo/mDropList/0", "mRoomInfo/mDropList/1", "mRoomInfo/mDropList/2", "mRoomInfo/mDropList/3"));
         EngineLoop.AddPrefab("WndTeamRoom", "", Elements(typeof(WndTeamRoom), "mUserInfoList", "User0", "User1", "User2"));
         // 城中的战斗事件: 三个格子带 BattleEventUnit (BattleEventManager 按 "BattleEventManager/Slot1".."Slot3" 查找)
         for (int i = 1; i <= 3; i++)

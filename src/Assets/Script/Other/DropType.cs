@@ -81,7 +81,7 @@ public class DropType : MonoBehaviour {
                 }
                 GlobalMethod.RegistObjectMessage(mGoItemType[2 + gridCountTemp], gameObject, "DropItemList", UIButtonMessage.Trigger.OnClick);
                 ++gridCountTemp;
-                if (gridCountTemp > 2) {
+                if (gridCountTemp > 1) {
                     //需要更多的按钮
                     break;
                 }
