@@ -35,6 +35,7 @@ public class WishingBallSlot : MonoBehaviour
         if (UICamera.currentTouch == null) return;
 
         Debug.LogError(UICamera.currentTouch.pressed+",,"+UICamera.currentTouch.current+".."+goItems[0]);
+        if (UICamera.currentTouch.current == null || UICamera.currentTouch.current.transform.parent == null) return;
          if (UICamera.currentTouch.current.transform.parent.gameObject == goItems[0])
         {
             Debug.LogError("222222222222222222222222222222");
