@@ -39,6 +39,7 @@ public class PanelDragonBall : MonoBehaviour {
         if (dragonBallData.CanFindBall())
         {
             dbButtonFind.gameObject.GetComponent<UIImageButton>().enabled = true;
+            dbButtonFind.gameObject.GetComponent<BoxCollider>().enabled = true;
             dbButtonFind.gameObject.GetComponent<UIImageButton>().normalSprite = "bt_jihuo1";
             dbButtonFind.gameObject.GetComponentInChildren<UISprite>().spriteName = "bt_jihuo1";
             dbButtonFind.gameObject.SetActive(true);
