@@ -120,7 +120,6 @@ public class Enemy : MonoBehaviour
                 else if (state == EnemyState.VISIBLE_CAN_FIGHTING)
                 {
                     AddLight(2, true, 3);
-                    BuildIn();
                 }
 
                 if (isTask)
@@ -133,6 +132,11 @@ public class Enemy : MonoBehaviour
                     imageButton.spriteName1 = "win_renwu_1";
                     sp.spriteName = imageButton.spriteName0;
                     sp.MakePixelPerfect();
+                }
+
+                if (!isSelect && state == EnemyState.VISIBLE_CAN_FIGHTING)
+                {
+                    BuildIn();
                 }
                 break;
             default:
