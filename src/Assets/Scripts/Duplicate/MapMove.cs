@@ -85,6 +85,7 @@ public class MapMove : MonoBehaviour
         m_fTime = time;
         if (!IsMove)
         {
+           m_fTime = 0;
            screenAuto.MapPosChange(m_AimPos);
         }
         else
