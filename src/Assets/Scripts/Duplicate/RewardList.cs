@@ -18,7 +18,7 @@ public class RewardList : MonoBehaviour
      public void SetText(string txt)
      {
          mLabelText.text = txt;
-         if (NGUIMath.CalculateRelativeWidgetBounds(mLabelText.transform).size.y * mLabelText.transform.localScale.y < mPanel.clipRange.z)
+         if (NGUIMath.CalculateRelativeWidgetBounds(mLabelText.transform).size.y * mLabelText.transform.localScale.y < mPanel.clipRange.w)
          {
              mDragPanelContents.enabled = false;
          }
