@@ -62,6 +62,7 @@ public class FinalEightSlot : MonoBehaviour {
         else
         {
             seatFightState = SeatFightState.Normal;
+            GetComponent<BoxCollider>().enabled = true;
             if (data.iWiner != 0 && data.iWiner % 10 == 1)
             {
                 seatFightState = SeatFightState.Fail;
