@@ -169,7 +169,7 @@ public class ActivitiesMainPanel : MasterWnd
     void ClickActivity(GameObject param)
     {
         ActivityItem temp = param.GetComponent<ActivityItem>();
-        if (temp.GetActivityType() == m_iActivityType)
+        if (temp.GetActivityType() == m_iOldActivityType)
         {
             return;
         }
