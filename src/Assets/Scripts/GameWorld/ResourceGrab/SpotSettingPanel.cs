@@ -105,6 +105,7 @@ public class SpotSettingPanel : BaseResourceGrabPopup
 
         m_inputVectorySign.text = m_spotData.GetVectorySign();
 
+        ClearDependSlot();
         uint[] dependPlayers = m_spotData.GetDependPlayer();
         for (int i = 0; i < dependPlayers.Length; ++i)
         {
@@ -212,6 +213,7 @@ public class SpotSettingPanel : BaseResourceGrabPopup
         foreach (DependSlot slot in m_dependSlots)
         {
             slot.RemoveObj();
+            slot.ClearInfo();
         }
     }
     #endregion
