@@ -158,6 +158,7 @@ public class TeamMemberSlot : Slot<TeamMember, CLI_ClanMember>
                 if (exiSlot)
                 {
                     exiSlot.PutObj(slot.Obj);
+                    exiSlot.InArray = false;
                 }
             }
 
