@@ -91,6 +91,7 @@ public class BuildingDataInfo
     public void SetGrade(int iGrade, bool bUpgrade)
     {
         m_iBuildingGrade = iGrade;
+        m_scProductInfo = new G_BuildingProductInfo();
         if (bUpgrade)
         {
             m_eMainState = BuildingMainState.eUpGraded;
@@ -344,7 +345,7 @@ public class BuildingDataInfo
     {
         get
         {
-            if (10 == m_iBuildingID)
+            if (10 == m_iBuildingID || BuildingMainState.eEvented == m_eMainState)
             {
             }
             else
