@@ -806,6 +806,12 @@ public class GuideConfig
                 m_Chest = collection[0];
         }
 
+        if (m_Chest == null)
+        {
+            Toast.Show("目前没有宝箱事件");
+            return;
+        }
+
         GuideArrow.Clear();
         GuideArrow.Insert(GuideStatus.Success, "", "OnClick");
         GuideArrow.Insert(GuideStatus.Success, NGUITools.GetHierarchy(m_Chest.gameObject), "OnClick", null, 6, GuideMark.ArrowLayout.Vert);
@@ -1323,7 +1329,7 @@ public class GuideConfig
             xTarget = xBeg;
         }
 
-        if (!GuideTowerFloor(xEnd)) return;
+        if (!GuideTowerFloor(xTarget)) return;
 
         if (xTarget == xNextTarget)
         {
