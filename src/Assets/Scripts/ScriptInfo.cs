@@ -878,6 +878,7 @@ public class ScriptInfo : MonoBehaviour
     public static extern int G_GetCSActivityList(ref IntPtr pActiveID, int buffLen);
 
     static bool m_bInit = false;
+    bool m_bOwner = false;
     public static bool bInit
     {
         get{ return m_bInit; }
@@ -885,7 +886,7 @@ public class ScriptInfo : MonoBehaviour
 
 	void Awake ()
 	{
-        if (!m_bInit) m_bInit = true;
+        if (!m_bInit) { m_bInit = true; m_bOwner = true; }
         else return;
         print("script started");
 
@@ -1763,6 +1764,7 @@ public class ScriptInfo : MonoBehaviour
 
     void OnDestroy()
     {
+        if (!m_bOwner) return;
         m_bInit = false;
         G_ReleaseModule();
     }
