@@ -739,7 +739,7 @@ public class TaskLocalMsg : MonoBehaviour
         foreach (BuildingDataInfo infoTemp in BuildingManager.buildingDataList.Values)
         {
             // 找到符合要求的建筑
-            if (task.iType == 0 || task.iType == infoTemp.iBuildingType)
+            if ((task.iType == 0 || task.iType == infoTemp.iBuildingType) && infoTemp.bHasProductType)
             {
                 //　1．已有建筑倒计时界面
                 if (infoTemp.iBuildingGrade > 0 )
