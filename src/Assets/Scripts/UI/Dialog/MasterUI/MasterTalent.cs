@@ -289,7 +289,7 @@ public class MasterTalent : MasterWnd
 				continue;
 
 			Talent talent = null;
-			if (listTalent.Count == i)
+			if (listTalent.Count == posCount)
 			{
 				GameObject go = AssetBundleLoader.AddChild("DynamicPrefabs/UIUnit/Talent", pnTalent);
 				talent = go.GetComponent<Talent>();
@@ -297,7 +297,8 @@ public class MasterTalent : MasterWnd
 			}
 			else
 			{
-				talent = listTalent[i];
+				talent = listTalent[posCount];
+				talent.gameObject.SetActive(true);
 			}
 			
 			talent.name = T[0].iTalentID.ToString();
@@ -305,7 +306,7 @@ public class MasterTalent : MasterWnd
 
 			TweenPosition.Begin(talent.gameObject, 0.25f, UnitsV3[mapIdx,posCount++]);
 		}
-		for (int i = nData ; i < listTalent.Count ; i ++)
+		for (int i = posCount ; i < listTalent.Count ; i ++)
 		{
 			listTalent[i].gameObject.SetActive(false);
 		}
@@ -319,7 +320,10 @@ public class MasterTalent : MasterWnd
 			Transform t = pnTalent.transform.FindChild("Line"+i);
 			UISprite sp;
 			if (null != t)
+			{
 				sp = t.GetComponent<UISprite>();
+				sp.gameObject.SetActive(true);
+			}
 			else
 			{
 				sp = NGUITools.AddSprite(pnTalent, atlas, "win_xian");
@@ -333,6 +337,12 @@ public class MasterTalent : MasterWnd
 			TweenScale.Begin(sp.gameObject, 0.25f, new Vector3(dis,5f,1f));
 			TweenPosition.Begin(sp.gameObject, 0.25f, new Vector3((v3Begin.x+v3End.x)/2f,(v3Begin.y+v3End.y)/2f,0));
 			TweenRotation.Begin(sp.gameObject, 0.25f, Quaternion.FromToRotation(Vector3.right, (v3End-v3Begin)));
+		}
+		for (int i = Mathf.Max(nData, 1) ; i < UnitsV3.GetLength(1) ; i ++ )
+		{
+			Transform t = pnTalent.transform.FindChild("Line"+i);
+			if (null == t) break;
+			t.gameObject.SetActive(false);
 		}
 	}
 
@@ -669,6 +679,7 @@ public class MasterTalent : MasterWnd
 					if (Mathf.Abs(temp.fDmgDecPercent) > 0.000001f) info.fDmgDecPercent += temp.fDmgDecPercent;
 					if (temp.iHPRecover != 0)					info.iHPRecover += temp.iHPRecover;
 					if (temp.iMPRecover != 0)					info.iMPRecover += temp.iMPRecover;
+					if (temp.iSkillID != 0)					info.iSkillID = temp.iSkillID;
 						
 					if (groupAll.ContainsKey(temp.iTargetID))
 						groupAll[info.iTargetID] = info;
