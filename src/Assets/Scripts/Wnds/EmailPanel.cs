@@ -48,7 +48,7 @@ public class EmailData
         get
         {
             Encoding utf8 = Encoding.UTF8;
-            return utf8.GetString(m_emailData.szTitle);
+            return utf8.GetString(m_emailData.szTitle).TrimEnd('\0');
         }
     }
 
