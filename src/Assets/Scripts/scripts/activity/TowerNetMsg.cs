@@ -720,6 +720,11 @@ public class TowerNetMsg : GameMsgHandler
 		CMD_G_TowerSlotAward cMD_G_TowerSlotAward = Converter.Bytes2Struct<CMD_G_TowerSlotAward>(bData);
 		TowerAreaData.SetSlotAward(cMD_G_TowerSlotAward);
 		TowerCheckpointData checkpointByID = TowerAreaData.GetCheckpointByID((int)cMD_G_TowerSlotAward.iFloor);
+		if (checkpointByID == null)
+		{
+			UnityEngine.Debug.LogError("error id = " + cMD_G_TowerSlotAward.iFloor);
+			return;
+		}
 		if (!checkpointByID.IsMySlot(cMD_G_TowerSlotAward.iSlot))
 		{
 			TowerAreaData.LoseSlot();
