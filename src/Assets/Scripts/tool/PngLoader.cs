@@ -8,6 +8,7 @@ public class PngLoader : MonoBehaviour
     public static IEnumerator LoadImgFile(string url, Texture2D tex)
     {
         Debug.Log("www start");
+        WWW m_www = null;
 
         try
         {
