@@ -388,7 +388,7 @@ public class BattleMain : GameMsgHandler
                   sprite.atlas = atlas;
                   sprite.MakePixelPerfect();
                   UISpriteAnimationEx ani = sprite.GetComponent<UISpriteAnimationEx>();
-                  if (ani == null)
+                  if (ani != null)
                   {
                       Destroy(ani);
                   }
@@ -487,7 +487,7 @@ public class BattleMain : GameMsgHandler
                   sp.depth = 10;
                   sp.MakePixelPerfect();
                   UISpriteAnimationEx ani = sprite.GetComponent<UISpriteAnimationEx>();
-                  if (ani == null)
+                  if (ani != null)
                   {
                       Destroy(ani);
                   }
@@ -944,6 +944,7 @@ public class BattleMain : GameMsgHandler
         BattleMultiplayer.m_iWinners = new int[1];
         BattleMultiplayer.m_iWinners[0] = info.iWiner;
         BattleMultiplayer.m_iLengths[0] = info.iLen / dataLen;
+        m_iFinalWinner = info.iWiner;
         for (int i = BattleMultiplayer.m_iWinners.Length - 1; i >= 0; i--)
         {
             if (BattleMultiplayer.m_iWinners[i] == 1 || BattleMultiplayer.m_iWinners[i] == 2)
@@ -1217,10 +1218,10 @@ public class BattleMain : GameMsgHandler
             }
         }
         int maxLv = 0;
-        G_MonsterBaseInfo mbi = new G_MonsterBaseInfo();
         for (int i = 0; i < 5; i++)
         {
             int index = i;
+            G_MonsterBaseInfo mbi = new G_MonsterBaseInfo();
             if (BattleMultiplayer.m_RightUnitsData[0].iArmyID[index] != 0)
             {
                 ScriptInfo.GetMonsterBaseInfoData(BattleMultiplayer.m_RightUnitsData[0].iArmyID[index], ref mbi);
