@@ -255,6 +255,7 @@ public class BattleProgressSkill : BattleProgressBase
                     m_fTimer = 0;
                     m_ProgressState = ProgressState.Action;
                     m_bCasterMoveStart = false;
+                    return;
                 }
 
                 if (BattleMain.m_SkillMain.iMovementEffect != 0)
@@ -571,8 +572,9 @@ public class BattleProgressSkill : BattleProgressBase
                                 {
                                     m_bActionNeedInit = true;
                                     Vector3 vTargetEffectPos = new Vector3(0, 0, -1.0f);
+                                    int iPos = i;
                                     BattleMain.AddSkillEffect(GameObject.Find("AnchorCenter/PanelGame"), BattleMain.m_SkillAffect[j].iSceneEffect, "SceneEffect", vTargetEffectPos, m_InitState, BattleInitState.SkillAction, false, string.Empty, delegate(UIAtlas u,UISprite sp){
-                                        if (i < 5)
+                                        if (iPos < 5)
                                             sp.transform.localScale = new Vector3( - sp.transform.localScale.x , sp.transform.localScale.y , sp.transform.localScale.z );
                                     });
                                 }
@@ -895,9 +897,10 @@ public class BattleProgressSkill : BattleProgressBase
                             if (BattleMain.m_SkillAffect[j].iSceneEffect != 0)
                             {
                                 Vector3 vTargetEffectPos = new Vector3(0, 0, -1.0f);
+                                int iPos = i;
                                 BattleMain.AddSkillEffect(GameObject.Find("AnchorCenter/PanelGame"), BattleMain.m_SkillAffect[j].iSceneEffect, "SceneEffect", vTargetEffectPos, m_InitState, BattleInitState.BulletHit, false, string.Empty, delegate(UIAtlas u, UISprite sp)
                                 {
-                                    if (i < 5)
+                                    if (iPos < 5)
                                         sp.transform.localScale = new Vector3(-sp.transform.localScale.x, sp.transform.localScale.y, sp.transform.localScale.z);
                                 });
                             }
