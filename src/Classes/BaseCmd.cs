@@ -142,7 +142,7 @@ public struct CMD_PS_XMLogin
     public long iXMId;
     [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
     public string cErrcode;
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
+    [MarshalAs(UnmanagedType.Struct)]
     public LoginInfo loginInfo;
     
    
