@@ -1213,7 +1213,7 @@ public class MasterData : UnityEngine.MonoBehaviour
 
         //天赋(职业团队对战斗的影响)
         XMap<long, ValueType> teams = PlayerData.MyData.GetDict(PlayerData.ARRAY);
-        int iComTargetID = 0; //团队技能绑定职业ID
+        int iComTargetID = -1; //团队技能绑定职业ID
         foreach (KeyValuePair<long, ValueType> team in teams)
         {
             if ((int)team.Value == md.iOccupation)
