@@ -70,7 +70,7 @@ public class PetMainPanel : MonoBehaviour
 		SetButtonMsg(ref m_btFree, "ClickFree");
 		SetButtonMsg(ref m_btReborn, "ClickReborn");
 		SetButtonMsg(ref m_btShowQ, "ClickShowQ");
-		SetButtonMsg(ref m_btCampareQ, "ClickCampareQ");
+		SetButtonMsg(ref m_btCampareQ, "ClickChangeQ");
 		SetButtonMsg(ref m_btSpeed, "ClickSpeed");
         SetButtonMsg(ref m_btRename, "ClickRename");
 
