@@ -283,7 +283,9 @@ public class MasterActive : MasterWnd
         if (obj is CMD_G_DailyQuestData)
         {
             CMD_G_DailyQuestData data = (CMD_G_DailyQuestData)obj;
-            (dictQuestEntry[data.iQuestID] as QuestEntry).Init(data);
+            object res = null;
+            if (dictQuestEntry.TryGetValue(data.iQuestID, out res))
+                (res as QuestEntry).Init(data);
         }
         if (obj == null)
         {
