@@ -23,9 +23,9 @@ public class TalentGroupDlg : BaseDlg {
 			ScriptInfo.GetTalentGroup(talentGroup[i], sg);
 			if (dictMyTalents.ContainsKey(sg[0].iPrevID)) {
 				GameObject trans = null;
-				if (i > 0) {
+				if (lsGroup.Count > 0) {
 					trans = NGUITools.AddChild(parent, goGroup);
-					trans.transform.localPosition = new Vector3(0, -i * 60, 0);
+					trans.transform.localPosition = new Vector3(0, -lsGroup.Count * 60, 0);
 				} else {
 					goGroup.SetActive(true);
 					trans = goGroup;
