@@ -185,12 +185,13 @@ public class MessageBox : PopupWnd {
 			switch ((GuideLack.ELackType)lackReses[i].iType) {
 				
 			case GuideLack.ELackType.ELT_RES:
+				int resID = lackReses[i].iID;
 				AssetBundleLoader.LoadAtlas(
 					"Atlas/UI/UICommon",
 					spIcon,
 					(atlas, sp) => {
 					string iName = CRes.dictIconName[0];
-					CRes.dictIconName.TryGetValue(lackReses[i].iID, out iName);
+					CRes.dictIconName.TryGetValue(resID, out iName);
 					sp.spriteName = iName;
 				});
 				lbText.Text = "x " + lackReses[i].iCount.ToString();
