@@ -43,7 +43,7 @@ public class TweenArc : UITweener
         Vector3 tmpPos = new Vector3();
         tmpPos.z = from.z + (to.z - from.z) * factor;
         tmpPos.x = from.x + (to.x - from.x) * factor;
-        tmpPos.y = from.y + _a * Mathf.Pow(duration * factor, 2);
+        tmpPos.y = duration > 0f ? from.y + _a * Mathf.Pow(duration * factor, 2) : from.y + yDiffer * factor * factor;
         if (directToDest && cachedTransform.localPosition != Vector3.zero)
         {
             transform.localRotation = Quaternion.FromToRotation(Vector3.right, tmpPos - cachedTransform.localPosition);
