@@ -166,6 +166,7 @@ public class UICounter : IgnoreTimeScale
             mInstance = go.AddComponent<UICounter>();
             AssetBundleLoader.LoadAtlas(strAtlas, null, ((atlas, sp) =>
                 {
+                    mInstance.numAtlas = atlas;
                     mInstance.prefix = numPrefix;
                 }));
         }
