@@ -53,6 +53,7 @@ public class UILabelEx : UILabel
     //输入字符是否可见
     public static bool Visible(UILabel lb, string str)
     {
+        if (liUnicodes == null) return true;
         byte[] bytes = System.Text.Encoding.Unicode.GetBytes(str);
         for (int i = 0; i < bytes.Length / 2; i++)
         {
