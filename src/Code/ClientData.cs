@@ -85,7 +85,8 @@ public class ClientData
 	
 	public T GetData<T>() where T : struct{
 		foreach( object obj in mDictData.Values ){
-			if( obj is T ) return (T)obj;
+			object val = ( mTiming && obj is TimingData ) ? ((TimingData)obj).data : obj;
+			if( val is T ) return (T)val;
 		}
 		
 		return default(T);
