@@ -238,8 +238,8 @@ public class WorkerMain : MonoBehaviour
         {
             if (m_workTaskList[i].iBuildingID == iBuildingID)
             {
-                iIndex = i;
-                break;
+                m_workTaskList.RemoveAt(i);
+                i--;
             }
         }
 
@@ -368,7 +368,7 @@ public class WorkerMain : MonoBehaviour
     
     static Worker GetCanDoWorker(E_WorkerMainState eState)
     {
-        int iCondition = (int)eState / m_maxWorkerCount;
+        int iCondition = ((int)eState / m_maxWorkerCount) * m_maxWorkerCount;
 
         int iTempState = 100;
         int iCurState = 0;
