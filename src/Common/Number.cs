@@ -136,5 +136,6 @@ public class Number : MonoBehaviour {
 			GameObject.Destroy(s.gameObject);
 		}
 		listSp.Clear();
+		numbers = string.Empty;
 	}
 }
