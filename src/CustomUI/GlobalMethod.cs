@@ -238,7 +238,7 @@ public static class GlobalMethod
 
     public static void CreateEffectAnimation(GameObject root, string strAtlas, string strSprite, bool bOnce = true, float scale = 1.0f, string name = AniName)
     {
-        CreateEffectAnimation(root, strAtlas, strSprite, Vector3.zero, 0, bOnce, scale, AniName);
+        CreateEffectAnimation(root, strAtlas, strSprite, Vector3.zero, 0, bOnce, scale, name);
     }
 
     public static void CreateEffectAnimation(GameObject root, string strAtlas, string strSprite, Vector3 offset, int fps = 0, bool bOnce = true, float scale = 1.0f, string name = AniName)
