@@ -36,10 +36,18 @@ public class LiteJson
         StringBuilder sb = new StringBuilder("{");
         foreach (var kv in dict)
         {
-            sb.AppendFormat("\"{0}\":", kv.Key);
+            sb.AppendFormat("\"{0}\":", Escape(kv.Key));
             if (kv.Value is string)
             {
-                sb.AppendFormat("\"{0}\",", kv.Value);
+                sb.AppendFormat("\"{0}\",", Escape((string)kv.Value));
+            }
+            else if (kv.Value == null)
+            {
+                sb.Append("null,");
+            }
+            else if (kv.Value is bool)
+            {
+                sb.Append((bool)kv.Value ? "true," : "false,");
             }
             else
             {
@@ -52,5 +60,17 @@ public class LiteJson
         }
         sb.Append("}");
         return sb.ToString();
+    }
+
+    private static string Escape(string s)
+    {
+        StringBuilder e = new StringBuilder();
+        foreach (char c in s)
+        {
+            if (c == '"' || c == '\\') e.Append('\\').Append(c);
+            else if (c < ' ') e.AppendFormat("\\u{0:x4}", (int)c);
+            else e.Append(c);
+        }
+        return e.ToString();
     }
 }
