@@ -101,8 +101,17 @@ public class LBPowerItem : MonoBehaviour
 					"查看",
 					"加为好友"
 				});
+				this.SetupFloatMenu();
 			});
 		}
+		if (UIFloatMenu.Instance != null)
+		{
+			this.SetupFloatMenu();
+		}
+	}
+
+	private void SetupFloatMenu()
+	{
 		UIFloatMenu.Instance.onSelectionChange = new UIFloatMenu.OnSelectionChange(this.OnSelectionChange);
 		UIFloatMenu.Instance.target = base.gameObject;
 		UIFloatMenu.Instance.EnableItem("加为好友", this.m_iUserId != PlayerInfo.m_dwGameID && !SocialData.IsFriend(this.m_iUserId));
