@@ -132,7 +132,7 @@ public class MarketEventParser : EventParser
     void SUB_G_SHOPPING_INFO(CMD_Net_Mes nm)
     {
         MasterMessage.Parse(CMD_GAME.MAIN_G_ENTER_ENV, CMD_GAME.SUB_G_SHOPPING_INFO, nm);
-        MasterWnd.UpdateDisplay<MasterMall>((XMap<long, System.ValueType>)PlayerData.GlobalData.GetDict(PlayerData.G_SHOP));
+        MasterWnd.UpdateDisplay<MasterShop>((XMap<long, System.ValueType>)PlayerData.GlobalData.GetDict(PlayerData.G_SHOP));
     }
     void SUB_G_SHOPPING_MALL_INFO(CMD_Net_Mes nm)
     {
