@@ -143,6 +143,10 @@ public class ShopSlot : ItemSlot {
 		int itemNum = 1;
 		// 设定数据
 		goodStat = 0;
+		priceGold = 0;
+		priceDiamond = 0;
+		priceItemID = 0;
+		priceItemNum = 0;
 		
 		G_MarketNormalGoods normalMarket = new G_MarketNormalGoods();
 		G_MarketMallGoods mallMarket = new G_MarketMallGoods();
