@@ -54,7 +54,7 @@ public class PetItemButton : MonoBehaviour
         {
             AssetBundleLoader.LoadAtlas("DynamicPrefabs/Icon/PetIcon", m_spriteIcon, delegate(UIAtlas atlas, UISprite sp)
             {
-                sp.spriteName = System.Text.Encoding.UTF8.GetString(m_petData.InfoPetBase.szIcon);                      
+                sp.spriteName = System.Text.Encoding.UTF8.GetString(m_petData.InfoPetBase.szIcon).TrimEnd('\0');
             });
         }
     }
