@@ -164,6 +164,7 @@ public class GuideDialog : PopupWnd {
 	}
 	private void UpdateDisplay(Dialog dlg) {
 		if (!string.IsNullOrEmpty(dlg.Name) && (dlg.Name != "旁白") && !string.IsNullOrEmpty(dlg.Role)) {
+			Guider.gameObject.SetActive(true);
 			string preAtlas = Guider.atlas ? Guider.atlas.name : string.Empty;
 			AssetBundleLoader.LoadAtlas(dlg.Role, Guider, (atlas, sp) => {
 				sp.MakePixelPerfect();
