@@ -62,7 +62,7 @@ public class DataApplyNetMsg : GameMsgHandler
     public static CMD_G_FightTeamBase GetFightTeamInfo(uint dwTeamID, string strName = "")
     {
         ClanData fightTeamData;
-        if (ClanData.hasInstance(dwTeamID))
+        if (!ClanData.hasInstance(dwTeamID))
         {
             fightTeamData = new ClanData(dwTeamID, true, 600f);
         }
@@ -81,7 +81,7 @@ public class DataApplyNetMsg : GameMsgHandler
     public static CMD_G_FightTeamMember GetFightTeamMember(uint dwTeamID, string strName)
     {
         ClanData fightTeamData;
-        if (ClanData.hasInstance(dwTeamID))
+        if (!ClanData.hasInstance(dwTeamID))
         {
             fightTeamData = new ClanData(dwTeamID, true, 600f);
         }
