@@ -123,7 +123,8 @@ public class GuideStory
 
             if (strDialogList[i].StartsWith("$"))
             {
-                if (chlidStr != null )
+                chlidStr = strDialogList[i].Substring(1).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                if (chlidStr != null && chlidStr.Length > 0)
                 {
                     param.after = (GuideDialog.AfterDlg)dictTodo[chlidStr[0]];
                     if (chlidStr.Length > 1)
