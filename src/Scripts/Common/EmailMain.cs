@@ -78,7 +78,7 @@ public class EmailMain : GameMsgHandler
             System.TimeSpan iTimeSpan = System.DateTime.Now-iTimeEmail;
 
             //删除时间超过EMAIL_MAX_DAYS的邮件
-            if (iTimeSpan.Days > EMAIL_MAX_DAYS)
+            if (EMAIL_MAX_DAYS >= 0 && iTimeSpan.Days > EMAIL_MAX_DAYS)
             {
                 continue;
             }
@@ -132,6 +132,10 @@ public class EmailMain : GameMsgHandler
         {
             data.iIndex = ++m_iMaxIndex;
         }
+        else if (data.iIndex > m_iMaxIndex)
+        {
+            m_iMaxIndex = data.iIndex;
+        }
         
         newEmail.SetInfo(data);
 
@@ -184,6 +188,7 @@ public class EmailMain : GameMsgHandler
 
         if (m_AllEmailData.Count == 0)
         {
+            ToolFile.SaveByte("/","EmailData"+PlayerInfo.m_dwGameID, Converter.Int2Bytes((int)PlayerInfo.m_dwGameID));
             return;
         }
 
