@@ -195,7 +195,7 @@ public class MasterSmithing : ForgeWnd
             }
         }
 
-        if (obj is CMD_G_EquipData || (SiftSlot.goPressed != null && SiftSlot.goPressed.cachedTransform == pnChip.cachedTransform))
+        if (SiftSlot.goPressed != null && (obj is CMD_G_EquipData || SiftSlot.goPressed.cachedTransform == pnChip.cachedTransform))
         {
             ItemEntrySlot entry = SiftSlot.goPressed.GetComponent<ItemEntrySlot>();
             entry.UpdateInfo(entry.Obj);
