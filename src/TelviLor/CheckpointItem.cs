@@ -149,11 +149,12 @@ public class CheckpointItem : MonoBehaviour
             m_slotList = new TowerSlotItem[2];
             for (int i = iStart, j = 0; i < iEnd; ++i, ++j)
             {
+                int jSlot = j;
                 TowerSlotItem.Create(m_objSlotList, m_cpData, i,
                     (GameObject go) =>
                     {
                         TowerSlotItem slot = go.GetComponent<TowerSlotItem>();
-                        m_slotList[j] = slot;
+                        m_slotList[jSlot] = slot;
                     }
                 );
             }
