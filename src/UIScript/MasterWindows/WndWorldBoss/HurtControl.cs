@@ -13,7 +13,7 @@ public class HurtControl : MonoBehaviour
 		{ 2, new List<ValueType>() { 0.4f, 0.6f } },
 		{ 3, new List<ValueType>() { 0.2f, 0.4f, 0.5f } },
 		{ 4, new List<ValueType>() { 0.15f, 0.25f, 0.28f, 0.3f } },
-		{ 5, new List<ValueType>() { 0.1f, 0.15f, 0.2f, 0.21f, 3.6f } },
+		{ 5, new List<ValueType>() { 0.1f, 0.15f, 0.2f, 0.21f, 0.34f } },
 		{ 6, new List<ValueType>() { 0.1f, 0.12f, 0.18f, 0.2f, 0.28f, 0.12f } },
 		{ 7, new List<ValueType>() { 0.1f, 0.12f, 0.13f, 0.2f, 0.28f, 0.12f, 0.1f } },
 		{ 8, new List<ValueType>() { 0.08f, 0.09f, 0.11f, 0.12f, 0.15f, 0.2f, 0.1f, 0.15f } }
