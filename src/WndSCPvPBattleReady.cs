@@ -62,7 +62,7 @@ public class WndSCPvPBattleReady : BaseWnd
         }
         else
         {
-            SCPvPStruct.GetCSFightInspire(1, readyInfo.iPersonPowerGrade, ref inspire);
+            SCPvPStruct.GetCSFightInspire(1, readyInfo.iPersonPowerGrade + 1, ref inspire);
             GlobalMethod.SetColliderEnable(buttonPowerUpgrade, true);
         }
         GlobalMethod.CostRewardToIconValue(inspire.iCostID, iconCosts, string.Empty);
