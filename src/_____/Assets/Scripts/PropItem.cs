@@ -292,7 +292,7 @@ public class PropItem : MonoBehaviour {
                     }
                     else if (bName)
                     {
-                        SetLabelCount(m_itemName[gvalue.iType] + strIndex + gvalue.iCount.ToString());
+                        SetLabelCount(m_itemName[gvalue.iID] + strIndex + gvalue.iCount.ToString());
                     }
                     else
                     {
