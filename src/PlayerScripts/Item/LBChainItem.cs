@@ -111,6 +111,10 @@ public class LBChainItem : MonoBehaviour
                 {
                     UIFloatMenu.Create(Unit.goTemp, atlas, "win_tangkuang", "bt_lv");
                     UIFloatMenu.Instance.Create(m_lbNickName.font, 25, new string[] { "查看", "加为好友", "挑战" });
+                    UIFloatMenu.Instance.onSelectionChange = OnSelectionChange;
+                    UIFloatMenu.Instance.target = gameObject;
+                    UIFloatMenu.Instance.EnableItem("加为好友", m_iUserId != PlayerInfo.m_dwGameID && !SocialData.IsFriend(m_iUserId));
+                    UIFloatMenu.Instance.EnableItem("挑战", !(m_iUserId == PlayerInfo.m_dwGameID));
                 });
         }
         else if (UIFloatMenu.Instance.IsOpen && UIFloatMenu.Instance.target == gameObject)
@@ -122,6 +126,7 @@ public class LBChainItem : MonoBehaviour
             UIFloatMenu.Instance.Show();
         }
 
+        if (!UIFloatMenu.Instance) return;
         UIFloatMenu.Instance.onSelectionChange = OnSelectionChange;
         UIFloatMenu.Instance.target = gameObject;
         UIFloatMenu.Instance.EnableItem("加为好友", m_iUserId != PlayerInfo.m_dwGameID && !SocialData.IsFriend(m_iUserId));

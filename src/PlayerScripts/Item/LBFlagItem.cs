@@ -79,6 +79,9 @@ public class LBFlagItem : MonoBehaviour
                 {
                     UIFloatMenu.Create(Unit.goTemp, atlas, "win_tangkuang", "bt_lv");
                     UIFloatMenu.Instance.Create(m_lbNickName.font, 25, new string[] { "查看", "加为好友" });
+                    UIFloatMenu.Instance.onSelectionChange = OnSelectionChange;
+                    UIFloatMenu.Instance.target = gameObject;
+                    UIFloatMenu.Instance.EnableItem("加为好友", m_iUserId != PlayerInfo.m_dwGameID && !SocialData.IsFriend(m_iUserId));
                 });
         }
         else if (UIFloatMenu.Instance.IsOpen && UIFloatMenu.Instance.target == gameObject)
@@ -90,6 +93,7 @@ public class LBFlagItem : MonoBehaviour
             UIFloatMenu.Instance.Show();
         }
 
+        if (!UIFloatMenu.Instance) return;
         UIFloatMenu.Instance.onSelectionChange = OnSelectionChange;
         UIFloatMenu.Instance.target = gameObject;
         UIFloatMenu.Instance.EnableItem("加为好友", m_iUserId != PlayerInfo.m_dwGameID && !SocialData.IsFriend(m_iUserId));
