@@ -206,6 +206,17 @@ public class MasterTests
     }
 
     [Fact]
+    public void ASkillLayoutWithItsMiddleRowEmptyIsSent()
+    {
+        using (PlayerRun run = new PlayerRun("master.txt"))
+        {
+            // 第一与第三行各选一个技能 (选中的比最高行少)
+            run.Play(PlayerRun.TO_TOWN + Tap(A + "/PanelUI/Button - Skill", 30) + Tap(W + "/WndSkill/goSkillRow2/1", 10) + Tap(W + "/WndSkill/btnExit", 20));
+            Assert.Equal(new int[] { 201, 0, 204 }, Sent<CMD_G_EquipSkill>(run, 30400, 17190).iSkillID);
+        }
+    }
+
+    [Fact]
     public void ATalentIsLearnedAndItsNewSkillShown()
     {
         using (PlayerRun run = new PlayerRun("master.txt"))
