@@ -71,6 +71,20 @@ public class TownTests
     }
 
     [Fact]
+    public void TheMarketsShopShowsTheGoodsInfoTheServerSendsWhileItIsOpen()
+    {
+        using (PlayerRun run = new PlayerRun("town.txt"))
+        {
+            string shop = W + "/WndShop";
+            Thread push = run.PushAfter(31300, 102001, "send game 31300 111 CMD_G_MarketGoodsInfo {iMarketType: 1, iGoodsID: 301, iNum: 3}");
+            string shown = run.Play(PlayerRun.TO_TOWN + TapBuilding("14Jishi") + Tap(W + "/BuildingFunctionPanel/BtList/27", 30)
+                + Tap(shop + "/pnClip/301/btnBuy", 10) + Tap(shop + "/pnUnit/BuyDialog(Clone)/btnBuy", 20) + Show(shop + "/pnClip"));
+            push.Join();
+            Assert.Contains("lbCnt \"3\"", shown);
+        }
+    }
+
+    [Fact]
     public void TheBarracksTrainsASoldier()
     {
         using (PlayerRun run = new PlayerRun("town.txt", "master.txt"))
