@@ -232,8 +232,6 @@ public class WorkerMain : MonoBehaviour
             worker.CompleteWork();
         }
 
-        int iIndex = -1;
-
         for (int i = 0; i < m_workTaskList.Count; i++)
         {
             if (m_workTaskList[i].iBuildingID == iBuildingID)
@@ -241,11 +239,6 @@ public class WorkerMain : MonoBehaviour
                 m_workTaskList.RemoveAt(i);
                 i--;
             }
-        }
-
-        if (iIndex != -1)
-        {
-            m_workTaskList.RemoveAt(iIndex);
         }
     }
 
