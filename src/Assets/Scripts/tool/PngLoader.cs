@@ -4,15 +4,14 @@ using System;
 
 public class PngLoader : MonoBehaviour
 {
-    static WWW m_www = null;
     public static IEnumerator LoadImgFile(string url, Texture2D tex)
     {
         Debug.Log("www start");
-        WWW m_www = null;
+        WWW www = null;
 
         try
         {
-            m_www = new WWW(url);
+            www = new WWW(url);
         }
         catch (Exception ee)
         {
@@ -20,11 +19,11 @@ public class PngLoader : MonoBehaviour
         }
 
 
-        yield return m_www;
+        yield return www;
 
-        m_www.LoadImageIntoTexture(tex);
+        www.LoadImageIntoTexture(tex);
 
-        Debug.Log(m_www.size);
+        Debug.Log(www.size);
 
 
     }
