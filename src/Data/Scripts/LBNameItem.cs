@@ -112,12 +112,10 @@ public class LBNameItem : MonoBehaviour
 				UIFloatMenu.Instance.EnableItem("加为好友", this.m_iUserId != PlayerInfo.m_dwGameID && !SocialData.IsFriend(this.m_iUserId));
 			});
 		}
-		if (UIFloatMenu.Instance != null)
-		{
-			UIFloatMenu.Instance.onSelectionChange = new UIFloatMenu.OnSelectionChange(this.OnSelectionChange);
-			UIFloatMenu.Instance.target = base.gameObject;
-			UIFloatMenu.Instance.EnableItem("加为好友", this.m_iUserId != PlayerInfo.m_dwGameID && !SocialData.IsFriend(this.m_iUserId));
-		}
+		if (UIFloatMenu.Instance == null) return;
+		UIFloatMenu.Instance.onSelectionChange = new UIFloatMenu.OnSelectionChange(this.OnSelectionChange);
+		UIFloatMenu.Instance.target = base.gameObject;
+		UIFloatMenu.Instance.EnableItem("加为好友", this.m_iUserId != PlayerInfo.m_dwGameID && !SocialData.IsFriend(this.m_iUserId));
 	}
 
 	private void OnSelectionChange(string item)

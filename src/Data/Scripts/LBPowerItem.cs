@@ -101,17 +101,12 @@ public class LBPowerItem : MonoBehaviour
 					"查看",
 					"加为好友"
 				});
-				this.SetupFloatMenu();
+				UIFloatMenu.Instance.onSelectionChange = new UIFloatMenu.OnSelectionChange(this.OnSelectionChange);
+				UIFloatMenu.Instance.target = base.gameObject;
+				UIFloatMenu.Instance.EnableItem("加为好友", this.m_iUserId != PlayerInfo.m_dwGameID && !SocialData.IsFriend(this.m_iUserId));
 			});
 		}
-		if (UIFloatMenu.Instance != null)
-		{
-			this.SetupFloatMenu();
-		}
-	}
-
-	private void SetupFloatMenu()
-	{
+		if (UIFloatMenu.Instance == null) return;
 		UIFloatMenu.Instance.onSelectionChange = new UIFloatMenu.OnSelectionChange(this.OnSelectionChange);
 		UIFloatMenu.Instance.target = base.gameObject;
 		UIFloatMenu.Instance.EnableItem("加为好友", this.m_iUserId != PlayerInfo.m_dwGameID && !SocialData.IsFriend(this.m_iUserId));

@@ -104,10 +104,7 @@ public class MasterMall : ShopWnd
 		int poolIdx = 0;
 		foreach(var slot in slotList)
 		{
-			bool used = poolIdx++ < slotUsedCount;
-			if (!slot.Obj) {
-				used = false;
-			}
+			bool used = poolIdx++ < slotUsedCount && slot.Obj;
 			slot.gameObject.SetActive(used);
 			
 			if (!used) {
