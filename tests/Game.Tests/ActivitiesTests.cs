@@ -316,4 +316,21 @@ public class ActivitiesTests
             Assert.DoesNotContain("新星队", shown.Substring(shown.LastIndexOf("m_spotItemList1")));
         }
     }
+
+    [Fact]
+    public void AResourceActivityOpeningGivesAProducingSpotTheActivitysProductTime()
+    {
+        using (PlayerRun run = new PlayerRun("town.txt", "activities.txt"))
+        {
+            // 场景里自己只有 2 号点; 生产开始后活动开启, 它按活动的 600 秒产出 (传送门的时间条显示最快产完的点)
+            run.Server.Forget(GAME, 32100, 110001);
+            run.Server.On(GAME, 32100, 110001, 32100, 110000, "CMD_G_ResSpotInfo {dwUserID: 5001, iScenceID: 11, iSpotID: 2, teamInfo: {dwTeamID: 801, cName: \"新星队\"}, iStatuts: SPOT_IDLE, iResType: 1, iResID: 1, iLeftOccupyTime: 5000}");
+            Thread push = run.PushAfter(32100, 110015, "send game 32100 110140 hex 08070000 0b000000 02000000 00000000 01000000 01000000 64000000 58020000 00000000 00000000 00000000 00000000");
+            string scene = W + "/ResourceScencePanel/";
+            string shown = run.Play(PlayerRun.TO_TOWN + Tap(CITY + "105Chuansongmen", 30) + Tap(scene + "m_spotItemList1", 20)
+                + Tap(W + "/ResourceSpotPanel/m_btProduct", 30) + Show(A + "/PanelGame/City/PanelUI Building/105Chuansongmen"));
+            push.Join();
+            Assert.Contains("m_labelTime \"00:09:59\"", shown);
+        }
+    }
 }

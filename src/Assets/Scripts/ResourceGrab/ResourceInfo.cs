@@ -990,7 +990,6 @@ public class ResourceSpotData
         {
             SetSpotFalse(true);
         }
-        m_eStatus = ENUM_SpotActivityStatus.eOpen;
         foreach (ResActive actData in data)
         {
             ResourceSpotData spotData = GetSpotData(actData.iSceneID, actData.iSpot);
@@ -1003,6 +1002,7 @@ public class ResourceSpotData
                 Debug.LogError("error scenceid = " + actData.iSceneID + ": spotid = " + actData.iSpot);
             }
         }
+        m_eStatus = ENUM_SpotActivityStatus.eOpen;
     }
 
     static public void SetActivityClose(int iTime)

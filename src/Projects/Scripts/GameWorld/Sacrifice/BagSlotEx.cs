@@ -5,7 +5,7 @@ public class BagSlotEx : BagSlot
     {
         BagSlotEx slot = obj as BagSlotEx;
         if (slot)
-            return 1;
+            return itemIndex - slot.itemIndex;
 
         return 0;
 

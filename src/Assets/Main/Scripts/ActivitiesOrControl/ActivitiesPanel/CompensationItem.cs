@@ -20,6 +20,7 @@ public class CompensationItem : MonoBehaviour
     void Init(CMD_G_Present present)
     {
         m_present = present;
+        m_iIndex = present.iIndex;
         G_NomalValue nomal;
         nomal = new G_NomalValue();
         nomal.iType = (int)ENUM_NOMAL_VALUE_TYPE.VALUE_TYPE_ITEM;
